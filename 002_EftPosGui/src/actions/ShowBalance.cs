@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using JaltaNex.Action;
+using JaltaNex;
+using ActionLib.Paramaters;
+using ActionLib;
+
+namespace EftPosGui.actions
+{
+   /// <summary>
+   /// Holds text to display; _run collects no input.
+   /// </summary>
+   class ShowBalance : NonDisplayableCommand
+   {
+      public string text;
+
+      public override int _run(List<ParameterInfo> actionParams)
+      {
+          return 0;
+      }
+   }
+}

@@ -1,0 +1,12 @@
+namespace ZaldeVio.Contracts.AutoBundling
+{
+    /// <summary>
+    /// Abstract base: derived services inherit ServiceBase behaviour and must implement
+    /// IAutoBundling.
+    /// </summary>
+    public abstract class AutoBundlingBase : ZaldeVio.Framework.ServiceContracts.ServiceBase, IAutoBundling
+    {
+        protected AutoBundlingBase()
+        {}
+    }
+}

@@ -1,0 +1,11 @@
+using ZaldeVio.Framework.ServiceContracts;
+
+namespace ZaldeVio.Contracts.WebBrowser
+{
+    /// <summary>
+    /// Abstract, leaving Show for subclasses to implement on top of ServiceBase.
+    /// </summary>
+    public abstract class WebBrowserBase : ServiceBase, IWebBrowser
+    {
+    }
+}

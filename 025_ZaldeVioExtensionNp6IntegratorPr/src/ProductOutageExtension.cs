@@ -1,0 +1,28 @@
+using ZaldeVio.Contracts.PosContracts.Np6Integrator;
+using ZaldeVio.Framework;
+using ZaldeVio.Framework.InternalServices;
+using System.ComponentModel.Composition;
+
+namespace ZaldeVio.Extension.Np6Integrator.ProductOutage
+{
+    [Export(typeof(INp6IntegratorExtension)), RequirePlugin("ProductOutage")]
+    class ProductOutageExtension : Np6IntegratorExtensionBase
+    {
+        [Import]
+        public IMicrokernel Microkernel { get; set; }
+
+        public override void OnStarting(INp6IntegratorPlugin instance)
+        {
+            // Registers the module with the plugin runtime; it starts with the host, keeps running
+            // when the host stops, and is restarted if it faults.
+            Microkernel.AddPluginOnTopology("ZaldeVio.Plugin.ProductOutage.dll", null, true, new PluginTopologyOptions(startOnStart: true, stopOnStop: false, restartOnFaulted: true));
+        }
+
+        /// <summary>
+        /// Left empty because the module is not stopped along with the host.
+        /// </summary>
+        public override void OnStopping(INp6IntegratorPlugin instance)
+        {
+        }
+    }
+}

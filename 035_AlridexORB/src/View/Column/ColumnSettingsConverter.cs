@@ -1,0 +1,28 @@
+using System;
+using System.Text;
+using System.Windows.Data;
+using System.Resources;
+using System.Windows;
+using Alridex.Utils;
+using taldero.Module;
+
+namespace Alridex.ORB.View.Column
+{
+    public class ColumnSettingsConverter : IValueConverter
+    {        
+        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            ColumnView column = value as ColumnView;
+            if (column == null) return null;
+            // Looks up the resource key "Column[index].parameter". With index 2 and parameter
+            // Title, that gives "Column[2].Title".
+            return MainWindow.Current.resourceManager.GetString(string.Format("Column[{0}].{1}", column.ColumnIndex, parameter)); 
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            // Returns the value unchanged, so the conversion is effectively one-way.
+            return value;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System.Xml.Serialization;
+using BribeRix.Provisioning.Portable.Core.Xml;
+using BribeRix.Provisioning.Portable.Core.Xml.Common;
+
+namespace BribeRix.Provisioning.Windows.Plugins.EmbeddedLockdown.Xml
+{
+    /// <summary>
+    /// The profile's root element is embeddedLockdown, with no settings beyond ActivePlugin.
+    /// </summary>
+    [XmlRoot("embeddedLockdown")]
+    public class EmbeddedLockdown : ActivePlugin
+    {
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+
+namespace BribeRix.Hydra.STLD.Messages.v1000
+{
+    /// <summary>
+    /// Saturday day-part window as start and end strings. The format is agreed between sender and
+    /// receiver.
+    /// </summary>
+    public interface IDayPartSaturday
+    {
+        String start
+        {
+            get;
+            set;
+        }
+        String end
+        {
+            get;
+            set;
+        }
+
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+
+namespace BribeRix.Hydra.STLD.Messages.v1000
+{
+    /// <summary>
+    /// Tuesday day-part window as start and end strings. The format is agreed between sender and
+    /// receiver.
+    /// </summary>
+    public interface IDayPartTuesday
+    {
+        String start
+        {
+            get;
+            set;
+        }
+        String end
+        {
+            get;
+            set;
+        }
+
+    }
+}

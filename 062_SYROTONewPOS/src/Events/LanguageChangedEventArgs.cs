@@ -1,0 +1,10 @@
+namespace SYROTO.NewPOS.Events
+{
+    public class LanguageChangedEventArgs : KioskEventArgs
+    {
+        /// <summary>
+        /// Language the kiosk has switched to.
+        /// </summary>
+        public string NewLanguage { get; set; }
+    }
+}

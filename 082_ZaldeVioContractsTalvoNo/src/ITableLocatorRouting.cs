@@ -1,0 +1,30 @@
+using System.ServiceModel;
+using ZaldeVio.Framework.ServiceContracts;
+using ZaldeVio.Contracts.TalvoNo.BeforeRoute;
+using ZaldeVio.Contracts.TalvoNo.Notification;
+
+
+namespace ZaldeVio.Contracts.TalvoNo
+{
+    /// <summary>
+    /// Contract for table locator routing
+    /// </summary>
+    [ServiceContract]
+    public interface ITableLocatorRouting : IService
+    {
+        /// <summary>
+        /// Befores the route.
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <returns></returns>
+        [OperationContract]
+        BeforeRouteHookResponse BeforeRoute(BeforeRouteHookRequest request);
+
+        /// <summary>
+        /// Processes the notification.
+        /// </summary>
+        /// <returns></returns>
+        [OperationContract]
+        NotificationResponse ProcessNotification();
+    }
+}

@@ -1,0 +1,36 @@
+namespace ZaldeVio.Contracts.PosContracts.OrdersDb.Objects
+{
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    ///  The production queue type.
+    /// </summary>
+    [DataContract]
+    public enum ProductionQueueType
+    {
+        /// <summary>
+        /// The unknown.
+        /// </summary>
+        Unknown = 0,
+
+        /// <summary>
+        /// The production area.
+        /// </summary>
+        ProductionArea = 1,
+
+        /// <summary>
+        /// The expedition area.
+        /// </summary>
+        ExpeditionArea = 2,
+
+        /// <summary>
+        /// The store area.
+        /// </summary>
+        StoreArea = 3,
+
+        /// <summary>
+        /// The smart routing area.
+        /// </summary>
+        SmartRoutingArea = 4
+    }
+}

@@ -1,0 +1,43 @@
+namespace ZaldeVio.Contracts.PosContracts.ProductsDb.Lanrarel
+{
+    using System;
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// LANRAREL product alridex destination.
+    /// </summary>
+    [Serializable]
+    [DataContract]
+    public enum AlridexDestination : short
+    {
+        /// <summary>
+        /// Alridex destination is undefined or unknown.
+        /// </summary>
+        Unknown = -1, 
+
+        /// <summary>
+        /// Regular item.
+        /// </summary>
+        Regular = 0, 
+
+        /// <summary>
+        /// Product is desitned to be display in grill screen.
+        /// </summary>
+        DraviDex = 1, 
+
+        /// <summary>
+        /// Product is desitned to be display in drsss screen.
+        /// </summary>
+        LanrarelDress = 2, 
+
+        /// <summary>
+        /// Product is desitned to be display in expo screen.
+        /// </summary>
+        LanrarelExpo = 3,
+
+        /// <summary>
+        /// The has to be display in UHC alert system.
+        /// </summary>
+        UhcAlert = 4
+    }
+}

@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using System.Xml.Linq;
+
+
+namespace ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Cash
+{
+	public class FeesMapper : ElementMapper, IFeesMap
+	{
+		#region CTOR
+
+		public FeesMapper( IFeesSource context )
+			: base( context )
+		{
+		}
+
+		#endregion
+
+		#region Overrides of Mapper<ContainerData>
+
+		/// <summary>
+		/// Разбирает входящий контекст на элементы.
+		/// </summary>
+		/// <param name="context">Контекст для разбора.</param>
+		/// <returns>Разобранные элементы.</returns>
+		protected override IEnumerable<XElement> Map( IMapper context )
+		{
+			// Only direct Fees children of the source elements are returned.
+			return
+				context
+					.GetElements()
+					.Elements( "Fees" );
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,18 @@
+namespace ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Cash
+{
+    /// <summary>
+    /// Members are numbered implicitly from 0, so inserting a member renumbers every member after
+    /// it.
+    /// </summary>
+    public enum OperationKind
+    {
+        WASTE,
+        PROMO,
+        DISCOUNT,
+        CREW,
+        MANAGER,
+        REFUND,
+        CASHLESS_REFUND,
+        SALE
+    }
+}

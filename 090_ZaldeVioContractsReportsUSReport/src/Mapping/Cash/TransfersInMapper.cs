@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+using System.Xml.Linq;
+
+namespace ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Cash
+{
+	public class TransfersInMapper : ElementMapper, ITransfersInMap
+	{
+		#region CTOR
+
+		public TransfersInMapper( ITransfersInSource context )
+			: base( context )
+		{
+		}
+
+		#endregion
+
+		#region Overrides of Mapper<ContainerData>
+
+		/// <summary>
+		/// Разбирает входящий контекст на элементы.
+		/// </summary>
+		/// <param name="context">Контекст для разбора.</param>
+		/// <returns>Разобранные элементы.</returns>
+		protected override IEnumerable<XElement> Map( IMapper context )
+		{
+			// Only direct TransfersIn children of the source elements are returned.
+			return
+				context
+					.GetElements()
+					.Elements( "TransfersIn" );
+		}
+
+		#endregion
+	}
+}

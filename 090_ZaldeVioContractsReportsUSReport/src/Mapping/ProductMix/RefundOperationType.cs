@@ -1,0 +1,13 @@
+namespace ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.ProductMix
+{
+    /// <summary>
+    /// Uses the base quantity and amount rules unchanged.
+    /// </summary>
+    public sealed class RefundOperationType : OperationType
+    {
+        public override string Name
+        {
+            get { return "REFUND"; }
+        }
+    }
+}

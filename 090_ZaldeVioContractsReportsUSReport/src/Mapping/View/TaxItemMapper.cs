@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
+using ZaldeVio.Contracts.PosContracts;
+using ZaldeVio.Framework;
+
+namespace ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.View
+{
+    /// <sumary>
+    /// Mapeador do taxItem
+    /// </sumary>    
+    /// <seealso cref="ElementMapper"/>	
+    public class TaxItemMapper : ElementMapper, ITaxItemMap
+    {
+        /// <sumary>
+        /// Construtor
+        /// </sumary>
+        /// <param name="context"></param>
+        public TaxItemMapper(IMapper context) : base(context) { }
+
+        /// <sumary>
+        /// Mapeamento do mapeador
+        /// </sumary>
+        /// <param name="context">Mapper</param>
+        /// <returns>Elemento.</returns>
+        protected override IEnumerable<XElement> Map(IMapper context)
+        {
+            // These queries are lazy. Each Any, Count or foreach below re-reads the source
+            // elements.
+            var taxChain = context.GetElements().Elements("taxChain").Elements("tax");
+            var taxItem = context.GetElements().Elements("taxItem");
+
+            // Without any taxChain/tax entries, an empty sequence is returned, so taxItem elements
+            // are dropped entirely.
+            if (!taxChain.Any())
+            {
+                return taxChain;
+            }
+
+            // Sequences are copied only when there are at least as many tax items as chain
+            // entries. For example, 3 items and 2 chain taxes are copied, but 1 item and 2 chain
+            // taxes are not.
+            if (taxItem.Count() >= taxChain.Count())
+            {
+                foreach (XElement x in taxItem)
+                {
+                    foreach (XElement t in taxChain)
+                    {
+                        if (x.GetAttribute("id", null).Equals(t.GetAttribute("id", null)) && t.HasAttribute("calculationSequence"))
+                        {
+                            // This writes into the source XML itself, so later readers of the same
+                            // document also see the copied calculationSequence.
+                            x.SetAttributeValue("calculationSequence", t.GetAttribute("calculationSequence", null));
+                        }
+                    }
+                }
+            }
+
+            return taxItem;
+        }
+    }
+
+    /// <sumary>
+    /// Métodos de extensão para a classe TaxItemMapper
+    /// </sumary>
+    public static class TaxItemMapperExtension
+    {
+        /// <sumary>
+        /// Retorna o view root element
+        /// </sumary>
+        /// <param name="mapper">Mapper</param>
+        /// <returns>Um TaxItemMapper.</returns>
+        public static ITaxItemMap TaxItem(this ITaxItemSource mapper)
+        {
+            return new TaxItemMapper(mapper);
+        }
+    }
+}

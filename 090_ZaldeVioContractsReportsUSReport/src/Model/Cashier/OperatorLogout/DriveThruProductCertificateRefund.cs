@@ -1,0 +1,41 @@
+namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.OperatorLogout
+{
+    using Mapping;
+    using Mapping.Cash;
+    using Mapping.Cash.Filters;
+    using Mapping.ProductMix;
+    using Mapping.ProductMix.Filters;
+    using Product;
+    using Reduce;
+
+    /// <summary>
+    /// Gift certificate refunds for one cashier, reported as an amount in the logout group.
+    /// </summary>
+    public class DriveThruProductCertificateRefund : ProductCertificate<ProductMixTotalReduce>, IProductCertificateAmount
+    {
+        private readonly OperatorSession _operatorSession;
+
+        public decimal Amount { get; }
+
+        public DriveThruProductCertificateRefund(IProductMixPosMap mapper, OperatorSession operatorSession)
+        {
+            // FilterBy uses this field, so it is set ahead of GetProductCard.
+            _operatorSession = operatorSession;
+            // Only REFUND rows are counted, kept apart from the sale figure.
+            Amount = GetProductCard(mapper, OperationTypes.REFUND).Amount;
+        }
+
+        /// <summary>
+        /// Resolves to the last operator in the session map.
+        /// </summary>
+        public override IOperatorSessionMap GetLastOperator(IOperatorSessionMap mapper) => mapper.FindLastOperator();
+
+        /// <summary>
+        /// Rows must match both this cashier id and login.
+        /// </summary>
+        public override IProductMap FilterBy(IOperatorSessionMap mapper) =>
+            mapper.WhereIdEquals(_operatorSession.CashierId)
+                .WhereLoginEquals(_operatorSession.Login)
+                .Product();
+    }
+}

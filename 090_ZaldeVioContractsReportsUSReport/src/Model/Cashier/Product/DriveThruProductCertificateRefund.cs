@@ -1,0 +1,35 @@
+using ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Reduce;
+using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping;
+using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.ProductMix;
+using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Cash;
+using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Cash.Filters;
+
+namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Product
+{
+    /// <summary>
+    /// Refund amount for the two gift-certificate product codes, for this cashier's sessions that
+    /// match WhereNotLoggedIn. There is no FilterByPodShort override, so the base pass-through
+    /// applies.
+    /// </summary>
+    public class DriveThruProductCertificateRefund : ProductCertificate<ProductMixTotalReduce>, IProductCertificateAmount
+    {
+        private readonly OperatorSession _operatorSession;
+
+        public decimal Amount { get; }
+
+        public DriveThruProductCertificateRefund(IProductMixPosMap mapper, OperatorSession operatorSession)
+        {
+            // This must be set before GetProductCard, because the FilterBy override reads it
+            // during construction.
+            _operatorSession = operatorSession;
+            Amount = GetProductCard(mapper, OperationTypes.REFUND).Amount;
+        }
+
+        public override IProductMap FilterBy(IOperatorSessionMap mapper)
+        {
+            return mapper.WhereIdEquals(_operatorSession.CashierId)
+                         .WhereNotLoggedIn()
+                         .Product();
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
+using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping;
+using ZaldeVio.Contracts.Reports.USReports.Operations.Model.Common;
+using ZaldeVio.Framework;
+
+namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Reduce
+{
+    /// <summary>
+    /// Transaction count and net amount summed from tc and netAmount; an empty input yields the
+    /// default item.
+    /// </summary>
+    public class NetAmountReduce : Reducer<Item>
+    {
+        public NetAmountReduce(IMapper mapper) : base(mapper)
+        {
+        }
+
+        protected override Item Reduce(IEnumerable<XElement> elements)
+        {
+            return elements.Aggregate(default(Item),
+                (accumulated, current) => new Item(accumulated.Quantity + current.GetAttribute("tc", 0),
+                    accumulated.Amount + current.GetAttribute("netAmount", 0m)));
+        }
+    }
+}

@@ -1,0 +1,23 @@
+namespace ZaldeVio.Extension.Multichannel.Vallero.OffersService.Data
+{
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// Represents response to RegisterUser call.
+    /// </summary>
+    [DataContract]
+    public class RegisterUserResponse
+    {
+        /// <summary>
+        /// Gets or sets the ID of the session.
+        /// </summary>
+        [DataMember(Name = "sessionId")]
+        public string SessionId { get; set; }
+
+        /// <summary>
+        /// Gets or sets the information whether user was confirmed.
+        /// </summary>
+        [DataMember(Name = "confirmed")]
+        public bool Confirmed { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System.ComponentModel.Composition;
+using ZaldeVio.Extension.Reports.USReceiptReports.ViewModel.Receipt;
+using ZaldeVio.Contracts.Reports;
+using ZaldeVio.Contracts.Reports.USReports.Operations;
+
+namespace ZaldeVio.Extension.Reports.USReceiptReports {
+    /// <summary>
+    /// Exported through MEF as an IReportsExtension; the pick list's data comes from
+    /// CSOPickListViewModel.
+    /// </summary>
+    [Export(typeof (IReportsExtension))] public class ReportCSOPickList : USReportsBaseReport<CSOPickListViewModel> {
+    }
+}

@@ -1,0 +1,16 @@
+using System.ComponentModel.Composition;
+using ZaldeVio.Contracts.Reports;
+using ZaldeVio.Contracts.Reports.USReports.Operations;
+using ZaldeVio.Extension.Reports.USRestaurantOpsReports.ViewModel;
+using ZaldeVio.Extension.Reports.USRestaurantOpsReports.ViewModel.Transfer;
+
+namespace ZaldeVio.Extension.Reports.USRestaurantOpsReports
+{
+    /// <summary>
+    /// Report Class for ReportSpecialReceipts
+    /// </summary>
+    [Export(typeof(IReportsExtension))]
+    public class ReportSpecialReceipts : USReportsBaseReport<SpecialReceiptsViewModel>
+    {
+    }
+}

@@ -1,0 +1,37 @@
+using ZaldeVio.Contracts.Reports.USReports.Operations;
+using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping;
+using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Cash;
+using ZaldeVio.Contracts.Reports.USReports.Operations.Model;
+using ZaldeVio.Contracts.Reports.USReports.Operations.Model.Transfer;
+using ZaldeVio.Framework.Configuration;
+
+namespace ZaldeVio.Extension.Reports.USRestaurantOpsReports.ViewModel.Transfer
+{
+    /// <inheritdoc />
+    public class TransferInViewModel : IViewModel
+    {
+        public DateTimeFormats DateTimeFormats { get; private set; }
+
+        public ReportConfig ReportConfig { get; private set; }
+
+        public PrintDate PrintDate { get; private set; }
+
+        public TransferIn TransferIn { get; private set; }
+
+        /// <inheritdoc />
+        public void FillFrom(ComposeContext context)
+        {
+            IMapperFactory mapperFactory = new XmlRootMapper(context);
+
+            // Cash data is read once here; its Pos node feeds both the config and the transfer
+            // section.
+            ICashRootMap cashRoot = mapperFactory.CashRoot();
+            // Config pairs the config root with the Pos node of this cash data.
+            ReportConfig = new ReportConfig(mapperFactory.ConfigRoot(), cashRoot.Pos());
+            PrintDate = new PrintDate(cashRoot);
+            DateTimeFormats = new DateTimeFormats(context.CommomConfig.DateFormat.Value, context.CommomConfig.TimeFormat.Value);
+            // Incoming transfers are read from the Pos node of a fresh CashRoot call.
+            TransferIn = new TransferIn(mapperFactory.CashRoot().Pos());
+        }
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+using System.ComponentModel.Composition;
+using System.Threading.Tasks;
+using System.Net;
+using System.Net.Http;
+using System.Web.Http;
+using ZaldeVio.Extension.SmartRouting.DumpUi.Services;
+
+using ZaldeVio.Framework.Logging;
+using ZaldeVio.Framework.WebHost;
+
+using ZaldeVio.Extension.SmartRouting.DumpUi.Model;
+
+namespace ZaldeVio.Extension.SmartRouting.DumpUi.Controllers
+{
+    public class DumpFilesController : WebHostController
+    {
+        public DumpFilesController()
+        {
+        }
+
+        [Import]
+        public ILogger Logger { get; set; }
+
+        [Import]
+        public IDumpFileWatcher Watcher { get; set; }
+
+        [HttpPost]
+        public Task<HttpResponseMessage> PublishAsyncOldFiles()
+        {
+            return TaskEx.Run(() =>
+            {
+                try
+                {
+                    this.Watcher.PublishAsyncOldFiles();
+                    return this.CreateResponse(HttpStatusCode.OK, (string)null);
+                }
+                catch (Exception exc)
+                {
+                    this.Logger.WriteDebug(exc.Message);
+                    return this.CreateResponse(HttpStatusCode.InternalServerError, exc.Message);
+                }
+            });
+        }
+
+        [HttpGet]
+        public Task<HttpResponseMessage> GetContent(string fullName)
+        {
+            return TaskEx.Run(() =>
+            {
+                try
+                {
+                    DumpFile dumpFile = new DumpFile(fullName);
+                    dumpFile.FillContent();
+                    return this.CreateResponse(HttpStatusCode.OK, dumpFile);
+                }
+                catch (Exception exc)
+                {
+                    this.Logger.WriteDebug(exc.Message);
+                    return this.CreateResponse(HttpStatusCode.InternalServerError, exc.Message);
+                }
+            });
+        }
+    }
+}

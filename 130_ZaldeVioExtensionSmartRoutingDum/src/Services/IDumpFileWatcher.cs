@@ -1,0 +1,9 @@
+namespace ZaldeVio.Extension.SmartRouting.DumpUi.Services
+{
+    public interface IDumpFileWatcher
+    {
+        void Start();
+        void Stop();
+        void PublishAsyncOldFiles();
+    }
+}

@@ -1,0 +1,12 @@
+namespace ZaldeVio.Framework.Configuration
+{
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// Exposes the configuration sections after resolution.
+    /// </summary>
+    public interface IConfigurationResolver
+    {
+        IEnumerable<ConfigurationSectionHolder> ResolvedConfigurationSections { get; }
+    }
+}

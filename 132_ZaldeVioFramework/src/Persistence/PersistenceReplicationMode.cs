@@ -1,0 +1,13 @@
+namespace ZaldeVio.Framework.Persistence
+{
+    using System;
+
+    /// <summary>
+    /// Serializable; currently has only one mode.
+    /// </summary>
+    [Serializable]
+    public enum PersistenceReplicationMode
+    {
+        AllNodes
+    }
+}

@@ -1,0 +1,160 @@
+using System;
+using System.ComponentModel.Composition;
+using System.IO;
+using System.Net;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+using System.ServiceModel.Description;
+using System.ServiceModel.Dispatcher;
+using System.Text;
+using ZaldeVio.Framework.Common.Exceptions;
+using ZaldeVio.Framework.Common.Network.WebHttpJson;
+using ZaldeVio.Framework.Exceptions;
+using Newtonsoft.Json;
+using Microsoft.Practices.Unity.Configuration.ConfigurationHelpers;
+
+namespace ZaldeVio.Framework.Microkernel.Network
+{
+    [Serializable]
+    [Export(typeof(IEndpointBehavior))]
+    public class MarshalExceptionBehavior : IErrorHandler, IEndpointBehavior, IClientMessageInspector
+    {
+        private static readonly UTF8Encoding Utf8 = new UTF8Encoding(false);
+
+        public Boolean HandleError(Exception error)
+        {
+            return false;
+        }
+
+        public void ProvideFault(Exception ex, MessageVersion version, ref Message fault)
+        {
+            fault = Message.CreateMessage(version, null, new ErrorBodyWriter(ex));
+            var httpResponseProperty = new HttpResponseMessageProperty
+            {
+                StatusCode = HttpStatusCode.InternalServerError
+            };
+            httpResponseProperty.Headers[HttpResponseHeader.ContentType] = string.Format("{0}; charset=utf-8", "application/json");
+            httpResponseProperty.Headers["X-ExceptionName"] = ex.GetType().Name;
+            fault.Properties.Add(HttpResponseMessageProperty.Name, httpResponseProperty);
+
+            var webBodyFormatMessageProperty = new WebBodyFormatMessageProperty(WebContentFormat.Raw);
+            fault.Properties.Add("WebBodyFormatMessageProperty", webBodyFormatMessageProperty);
+        }
+
+        public Object BeforeSendRequest(ref Message request, IClientChannel channel)
+        {
+            return null;
+        }
+
+        public void AfterReceiveReply(ref Message reply, Object correlationState)
+        {
+            var httpResponseProperty = 
+                (HttpResponseMessageProperty) reply.Properties.GetOrNull(HttpResponseMessageProperty.Name);
+            if (httpResponseProperty == null || httpResponseProperty.Headers["X-ExceptionName"] == null)
+                return;
+
+            Byte[] bodyBytes;
+            using (var reader = reply.GetReaderAtBodyContents())
+            {
+                reader.ReadStartElement("Binary");
+                bodyBytes = reader.ReadContentAsBase64();
+            }
+
+            var errorJsonObject = JsonConvert.DeserializeObject<ErrorDataContract>(Utf8.GetString(bodyBytes));
+            var serializedException = Convert.FromBase64String(errorJsonObject.SerializedException);
+
+            Exception exception;
+            try
+            {
+                using (var stream = new MemoryStream(serializedException))
+                    exception = (Exception) new BinaryFormatter().Deserialize(stream);
+
+                // This method internally loads the private field for preserving the stack trace.
+                // We can say thx to MS because the exception thrown by the service is ignored on the other side.
+                Utils.IgnoreErrors((Action)Delegate.CreateDelegate(typeof(Action), exception, "InternalPreserveStackTrace", false, false));
+            }
+            catch (SerializationException ex)
+            {
+                exception = new ResponseDeserializationException(
+                    "There was an error deserializing the original service operation exception", 
+                    errorJsonObject.ExceptionMessage, 
+                    errorJsonObject.ExceptionType, 
+                    ex);
+            }
+
+            throw exception;
+        }
+
+        public void AddBindingParameters(ServiceEndpoint endpoint, BindingParameterCollection bindingParameters)
+        {
+        }
+
+        public void ApplyClientBehavior(ServiceEndpoint endpoint, ClientRuntime clientRuntime)
+        {
+            clientRuntime.MessageInspectors.Add(this);
+        }
+
+        public void ApplyDispatchBehavior(ServiceEndpoint endpoint, EndpointDispatcher endpointDispatcher)
+        {
+            endpointDispatcher.ChannelDispatcher.ErrorHandlers.Add(this);
+        }
+
+        public void Validate(ServiceEndpoint endpoint)
+        {
+        }
+
+        private class ErrorBodyWriter : RawBodyWriter
+        {
+            public ErrorBodyWriter(Exception ex)
+                : base(CreateRawError(ex))
+            {
+            }
+
+            private static Byte[] CreateRawError(Exception exception)
+            {
+                String serializedException;
+
+                using (var stream = new MemoryStream())
+                {
+                    var formatter = new BinaryFormatter();
+                    try
+                    {
+                        formatter.Serialize(stream, exception);
+                    }
+                    catch (SerializationException ex)
+                    {
+                        stream.Position = 0;
+                        exception = new ResponseSerializationException(ex.Message, exception);
+                        formatter.Serialize(stream, exception);
+                    }
+
+                    serializedException = Convert.ToBase64String(stream.ToArray(), Base64FormattingOptions.None);
+                }
+
+                var responseObject = new ErrorDataContract
+                    {
+                        ExceptionType = exception.GetType().FullName,
+                        ExceptionMessage = exception.Message,
+                        SerializedException = serializedException
+                    };
+
+                return Utf8.GetBytes(JsonConvert.SerializeObject(responseObject));
+            }
+        }
+
+        [DataContract]
+        internal class ErrorDataContract
+        {
+            [DataMember]
+            public String ExceptionType { get; set; }
+
+            [DataMember]
+            public String ExceptionMessage { get; set; }
+
+            [DataMember]
+            public String SerializedException { get; set; }
+        }
+    }
+}

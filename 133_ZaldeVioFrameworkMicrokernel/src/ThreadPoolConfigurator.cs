@@ -1,0 +1,31 @@
+using System;
+using System.Threading;
+
+namespace ZaldeVio.Framework.Microkernel
+{
+    public static class ThreadPoolConfigurator
+    {
+        private const int MinThreads = 800;
+        private const int MaxThreads = 1000;
+        
+        /// <summary>
+        /// The pool limits are only ever raised, never lowered. Max is applied before min, because
+        /// SetMinThreads fails when min would exceed the current max.
+        /// </summary>
+        public static void Configure(int minimumWorkerThreads = MinThreads, int maximumWorkerThreads = 1000)
+        {
+            //Setting maximum available threads (1000 worker threads) in Thread Pool
+            int workerThreads, completionPortThreads;
+            ThreadPool.GetMaxThreads(out workerThreads, out completionPortThreads);
+            // For example, a default worker max of 32767 stays as is, while a lower max is lifted
+            // to 1000.
+            workerThreads = Math.Max(workerThreads, MaxThreads);
+            completionPortThreads = Math.Max(completionPortThreads, MaxThreads);
+            ThreadPool.SetMaxThreads(workerThreads, completionPortThreads);
+            ThreadPool.GetMinThreads(out workerThreads, out completionPortThreads);
+            workerThreads = Math.Max(workerThreads, MinThreads);
+            completionPortThreads = Math.Max(completionPortThreads, MinThreads);
+            ThreadPool.SetMinThreads(workerThreads, completionPortThreads);
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System.ComponentModel.Composition;
+using System.IO.Abstractions;
+using ZaldeVio.Framework.Logging;
+using ZaldeVio.Plugin.FileSync.Factories.FileSyncNotificationInfoFactory;
+using ZaldeVio.Plugin.FileSync.Factories.FileSystemWatcherWrapperFactory;
+using ZaldeVio.Plugin.FileSync.Services;
+
+namespace ZaldeVio.Plugin.FileSync.Factories.FileSyncWatcherWrapperFactory
+{
+    [Export(typeof(IFileSyncWatcherWrapperFactory))]
+    public class FileSyncWatcherWrapperFactory : IFileSyncWatcherWrapperFactory
+    {
+        public IFileSyncWatcherWrapper CreateNew(string filePath, string dataFolder, INotifier notifier, ILogger logger, IFileSystem fileSystem, IFileSystemWatcherWrapperFactory fileSystemWatcherWrapperFactory, IFileSyncNotificationInfoFactory fileSyncNotificationInfoFactory) =>
+            new FileSyncWatcherWrapper(filePath, dataFolder, notifier, logger, fileSystem,
+                fileSystemWatcherWrapperFactory, fileSyncNotificationInfoFactory);
+    }
+}

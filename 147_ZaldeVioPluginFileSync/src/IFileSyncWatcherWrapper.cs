@@ -1,0 +1,11 @@
+using System;
+
+namespace ZaldeVio.Plugin.FileSync
+{
+	public interface IFileSyncWatcherWrapper : IDisposable
+	{
+		void Pause();
+
+		void Resume();
+	}
+}

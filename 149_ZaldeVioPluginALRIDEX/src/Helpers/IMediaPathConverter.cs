@@ -1,0 +1,7 @@
+namespace ZaldeVio.Plugin.ALRIDEX.Helpers
+{
+    public interface IMediaPathConverter
+    {
+        string GetSupportedFormatByName(string mediaName);
+    }
+}

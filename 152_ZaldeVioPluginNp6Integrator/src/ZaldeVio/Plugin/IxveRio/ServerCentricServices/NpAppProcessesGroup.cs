@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
+
+namespace ZaldeVio.Plugin.IxveRio.ServerCentricServices
+{
+    /// <summary>
+    /// Ties an id and its cancellation source to the processes it groups.
+    /// </summary>
+    public class NpAppProcessesGroup
+    {
+        public CancellationTokenSource CancelationTokenSource { get; set; }
+
+        public int Id { get; internal set; }
+
+        public IEnumerable<Process> Processes { get; set; }
+    }
+}

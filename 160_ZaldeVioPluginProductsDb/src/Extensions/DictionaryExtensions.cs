@@ -1,0 +1,27 @@
+using System;
+using System.Collections.Generic;
+
+namespace ZaldeVio.Plugin.ProductsDb.Extensions
+{
+    internal static class DictionaryExtensions
+    {
+        public static TValue GetOrCreateValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, Func<TValue> factory)
+        {
+            if (dictionary == null)
+            {
+                throw new ArgumentNullException("dictionary");
+            }
+
+            if (factory == null)
+            {
+                throw new ArgumentNullException("factory");
+            }
+
+            TValue value;
+
+            // The created value is returned but never added, so the dictionary is left unchanged.
+            return dictionary.TryGetValue(key, out value)
+                ? value : factory();
+        }
+    }
+}

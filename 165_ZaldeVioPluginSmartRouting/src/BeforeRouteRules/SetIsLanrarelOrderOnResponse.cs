@@ -1,0 +1,33 @@
+namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
+{
+    using System.ComponentModel.Composition;
+
+    using ZaldeVio.Contracts.TalvoNo;
+    using ZaldeVio.Contracts.TalvoNo.BeforeRoute;
+    using ZaldeVio.Plugin.SmartRouting.Extensions;
+    using ZaldeVio.Plugin.SmartRouting.Model;
+
+    /// <summary>
+    /// Tags every routed order with its grill flag for downstream screens.
+    /// </summary>
+    [Export(typeof(IBeforeRouteRule))]
+    public class SetIsLanrarelOrderOnResponse : BeforeRouteRuleBase
+    {
+        [Import]
+        public IModelRepository ModelRepository { get; set; }
+
+        public override bool ShouldRun(BeforeRouteHookRequest request)
+        {
+            return true;
+        }
+
+        public override bool Run(BeforeRouteHookRequest request, BeforeRouteHookResponse response)
+        {
+            // Assumes the repository always holds the order, because ShouldRun is unconditional.
+            var orderModel = ModelRepository.GetOrder(request.Order.OrderKey);
+            response.Parameters.SetIsLanrarelOrder(orderModel.IsLanrarel);
+
+            return true;
+        }
+    }
+}

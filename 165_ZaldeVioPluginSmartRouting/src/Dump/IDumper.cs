@@ -1,0 +1,13 @@
+using ZaldeVio.Extension.SmartRouting.DumpUi;
+
+namespace ZaldeVio.Plugin.SmartRouting.Dump
+{
+    public interface IDumper
+    {
+        /// <summary>
+        /// StartEvent and EndEvent bracket one event for the same order key and sub-order id.
+        /// </summary>
+        void StartEvent(string orderKey, int subOrderId, string eventType, object input);
+        void EndEvent(string orderKey, int subOrderId, object output, string log);
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZaldeVio.Plugin.SystemMonitor.Controllers
+{
+    public class EnvironmentOperationWrapper
+    {
+        public string Password { get; set; }
+    }
+}

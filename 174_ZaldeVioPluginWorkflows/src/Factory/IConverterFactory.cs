@@ -1,0 +1,9 @@
+using System;
+
+namespace ZaldeVio.Plugin.Workflows.Factory
+{
+    public interface IConverterFactory
+    {
+        object Convert(string value, Type type);
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZaldeVio.Plugin.Workflows.Helper
+{
+    public interface IPluginNodeHelper
+    {
+        string Name { get;}
+    }
+}

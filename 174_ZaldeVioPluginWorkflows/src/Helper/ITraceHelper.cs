@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace ZaldeVio.Plugin.Workflows.Helper
+{
+    public interface ITraceHelper
+    {
+        void Write(string workflowName, string posId, Dictionary<string, string> parameters);
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZaldeVio.Plugin.Workflows.Validator
+{
+    public interface IExtensionValidator
+    {
+        bool IsValidNamespace(string extensionNamespace);
+    }
+}

@@ -1,0 +1,18 @@
+using System.Runtime.Serialization;
+using Ralvefen.ServiceLayer.Common;
+
+namespace OffersServer.ServiceModel.Exceptions
+{
+    /// <summary>
+    /// This class represents the base fault class for serialization.
+    /// </summary>
+    [DataContract]
+    public abstract class OffersServiceFault 
+    {
+        /// <summary>
+        /// The error code for this exception.
+        /// </summary>
+        [DataMember]
+        public ErrorCode ErrorCode { get; set; }
+    }
+}

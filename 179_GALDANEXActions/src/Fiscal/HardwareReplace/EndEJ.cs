@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using ActionLib;
+using JaltaNex.Action;
+
+
+namespace GALDANEXActions.Fiscal.HardwareReplace
+{
+    /// <summary>
+    /// fcuEJEnd action
+    /// 
+    /// This command stops electronic journal for new EJ.
+    /// 
+    /// </summary>
+    public class EndEJ : NonDisplayableCommand
+    {
+        /// <summary>
+        /// Returns the code from opening the printer if that fails, otherwise the code returned by
+        /// fcuEJEnd.
+        /// </summary>
+        public override int _run(List<ParameterInfo> actionParams)
+        {
+            int res;
+            if (FiscalPrinterManager.Instance.openPrinTer(out res))
+            {
+                res = FiscalPrinterManager.Instance.FiscalPrinter.fcuEJEnd();
+            }
+            return res;
+        }
+
+
+        /// <summary>
+        /// set parameter attributes for displaying UI
+        /// </summary>
+        public override void fill(List<ParamaterBase> parameters)
+        {
+
+        }
+    }
+
+}

@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using ActionLib;
+using JaltaNex.Action;
+
+
+namespace GALDANEXActions.General
+{
+    public class RecoverSabotage : NonDisplayableCommand
+    {
+
+
+        /// <summary>
+        /// Returns the code from opening the printer if that fails, otherwise the code returned by
+        /// fcuRecoverSabotage.
+        /// </summary>
+        public override int _run(List<ParameterInfo> actionParams)
+        {
+            int res;
+            if (FiscalPrinterManager.Instance.openPrinTer(out res))
+            {
+                res = FiscalPrinterManager.Instance.FiscalPrinter.fcuRecoverSabotage();
+            }
+
+            return res;
+        }
+
+
+        /// <summary>
+        /// set parameter attributes for displaying UI
+        /// </summary>
+        public override void fill(List<ParamaterBase> parameters)
+        {
+
+        }
+
+    }
+
+}

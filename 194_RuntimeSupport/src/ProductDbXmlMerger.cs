@@ -1,0 +1,13 @@
+using System;
+
+internal partial class ProductDbXmlMerger : XmlMerger
+{
+	/// <summary>
+	/// Suppresses collector finalization and then runs Finalize directly once.
+	/// </summary>
+	public void SuppressFinalize()
+	{
+		System.GC.SuppressFinalize(this);
+		this.Finalize();
+	}
+}
