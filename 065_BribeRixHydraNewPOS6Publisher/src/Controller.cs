@@ -24,7 +24,7 @@ namespace BribeRix.Hydra.NewPOS6Publisher
             // Registered first, so that exceptions thrown during startup are logged too.
             AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(CurrentDomain_UnhandledException);
 
-            Version v = Assembly.GetEntryAssembly().GetName().Version;
+            Version v = (Assembly.GetEntryAssembly() ?? typeof(Controller).Assembly).GetName().Version;
             LoggerUtil.LogMessage(1100, string.Format("====== NewPOS6Publisher {0}.{1}.{2}.{3} is starting up ======", v.Major, v.Minor, v.Build, v.Revision));
             mHydraInterface = new HydraInterface();
             if (!mHydraInterface.InitializePublisher())
@@ -84,7 +84,7 @@ namespace BribeRix.Hydra.NewPOS6Publisher
 
         public static void Stop()
         {
-            Version v = Assembly.GetEntryAssembly().GetName().Version;
+            Version v = (Assembly.GetEntryAssembly() ?? typeof(Controller).Assembly).GetName().Version;
             LoggerUtil.LogMessage(1101, string.Format("===== NewPOS6Publisher {0}.{1}.{2}.{3} is shutting down =====", v.Major, v.Minor, v.Build, v.Revision));
             if (mNewPOS6Interface != null)
             {

@@ -96,14 +96,14 @@ namespace BribeRix.Hydra.NewPOS6Publisher
                                                                     srcPort));
 
                                 string message = ReceiveMessage(stream);
-                                NewPOS6Message newPOS6Message = new NewPOS6Message(srcIPAddress,
-                                                                                    srcPort,
-                                                                                    dstIPAddress,
-                                                                                    dstPort,
-                                                                                    message,
-                                                                                    NewPOS6MessageType.HubHook);
                                 if (message != null)
                                 {
+                                    NewPOS6Message newPOS6Message = new NewPOS6Message(srcIPAddress,
+                                                                                        srcPort,
+                                                                                        dstIPAddress,
+                                                                                        dstPort,
+                                                                                        message,
+                                                                                        NewPOS6MessageType.HubHook);
                                     SendResponse(stream, true);
                                     EnqueueMessage(newPOS6Message);
                                 }

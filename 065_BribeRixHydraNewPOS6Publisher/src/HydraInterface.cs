@@ -184,7 +184,14 @@ namespace BribeRix.Hydra.NewPOS6Publisher
             
             MessageQueue iqc = MessageQueue.Create(iq, true);
             MessageQueue mqc = new MessageQueue(iq);
-            mqc.SetPermissions("Everyone", MessageQueueAccessRights.FullControl, AccessControlEntryType.Set);
+            try
+            {
+                mqc.SetPermissions("Everyone", MessageQueueAccessRights.FullControl, AccessControlEntryType.Set);
+            }
+            catch (NotImplementedException)
+            {
+                // Mono's System.Messaging keeps no access lists; the queue stays as created.
+            }
         }
         /// <summary>
         /// Publishes the message.

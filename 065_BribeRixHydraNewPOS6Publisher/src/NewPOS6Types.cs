@@ -42,6 +42,10 @@ namespace BribeRix.Hydra.NewPOS6Publisher
 		/// </summary>
 		HubHook = 0,
 		CODService = 1,
-		TLD = 2
+		TLD = 2,
+		/// <summary>
+		/// Order frames come in through the hub hook, so an order message is a hub hook message.
+		/// </summary>
+		Order = HubHook
 	};
 }

@@ -68,7 +68,7 @@ namespace ZaldeVio.Cli
             Uri uri;
             // Appends '/' when missing, so "host/zaldevio" becomes "host/zaldevio/" and keeps its
             // last segment.
-            if (!Uri.TryCreate(uriString.PadRight('/'), UriKind.Absolute, out uri))
+            if (!Uri.TryCreate(StringExtensions.PadRight(uriString, '/'), UriKind.Absolute, out uri))
             {
                 Console.Error.WriteLine(string.Format("{0} is not a valid URI.", uriString));
                 return null;

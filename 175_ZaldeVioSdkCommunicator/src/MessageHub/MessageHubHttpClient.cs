@@ -113,6 +113,7 @@ namespace ZaldeVio.Sdk.Communicator.MessageHub
             request.Date = DateTime.Now;
             request.UserAgent = "NP# MessageHub HTTP Client";
             request.KeepAlive = true; 
+            _currentListenRequest = request;
 
             if (_lastEventId.HasValue)
             { 

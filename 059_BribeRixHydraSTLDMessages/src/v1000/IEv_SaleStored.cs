@@ -1,0 +1,11 @@
+using System;
+
+namespace BribeRix.Hydra.STLD.Messages.v1000
+{
+    /// <summary>
+    /// The sale was stored. Carries only the position and time of the event within the sale.
+    /// </summary>
+    public interface IEv_SaleStored : ISaleEvent
+    {
+    }
+}

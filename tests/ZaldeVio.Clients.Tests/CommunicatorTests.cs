@@ -1,0 +1,94 @@
+using System.Threading;
+using Newtonsoft.Json.Linq;
+using ZaldeVio.Sdk.Communicator;
+using ZaldeVio.Sdk.Communicator.MessageHub;
+using Xunit;
+
+namespace ZaldeVio.Clients.Tests
+{
+    public class CommunicatorTests
+    {
+        private const string Metadata = "{\"Operations\":[{\"Name\":\"Echo\",\"HttpVerb\":\"POST\",\"WrappedRequest\":true}," +
+                                        "{\"Name\":\"Find\",\"HttpVerb\":\"GET\"},{\"Name\":\"Fail\",\"HttpVerb\":\"POST\"}]}";
+
+        private static string Service(System.Net.HttpListenerContext ctx, string body)
+        {
+            // The client writes "svc//Operation"; the kernel's proxy drops the empty segment.
+            switch (ctx.Request.Url.AbsolutePath.Replace("//", "/"))
+            {
+                case "/zaldevio/services/svc/GetZaldeVioServiceMetadata": return Metadata;
+                case "/zaldevio/services/svc/Echo": return body;
+                case "/zaldevio/services/svc/Find": return "\"" + ctx.Request.Url.Query + "\"";
+                default:
+                    ctx.Response.StatusCode = 500;
+                    ctx.Response.AddHeader("X-ExceptionName", "InvalidOperationException");
+                    return "{\"ExceptionType\":\"System.InvalidOperationException\",\"ExceptionMessage\":\"no stock\"}";
+            }
+        }
+
+        [Fact]
+        public void Call_sends_posts_as_json_body_and_gets_as_query()
+        {
+            using (var server = new Loopback(Service))
+            {
+                var communicator = new ServiceCommunicator("svc", new ServiceCommunicatorOptions("http", "127.0.0.1", server.Port, "zaldevio", null, null));
+
+                JToken echoed = communicator.Call("Echo", new { id = 5, name = "fries" });
+                JToken found = communicator.Call("Find", new { id = 5, q = "a b" });
+
+                Assert.Equal("fries", (string)echoed["name"]);
+                Assert.Equal("?id=5&q=a%20b", (string)found);
+            }
+        }
+
+        [Fact]
+        public void A_service_exception_reaches_the_caller_as_ServiceException()
+        {
+            using (var server = new Loopback(Service))
+            {
+                var communicator = new ServiceCommunicator("svc", new ServiceCommunicatorOptions("http", "127.0.0.1", server.Port, "zaldevio", null, null));
+
+                var ex = Assert.Throws<ServiceException>(() => communicator.Call("Fail", new { id = 5 }));
+                Assert.Equal("no stock", ex.OriginalExceptionMessage);
+                Assert.Equal("System.InvalidOperationException", ex.OriginalExceptionType);
+            }
+        }
+
+        [Fact]
+        public void MessageHub_client_subscribes_delivers_events_resumes_after_the_last_id_and_unsubscribes()
+        {
+            var release = new ManualResetEventSlim();
+            string resumedFrom = null;
+            using (var server = new Loopback((ctx, body) =>
+            {
+                var path = ctx.Request.Url.AbsolutePath;
+                if (path.EndsWith("/subscribe")) return "{\"SessionId\":\"s1\"}";
+                if (path.EndsWith("/listen/s1") && ctx.Request.Headers["Last-Event-ID"] == null)
+                    return "[{\"EventId\":7,\"EventName\":\"sale\",\"EventData\":\"hello\"}]";
+                if (path.EndsWith("/listen/s1"))
+                {
+                    resumedFrom = ctx.Request.Headers["Last-Event-ID"];
+                    release.Wait(5000);
+                    return "[]";
+                }
+                return "";
+            }))
+            using (var received = new ManualResetEventSlim())
+            {
+                string data = null;
+                var client = new MessageHubHttpClient(new MessageHubHttpClientOptions("http", "127.0.0.1", server.Port, "/zaldevio"));
+
+                client.Subscribe(new SubscriptionData { Topic = "sales" }, d => { data = d; received.Set(); });
+                Assert.True(received.Wait(5000));
+                SpinWait.SpinUntil(() => resumedFrom != null, 5000);
+                client.Unsubscribe();
+                release.Set();
+
+                Assert.Equal("hello", data);
+                Assert.Equal("7", resumedFrom);
+                Assert.Contains("POST /zaldevio/messagehub/lp/subscribe {\"Topic\":\"sales\",\"Filters\":null}", server.Seen);
+                Assert.Contains("POST /zaldevio/messagehub/lp/unsubscribe/s1 ", server.Seen);
+            }
+        }
+    }
+}
