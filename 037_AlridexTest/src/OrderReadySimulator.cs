@@ -42,7 +42,7 @@ namespace Alridex.Test
                 // arguments still differ in SendTime.
                 msg.SendTime = DateTime.Now;
                 msg.OrderState = orderState;
-                msg.OrderIdentifier = orderState;
+                msg.OrderIdentifier = displayOrderNumber;
                 msg.OrderKey = orderKey;
             return msg;
         }

@@ -29,6 +29,10 @@ namespace Alridex.Utils
         }
         public IEnumerable<ORBMessage> OrderReadyMessages;
         public IEnumerable<ORBMessage> OrderServedMessages;
+        // The held orders with their amounts and items, and the monitor alias (ALRIDEXInfo/QUE),
+        // for the customer monitor.
+        public List<AlridexMessage> OrderHeld;
+        public string assemblyMonitorIdentifier;
         public string Payload;
         private string _token;
         public string strType = "";

@@ -222,6 +222,31 @@ namespace Alridex.Utils
             return orbMessage;
         }
 
+        private static string AttributeValue(XElement xElement, string name)
+        {
+            var attr = xElement.Attribute(name);
+            return attr != null ? attr.Value : "";
+        }
+
+        private AlridexMessage ToAlridexMessage(XElement xOrder)
+        {
+            return new AlridexMessage
+            {
+                TotalAmount = AttributeValue(xOrder, "totalAmount"),
+                TotalTax = AttributeValue(xOrder, "totalTax"),
+                Total = AttributeValue(xOrder, "total"),
+                Items = xOrder.Elements("Item").Select(xItem => new AlridexMessageItem
+                {
+                    Qty = AttributeValue(xItem, "qty"),
+                    Name = AttributeValue(xItem, "name"),
+                    Level = AttributeValue(xItem, "level"),
+                    // Modifier lines carry type "Grill" and their kind (ADD, NO, ...) in grillType.
+                    IsGrill = AttributeValue(xItem, "type") == "Grill",
+                    GrillType = AttributeValue(xItem, "grillType")
+                }).ToList()
+            };
+        }
+
         /// <summary>
         /// Parse the HOME command and extract the orders to show in the monitor
         /// </summary>
@@ -241,6 +266,7 @@ namespace Alridex.Utils
                     XAttribute attr = null;
                     assemblyMonitorIdentifier = (attr = xQueAlias.Attribute("alias")) != null ? attr.Value : "";
                 }
+                cmd.assemblyMonitorIdentifier = assemblyMonitorIdentifier;
 
                 var updateOrdersXNode = node.XPathSelectElement("./ALRIDEX/Orders/UnservedOrders");
                 if (updateOrdersXNode != null)
@@ -259,6 +285,7 @@ namespace Alridex.Utils
                     var heldOrders = heldOrdersXNode.Elements("Order").Select(o =>
                         ToOrbMessage(o, assemblyMonitorIdentifier)
                     );
+                    cmd.OrderHeld = heldOrdersXNode.Elements("Order").Select(ToAlridexMessage).ToList();
                     // Held orders are appended after unserved ones and shown as ready orders too.
                     cmd.OrderReadyMessages = cmd.OrderReadyMessages != null
                         ? cmd.OrderReadyMessages.Concat(heldOrders)

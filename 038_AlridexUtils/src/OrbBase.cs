@@ -127,7 +127,7 @@ namespace Alridex.Utils
                         _OutputDir = _DataDir.Substring(indexOutput + OutputDirParameter.Length, _DataDir.Length - (indexOutput + OutputDirParameter.Length));
                         if (_OutputDir.EndsWith("\""))
                         {
-                            _OutputDir.Remove(_OutputDir.Length - 1);
+                            _OutputDir = _OutputDir.Remove(_OutputDir.Length - 1);
                         }
                     }
                 }
@@ -220,7 +220,7 @@ namespace Alridex.Utils
                     {
                         // Invoke blocks until the handlers finish on the UI thread, so commands
                         // are handled strictly one after another.
-                        dispatcher.Invoke(delegate
+                        InvokeOnDispatcher(delegate
                         {
                             foreach (CommandMessage msg in msgs)
                             {
@@ -270,6 +270,28 @@ namespace Alridex.Utils
                     disconnectListener = true;
                 }
             }
+        }
+
+        /// <summary>
+        /// Runs the action on the dispatcher thread and waits for it, like Dispatcher.Invoke at Send
+        /// priority; an exception is thrown again here. Mono's WindowsBase only queues (BeginInvoke)
+        /// and never returns from a cross-thread Invoke.
+        /// </summary>
+        private void InvokeOnDispatcher(Action action)
+        {
+            Exception error = null;
+            using (var done = new ManualResetEvent(false))
+            {
+                dispatcher.BeginInvoke(DispatcherPriority.Send, (Action)delegate
+                {
+                    try { action(); }
+                    catch (Exception e) { error = e; }
+                    finally { done.Set(); }
+                });
+                done.WaitOne();
+            }
+            if (error != null)
+                throw error;
         }
 
         /// <summary>

@@ -16,7 +16,7 @@ using System.Globalization;
 
 namespace Alridex.Utils
 {
-    public class Util
+    public static class Util
     {
         private static readonly talderoModule log = new talderoModule(talderoModule.ModuleCode.MODULE_ALRIDEX_COMMON);
         public static readonly CultureInfo HARD_CODED_CULTURE_INFO = System.Globalization.CultureInfo.CreateSpecificCulture("en-US");
@@ -82,7 +82,7 @@ namespace Alridex.Utils
         /// null. A missing entry or an error returns a BitmapImage that was never initialised, not
         /// null.
         /// </summary>
-        public static BitmapImage BitmapImageZip(string source)
+        public static BitmapImage BitmapImageZip(this string source)
         {
             if (source.Length == 0)
                 return null;
@@ -118,6 +118,35 @@ namespace Alridex.Utils
                 log.Error(String.Format("Fail to load image {0} from file {1}. Error: {2}", source, zipImageFileName, e.Message));
             }
             return (bi);
+        }
+        /// <summary>
+        /// The same archive entry as a WinForms bitmap. An empty source, a missing entry or an
+        /// error returns null.
+        /// </summary>
+        public static Bitmap BitmapZip(string source)
+        {
+            if (source.Length == 0)
+                return null;
+            try
+            {
+                using (ZipFile zipImageFile = new ZipFile(Util.zipImageFileName))
+                {
+                    ZipEntry zipEntryImage = zipImageFile[source];
+                    if (zipEntryImage != null)
+                    {
+                        MemoryStream memoryImageContents = new MemoryStream();
+                        zipEntryImage.Extract(memoryImageContents);
+                        memoryImageContents.Position = 0;
+                        return new Bitmap(memoryImageContents);
+                    }
+                }
+                log.Error(String.Format("Fail to load image {0} from file {1}", source, zipImageFileName));
+            }
+            catch (Exception e)
+            {
+                log.Error(String.Format("Fail to load image {0} from file {1}. Error: {2}", source, zipImageFileName, e.Message));
+            }
+            return null;
         }
         /// <summary>
         /// Returns the original string when it parses as an Int32, otherwise the default. Values

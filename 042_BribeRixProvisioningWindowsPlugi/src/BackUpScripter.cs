@@ -5,7 +5,6 @@ using BribeRix.Provisioning.Portable.Core.Xml;
 using BribeRix.Provisioning.Windows.Shared.Scripting;
 using BribeRix.Provisioning.Windows.Shared.ViewModels;
 using BribeRix.Provisioning.Windows.Plugins.BackUp.Xml;
-using BribeRix.Provisioning.Windows.Shared.Xml;
 using BribeRix.Provisioning.Windows.Shared.Util;
 
 namespace BribeRix.Provisioning.Windows.Plugins.BackUp

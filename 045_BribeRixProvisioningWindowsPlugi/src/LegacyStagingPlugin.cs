@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using BribeRix.Provisioning.Portable.Core;
-using BribeRix.Provisioning.Portable.Core.Extensions;
 using BribeRix.Provisioning.Portable.Core.Interfaces;
 using BribeRix.Provisioning.Portable.Core.Xml;
 using BribeRix.Provisioning.Windows.Plugins.LegacyStaging.Controls;
@@ -43,12 +42,12 @@ namespace BribeRix.Provisioning.Windows.Plugins.LegacyStaging
 
         public PlatformType GetUserInterfacePlatformType()
         {
-            return PlatformType.Window;
+            return PlatformType.Windows;
         }
 
         public PlatformType GetTargetPlatformType()
         {
-            return PlatformType.Window;
+            return PlatformType.Windows;
         }
 
         public bool CanScript()

@@ -269,7 +269,7 @@ namespace Alridex.CMS
                 this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             }
 
-            if (settings.ShowCursor)
+            if (settings.ShowMouseCursor)
             {
                 Cursor.Show();
             }
@@ -297,7 +297,7 @@ namespace Alridex.CMS
             string imageFile = this._cmsController.GetPropertyValueString("heldCustomerImage", "");
             if (imageFile.Length > 0)
             {
-                System.Drawing.Bitmap image = Alridex.Utils.Util.BitmapImageZip(imageFile);
+                System.Drawing.Bitmap image = Alridex.Utils.Util.BitmapZip(imageFile);
                 if (image.Width > 0)
                 {
                     this.ImageBox.Image = image;
@@ -316,43 +316,43 @@ namespace Alridex.CMS
             string noImageFile = this._cmsController.GetPropertyValueString("noGrillImage", "");
             if (noImageFile.Length > 0)
             {
-                this._imageNoGrill = Alridex.Utils.Util.BitmapImageZip(noImageFile);
+                this._imageNoGrill = Alridex.Utils.Util.BitmapZip(noImageFile);
             }
 
             string addImageFile = this._cmsController.GetPropertyValueString("addGrillImage", "");
             if (addImageFile.Length > 0)
             {
-                this._imageAddGrill = Alridex.Utils.Util.BitmapImageZip(addImageFile);
+                this._imageAddGrill = Alridex.Utils.Util.BitmapZip(addImageFile);
             }
 
             string extraImageFile = this._cmsController.GetPropertyValueString("extraGrillImage", "");
             if (extraImageFile.Length > 0)
             {
-                this._imageExtraGrill = Alridex.Utils.Util.BitmapImageZip(extraImageFile);
+                this._imageExtraGrill = Alridex.Utils.Util.BitmapZip(extraImageFile);
             }
 
             string onlyImageFile = this._cmsController.GetPropertyValueString("onlyGrillImage", "");
             if (onlyImageFile.Length > 0)
             {
-                this._imageOnlyGrill = Alridex.Utils.Util.BitmapImageZip(onlyImageFile);
+                this._imageOnlyGrill = Alridex.Utils.Util.BitmapZip(onlyImageFile);
             }
 
             string lightImageFile = this._cmsController.GetPropertyValueString("lightGrillImage", "");
             if (lightImageFile.Length > 0)
             {
-                this._imageLightGrill = Alridex.Utils.Util.BitmapImageZip(lightImageFile);
+                this._imageLightGrill = Alridex.Utils.Util.BitmapZip(lightImageFile);
             }
 
             string subImageFile = this._cmsController.GetPropertyValueString("subGrillImage", "");
             if (subImageFile.Length > 0)
             {
-                this._imageSubGrill = Alridex.Utils.Util.BitmapImageZip(subImageFile);
+                this._imageSubGrill = Alridex.Utils.Util.BitmapZip(subImageFile);
             }
 
             string plainImageFile = this._cmsController.GetPropertyValueString("plainGrillImage", "");
             if (plainImageFile.Length > 0)
             {
-                this._imagePlainGrill = Alridex.Utils.Util.BitmapImageZip(plainImageFile);
+                this._imagePlainGrill = Alridex.Utils.Util.BitmapZip(plainImageFile);
             }
 
             this.SubTotalText.Font = ConvertToFont(this._cmsController.GetPropertyValueString("heldCustomerSubTotalFont", "Arial-BOLD-50"));

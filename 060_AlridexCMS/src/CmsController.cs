@@ -50,6 +50,7 @@ namespace Alridex.CMS
                 Util.zipImageFileName = GetPropertyValueString("imagesSource", @"./images/repository.1024x768.zip");
 
                 CmsSettings cmsSettings = CmsSettings.Current;
+                cmsSettings.ShowTitleBar = GetPropertyValue<bool>("ShowTitleBar", "false");
 
                 if (onInit != null) onInit();
 
@@ -97,6 +98,11 @@ namespace Alridex.CMS
         { }
 
         public static CmsSettings Current = new CmsSettings();
+
+        /// <summary>
+        /// The window keeps a title bar and border; set from the INIT property ShowTitleBar.
+        /// </summary>
+        public bool ShowTitleBar { get; set; }
 
     }
 }

@@ -31,7 +31,17 @@ namespace taldero.Module
         public enum ModuleCode
         {
             NPREM_INIC = 0x10000,		/* Interface com o Sistema de Iniciação: Carga de modelos */
-            NPREM_ORB = 0x480000
+            NPREM_ORB = 0x480000,
+            // The Alridex display modules log under the ORB group.
+            Alridex = NPREM_ORB + 1,
+            MODULE_ALRIDEX_COMMON = NPREM_ORB + 2,
+            AlridexORB = NPREM_ORB + 3,
+            Orb = NPREM_ORB + 4,
+            orb = NPREM_ORB + 5,
+            VOCALORB = NPREM_ORB + 6,
+            MiniORB = NPREM_ORB + 7,
+            Dispatcher = NPREM_ORB + 8,
+            WSC = NPREM_ORB + 9
         }
         public enum LOG_ERRORS
         { 
@@ -117,8 +127,15 @@ namespace taldero.Module
         public static void talderoModuleFinalize()
         {
             // This does not clear hasInitialize, so later LogAll calls still reach the native
-            // library.
-            npLogFinalize();
+            // library. Without the native library there is nothing to finalize; this runs from
+            // finalizers at process exit, where the console is already closed.
+            try
+            {
+                npLogFinalize();
+            }
+            catch (DllNotFoundException)
+            {
+            }
         }
         /// <summary>
         /// Initializes the Modules Log API.

@@ -27,7 +27,7 @@ namespace ZaldeVio.Framework {
 		/// <param name="obj">The object used to invoke the method.</param>
 		/// <param name="parameters">Arguments for the invocation.</param>
 		/// <returns>The object returned by the invocation.</returns>
-		public static object InvokePreservingException(this MethodInfo method, object obj, object[] parameters) {
+		public static object InvokePreservingException(this MethodInfo method, object obj, params object[] parameters) {
 			try {
 				return method.Invoke(obj, parameters);
 			} catch (TargetInvocationException tiex) {

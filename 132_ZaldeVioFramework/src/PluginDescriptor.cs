@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ZaldeVio.Framework.Configuration;
 using ZaldeVio.Framework.PerfCounters.Internals;
 
 #endregion

@@ -16,7 +16,7 @@ namespace ZaldeVio.Framework
 		[DataMember(Name = "Minute")] private readonly byte _minute;
 		[DataMember(Name = "Second")] private readonly byte _second;
 
-		public Time(byte hour, byte minute, byte second)
+		public Time(byte hour, byte minute, byte second = 0)
 		{
 			if (hour > 23) throw new ArgumentOutOfRangeException("hour", hour, "hour cannot be greater than 23");
 			if (minute > 59) throw new ArgumentOutOfRangeException("minute", minute, "minute cannot be greater than 59");

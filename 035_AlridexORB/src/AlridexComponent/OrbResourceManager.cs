@@ -1,5 +1,4 @@
 using Alridex.ORB.MediaScheduler;
-using ORBLogic.Schedule;
 using System;
 using System.Linq;
 using System.Resources;

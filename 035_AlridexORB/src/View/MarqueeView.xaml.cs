@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using taldero.Modules.Common.Utils;
 using Alridex.ORB;
 
 namespace Alridex.ORB.View

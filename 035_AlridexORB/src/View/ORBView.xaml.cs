@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using taldero.Modules.Common.Utils;
 using Alridex.ORB;
 using System.Collections.ObjectModel;
 using Alridex.ORB.View.Column;

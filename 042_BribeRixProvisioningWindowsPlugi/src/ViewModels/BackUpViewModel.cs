@@ -8,7 +8,6 @@ using System;
 
 using log4net;
 using BribeRix.Provisioning.Windows.Shared.ViewModels;
-using BribeRix.Provisioning.Windows.Shared.Xml;
 using BribeRix.Provisioning.Windows.Plugins.BackUp.Xml;
 using BribeRix.Provisioning.Windows.Shared.Serializer;
 using BribeRix.Provisioning.Portable.Core.Xml;

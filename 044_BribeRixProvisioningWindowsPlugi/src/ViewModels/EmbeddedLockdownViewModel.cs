@@ -1,5 +1,4 @@
 using BribeRix.Provisioning.Portable.Core;
-using BribeRix.Provisioning.Portable.Core.Xml.Common;
 using BribeRix.Provisioning.Windows.Shared.ViewModels;
 
 namespace BribeRix.Provisioning.Windows.Plugins.EmbeddedLockdown.ViewModels

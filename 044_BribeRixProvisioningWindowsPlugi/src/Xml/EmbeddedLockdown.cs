@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using BribeRix.Provisioning.Portable.Core.Xml;
-using BribeRix.Provisioning.Portable.Core.Xml.Common;
 
 namespace BribeRix.Provisioning.Windows.Plugins.EmbeddedLockdown.Xml
 {

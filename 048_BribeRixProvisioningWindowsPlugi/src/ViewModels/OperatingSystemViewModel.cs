@@ -223,7 +223,7 @@ namespace BribeRix.Provisioning.Windows.Plugins.OperatingSystem.ViewModels
         {
             get
             {
-                var localMachineOperatingSystem = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion");
+                var localMachineOperatingSystem = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion");
                 if (localMachineOperatingSystem != null)
                 {
                     var productName = localMachineOperatingSystem.GetValue("ProductName");

@@ -5,7 +5,7 @@ using BribeRix.Provisioning.Portable.Core;
 using BribeRix.Provisioning.Portable.Core.Interfaces;
 using BribeRix.Provisioning.Portable.Core.Xml;
 using BribeRix.Provisioning.Windows.Plugins.User.Xml;
-using BribeRix.Provisioning.Windows.Shared.Commands;
+using BribeRix.Provisioning.Windows.Shared.Common;
 using BribeRix.Provisioning.Windows.Shared.ViewModels;
 using log4net;
 

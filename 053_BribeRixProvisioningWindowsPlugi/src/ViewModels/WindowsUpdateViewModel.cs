@@ -3,7 +3,6 @@ using System.Linq.Expressions;
 using System.ComponentModel;
 using BribeRix.Provisioning.Portable.Core.Xml;
 using BribeRix.Provisioning.Windows.Shared.ViewModels;
-using BribeRix.Provisioning.Windows.Shared.Extensions;
 using BribeRix.Provisioning.Windows.Plugins.WindowsUpdate.Xml;
 
 namespace BribeRix.Provisioning.Windows.Plugins.WindowsUpdate.ViewModels

@@ -21,7 +21,7 @@ namespace BribeRix.Provisioning.Windows.Plugins.Wireless.Controls
             InitializeComponent();
         }
 
-        public Result Load(object profile, Shared sharedData)
+        public Result Load(object profile, Portable.Core.Xml.Shared sharedData)
         {
             try
             {

@@ -77,13 +77,14 @@ namespace BribeRix.Provisioning.Windows.Shared.Scripting
                 using (var runspace = RunspaceFactory.CreateRunspace())
                 {
                     runspace.Open();
-                    using (var pipeline = runspace.CreatePipeline())
+                    using (var pipeline = System.Management.Automation.PowerShell.Create())
                     {
+                        pipeline.Runspace = runspace;
                         var command = new Command("Set-ExecutionPolicy");
                         command.Parameters.Add("-ExecutionPolicy", "Unrestricted");
                         command.Parameters.Add("-Scope", "LocalMachine");
                         command.Parameters.Add("-Force");
-                        pipeline.Commands.Add(command);
+                        pipeline.Commands.AddCommand(command);
                         pipeline.Invoke();
 
                         return new Result
@@ -117,13 +118,14 @@ namespace BribeRix.Provisioning.Windows.Shared.Scripting
                 using (var runspace = RunspaceFactory.CreateRunspace())
                 {
                     runspace.Open();
-                    using (var pipeline = runspace.CreatePipeline())
+                    using (var pipeline = System.Management.Automation.PowerShell.Create())
                     {
+                        pipeline.Runspace = runspace;
                         var command = new Command("Set-ExecutionPolicy");
                         command.Parameters.Add("-ExecutionPolicy", "Bypass");
                         command.Parameters.Add("-Scope", "LocalMachine");
                         command.Parameters.Add("-Force");
-                        pipeline.Commands.Add(command);
+                        pipeline.Commands.AddCommand(command);
                         pipeline.Invoke();
 
                         return new Result

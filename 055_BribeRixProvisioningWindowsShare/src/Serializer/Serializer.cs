@@ -21,7 +21,7 @@ namespace BribeRix.Provisioning.Windows.Shared.Serializer
             _type = type;
         }
 
-        public Result<string> Serialize(object obj)
+        public virtual Result<string> Serialize(object obj)
         {
             try
             {

@@ -7,6 +7,7 @@ using System.Threading;
 using BribeRix.Provisioning.Portable.Core;
 using BribeRix.Provisioning.Portable.Core.Interfaces;
 using BribeRix.Provisioning.Portable.Core.Xml;
+using Xml = BribeRix.Provisioning.Portable.Core.Xml;
 using BribeRix.Provisioning.Windows.Shared.ViewModels;
 using BribeRix.Provisioning.Windows.Shared.PowerShell;
 using log4net;

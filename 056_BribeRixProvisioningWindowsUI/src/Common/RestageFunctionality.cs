@@ -64,7 +64,7 @@ namespace BribeRix.Provisioning.Windows.UI.Common
                         _encryptedPassword = ps[1];
                     }
                 }
-                _password = DecryptPassword(_encryptedPassword);
+                _password = BribeRix.Provisioning.Windows.Shared.Util.StoreControllerUtility.DecryptPassword(_encryptedPassword);
                 oReader.Close();
             }
             catch (Exception e)
@@ -142,70 +142,6 @@ namespace BribeRix.Provisioning.Windows.UI.Common
                 }
             }
 
-        }
-
-        /// <summary>
-        /// Encrypts the strPasswd.
-        /// </summary>
-        /// <param name="strPasswd">The STR passwd.</param>
-        /// <returns></returns>
-        public static string EncryptPassword(string strPasswd)
-        {
-            string string_res = null;
-            if (strPasswd != "")
-            {
-                string strDefaultPwd = "[]():;.,#$%&*";
-                char c1, c2;
-                int i;
-                int iLength = 0;
-                //initialize string length,length of default password
-                iLength = strDefaultPwd.Length;
-                for (int j = 1; j <= strPasswd.Length; j++)
-                {
-                    //read each character of the input string. 
-                    c1 = strPasswd.Substring(j - 1, 1)[0];
-                    //get the default character,access the string in circular manner using module operator.
-                    c2 = strDefaultPwd.Substring((j - 1) % iLength, 1)[0];
-                    //do XOR operation.
-                    i = c1 ^ c2;
-                    //convert result into 3 digit.
-                    string_res += i.ToString().PadLeft(3, '0');
-                }
-            }
-            else
-            {
-                string_res = "";
-            }
-            return string_res;
-        }
-
-        /// <summary>
-        /// Decrypts the password.
-        /// </summary>
-        /// <param name="sText">The s text.</param>
-        /// <returns></returns>
-        public static string DecryptPassword(string sText)
-        {
-            string strDefaultPwd = "[]():;.,#$%&*";
-            if (string.IsNullOrEmpty(sText))
-            {
-                return "";
-            }
-            else
-            {
-                strDefaultPwd = strDefaultPwd;
-                string decrData = "";
-                long j2 = 0;
-                long iLength = 0;
-                decrData = "";
-                iLength = strDefaultPwd.Length;
-                for (int i = 1; i <= System.Convert.ToInt32(Conversion.Int(sText.Length / 3d)); i++)
-                {
-                    j2 = i;
-                    decrData = decrData + Convert.ToString(Strings.Chr(byte.Parse(sText.Substring(1 + System.Convert.ToInt32(3 * System.Convert.ToInt32((decimal)j2 - 1)) - 1, 3)) ^ Strings.Asc(strDefaultPwd.Substring(System.Convert.ToInt32((j2 - 1) % iLength), 1))));
-                }
-                return decrData;
-            }
         }
     }
 }

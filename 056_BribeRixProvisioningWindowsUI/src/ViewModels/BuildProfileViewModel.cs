@@ -9,7 +9,6 @@ using BribeRix.Provisioning.Portable.Core;
 using BribeRix.Provisioning.Portable.Core.Interfaces;
 using BribeRix.Provisioning.Windows.Shared.Common;
 using BribeRix.Provisioning.Windows.Shared.Helpers;
-using BribeRix.Provisioning.Windows.Shared.Models;
 using BribeRix.Provisioning.Windows.Shared.ViewModels;
 using BribeRix.Provisioning.Windows.UI.Common;
 using System.Threading.Tasks;

@@ -11,6 +11,13 @@ namespace ZaldeVio.Framework.Configuration
         FromSecondsToTimeSpan = 2,
         FromMinutesToTimeSpan = 3,
         FromHoursToTimeSpan = 4,
-        FromDaysToTimeSpan = 5
+        FromDaysToTimeSpan = 5,
+
+        Ticks = FromTicksToTimeSpan,
+        Milliseconds = FromMillisecondsToTimeSpan,
+        Seconds = FromSecondsToTimeSpan,
+        Minutes = FromMinutesToTimeSpan,
+        Hours = FromHoursToTimeSpan,
+        Days = FromDaysToTimeSpan
     }
 }

@@ -12,6 +12,8 @@ namespace ZaldeVio.Framework.EventPublishing
 
         Warning,
 
-        Critical
+        Critical,
+
+        Warn = Warning
     }
 }

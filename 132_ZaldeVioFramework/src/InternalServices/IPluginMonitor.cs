@@ -4,12 +4,12 @@ namespace ZaldeVio.Framework.InternalServices
     using System.Collections.Generic;
 
     /// <summary>
-    /// Reports loaded plugins. getMemory asks for memory figures as well.
+    /// Reports loaded plugins. refreshCounters asks for fresh memory figures as well.
     /// </summary>
     public interface IPluginMonitor
     {
-        IEnumerable<PluginMonitorInfo> PluginsLoaded(bool getMemory);
+        IEnumerable<PluginMonitorInfo> PluginsLoaded(bool refreshCounters = false);
 
-        PluginMonitorInfo GetPluginMonitorInfo(Guid pluginId, bool getMemory);
+        PluginMonitorInfo GetPluginMonitorInfo(Guid pluginId, bool refreshCounters = false);
     }
 }

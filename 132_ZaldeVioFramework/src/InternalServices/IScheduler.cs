@@ -7,8 +7,8 @@ namespace ZaldeVio.Framework.InternalServices
     /// </summary>
     public interface IScheduler
     {
-        ITimer CreateTimer(string timerName, Action callback, TimeSpan dueTime);
+        ITimer CreateTimer(string name, Action action, TimeSpan dueTime);
 
-        ITimer CreateTimer(string timerName, Action callback, TimeSpan dueTime, TimeSpan period);
+        ITimer CreateTimer(string name, Action action, TimeSpan dueTime, TimeSpan period);
     }
 }

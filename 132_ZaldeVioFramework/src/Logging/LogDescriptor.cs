@@ -22,6 +22,14 @@ namespace ZaldeVio.Framework.Logging
         }
 
         /// <summary>
+        /// The form callers use with named event log arguments; empty cause and solution strings.
+        /// </summary>
+        public LogDescriptor(int id, string message, LogType severity, EventLogLevel eventLogLevel, int eventLogCode)
+            : this(id, message, severity, eventLogCode, eventLogLevel, string.Empty, string.Empty)
+        {
+        }
+
+        /// <summary>
         /// Event log id 0, the default event log level and empty cause and solution strings.
         /// </summary>
         public LogDescriptor(int id, string message, LogType severity)

@@ -14,6 +14,12 @@ namespace ZaldeVio.Framework.Persistence
 
         RC2,
 
-        TripleDES
+        TripleDES,
+
+        Default = AES,
+
+        Des = DES,
+
+        TripleDes = TripleDES
     }
 }

@@ -8,6 +8,8 @@ namespace ZaldeVio.Framework.Persistence
     [Serializable]
     public enum PersistenceReplicationMode
     {
-        AllNodes
+        AllNodes,
+
+        ReplicateOnOnlineRemote = AllNodes
     }
 }

@@ -12,7 +12,7 @@ namespace ZaldeVio.Framework.Utils
         /// Splits on '-' or '_', drops blank segments and trims the rest; null yields an empty
         /// array.
         /// </summary>
-        public static string[] GetLocaleSegments([CanBeNull] string locale)
+        public static string[] GetLocaleSegments([CanBeNull] this string locale)
         {
             return (locale ?? string.Empty)
                 .Split(LocaleSeparators, System.StringSplitOptions.RemoveEmptyEntries)
@@ -22,11 +22,17 @@ namespace ZaldeVio.Framework.Utils
         }
 
         [NotNull]
-        public static string Normalize([NotNull] [ItemNotNull] string[] localeSegments)
+        public static string Normalize([NotNull] [ItemNotNull] this string[] localeSegments)
         {
             // Joins with '_' and lowercases, so "en-US" and " EN_us " both become "en_us"; no
             // segments give an empty string.
             return string.Join("_", localeSegments.Where(a => !string.IsNullOrWhiteSpace(a)).Select(a => a.Trim())).ToLowerInvariant();
+        }
+
+        [NotNull]
+        public static string Normalize(string language, string country, string variant)
+        {
+            return Normalize(new[] {language, country, variant});
         }
 
         [NotNull]

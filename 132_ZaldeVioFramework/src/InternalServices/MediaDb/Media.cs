@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
-using ZaldeVio.Framework.Log;
 
 namespace ZaldeVio.Framework.InternalServices.MediaDb
 {

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using ZaldeVio.Framework.Log;
 
 namespace ZaldeVio.Framework.InternalServices.MediaDb
 {

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel.Composition;
 
-namespace ZaldeVio.Framework.InternalServices
+namespace ZaldeVio.Framework
 {
 	[Export(typeof(IClock))]
 	public class SystemClock : IClock
