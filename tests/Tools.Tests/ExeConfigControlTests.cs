@@ -10,8 +10,7 @@ namespace Tools.Tests
         [Fact]
         public void Merges_the_runtime_supplement_into_npApp_config_once()
         {
-            // The program names these root folders itself; the test removes those it made.
-            var made = new[] { "/Newpos61", "/FisManTR" }.Where(d => !Directory.Exists(d)).ToList();
+            // The program names these root folders itself; other tests share /FisManTR, so only the files go afterwards.
             try
             {
                 Directory.CreateDirectory("/Newpos61/bin");
@@ -28,7 +27,8 @@ namespace Tools.Tests
             }
             finally
             {
-                made.ForEach(d => Directory.Delete(d, true));
+                File.Delete("/Newpos61/bin/npApp.exe.config");
+                File.Delete("/FisManTR/config/exeConfigControlFile.txt");
             }
         }
     }

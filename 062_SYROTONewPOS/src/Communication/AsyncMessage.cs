@@ -1,4 +1,3 @@
-using SYROTO.NewPOS.Services; 
 using System.Web; 
 using System.Collections.Generic; 
 

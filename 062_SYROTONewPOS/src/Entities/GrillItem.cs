@@ -3,7 +3,7 @@ using System.Linq;
 using System.Xml.Linq;
 using SYROTO.Common;
 using SYROTO.NewPOS.Common;
-using SYROTO.Common.Constants;
+using static SYROTO.Common.Constants;
 
 namespace SYROTO.NewPOS.Entities
 {

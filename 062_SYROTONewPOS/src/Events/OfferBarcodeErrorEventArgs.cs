@@ -1,7 +1,7 @@
 using SYROTO.NewPOS.Common;
 using System;
 using System.Xml.Linq;
-using SYROTO.Common.Constants;
+using static SYROTO.Common.Constants;
 using SYROTO.Common.Logging;
 
 namespace SYROTO.NewPOS.Events

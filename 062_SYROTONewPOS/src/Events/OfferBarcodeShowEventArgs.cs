@@ -1,4 +1,4 @@
-using SYROTO.Common.Constants;
+using static SYROTO.Common.Constants;
 using SYROTO.Common.Logging;
 using System;
 using System.Xml.Linq;

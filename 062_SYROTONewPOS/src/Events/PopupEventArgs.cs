@@ -1,5 +1,5 @@
 using SYROTO.Common;
-using SYROTO.Common.Constants;
+using static SYROTO.Common.Constants;
 using SYROTO.NewPOS.Common;
 using SYROTO.NewPOS.Entities.Products;
 using System.Collections.Generic;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using SYROTO.Common;
 using SYROTO.NewPOS.Common;
-using SYROTO.Common.Constants;
+using static SYROTO.Common.Constants;
 using SYROTO.Common.Logging;
 
 namespace SYROTO.NewPOS.Events

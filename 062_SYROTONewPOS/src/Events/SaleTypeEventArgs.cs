@@ -1,4 +1,4 @@
-using SYROTO.Common.Constants;
+using static SYROTO.Common.Constants;
 namespace SYROTO.NewPOS.Events
 {
     /// <summary>

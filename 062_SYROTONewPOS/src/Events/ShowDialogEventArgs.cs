@@ -1,7 +1,7 @@
 #region Dependencies
 
 using SYROTO.Common;
-using SYROTO.Common.Constants;
+using static SYROTO.Common.Constants;
 using SYROTO.Common.Logging;
 using SYROTO.Common.Util;
 using SYROTO.NewPOS.Common;

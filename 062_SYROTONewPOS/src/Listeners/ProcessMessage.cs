@@ -11,7 +11,7 @@ namespace SYROTO.NewPOS.Listeners
     using System.Xml.XPath;
 
     using SYROTO.Common;
-    using SYROTO.Common.Constants;
+    using static SYROTO.Common.Constants;
     using SYROTO.Common.Logging;
     using SYROTO.NewPOS.Common;
     using SYROTO.NewPOS.Communication;

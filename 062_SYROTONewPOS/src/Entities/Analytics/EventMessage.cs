@@ -1,4 +1,3 @@
-using SYROTO.Common.Helpers;
 using System.Runtime.Serialization;
 
 namespace SYROTO.NewPOS.Entities.Analytics

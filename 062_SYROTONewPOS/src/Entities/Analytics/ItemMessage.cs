@@ -1,4 +1,3 @@
-using SYROTO.Common.Helpers;
 
 namespace SYROTO.NewPOS.Entities.Analytics
 {

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Xml.Linq;
 using System.Collections.Generic;
 using SYROTO.Common;
-using SYROTO.Common.Constants;
+using static SYROTO.Common.Constants;
 using SYROTO.NewPOS.Common;
 using SYROTO.NewPOS.Configuration.Entities;
 using System.Windows.Input;

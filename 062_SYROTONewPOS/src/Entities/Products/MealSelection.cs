@@ -6,7 +6,7 @@ using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using SYROTO.Common;
-using SYROTO.Common.Constants;
+using static SYROTO.Common.Constants;
 using SYROTO.Common.Extensions;
 using SYROTO.Common.Logging;
 using SYROTO.NewPOS.Common;

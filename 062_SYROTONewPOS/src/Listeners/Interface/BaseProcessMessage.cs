@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Xml.Linq;
-using SYROTO.Common.Constants;
+using static SYROTO.Common.Constants;
 using SYROTO.Common.Logging;
 using SYROTO.NewPOS.Configuration.Core;
 using SYROTO.NewPOS.Communication;
