@@ -1,6 +1,4 @@
 using System;
-using LANNELIX.CT.CTMCore;
-using LANNELIX.CT.CTMDriver;
 using Xceed.Wpf.Toolkit;
 using System.Windows;
 using System.Xml.Serialization;

@@ -8,6 +8,9 @@ namespace ActionLib
 {
     public abstract class DisplayableCommand : ActionBase
     {
+        /// <summary>Result code of a driver call that succeeded.</summary>
+        protected const int SUCCESS = 0;
+
         /**
          * Gets the result of action.
          */

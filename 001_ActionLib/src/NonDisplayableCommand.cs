@@ -8,6 +8,9 @@ namespace ActionLib
 {
     public abstract class NonDisplayableCommand : ActionBase
     {
+        /// <summary>Result code of a driver call that succeeded.</summary>
+        protected const int SUCCESS = 0;
+
         private int Result = -1;
         
         public override bool IsResultDisplayable

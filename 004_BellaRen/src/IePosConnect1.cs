@@ -56,7 +56,7 @@ namespace BellaRen
         string MerInfo(string AMB);
         string printR();
         string refund(string amount, string ECR_Counter);
-        string refundRNN(string amount, string ECR_Counter, string RNN);
+        string refundRRN(string amount, string ECR_Counter, string RNN);
         string SendAgain();
         string sendData(string amount, string ECR_Counter, string AppID);
         string sendDataCashBack(string amount, string cashBack, string ECR_Counter, string AppID);
@@ -115,7 +115,7 @@ public interface IePosConnect1
     string MerInfo(string AMB);
     string printR();
     string refund(string amount, string ECR_Counter);
-    string refundRNN(string amount, string ECR_Counter, string RNN);
+    string refundRRN(string amount, string ECR_Counter, string RNN);
     string SendAgain();
     string sendData(string amount, string ECR_Counter, string AppID);
     string sendDataCashBack(string amount, string cashBack, string ECR_Counter, string AppID);

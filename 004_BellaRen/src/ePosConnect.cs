@@ -13,7 +13,7 @@ namespace BellaRen
 {
     [SuppressUnmanagedCodeSecurity]
     [SecurityPermissionAttribute(SecurityAction.Demand, UnmanagedCode = true)]
-    public partial class ePosConnect
+    public partial class ePosConnect : IePosConnect, IePosConnect1
     {
         public event EventHandler ThresholdReached;
         public String transactionType = "";

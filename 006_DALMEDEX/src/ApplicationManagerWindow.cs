@@ -10,7 +10,6 @@ using JaltaNex.Error;
 using System.Windows.Input;
 using DALMEDEX.Controls;
 using DALMEDEX.Settings;
-using JaltaNex.Util;
 using Fenestra;
 
 namespace DALMEDEX {

@@ -1,7 +1,6 @@
 using JaltaNex;
 using JaltaNex.ControlBase;
 using JaltaNex.Interaction;
-using JaltaNex.FileManagement;
 using System.Windows.Controls;
 using DALMEDEX.Controls;
 using System.Xml.Serialization;

@@ -8,5 +8,7 @@ namespace ZaldeVio.Contracts.AutoBundling
     {
         protected AutoBundlingBase()
         {}
+
+        public abstract string ProcessAutoBundlingRequest(ZaldeVio.Contracts.PosContracts.OrdersDb.Objects.Sale sale, bool shouldInsertItens);
     }
 }

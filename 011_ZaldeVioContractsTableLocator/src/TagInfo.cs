@@ -1,5 +1,4 @@
 using System;
-using ZaldeVio.Framework.DataServices;
 
 
 namespace ZaldeVio.Contracts.TableLocator

@@ -7,5 +7,6 @@ namespace ZaldeVio.Contracts.WebBrowser
     /// </summary>
     public abstract class WebBrowserBase : ServiceBase, IWebBrowser
     {
+        public abstract bool Show(string pluginName, string nodeName, string queryString);
     }
 }

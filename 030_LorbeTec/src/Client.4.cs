@@ -217,7 +217,7 @@ namespace LorbeTec
 
                                                 #endregion
 
-                                                SatirSayisi = SatirSayisi + Convert.ToInt16(Convert.ToInt16((Line.Substring(84, 6)))); //urun sayısı listeye ekleniyor.
+                                                SatirSayisi = (short)(SatirSayisi + Convert.ToInt16(Convert.ToInt16((Line.Substring(84, 6))))); //urun sayısı listeye ekleniyor.
                                                 CONCESI = Convert.ToDecimal(Line.Substring(91, 9));
                                                 if (Line.Substring(54, 2) != "00")
                                                     CONCESIKDV = Convert.ToDecimal((Line.Substring(54, 2)).TrimStart('0'));
@@ -359,7 +359,7 @@ namespace LorbeTec
                                             {
                                                 if (Line.Substring(63, 19) == SILINEN[k].ToString().Substring(63, 19))
                                                 {
-                                                    SatirSayisi = SatirSayisi + Convert.ToInt16(Convert.ToInt16((Line.Substring(84, 6))));
+                                                    SatirSayisi = (short)(SatirSayisi + Convert.ToInt16(Convert.ToInt16((Line.Substring(84, 6)))));
                                                     PINDIRIMI = PINDIRIMI - Convert.ToDecimal(Line.Substring(101, 9));
                                                     TOPLAM_SATIR_IND = TOPLAM_SATIR_IND - Convert.ToInt32(Line.Substring(101, 9));
                                                     ArrayList tempUrun = new ArrayList();

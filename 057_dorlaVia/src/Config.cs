@@ -1,5 +1,3 @@
-using ActionLib;
-using JaltaNex.Action;
 using System;
 using System.IO;
 using System.Xml.Serialization;

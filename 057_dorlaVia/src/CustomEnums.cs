@@ -28,5 +28,6 @@ namespace dorlaVia
     {
         INFO = 1,
         ERROR = 2,
+        DEBUG = 3,
     }
 }

@@ -107,9 +107,7 @@ namespace dorlaVia
         {
 
             int maxSizeBytes = 10485760;
-            // Must name the same root-relative folder as LOG_PATH; Windows accepts both slash
-            // styles.
-            string filePath = @"\FisManTR\log";
+            string filePath = LOG_PATH;
             string destFilePath = System.IO.Path.Combine(filePath, LOG_FILENAME_PREFIX + DateTime.Now.ToString(DATE_STR_FORMAT) + LOG_FILE_EXTENSION);
             string backupFilePath = Path.Combine(filePath, LOG_FILENAME_PREFIX + DateTime.Now.ToString(DATE_STR_FORMAT) + LOG_FILE_BACKUP_EXTENSION);
             try

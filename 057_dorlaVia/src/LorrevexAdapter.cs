@@ -1,9 +1,8 @@
-using ActionLib;
 using dorlaVia.Kzr;
 using dorlaVia.Promo;
-using JaltaNex;
 using TalvaBex;
 using TalvaBex.Serializable;
+using TalvaBex.Definitions;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -2534,7 +2533,7 @@ namespace dorlaVia
             logMngr.AddToLog("[+readZReport]");
             // The file name carries the current time down to the second, and prepareNewTempFile
             // removes any file already there.
-            String sztmpFileName = Path.Combine("FismanTr/tmp", DateTime.Now.ToString("yyyyMMddhhmmss") + "_z.xml");
+            String sztmpFileName = Path.Combine("/FisManTR/tmp", DateTime.Now.ToString("yyyyMMddhhmmss") + "_z.xml");
             prepareNewTempFile(sztmpFileName);
             Extensions.throwLANNELIXExceptionIfNotEqualsZero(fPrinter.fcuZFile(zNumber, sztmpFileName));
 
@@ -4922,7 +4921,8 @@ namespace dorlaVia
 
         public string characterCountControl(string text, int characterCount)
         {
-            string returnVal = "";
+            // A text of exactly characterCount characters is kept as it is.
+            string returnVal = text;
 
             if (text.Length < characterCount)
             {

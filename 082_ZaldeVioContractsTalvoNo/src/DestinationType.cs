@@ -10,11 +10,17 @@ namespace ZaldeVio.Contracts.TalvoNo
 
         /// <summary> Production destination </summary>
         Production = 1,
+        ProductionArea = Production,  // name used by callers built against another version
 
         /// <summary> Expedition destination </summary>
         Expedition = 2,
+        Expo = Expedition,  // name used by callers built against another version
 
         /// <summary> Store destination </summary>
-        Store = 3
+        Store = 3,
+        StoreArea = Store,  // name used by callers built against another version
+
+        // Further values named by callers built against another version of this enum.
+        Chute = 4
     }
 }

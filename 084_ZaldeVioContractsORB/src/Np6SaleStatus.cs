@@ -38,6 +38,7 @@ namespace ZaldeVio.Contracts.ORB
         /// </summary>
         Recalled = 0x0010,
 
+        PartiallyPaid = Tendered,  // name used by callers built against another version
         /// <summary>
         /// Sale is on the tender screen, tender allocated
         /// </summary>
@@ -53,6 +54,7 @@ namespace ZaldeVio.Contracts.ORB
         /// </summary>
         Paid = 0x0080,
 
+        OrderClosed = Closed,  // name used by callers built against another version
         /// <summary>
         /// Sale records are all deleted .HST1 thru .HEND )
         /// </summary>
@@ -63,6 +65,7 @@ namespace ZaldeVio.Contracts.ORB
         /// </summary>
         Held = 0x0200,
 
+        OrderServed = Served,  // name used by callers built against another version
         /// <summary>
         /// Sales Id is no longer ON-LINE or On-LINE Sale/Non-Recorded code is set
         /// </summary>
@@ -88,6 +91,7 @@ namespace ZaldeVio.Contracts.ORB
         /// </summary>
         ProdUndo = 0x20000,
 
+        OrderWasDelivered = Delivered,  // name used by callers built against another version
         /// <summary>
         /// Triggered by order bumping
         /// </summary>
@@ -96,6 +100,18 @@ namespace ZaldeVio.Contracts.ORB
         /// <summary>
         /// Sale status in Refund process
         /// </summary>
-        Refund = 0x400000
+        Refund = 0x400000,
+
+        // Further values named by callers built against another version of this enum.
+        OrderNew = 0x0100_0000,
+        OrderCommited = 0x0200_0000,
+        OrderModified = 0x0400_0000,
+        OrderToKitchenFinishedInStore = 0x0800_0000,
+        Invoiced = 0x1000_0000,
+        RedirectingToOtp = 0x2000_0000,
+        RedirectingToRem = 0x4000_0000,
+        DeliverEarlyOnHoldForRem = int.MinValue,
+        ERROR = -3,
+        RUNNING = -2
     }
 }

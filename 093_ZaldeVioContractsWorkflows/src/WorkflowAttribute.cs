@@ -33,6 +33,9 @@ namespace ZaldeVio.Contracts.Workflows
     {
         Low = 100,
         Medium = 200,
-        High = 300
+        High = 300,
+
+        // Further values named by callers built against another version of this enum.
+        Additional = 400
     }
 }

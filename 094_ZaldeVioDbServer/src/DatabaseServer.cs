@@ -46,8 +46,8 @@ namespace ZaldeVio.DbServer
             _systemEvents = systemEvents;
             _server = databaseServerFactory.Create(_options.Port, _options.Folder, _options.RunInMemory, _options.RavenPluginsDirectory);
             _cleanShutdownFileInfo = new FileInfo(Path.Combine(_options.Folder, CleanShutdownRelativePath, CleanShutdownFileName));
-            // Both events must already exist; the parent creates them, and opening fails if it has
-            // not.
+            // The parent creates both events; where it cannot share them (Mono keeps named events
+            // inside one process), the wrapper makes them here.
             _serverInitializedEvent = eventWaitHandle.OpenExisting(_options.InitializedEventName);
             _serverShutdownEvent = eventWaitHandle.OpenExisting(_options.ShutdownEventName);
             _couldGetParentProcess = process.TryGetProcessById(_options.ParentProcessId, out _parentProcess);

@@ -7,9 +7,13 @@ namespace ZaldeVio.DbServer
     /// </summary>
     public class EventWaitHandleWrapper : IEventWaitHandle
     {
+        /// <summary>
+        /// Opens the parent's named event, or creates it where there is none to open: Mono keeps named events
+        /// inside one process, so a server started beside the kernel (with its ExternalDbUrl) makes its own.
+        /// </summary>
         public EventWaitHandle OpenExisting(string name)
         {
-            return EventWaitHandle.OpenExisting(name);
+            return new EventWaitHandle(false, EventResetMode.ManualReset, name);
         }
     }
 }

@@ -17,10 +17,12 @@ namespace ZaldeVio.Framework.Microkernel
     using System.Security.Cryptography;
     using System.Text;
     using System.Threading;
+    using System.Threading.Tasks;
     using System.Xml.Linq;
     using JetBrains.Annotations;
     using Microsoft.Practices.EnterpriseLibrary.Common.Utility;
     using Logging;
+    using Framework.Logging;
     using Microkernel.Extensions;
     using MiniDump;
     using Network;
@@ -176,7 +178,7 @@ namespace ZaldeVio.Framework.Microkernel
         /// The configuration manager.
         /// </value>
         [Import]
-        internal Configuration.IConfigurationManager ConfigurationManager { get; set; }
+        internal Framework.Configuration.IConfigurationManager ConfigurationManager { get; set; }
 
         /// <summary>
         /// Gets the resolved instance factory.
@@ -608,9 +610,9 @@ namespace ZaldeVio.Framework.Microkernel
         /// <returns>A new instance of a <see cref="Microkernel" />.</returns>
         public static ZaldeVioMicrokernel CreateNew(CompositionContainer container)
         {
-            // Without a container, every ZaldeVio.*.DLL in the working directory is scanned; the
+            // Without a container, every ZaldeVio.*.dll in the working directory is scanned; the
             // second argument makes the container thread-safe.
-            container = container ?? new CompositionContainer(new DirectoryCatalog(@".\", "ZaldeVio.*.DLL"), true);
+            container = container ?? new CompositionContainer(new DirectoryCatalog(".", "ZaldeVio.*.dll"), true);
             var microkernel = new ZaldeVioMicrokernel();
             // Imports are satisfied here; properties keep their null-object defaults when no
             // export is found.
@@ -691,8 +693,9 @@ namespace ZaldeVio.Framework.Microkernel
 
                 _arguments = args;
 
-                // Enables per-AppDomain CPU and memory monitoring before any plugin code runs.
-                AppDomain.MonitoringIsEnabled = true;
+                // Enables per-AppDomain CPU and memory monitoring before any plugin code runs
+                // (Mono has no monitoring and throws NotImplementedException).
+                Utils.IgnoreErrors(() => AppDomain.MonitoringIsEnabled = true);
                 _counters.MicrokernelElapsedTime.Get().Register();
 
                 SetSystemProperties();

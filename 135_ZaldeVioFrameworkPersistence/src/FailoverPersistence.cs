@@ -43,7 +43,7 @@ namespace ZaldeVio.Framework.Persistence
 			{
 				// Retries the whole pass up to 5 times, 3 seconds apart, so a remote instance that
 				// is still starting up does not end the failover at once.
-				await Utils.ExecuteWithRetryAsync(SynchronizeDatabasesInternalAsync, 5, TimeSpan.FromSeconds(3));
+				await Microkernel.Utils.ExecuteWithRetryAsync(SynchronizeDatabasesInternalAsync, 5, TimeSpan.FromSeconds(3));
 
 				_log.WriteDebug("Databases synchronized!");
 			}

@@ -1,4 +1,3 @@
-using ZaldeVio.Framework.Microkernel.FileSystem;
 
 namespace ZaldeVio.Framework.Persistence
 {

@@ -7,6 +7,6 @@ namespace ZaldeVio.Framework.Persistence
     /// <summary>
     /// The returned store targets the given URL, with defaultDatabase as its default database.
     /// </summary>
-    IDocumentStore CreateDatabaseClient(string url, string defaultDatabase);
+    IDocumentStore CreateDatabaseClient(string url, string defaultDatabase = null);
   }
 }

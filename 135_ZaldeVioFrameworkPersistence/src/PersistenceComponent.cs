@@ -11,13 +11,11 @@ using ZaldeVio.Framework.Exceptions.Persistence;
 using ZaldeVio.Framework.Extensions;
 using ZaldeVio.Framework.InternalServices;
 using ZaldeVio.Framework.Microkernel;
-using ZaldeVio.Framework.Microkernel.Extensibility;
 using ZaldeVio.Framework.Microkernel.Persistence;
 using ZaldeVio.Framework.Microkernel.Processes;
 using ZaldeVio.Framework.Microkernel.Splash;
 using ZaldeVio.Framework.Microkernel.Utility;
 using ZaldeVio.Framework.Persistence.Extensions;
-using AssertEx = ZaldeVio.Framework.AssertEx;
 using DefaultSystemProperties = ZaldeVio.Framework.DefaultSystemProperties;
 using ILogger = ZaldeVio.Framework.Logging.ILogger;
 

@@ -425,7 +425,7 @@ namespace ZaldeVio.Framework.Persistence
 
             return ResolvePendingMigrationOrMigrateOrCreateDatabase(documentStore)
                 .WithIndex(new RavenDocumentsByEntityName(),
-                    executionRights: false,
+                    overwrite: false,
                     logger: Logger)
                 .WithIndexesFrom(assembly)
                 .WithAttributeIndexesFrom(assembly);

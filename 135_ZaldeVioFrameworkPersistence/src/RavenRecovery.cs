@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using ZaldeVio.Framework.Logging;
 using ZaldeVio.Framework.Microkernel;
 using ZaldeVio.Framework.Microkernel.Persistence;
@@ -11,6 +12,7 @@ using Raven.Abstractions.Data;
 using ZaldeVio.Framework.InternalServices;
 using ZaldeVio.Framework.Persistence.Extensions;
 using static ZaldeVio.Framework.Microkernel.Utils;
+using static ZaldeVio.Framework.Persistence.LoggingEvents;
 
 namespace ZaldeVio.Framework.Persistence {
     /// <summary>

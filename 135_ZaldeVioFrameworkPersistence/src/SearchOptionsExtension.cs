@@ -8,7 +8,7 @@ namespace ZaldeVio.Framework.Persistence
 		/// <summary>
 		/// Parse the current enum into its sibling search options.
 		/// </summary>
-		public static Raven.Client.SearchOptions Parse(this Client.SearchOptions source)
+		public static Raven.Client.SearchOptions Parse(this SearchOptions source)
 		{
 			// Maps by member name, so a value with no same-named field in the Raven enum gives
 			// that enum's default value instead of failing.

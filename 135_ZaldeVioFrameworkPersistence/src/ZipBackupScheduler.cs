@@ -194,12 +194,27 @@ namespace ZaldeVio.Framework.Persistence
 			{
 				// Retrying helps with files held briefly by another process. If every attempt
 				// fails, the error is logged and swallowed.
-				Utils.ExecuteWithRetry(file.Delete, Retries, RetriesInterval);
+				Microkernel.Utils.ExecuteWithRetry(file.Delete, Retries, RetriesInterval);
 				Logger.Write(2414005, new object[] { fullPath });
 			}
 			catch(Exception ex)
 			{
 				Logger.WriteDebug(string.Format("Unexpected error while trying to delete [{0}] file.", fullPath), ex);
+			}
+		}
+
+		private void TryDelete(DirectoryInfo directory)
+		{
+			var fullPath = directory.FullName;
+
+			try
+			{
+				// The backup folder goes with its content; the same retries as for files apply.
+				Microkernel.Utils.ExecuteWithRetry(() => directory.Delete(true), Retries, RetriesInterval);
+			}
+			catch(Exception ex)
+			{
+				Logger.WriteDebug(string.Format("Unexpected error while trying to delete [{0}] directory.", fullPath), ex);
 			}
 		}
 

@@ -533,9 +533,9 @@ System.Reflection.Assembly.GetExecutingAssembly();
                 || !ParamValidator.checkIntRanged(nDiscountType, 0, 2)
                 )
             {
-                int result = (int)ERROR_CODE.EC_ERR_INVALID_PARAMETER;
-                LogWrapper.logMethodEnd("fcuTotalDiscount", getErrorCode(result));
-                return result;
+                int invalid = (int)ERROR_CODE.EC_ERR_INVALID_PARAMETER;
+                LogWrapper.logMethodEnd("fcuTotalDiscount", getErrorCode(invalid));
+                return invalid;
             }
             FPCommand cmdMsg = new FPCommand();
             if (nOperation == 0)

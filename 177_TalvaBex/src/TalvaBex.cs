@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
 using System.Management;
-using Logger;
 
 namespace TalvaBex
 {
@@ -335,6 +334,12 @@ namespace TalvaBex
         ERR_SLIP_NOT_EXISTS     =   0b00000000000000001110111100000111,
         ERR_SLIP_CANNOT_OPENED  =   0b00000000000000001110111100001000,
         ERR_EFT_NEED_INFO       =   0b00000000000000001110111100001001,
+
+        // Raised by the driver's device matching; their values are placeholders, not the device's.
+        FCU_ERR_SYSTEM          =   0xE101,
+        FCU_ERR_DEV_SIGNATURE   =   0xE102,
+        FCU_ERR_DEV_CERT        =   0xE103,
+        FCU_ERR_DEV_DIFFIE_HELMAN = 0xE104,
     };
 
     /// <summary>

@@ -12,6 +12,8 @@ namespace JaltaNex
     {
         public IInteractionListener CurrentState { get; set; }
 
+        public ContentManagerBase ContentManager { get; set; }
+
         public void onClick(object o)
         {
             if (CurrentState != null) CurrentState.onClick(o);

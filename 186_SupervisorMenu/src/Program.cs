@@ -1,5 +1,4 @@
 using Encore.Log;
-using JaltaNex.Extensions.CustomEventArgs;
 using JaltaNex.Log;
 using DALMEDEX;
 using System;

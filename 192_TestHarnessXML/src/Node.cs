@@ -278,7 +278,7 @@ namespace TestHarness.XML {
             if (equals) {
               result = nodePair.OrderMismatch ? CompareResult.OrderMismatchEqual : CompareResult.Equal;
             } else {
-              result = nodePair.OrderMismatch ? CompareResult.OrderMismatchNotEqual : CompareResult.NotEqual;
+              result = nodePair.OrderMismatch ? CompareResult.OrderMismatchDifferent : CompareResult.Different;
             }
           }
         }
@@ -310,7 +310,7 @@ namespace TestHarness.XML {
           result.Value
           );
 
-        // Only equal pairs are descended into, so children of a Missing or NotEqual node get no
+        // Only equal pairs are descended into, so children of a Missing or Different node get no
         // results.
         if (nodeCompareResult.Result == CompareResult.Equal || nodeCompareResult.Result == CompareResult.OrderMismatchEqual) {
           Node.CompareNodes(nodeCompareResult, settings);

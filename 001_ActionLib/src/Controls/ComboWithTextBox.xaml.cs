@@ -2,11 +2,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using JaltaNex;
-using JaltaNex.Types.View;
-using JaltaNex.Types.Model;
 using System.Windows.Automation.Peers;
 using System.Windows.Automation.Provider;
-using static ActionLib.Controls.TextFieldBase;
 using Xceed.Wpf.Toolkit;
 
 namespace ActionLib.Controls

@@ -14,10 +14,10 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 
 using DataGrid = Microsoft.Windows.Controls.DataGrid;
-using DataGridRow = Microsoft.Windows.Controls.DataGridRow;
-using DataGridRowEventArgs = Microsoft.Windows.Controls.DataGridRowEventArgs;
-using DataGridRowEditEndingEventArgs = Microsoft.Windows.Controls.DataGridRowEditEndingEventArgs;
-using DataGridEditAction = Microsoft.Windows.Controls.DataGridEditAction;
+using DataGridRow = System.Windows.Controls.DataGridRow;
+using DataGridRowEventArgs = System.Windows.Controls.DataGridRowEventArgs;
+using DataGridRowEditEndingEventArgs = System.Windows.Controls.DataGridRowEditEndingEventArgs;
+using DataGridEditAction = System.Windows.Controls.DataGridEditAction;
 
 
 namespace ActionLib.Controls
@@ -154,7 +154,7 @@ namespace ActionLib.Controls
             MyGrid.DataContext = this;
             CollectionView cv = (CollectionView)CollectionViewSource.GetDefaultView(MyGrid.Items);
 
-            cv.CollectionChanged += new NotifyCollectionChangedEventHandler(DataGrid_CollectionChanged);
+            ((INotifyCollectionChanged)cv).CollectionChanged += new NotifyCollectionChangedEventHandler(DataGrid_CollectionChanged);
             this.ROW_COUNT = 16;
         }
 
@@ -164,7 +164,7 @@ namespace ActionLib.Controls
             MyGrid.DataContext = this;
             CollectionView cv = (CollectionView)CollectionViewSource.GetDefaultView(MyGrid.Items);
 
-            cv.CollectionChanged += new NotifyCollectionChangedEventHandler(DataGrid_CollectionChanged);
+            ((INotifyCollectionChanged)cv).CollectionChanged += new NotifyCollectionChangedEventHandler(DataGrid_CollectionChanged);
             this.ROW_COUNT = rowCount;
         }
 

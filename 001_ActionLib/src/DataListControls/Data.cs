@@ -1,13 +1,12 @@
-using GALDANEXActions.EventLog;
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 
 namespace ActionLib.DataListControls {
     /// <summary>
-    /// XmlInclude lets XmlSerializer handle EventLogData wherever a Data reference is serialized.
+    /// Base of the rows shown in a DataListControl. Subclasses such as GALDANEXActions' EventLogData need no
+    /// XmlInclude here: DataListControl.Serialize hands the row type to XmlSerializer itself.
     /// </summary>
-    [XmlInclude(typeof(EventLogData))]
     public abstract class Data {
 
         public abstract List<String> getBindingColumnNames();

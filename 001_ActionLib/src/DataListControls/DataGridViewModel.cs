@@ -1,4 +1,4 @@
-using ActionLib.Restaurant.Struct;
+using static ActionLib.Restaurant.Struct;
 using TalvaBex;
 using System.Collections.Generic;
 

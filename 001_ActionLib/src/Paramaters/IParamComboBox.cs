@@ -101,5 +101,14 @@ namespace ActionLib.Paramaters
             comboBoxBase.cmbContents.Items.Clear();
             comboBoxBase.cmbContents.SelectedIndex = -1;
         }
+
+        /// <summary>
+        /// Selects the option whose text is the value (as getValue gives it back); an unknown value
+        /// keeps the current selection.
+        /// </summary>
+        public override void setValue(string value)
+        {
+            setSelectedIndex(comboBoxBase.cmbContents.Items.IndexOf(value));
+        }
     }
 }

@@ -83,5 +83,14 @@ namespace ActionLib.Paramaters
             if(index >=0 && index<cmbWithTextBox.CmbBoxBase.cmbContents.Items.Count)
                 cmbWithTextBox.CmbBoxBase.cmbContents.SelectedIndex = index;
         }
+
+        /// <summary>
+        /// A value typed on the virtual keyboard goes to the text field; null leaves it as it is.
+        /// </summary>
+        public override void setValue(string value)
+        {
+            if (value != null)
+                setText(value);
+        }
     }
 }

@@ -7,8 +7,6 @@ using System.Windows;
 using ActionLib.Controls;
 using JaltaNex;
 
-using JaltaNex.Theming;
-using JaltaNex.Entities;
 using JaltaNex.Action;
 using JaltaNex.Reader;
 

@@ -42,14 +42,14 @@ namespace ActionLib.Restaurant
             {
                 TalvaBex.OrderList orderList;
                 ret = FiscalPrinterManager.Instance.FiscalPrinter.fcuGetOpenOrders(out orderList);
-                if (orderList.orderCount > 0)
+                if (orderList.orders.Length > 0)
                 {
-                    for (int index = orderList.orderCount, j = 0; j < index; j++)
+                    for (int index = orderList.orders.Length, j = 0; j < index; j++)
                     {
                         TalvaBex.ItemList itemList;
                         // ret is overwritten for each order, so the returned code reflects only
                         // the last fcuGetMissingItems call.
-                        ret = FiscalPrinterManager.Instance.FiscalPrinter.fcuGetMissingItems(orderList.orders[j], out itemList);
+                        ret = FiscalPrinterManager.Instance.FiscalPrinter.fcuGetMissingItems(orderList.orders[j].nOrderId, out itemList);
                         #region Initialized For Missing Item Control
                         // An order with no missing items gets a one-entry list holding a default
                         // element, so it still appears in the view.

@@ -1,6 +1,5 @@
 using ActionLib.DataListControls;
-using ActionLib.NewElements;
-using ActionLib.Struct;
+using static ActionLib.Restaurant.Struct;
 using JaltaNex;
 using System.Collections.Generic;
 

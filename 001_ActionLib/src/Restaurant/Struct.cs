@@ -1,7 +1,6 @@
 using System;
 using Xceed.Wpf.Toolkit;
 using System.Windows.Controls;
-using ActionLib.Restaurant.Validation;
 using ActionLib.Controls;
 namespace ActionLib.Restaurant
 {

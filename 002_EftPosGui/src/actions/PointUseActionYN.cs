@@ -28,5 +28,25 @@ namespace EftPosGui.actions
          UsedPoints = Int32.Parse(ActionBase.GetValueByID(ID_USABLE_POINT, actionParams));
          return 0;
       }
+
+      /// <summary>
+      /// The text shows the usable points (two implied decimals, 1250 as "12,50") on every call;
+      /// the yes/no choice (1 or 0, read back by _run) is built once.
+      /// </summary>
+      public override void fill(List<ParamaterBase> paramaters)
+      {
+         paramaters[ID_USABLE_POINT_TEXT].setValue(string.Format("{0}: {1},{2:00}",
+            StringGenerator.translateString("#UsablePoint"), UsablePoint / 100, UsablePoint % 100));
+         txtFilled = true;
+
+         if (selectionFilled)
+            return;
+         IParamSelectionButtonList list = paramaters[ID_USABLE_POINT] as IParamSelectionButtonList;
+         List<IParamSelectionButtonList.Selection> items = new List<IParamSelectionButtonList.Selection>();
+         items.Add(new IParamSelectionButtonList.Selection { title = StringGenerator.translateString("#Yes"), value = 1 });
+         items.Add(new IParamSelectionButtonList.Selection { title = StringGenerator.translateString("#No"), value = 0 });
+         list.setItemSource(items);
+         selectionFilled = true;
+      }
    }
 }

@@ -17,5 +17,14 @@ namespace EftPosGui.actions
       {
           return 0;
       }
+
+      /// <summary>
+      /// Shows the text that showBalance set, as given.
+      /// </summary>
+      public override void fill(List<ParamaterBase> paramaters)
+      {
+         if (paramaters.Count > 0)
+            paramaters[0].setValue(text);
+      }
    }
 }

@@ -4,7 +4,6 @@ using ActionLib.Paramaters;
 using ActionLib;
 using JaltaNex.Action;
 using JaltaNex;
-using JaltaNex.Device;
 
 namespace EftPosGui.actions
 {

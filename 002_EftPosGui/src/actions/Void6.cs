@@ -3,7 +3,6 @@ using ActionLib.Paramaters;
 using ActionLib;
 using JaltaNex.Action;
 using JaltaNex;
-using JaltaNex.Device;
 
 namespace EftPosGui.actions
 {

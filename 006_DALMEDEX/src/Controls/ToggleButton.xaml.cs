@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using DALMEDEX.Settings;
-using JaltaNex.Util;
 using JaltaNex;
 
 namespace DALMEDEX.Controls {

@@ -6,7 +6,6 @@ using System.Windows.Input;
 using JaltaNex;
 using JaltaNex.Interaction;
 using DALMEDEX.Settings;
-using JaltaNex.Util;
 using System.ComponentModel;
 
 namespace DALMEDEX.Controls {
@@ -90,7 +89,7 @@ namespace DALMEDEX.Controls {
         /// still cancel it.
         /// </summary>
         private void btnExitClick(object sender, RoutedEventArgs e) {
-            Application.Current.MainWindow.Close();
+            System.Windows.Application.Current.MainWindow.Close();
         }
 
         /// <summary>

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
-using TalvaBex.Exceptions;
 using TalvaBex.Definitions;
 
 namespace dorlaVia.Kzr
@@ -185,7 +184,7 @@ namespace dorlaVia.Kzr
     {
         public const string KZR_FOLDER = @"/FisManTR/KZR/";
 
-        const string TempFileDirectory = @"FismanTr/tmp";
+        const string TempFileDirectory = @"/FisManTR/tmp";
         LorrevexAdapter adapter;
         public KZRGenerator(LorrevexAdapter adapter)
         {

@@ -1,5 +1,3 @@
-using dorlaVia.ActionFramework.Actions.Def;
-using dorlaVia.belretix;
 using TalvaBex;
 using TalvaBex.Serializable;
 using System.Collections.Generic;

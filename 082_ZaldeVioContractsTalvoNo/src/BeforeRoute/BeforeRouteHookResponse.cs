@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using ZaldeVio.Framework.EnumUtils;
-using ZaldeVio.Contracts.PosContracts.Common.Converters;
 using ZaldeVio.Contracts.PosContracts.OrdersDb.Objects;
 
 

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using ZaldeVio.Framework;
-using ZaldeVio.Contracts.PosContracts.Config.Objects;
 using ZaldeVio.Contracts.PosContracts.OrdersDb.Objects;
-using DestinationType = ZaldeVio.Contracts.PosContracts.Common.Objects.DestinationType;
 
 
 namespace ZaldeVio.Contracts.TalvoNo.BeforeRoute

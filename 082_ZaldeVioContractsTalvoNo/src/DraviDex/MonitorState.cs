@@ -5,6 +5,7 @@ namespace ZaldeVio.Contracts.TalvoNo.DraviDex
     /// </summary>
     public enum MonitorState
     {
+        On = Enabled,  // name used by callers built against another version
         /// <summary> 
         /// The monitor state is enabled. 
         /// </summary>
@@ -17,10 +18,17 @@ namespace ZaldeVio.Contracts.TalvoNo.DraviDex
         /// </summary>
         Scheduled = 1,
 
+        Off = Disabled,  // name used by callers built against another version
         /// <summary> 
         /// The monitor state is disabled. 
         /// Monitor cannot receive any of the commands.
         /// </summary>
-        Disabled = 2
+        Disabled = 2,
+
+        // Further values named by callers built against another version of this enum.
+        Draining = 3,
+        Disabling = 4,
+        MonitorUnavailable = 5,
+        NotConnected = 6
     }
 }

@@ -5,6 +5,8 @@ namespace ZaldeVio.Contracts.TalvoNo.DraviDex
     /// </summary>
     public enum PlatenState
     {
+        Active = Enabled,  // name used by callers built against another version
+        Available = Enabled,  // name used by callers built against another version
         /// <summary> The platen state is enabled. </summary>
         Enabled = 0,
 
@@ -18,6 +20,14 @@ namespace ZaldeVio.Contracts.TalvoNo.DraviDex
         None = 3,
 
         /// <summary> The platen state is updating its food safety config. the platen changes its food safety config. </summary>
-        Updating = 4
+        Updating = 4,
+
+        // Further values named by callers built against another version of this enum.
+        Unavailable = 5,
+        Bypassed = 6,
+        Disabling = 7,
+        Error = 8,
+        Draining = 9,
+        Killed = 10
     }
 }

@@ -10,6 +10,7 @@ namespace ZaldeVio.Contracts.TalvoNo.Notification
         Error,
 
         /// <summary> Notification processed successfully </summary>
-        Processed
+        Processed,
+        Success = Processed  // name used by callers built against another version
     }
 }

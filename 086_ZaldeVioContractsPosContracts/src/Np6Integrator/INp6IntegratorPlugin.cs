@@ -91,7 +91,7 @@ namespace ZaldeVio.Contracts.PosContracts.Np6Integrator
         /// <returns>
         /// Returns the value of the Param with the specified name inside the store profile
         /// </returns>
-        string GetStoreProfileConfig(string sectionName, string paramName, string fallback);
+        string GetStoreProfileConfig(string sectionName, string paramName, string fallback = null);
 
         /// <summary>
         /// Get the parameters of a specified section within a configuration.
@@ -175,7 +175,7 @@ namespace ZaldeVio.Contracts.PosContracts.Np6Integrator
         /// <returns>
         /// Returns the specified parameter value or if not specified the fallback value.
         /// </returns>
-        string GetConfigurationParam(string configurationName, string sectionName, string paramName, string fallback);
+        string GetConfigurationParam(string configurationName, string sectionName, string paramName, string fallback = null);
 
         /// <summary>
         /// The get configuration param using section comparer.
@@ -276,7 +276,7 @@ namespace ZaldeVio.Contracts.PosContracts.Np6Integrator
         /// <param name="fallback">
         /// The fallback.
         /// </param>
-        string GetServiceConfigurationParam(string serviceIdentifier, string sectionName, string paramName, string fallback);
+        string GetServiceConfigurationParam(string serviceIdentifier, string sectionName, string paramName, string fallback = null);
 
         /// <summary>
         /// Gets all the Parameters of the service section identified by its name, no matter what type is the service.

@@ -20,6 +20,10 @@ namespace ZaldeVio.Contracts.PosContracts.Offers
         /// The Offer V 2.
         /// </summary>
         [EnumMember]
-        OfferV2 = 1
+        OfferV2 = 1,
+
+        // Further values named by callers built against another version of this enum.
+        [EnumMember]
+        None = 2
     }
 }

@@ -18,6 +18,9 @@ namespace ZaldeVio.Contracts.PosContracts.ProductsDb
         /// <summary>
         /// The other.
         /// </summary>
-        Other = 2
+        Other = 2,
+
+        // Further values named by callers built against another version of this enum.
+        NoPriceDefaultSalesItem = 3
     }
 }

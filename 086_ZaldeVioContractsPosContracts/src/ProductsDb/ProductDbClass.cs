@@ -5,6 +5,7 @@ namespace ZaldeVio.Contracts.PosContracts.ProductsDb
     /// </summary>
     public enum ProductDbClass
     {
+        Undefined = UndefinedKind,  // name used by callers built against another version
         /// <summary>
         /// Product db class undefined.
         /// </summary>
@@ -14,12 +15,15 @@ namespace ZaldeVio.Contracts.PosContracts.ProductsDb
         /// Product db raw item class.
         /// </summary>
         RawItem = 1,
+        Item = RawItem,  // name used by callers built against another version
 
         /// <summary>
         /// Product db product class.
         /// </summary>
         Product = 2,
+        Regular = Product,  // name used by callers built against another version
 
+        ValueMealCombo = ValueMeal,  // name used by callers built against another version
         /// <summary>
         /// Product db value meal class.
         /// </summary>
@@ -29,11 +33,13 @@ namespace ZaldeVio.Contracts.PosContracts.ProductsDb
         /// Product db product choice class.
         /// </summary>
         Choice = 4,
+        ValueMealChoice = Choice,  // name used by callers built against another version
 
         /// <summary>
         /// Product db product group class.
         /// </summary>
         Group = 5,
+        ProductGroup = Group,  // name used by callers built against another version
 
         /// <summary>
         /// Product db comment class.
@@ -54,6 +60,7 @@ namespace ZaldeVio.Contracts.PosContracts.ProductsDb
         /// Product db coupons class.
         /// </summary>
         Coupons = 9,
+        Coupon = Coupons,  // name used by callers built against another version
 
         /// <summary>
         /// Product db promotion class.
@@ -63,6 +70,10 @@ namespace ZaldeVio.Contracts.PosContracts.ProductsDb
         /// <summary>
         /// Product db other receipts class.
         /// </summary>
-        OtherReceipts = 11
+        OtherReceipts = 11,
+
+        // Further values named by callers built against another version of this enum.
+        MealUj = 12,
+        PartialOrGame = 13
     }
 }

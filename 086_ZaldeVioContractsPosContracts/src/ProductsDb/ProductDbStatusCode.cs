@@ -28,6 +28,10 @@ namespace ZaldeVio.Contracts.PosContracts.ProductsDb
         /// <summary>
         /// Undefined or invalid.
         /// </summary>
-        UndefinedValidity = 4
+        UndefinedValidity = 4,
+
+        // Further values named by callers built against another version of this enum.
+        NotAvailable = 5,
+        Build = 6
     }
 }

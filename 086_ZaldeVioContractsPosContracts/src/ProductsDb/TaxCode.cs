@@ -10,6 +10,7 @@ namespace ZaldeVio.Contracts.PosContracts.ProductsDb
     [DataContract]
     public enum TaxCode
     {
+        NonTaxable = Never,  // name used by callers built against another version
         /// <summary>
         /// The never.
         /// </summary>

@@ -22,6 +22,7 @@ namespace ZaldeVio.Contracts.PosContracts.ProductsDb
         /// </summary>
         [EnumMember]
         Excide = 1,
+        Excise = Excide,  // name used by callers built against another version
         
         /// <summary>
         /// Consumption goods and services tax.

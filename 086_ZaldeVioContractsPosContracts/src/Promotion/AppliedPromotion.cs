@@ -4,7 +4,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using ZaldeVio.Contracts.PosContracts.Promotion.ActionResponses;
-using ZaldeVio.Framework.Utilities;
 
 namespace ZaldeVio.Contracts.PosContracts.Promotion
 {

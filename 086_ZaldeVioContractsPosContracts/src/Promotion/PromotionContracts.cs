@@ -65,8 +65,15 @@ namespace ZaldeVio.Contracts.PosContracts.Promotion
     {
         Manual,
         OnTotal,
-        OnItemSold,
-        OnTender
+        OnOrderTotal = OnTotal,  // name used by callers built against another version
+        ProductIsSold = OnItemSold,  // name used by callers built against another version
+        OnItemSold = 2,
+        TenderType = OnTender,  // name used by callers built against another version
+        OnTender = 3,
+
+        // Further values named by callers built against another version of this enum.
+        OnOrder = 4,
+        ByBarcode = 5
     }
 
     /// <summary>
@@ -75,7 +82,11 @@ namespace ZaldeVio.Contracts.PosContracts.Promotion
     public enum PromotionKind
     {
         Promotion,
-        Offer
+        Offer,
+
+        // Further values named by callers built against another version of this enum.
+        BarcodeDiscountOffer = 2,
+        UnknownPromotion = 3
     }
 
 
@@ -86,7 +97,8 @@ namespace ZaldeVio.Contracts.PosContracts.Promotion
     {
         None,
         Expired,
-        InvalidStore,
+        OfferNotAllowedAtThisRestaurant = InvalidStore,  // name used by callers built against another version
+        InvalidStore = 2,
         MissingProducts,
         InvalidPod,
         InvalidDateTime,
@@ -98,6 +110,25 @@ namespace ZaldeVio.Contracts.PosContracts.Promotion
         InvalidTenderType,
         TotalPriceDidNotDecrease,
         IndividualPriceDidNotDecrease,
-        Other
+        Other,
+
+        // Further values named by callers built against another version of this enum.
+        ConditionNotMet = 15,
+        InvalidProductTax = 16,
+        MissingDiscountItem = 17,
+        MissingRequiredItem = 18,
+        LowerPriorityDiscountItemRejected = 19,
+        LowerPriorityPromotion = 20,
+        NotEligible = 21,
+        NotBestActionRejected = 22,
+        NotBestReevaluateRejected = 23,
+        AwherenceRejected = 24,
+        InactivePromotion = 25,
+        DiscardedAlternative = 26,
+        AlreadyAppliedThisLoop = 27,
+        ExceedsMaximumLoops = 28,
+        PromotionAlreadyApplied = 29,
+        LimitNumberOfTimesExceeded = 30,
+        PromotionSuppressedCouponLimit = 31
     }
 }

@@ -5,7 +5,6 @@ using System.Runtime.Serialization;
 using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
-using ZaldeVio.Framework.Xml;
 
 namespace ZaldeVio.Contracts.PosContracts.Promotion
 {

@@ -54,7 +54,8 @@ namespace ZaldeVio.Contracts.PosContracts.TaxTable
         [EnumMember]
         Parallel,
         [EnumMember]
-        Mpg5Capping
+        Mpg5Capping,
+        MPG5Capping = Mpg5Capping  // name used by callers built against another version
     }
 
     [Serializable]

@@ -1,3 +1,5 @@
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("ZaldeVio.Framework.Persistence")]
+
 namespace ZaldeVio.Framework.Persistence
 {
     using System.Linq;

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Runtime.Caching;
 using System.Text.RegularExpressions;
 using Microsoft.Practices.EnterpriseLibrary.Common.Utility;
-using ZaldeVio.Framework.Common.Time;
 using ZaldeVio.Framework.Configuration;
 using ZaldeVio.Framework.Exceptions;
 using ZaldeVio.Framework.Extensions;

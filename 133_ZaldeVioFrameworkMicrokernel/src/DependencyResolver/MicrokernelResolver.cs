@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.Composition;
 using System.Linq;
 using JetBrains.Annotations;
-using ZaldeVio.Framework.Diagnostics;
 
 namespace ZaldeVio.Framework.Microkernel.DependencyResolver
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
 using Microsoft.Practices.EnterpriseLibrary.Common.Utility;
-using ZaldeVio.Framework.Diagnostics;
 using ZaldeVio.Framework.Extensions;
 using ZaldeVio.Framework.InternalServices;
 using ZaldeVio.Framework.InternalServices.I18N;

@@ -33,7 +33,7 @@ namespace ZaldeVio.Framework.Microkernel.Logging
     /// </remarks>
     [Export(typeof(ILogger))]
     [Export(typeof(IMicrokernelLogger))]
-    public class Logger : MarshalByRefObject, IMicrokernelLogger
+    public class Logger : MarshalByRefObject, IMicrokernelLogger, ILogger
     {
         private const int Invalid = -1;
         /// <summary>
@@ -515,7 +515,7 @@ namespace ZaldeVio.Framework.Microkernel.Logging
                 {
                     Message = message,
                     Module = module,
-                    Type = eventLogLevel,
+                    Type = (EventLogEntryType)eventLogLevel,
                     Id = eventLogId,
                 });
             }

@@ -685,7 +685,7 @@ namespace ZaldeVio.Framework.Microkernel.Logging
                                    LogType.InformationalLog),
                            new LogDescriptor(
                                PluginControllerStartingByName, 
-                               "Plugin {0} is starting plugin {0} on node {1} and logical name {1}.",
+                               "Plugin {0} is starting plugin {1} on node {2} and logical name {3}.",
                                    LogType.InformationalLog),
                            new LogDescriptor(
                                PluginControllerStoppingById, 
@@ -693,7 +693,7 @@ namespace ZaldeVio.Framework.Microkernel.Logging
                                    LogType.InformationalLog),
                            new LogDescriptor(
                                PluginControllerStoppingByName, 
-                               "Plugin {0} is stopping plugin {0} on node {1} and logical name {1}",
+                               "Plugin {0} is stopping plugin {1} on node {2} and logical name {3}",
                                    LogType.InformationalLog),
                            new LogDescriptor(
                                PluginControllerMovingToQuarantine, 

@@ -67,7 +67,7 @@ namespace ZaldeVio.Framework.Microkernel.Logging
                     var msg = ex == null ? message.ToString() : StringExtensions.Fmt("{0}{1}{2}", message, Environment.NewLine, ex);
                     // Only the file name of the caller path is logged here, while Write passes the
                     // full path.
-                    _logger.WriteDebug(msg, null, threadId, _module, Path.GetFileName(sourceFilePath), sourceLineNumber);
+                    _logger.WriteDebug(msg, null, threadId, _module, Path.GetFileName(sourceFilePath), sourceLineNumber, null);
                 });
         }
 

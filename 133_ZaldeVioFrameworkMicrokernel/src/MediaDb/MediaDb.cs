@@ -74,7 +74,7 @@ namespace ZaldeVio.Framework.Microkernel.MediaDb
 
 			foreach (var mediaRepositoryPath in mediaRepositoriesString.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
 			{
-				AddMediaRepository(mediaRepositoryPath, null);
+				AddMediaRepository(mediaRepositoryPath, (string)null);
 			}
 		}
 

@@ -2,7 +2,6 @@ using System;
 using System.Net;
 using System.Threading.Tasks;
 using ZaldeVio.Framework.Logging;
-using ZaldeVio.Lib.BuildSpecification;
 using JetBrains.Annotations;
 using ZaldeVio.Lib.Common;
 

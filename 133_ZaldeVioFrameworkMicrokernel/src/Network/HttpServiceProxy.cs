@@ -1,4 +1,5 @@
 using System;
+using ZaldeVio.Lib.Common;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Globalization;

@@ -9,11 +9,9 @@ using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 using System.ServiceModel.Dispatcher;
 using System.Text;
-using ZaldeVio.Framework.Common.Exceptions;
 using ZaldeVio.Framework.Common.Network.WebHttpJson;
 using ZaldeVio.Framework.Exceptions;
 using Newtonsoft.Json;
-using Microsoft.Practices.Unity.Configuration.ConfigurationHelpers;
 
 namespace ZaldeVio.Framework.Microkernel.Network
 {

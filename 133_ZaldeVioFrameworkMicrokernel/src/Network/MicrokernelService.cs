@@ -31,8 +31,6 @@ namespace ZaldeVio.Framework.Microkernel.Network
     using ZaldeVio.Framework.Microkernel.Persistence;
     using ZaldeVio.Framework.Microkernel.Plugins;
     using ZaldeVio.Framework.Microkernel.PubSub;
-    using ZaldeVio.Framework.ProductAccess;
-    using ZaldeVio.Framework.Service;
 
     [Export(typeof(IMicrokernelExtension))]
     [Export(typeof(IMicrokernelService))]
@@ -429,7 +427,7 @@ namespace ZaldeVio.Framework.Microkernel.Network
                 {
                     Monitor.Exit(gate);
                 }
-            }, forwardOnly: true);
+            }, toForward: true);
 
 
             Logger.WriteDebug("Forwarding local announcements from Instance \"{0}\" to Instance \"{1}\".".Fmt(InstanceName, remoteInstance.InstanceName));
@@ -477,12 +475,12 @@ namespace ZaldeVio.Framework.Microkernel.Network
 
             foreach (var topic in unsubscribeFromTopics)
             {
-                MessageHubService.Unsubscribe(subscriberId, topic, forwardOnly: true);
+                MessageHubService.Unsubscribe(subscriberId, topic, @explicit: true);
             }
 
             if (unsubscribeFromTopics.Length != 0) { Logger.WriteDebug("Stopped forwarding messages from the following topics from Instance \"{0}\" to Instance \"{1}\": [{2}]".Fmt(InstanceName, updatedInstance.InstanceName, string.Join(", ", unsubscribeFromTopics))); }
 
-            var subscriptionQueues = EnumerableExtension.DefaultIfEmpty(onlyFilterModificationForTopics.Concat(newTopics), topicsToProcess).Select(topic => MessageHubService.SubscribeDurable(subscriberId, topic, null, new InterMicrokernelMessageHubFilter { RemoteInstanceName = updatedInstance.InstanceName, IsRoutingToRemoteInstance = IsRoutingTo(updatedInstance), JsonFilters = updatedTopicsAndFilters[topic] }, new InternalServices.PubSub.SubscriptionOptions(), forwardOnly: !routing)).ToArray();
+            var subscriptionQueues = EnumerableExtension.DefaultIfEmpty(onlyFilterModificationForTopics.Concat(newTopics), topicsToProcess).Select(topic => MessageHubService.SubscribeDurable(subscriberId, topic, null, new InterMicrokernelMessageHubFilter { RemoteInstanceName = updatedInstance.InstanceName, IsRoutingToRemoteInstance = IsRoutingTo(updatedInstance), JsonFilters = updatedTopicsAndFilters[topic] }, new InternalServices.PubSub.SubscriptionOptions(), toForward: !routing)).ToArray();
             UpdateForwardingTasks(updatedInstance, subscriptionQueues);
 
             if (onlyFilterModificationForTopics.Length != 0) { Logger.WriteDebug("Updated filters for messages from the following topics from Instance \"{0}\" to Instance \"{1}\": [{2}]".Fmt(InstanceName, updatedInstance.InstanceName, string.Join(", ", onlyFilterModificationForTopics))); }
@@ -500,7 +498,7 @@ namespace ZaldeVio.Framework.Microkernel.Network
             var topicsAndFilters = remoteInstance.SubscribedTopicsWithFilters;
             if (routing) { topicsAndFilters = topicsAndFilters.Concat(remoteInstance.ForwardingSubscribedTopicsWithFilters).ToDictionary(topicAndFilter => topicAndFilter.Key, topicAndFilter => topicAndFilter.Value); }
             topicsAndFilters.Remove("__MkInstAnnounce");
-            var subscriptionQueues = topicsAndFilters.Keys.Select(topic => MessageHubService.SubscribeDurable(subscriberId, topic, null, new InterMicrokernelMessageHubFilter { RemoteInstanceName = remoteInstanceName, IsRoutingToRemoteInstance = routing, JsonFilters = topicsAndFilters[topic] }, new InternalServices.PubSub.SubscriptionOptions(), forwardOnly: !routing)).ToArray();
+            var subscriptionQueues = topicsAndFilters.Keys.Select(topic => MessageHubService.SubscribeDurable(subscriberId, topic, null, new InterMicrokernelMessageHubFilter { RemoteInstanceName = remoteInstanceName, IsRoutingToRemoteInstance = routing, JsonFilters = topicsAndFilters[topic] }, new InternalServices.PubSub.SubscriptionOptions(), toForward: !routing)).ToArray();
             UpdateForwardingTasks(remoteInstance, subscriptionQueues);
         }
 
@@ -688,7 +686,7 @@ namespace ZaldeVio.Framework.Microkernel.Network
                 if (announcementMessage.SubscribedTopicsWithFilters.Count == 0) { announcementMessage.SubscribedTopicsWithFilters = announcementMessage.SubscribedTopics.ToDictionary(topic => topic, topic => Enumerable.Empty<JObject>()); }
                 if (announcementMessage.ForwardingSubscribedTopicsWithFilters.Count == 0) { announcementMessage.ForwardingSubscribedTopicsWithFilters = announcementMessage.ForwardingSubscribedTopics.ToDictionary(topic => topic, topic => Enumerable.Empty<JObject>()); } // backwards compatibility
                 HandleRemoteInstanceAnnouncement(announcementMessage);
-            }, forwardOnly: true);
+            }, toForward: true);
         }
 
         private void HandleRemoteInstanceAnnouncement(InstanceAnnouncementMessage msg)

@@ -299,6 +299,12 @@ namespace ZaldeVio.Framework.Microkernel.Network {
         return obj.Values.Aggregate(hash, (current, entry) => (current * 397) ^ GetHashCode(entry));
       }
 
+      // Order and repeats do not count, as in Equals.
+      private static int GetHashCode(IEnumerable<JObject> filters) {
+        return new HashSet<JObject>(filters ?? Enumerable.Empty<JObject>(), JToken.EqualityComparer)
+          .Aggregate(0, (current, filter) => current ^ JToken.EqualityComparer.GetHashCode(filter));
+      }
+
       #endregion
     }
 

@@ -1,4 +1,3 @@
-using ZaldeVio.Framework.InternalServices.Isolation;
 
 namespace ZaldeVio.Framework.Microkernel.Plugins
 {

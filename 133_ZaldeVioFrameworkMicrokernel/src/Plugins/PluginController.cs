@@ -1,7 +1,8 @@
 using System;
+using System.Threading.Tasks;
 using ZaldeVio.Framework.InternalServices;
 using ZaldeVio.Framework.Logging;
-using ZaldeVio.Framework.Microkernel.Plugins.i18n;
+using ZaldeVio.Framework.Microkernel.Logging;
 
 namespace ZaldeVio.Framework.Microkernel.Plugins {
     [Serializable]
@@ -19,14 +20,14 @@ namespace ZaldeVio.Framework.Microkernel.Plugins {
         }
 
         public void Start(Guid pluginId) {
-            _logger.Write(() => PluginControllerMessages.Starting(_descriptor.ShortName, pluginId));
+            _logger.Write(MicrokernelLogs.PluginControllerStartingById, _descriptor.ShortName, pluginId);
             var filter = new FilterById(pluginId);
             _pluginsManager.CompareExchangeState(pluginId, PluginState.Uncreated, PluginState.Zombie);
             _pluginsManager.StartSome(filter.Filter);
         }
 
         public void Start(string pluginShortName, string nodeName = null, string logicalName = null, bool wait = true) {
-            _logger.Write(() => PluginControllerMessages.Starting(_descriptor.ShortName, pluginShortName, nodeName, logicalName));
+            _logger.Write(MicrokernelLogs.PluginControllerStartingByName, _descriptor.ShortName, pluginShortName, nodeName, logicalName);
             var task = TaskEx.Run(() => {
                 var filter = new FilterByShortName(pluginShortName, nodeName, logicalName);
                 _pluginsManager.CreateSome(filter.Filter);
@@ -39,13 +40,13 @@ namespace ZaldeVio.Framework.Microkernel.Plugins {
         }
 
         public void Stop(Guid pluginId) {
-            _logger.Write(() => PluginControllerMessages.Stopping(_descriptor.ShortName, pluginId));
+            _logger.Write(MicrokernelLogs.PluginControllerStoppingById, _descriptor.ShortName, pluginId);
             var filter = new FilterById(pluginId);
             _pluginsManager.UnloadSome(filter.Filter);
         }
 
         public void Stop(string pluginShortName, string nodeName = null, string logicalName = null, bool wait = true) {
-            _logger.Write(() => PluginControllerMessages.Stopping(_descriptor.ShortName, pluginShortName, nodeName, logicalName));
+            _logger.Write(MicrokernelLogs.PluginControllerStoppingByName, _descriptor.ShortName, pluginShortName, nodeName, logicalName);
             var task = TaskEx.Run(() => {
                 var filter = new FilterByShortName(pluginShortName, nodeName, logicalName);
                 _pluginsManager.StopSome(filter.Filter);
@@ -67,12 +68,12 @@ namespace ZaldeVio.Framework.Microkernel.Plugins {
         }
 
         public void MoveToQuarantine(Guid pluginId) {
-            _logger.Write(() => PluginControllerMessages.MoveToQuarantine(_descriptor.ShortName, pluginId));
+            _logger.Write(MicrokernelLogs.PluginControllerMovingToQuarantine, _descriptor.ShortName, pluginId);
             _pluginsManager.WithPluginInstance(pluginId, new SetToQuarantine(true).Set);
         }
 
         public void RemoveFromQuarantine(Guid pluginId) {
-            _logger.Write(() => PluginControllerMessages.RemoveFromQuarantine(_descriptor.ShortName, pluginId));
+            _logger.Write(MicrokernelLogs.PluginControllerRemovingFromQuarantine, _descriptor.ShortName, pluginId);
             _pluginsManager.WithPluginInstance(pluginId, new SetToQuarantine(false).Set);
         }
 

@@ -15,5 +15,6 @@ namespace ZaldeVio.Framework.Microkernel.Plugins
         Faulted,
         Zombie,
         Repairing,
+        Unloading,
     }
 }

@@ -856,12 +856,13 @@ namespace ZaldeVio.Framework.Microkernel.Plugins
             return (IPluginLoader) pluginInstance.Domain.CreateInstance(
                 PluginLoaderAssemblyFullName,
                 PluginLoaderTypeFullName,
+                new object[] {
                 pluginInstance.Id,
                 pluginInstance.Descriptor,
                 pluginInstance.Context,
                 Resolvers,
                 Log
-            );
+                });
         }
 
         /// <summary>

@@ -9,7 +9,6 @@ using System.Security.Policy;
 using System.Threading;
 using Microsoft.Win32.SafeHandles;
 using ZaldeVio.Framework.Common.Wrappers.Process;
-using ZaldeVio.Framework.Compatibility.Extensions;
 using ZaldeVio.Framework.Logging;
 using ZaldeVio.Framework.Microkernel.Exceptions;
 using ZaldeVio.Framework.Microkernel.Plugins;

@@ -27,7 +27,7 @@ namespace ZaldeVio.Framework.Microkernel.Processes
 
         public void StartPluginHost(string[] args)
         {
-            AppDomain.MonitoringIsEnabled = true;
+            Utils.IgnoreErrors(() => AppDomain.MonitoringIsEnabled = true);
 
             // Attached before argument parsing so that bad or missing arguments are logged too.
             AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;

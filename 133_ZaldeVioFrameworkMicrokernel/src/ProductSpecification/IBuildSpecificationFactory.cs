@@ -1,7 +1,6 @@
 using System;
 using System.Security.Cryptography;
 using System.Xml.Linq;
-using ZaldeVio.Lib.BuildSpecification;
 using ZaldeVio.Lib.BuildSpecification.Models;
 using ZaldeVio.Lib.BuildSpecification.Services;
 

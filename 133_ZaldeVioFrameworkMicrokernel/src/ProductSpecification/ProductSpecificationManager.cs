@@ -11,7 +11,6 @@ using ZaldeVio.Lib.BuildSpecification.Services;
 using ZaldeVio.Framework.Common.Wrappers.Assembly;
 using ZaldeVio.Framework.InternalServices;
 using ZaldeVio.Framework.Logging;
-using ZaldeVio.Framework.Logging.Extensions;
 using ZaldeVio.Framework.Microkernel.Utility.Xml;
 using ZaldeVio.Framework.Microkernel.Extensions;
 using ZaldeVio.Framework.Microkernel.Wrappers;

@@ -1,4 +1,5 @@
 using System;
+using ZaldeVio.Lib.Common;
 using System.ComponentModel.Composition;
 using System.IO;
 using System.Linq;
@@ -6,8 +7,6 @@ using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 
-using ZaldeVio.Framework.Common.Localization.Keys;
-using ZaldeVio.Framework.Common.ExceptionHandling.Exceptions;
 using ZaldeVio.Framework.Logging;
 using ZaldeVio.Framework.Microkernel.Network;
 

@@ -1,4 +1,3 @@
-using ZaldeVio.Utilities;
 using System;
 
 namespace ZaldeVio.Framework.Microkernel.PubSub {

@@ -3,7 +3,6 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using System.Threading.Tasks;
 using ZaldeVio.Framework.InternalServices;
-using ZaldeVio.Framework.Microkernel.PubSub.Events;
 using ZaldeVio.Framework.Microkernel.Utility;
 
 namespace ZaldeVio.Framework.Microkernel.PubSub

@@ -17,8 +17,8 @@ namespace ZaldeVio.Framework.Microkernel.PubSub
         /// <summary>
         /// The overloads return an int result, as do their async forms.
         /// </summary>
-        int Publish(string jsonMessage, bool fromRemote);
-        Task<int> PublishAsync(string jsonMessage, bool fromRemote);
+        int Publish(string jsonMessage, bool fromRemote = false);
+        Task<int> PublishAsync(string jsonMessage, bool fromRemote = false);
 
         int Publish(InternalServices.PubSub.MessageBase message);
         Task<int> PublishAsync(InternalServices.PubSub.MessageBase message);

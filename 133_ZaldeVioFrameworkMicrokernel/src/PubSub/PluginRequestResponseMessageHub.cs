@@ -9,7 +9,6 @@ using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
 using ZaldeVio.Framework.Extensions;
 using ZaldeVio.Framework.InternalServices.PubSub;
-using ZaldeVio.Framework.Microkernel.PubSub.Extensions;
 
 namespace ZaldeVio.Framework.Microkernel.PubSub
 {

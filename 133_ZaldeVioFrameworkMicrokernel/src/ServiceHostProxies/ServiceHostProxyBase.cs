@@ -1,6 +1,7 @@
 using System;
 using System.ServiceModel;
 using ZaldeVio.Framework.Microkernel.Network.ServiceMgr;
+using ZaldeVio.Framework.Microkernel.Services;
 
 namespace ZaldeVio.Framework.Microkernel.ServiceHostProxies
 {

@@ -9,6 +9,7 @@ using Microsoft.Practices.EnterpriseLibrary.Common.Utility;
 using ZaldeVio.Framework.Common.Network;
 using ZaldeVio.Framework.Common.Network.WebHttpJson;
 using ZaldeVio.Framework.Microkernel.Plugins;
+using ZaldeVio.Framework.Microkernel.Network.ServiceMgr;
 
 namespace ZaldeVio.Framework.Microkernel.Services
 {

@@ -4,6 +4,7 @@ namespace ZaldeVio.Framework.Microkernel.Splash
 	/// This does-nothing screen is used where no visible splash is wanted. One shared instance is
 	/// exposed through Instance.
 	/// </summary>
+	[System.ComponentModel.Composition.Export(typeof(ISplashScreen))]
 	public class NullSplashScreen : ISplashScreen
 	{
 		public static readonly NullSplashScreen Instance = new NullSplashScreen();

@@ -4,7 +4,7 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using JetBrains.Annotations;
 using ZaldeVio.Framework.Exceptions;
-using ZaldeVio.Framework.Extensions.StringExtensions;
+using static ZaldeVio.Framework.Extensions.StringExtensions;
 using ZaldeVio.Framework.InternalServices;
 using ZaldeVio.Framework.InternalServices.Topology;
 using ZaldeVio.Framework.Logging;

@@ -8,5 +8,13 @@ namespace ZaldeVio.Framework.Persistence.Extensions
             // escaped.
             return "Raven/Databases/" + databaseName;
         }
+
+        /// <summary>
+        /// The UTF-8 bytes of the text in Base64, as Raven keeps its secured settings.
+        /// </summary>
+        public static string ToBase64(this string value)
+        {
+            return System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(value));
+        }
     }
 }

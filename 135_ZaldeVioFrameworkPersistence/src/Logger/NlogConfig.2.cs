@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Xml;
 using System.Xml.Serialization;
 using ZaldeVio.Framework.InternalServices;
+using ZaldeVio.Framework.Logging;
 using ZaldeVio.Framework.Microkernel.Logging;
 
 namespace ZaldeVio.Framework.Persistence.Logger

@@ -11,14 +11,12 @@ using System.IO;
 using TalvaBex.Crypto;
 using System.Diagnostics;
 
-using TalvaBex.GMP.Algorithms;
 using TalvaBex.Util;
 using TalvaBex.Tlv.Exceptions;
 using TalvaBex.Tlv;
 using TalvaBex.GMP.TopLevelMessages;
 using TalvaBex.GMP.reader;
 using TalvaBex.Tlv.reader;
-using TalvaBex.GMP.TopLevelMessages.Base;
 using TalvaBex.Command;
 
 namespace TalvaBex.Communication
@@ -824,7 +822,7 @@ namespace TalvaBex.Communication
         public int sendDeviceMatchingCommand(int nDeviceType,int nConnectionType,int nBaudRate, int nPortNumber)
         {
             FPCommand fpCmd = new FPCommand();
-            fpCmd.CmdId = (uint)Commands.MATCH_DEVICE;
+            fpCmd.CmdId = (byte)FPCOMMAND_ID.MATCH_DEVICE;
 
                      
             // The widths are minimums, so one-digit values give a fixed layout. For example,
@@ -981,7 +979,7 @@ namespace TalvaBex.Communication
                 int nConnectionType = 1;
 
                 FPCommand fpCmd = new FPCommand();
-                fpCmd.CmdId = (uint)Commands.MATCH_DEVICE;
+                fpCmd.CmdId = (byte)FPCOMMAND_ID.MATCH_DEVICE;
 
 
                 string strFpCmdData = string.Format("{0,1}{1,1}{2,1}{3,6}", Type, nConnectionType, nBaudRate, nCommPort.ToString().PadLeft(0x06, '0'));

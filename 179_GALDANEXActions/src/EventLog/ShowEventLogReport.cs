@@ -15,8 +15,8 @@ namespace GALDANEXActions.EventLog
     /// </summary>
     class ShowEventLogReport : DisplayableCommand
     {
-        List<EventLogReport> reportList;
-        EventLogReport report;
+        List<TalvaBex.EventLogReport> reportList;
+        TalvaBex.EventLogReport report;
         string title;
 
         public override Control _getDisplayable()
@@ -62,8 +62,8 @@ namespace GALDANEXActions.EventLog
             // 32 is the page size; existLog lowers it only on the last day of the range.
             int currentLogCount = 32;
 
-            reportList = new List<EventLogReport>();
-            report = new EventLogReport();
+            reportList = new List<TalvaBex.EventLogReport>();
+            report = new TalvaBex.EventLogReport();
             int res;
 
             if (FiscalPrinterManager.Instance.openPrinTer(out res))
@@ -71,7 +71,7 @@ namespace GALDANEXActions.EventLog
 
                 while (existLog(ref currentDay, ref currentIndex, ref currentLogCount, endDayIndex, endLogIndex))
                 {
-                    report = new EventLogReport();
+                    report = new TalvaBex.EventLogReport();
                     res = FiscalPrinterManager.Instance.FiscalPrinter.fcuGetLogs(currentDay, currentIndex, currentLogCount, out report);
 
                     if (res != 0)

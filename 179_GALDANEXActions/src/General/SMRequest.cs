@@ -26,7 +26,7 @@ namespace GALDANEXActions.General
             set;
         }
 
-        public override int run(List<ParameterInfo> actionParams)
+        public override int run(List<JaltaNex.Action.ParameterInfo> actionParams)
         {
             string authCode = ActionBase.GetValueByID(0, actionParams);
             int res;

@@ -27,7 +27,7 @@ namespace GALDANEXActions.General
              // Calls the printer without openPrinTer, so a connection must already be open. The
              // menu is set even when verification fails.
              Result = FiscalPrinterManager.Instance.FiscalPrinter.fcuServiceModeVerify(pass);
-             Reader.Settings.currentMenuId = getCurrentUserType();
+             JaltaNex.Reader.Settings.currentMenuId = getCurrentUserType();
            
              return Result;
             

@@ -5,7 +5,7 @@ using ActionLib.Paramaters;
 using System.Windows.Controls;
 using JaltaNex;
 using System.Windows;
-using ActionLib.Validation;
+using ActionLib.Validators;
 using ActionLib.Controls;
 
 namespace GALDANEXActions.SoftwareUpdate

@@ -84,5 +84,18 @@ namespace JaltaNex.Action
                 }
             }
         }
+
+        public bool focus(ActionBase elem2focus)
+        {
+            for (int i = 0; i < actions.Count; i++)
+            {
+                if (actions[i] == elem2focus)
+                {
+                    CurrentIndex = i;
+                    return true;
+                }
+            }
+            return false;
+        }
     }
 }

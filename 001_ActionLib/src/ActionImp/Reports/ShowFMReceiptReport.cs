@@ -14,12 +14,12 @@ namespace ActionLib.ActionImp.Reports {
     /// </summary>
     public class ShowFMReceiptReport : DisplayableCommand {
         private FMReportParamImp paramImp = new FMReportParamImp();
-        private List<FMReceiptReport> reportList;
+        private List<TalvaBex.FMReceiptReport> reportList;
         private string title;
 
         public override Control _getDisplayable() {
             DataListViewModel layout = new DataListViewModel( title, FMReceiptData.Instance.getHeaderNames(), FMReceiptData.Instance.getBindingColumnNames());
-            foreach (FMReceiptReport fmRep in reportList) {
+            foreach (TalvaBex.FMReceiptReport fmRep in reportList) {
                 foreach ( FMReceipt rep in fmRep.receipts ) {
                     layout.addData(new FMReceiptData(rep));
                 }
@@ -52,25 +52,18 @@ namespace ActionLib.ActionImp.Reports {
         /// running offset. An error stops the loop, and the pages read so far stay in reportList.
         /// </summary>
         private int getFMReceiptReport( int selectedIndex, string start, string end ) {
-            reportList = new List<FMReceiptReport>();
-            FMReceiptReport tempRep;
-            tempRep = new FMReceiptReport();
+            reportList = new List<TalvaBex.FMReceiptReport>();
+            TalvaBex.FMReceiptReport tempRep;
+            tempRep = new TalvaBex.FMReceiptReport();
             int result = 0;
             int index = 0;
             do {
                 result = FiscalPrinterManager.Instance.FiscalPrinter.fcuGetFMReceipt(selectedIndex, start, end, index, out tempRep);
                 if (result != 0) break;
-                for(int i = 0; i < tempRep.receipts.Length; i++){
-                    // Turns type codes '8' and '9' into 'R' and 'S' for display.
-                    if (tempRep.receipts[i].Type == '8')
-                        tempRep.receipts[i].Type = 'R'; 
-                    else if (tempRep.receipts[i].Type == '9')
-                        tempRep.receipts[i].Type = 'S';    
-                }
                 reportList.Add(tempRep);
                 // Example: two full pages give offset 50 for the third request.
-                index += tempRep.receipts.Length;
-            } while ( tempRep.receipts.Length == 25);
+                index += tempRep.receipts.Count;
+            } while ( tempRep.receipts.Count == 25);
 
             return result;
         }

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using ActionLib.Controls;
 using TalvaBex;
 using ActionLib.Paramaters;
-using JaltaNex.TreeGUI;
 using System.Windows;
 
 namespace ActionLib.ActionImp.Vat

@@ -38,7 +38,7 @@ namespace ActionLib.ActionImp.Vat
                 // values or t[i] throws.
                 for (int i = 0; i < table.vats.Length; i++)
                 {
-                    table.vats[i].index = (uint)i;
+                    table.vats[i].index = i;
                     table.vats[i].percent = t[i];
                 }
 

@@ -15,6 +15,7 @@ namespace ZaldeVio.Contracts.PosContracts.OrdersDb.Objects
         /// </summary>
         [EnumMember]
         Hhot = 0,
+        Tablet = Hhot,  // name used by callers built against another version
 
         /// <summary>
         /// KIOSK
@@ -22,10 +23,15 @@ namespace ZaldeVio.Contracts.PosContracts.OrdersDb.Objects
         [EnumMember]
         Kiosk = 1,
 
+        MobilePos = Register,  // name used by callers built against another version
         /// <summary>
         /// REGISTER
         /// </summary>
         [EnumMember]
-        Register = 2
+        Register = 2,
+
+        // Further values named by callers built against another version of this enum.
+        [EnumMember]
+        Pos = 3
     }
 }

@@ -38,6 +38,21 @@ namespace ZaldeVio.Contracts.PosContracts.OrdersDb.Objects
         /// Product is a choice.
         /// </summary>
         [EnumMember]
-        Choice = 3
+        Choice = 3,
+
+        // Further values named by callers built against another version of this enum.
+        NORMAL = Normal,  // name used by callers built against another version
+        [EnumMember]
+        Normal = 4,
+        [EnumMember]
+        NoCharge = 5,
+        [EnumMember]
+        Cancel = 6,
+        [EnumMember]
+        Void = 7,
+        [EnumMember]
+        PendingValue = 8,
+        [EnumMember]
+        Remove = 9
     }
 }

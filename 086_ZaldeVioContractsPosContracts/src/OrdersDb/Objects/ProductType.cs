@@ -21,12 +21,15 @@ namespace ZaldeVio.Contracts.PosContracts.OrdersDb.Objects
         /// </summary>
         [EnumMember]
         RawIngredient = 1,
+        RawItem = RawIngredient,  // name used by callers built against another version
 
         /// <summary>
         /// Product's type is a regular product, this would be the typical value for anything with a cost.
         /// </summary>
         [EnumMember]
         RegularProduct = 2,
+        Product = RegularProduct,  // name used by callers built against another version
+        NORMAL = RegularProduct,  // name used by callers built against another version
 
         /// <summary>
         /// Product's type is a value meal, a product with options of other products to choose from but which is sold as a single item.
@@ -52,12 +55,14 @@ namespace ZaldeVio.Contracts.PosContracts.OrdersDb.Objects
         [EnumMember]
         Comment = 6,
 
+        Option = OptionalComponent,  // name used by callers built against another version
         /// <summary>
         /// Product's type is an optional component, Upsell type? When turned off, it be interprated as a RawIngredient, when turned on, it becomes a valid Product.
         /// </summary>
         [EnumMember]
         OptionalComponent = 7,
 
+        Nfp = NonFoodProduct,  // name used by callers built against another version
         /// <summary>
         /// Non-food product.
         /// </summary>
@@ -80,6 +85,38 @@ namespace ZaldeVio.Contracts.PosContracts.OrdersDb.Objects
         /// Other (production sourced item).
         /// </summary>
         [EnumMember]
-        Other = 11
+        Other = 11,
+
+        // Further values named by callers built against another version of this enum.
+        [EnumMember]
+        ProductWithoutChoice = 12,
+        [EnumMember]
+        UnknownProductTypeSoWillBeIgnored = 13,
+        [EnumMember]
+        NonPhysicalItem = 14,
+        [EnumMember]
+        NoneType = 15,
+        [EnumMember]
+        Main = 16,
+        [EnumMember]
+        Complement = 17,
+        [EnumMember]
+        Advertisement = 18,
+        [EnumMember]
+        EmptizePlayer = 19,
+        [EnumMember]
+        Container = 20,
+        [EnumMember]
+        Association = 21,
+        [EnumMember]
+        SpecialComplement = 22,
+        [EnumMember]
+        MainWithChoices = 23,
+        [EnumMember]
+        Combo = 24,
+        [EnumMember]
+        ProductAssociation = 25,
+        [EnumMember]
+        None = 26
     }
 }

@@ -31,6 +31,12 @@ namespace ZaldeVio.Contracts.PosContracts.OrdersDb.Objects
         /// <summary>
         /// The smart routing area.
         /// </summary>
-        SmartRoutingArea = 4
+        SmartRoutingArea = 4,
+
+        // Further values named by callers built against another version of this enum.
+        [EnumMember]
+        LanrarelExpo = 5,
+        [EnumMember]
+        LanrarelDress = 6
     }
 }

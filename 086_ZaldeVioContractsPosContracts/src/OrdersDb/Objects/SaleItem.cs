@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using System.Collections.Generic;
-using ZaldeVio.Contracts.PosContracts.ProductsDb.Lanrarel.ConditionalTriggering;
 using ZaldeVio.Framework.Persistence;
 
 namespace ZaldeVio.Contracts.PosContracts.OrdersDb.Objects

@@ -17,6 +17,7 @@ namespace ZaldeVio.Contracts.PosContracts.OrdersDb.Objects
         [EnumMember]
         Start = 0x0000,
 
+        Open = InProgress,  // name used by callers built against another version
         /// <summary>
         /// Sale in progress.
         /// </summary>
@@ -29,6 +30,8 @@ namespace ZaldeVio.Contracts.PosContracts.OrdersDb.Objects
         [EnumMember]
         OnTotal = 0x0002,
 
+        AfterTotal = Totalized,  // name used by callers built against another version
+        DoRouteOrders = Totalized,  // name used by callers built against another version
         /// <summary>
         /// Sale totalized.
         /// </summary>
@@ -47,12 +50,15 @@ namespace ZaldeVio.Contracts.PosContracts.OrdersDb.Objects
         [EnumMember]
         Tendered = 0x0020,
 
+        AfterStore = Stored,  // name used by callers built against another version
         /// <summary>
         /// Sale stored.
         /// </summary>
         [EnumMember]
         Stored = 0x0040,
 
+        Completed = Paid,  // name used by callers built against another version
+        OnPaid = Paid,  // name used by callers built against another version
         /// <summary>
         /// Sale is paid.
         /// </summary>
@@ -65,6 +71,11 @@ namespace ZaldeVio.Contracts.PosContracts.OrdersDb.Objects
         [EnumMember]
         Closed = 0x0100,
 
+        OrderServed = Served,  // name used by callers built against another version
+        [EnumMember]
+        Served = 0x0400,  // value named by callers built against another version
+        Canceled = Voided,  // name used by callers built against another version
+        Void = Voided,  // name used by callers built against another version
         /// <summary>
         /// Sale voided.
         /// </summary>
@@ -83,9 +94,28 @@ namespace ZaldeVio.Contracts.PosContracts.OrdersDb.Objects
         [EnumMember]
         NonAccounting = 0x2000,
 
+        AllSaleStatuses = AllStatusMask,  // name used by callers built against another version
         /// <summary>
         /// All status mask.
         /// </summary>
-        AllStatusMask = 0x39F7
+        AllStatusMask = 0x39F7,
+
+        // Further values named by callers built against another version of this enum.
+        [EnumMember]
+        DiningCall = 0x0100_0000,
+        [EnumMember]
+        DriveThru = 0x0200_0000,
+        [EnumMember]
+        VoidInProgress = 0x0400_0000,
+        [EnumMember]
+        Saved = 0x0800_0000,
+        [EnumMember]
+        Finished = 0x1000_0000,
+        [EnumMember]
+        RIC = 0x2000_0000,
+        [EnumMember]
+        CCO = 0x4000_0000,
+        [EnumMember]
+        Transferred = int.MinValue
     }
 }

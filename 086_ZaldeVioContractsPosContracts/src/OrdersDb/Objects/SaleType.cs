@@ -10,11 +10,13 @@ namespace ZaldeVio.Contracts.PosContracts.OrdersDb.Objects
     [DataContract]
     public enum SaleType
     {
+        Eat = EatIn,  // name used by callers built against another version
         /// <summary>
         /// Service type for eat-in order - stock 92.
         /// </summary>
         [EnumMember]
         EatIn = 0,
+        Dinein = EatIn,  // name used by callers built against another version
 
         /// <summary>
         /// Service type for take-out order - stock 91.
@@ -26,6 +28,18 @@ namespace ZaldeVio.Contracts.PosContracts.OrdersDb.Objects
         /// Service type for other pink tendering screen setup.
         /// </summary>
         [EnumMember]
-        Other = 2
+        Other = 2,
+
+        // Further values named by callers built against another version of this enum.
+        [EnumMember]
+        Delivery = 3,
+        [EnumMember]
+        TableService = 4,
+        [EnumMember]
+        Pos = 5,
+        [EnumMember]
+        KioskPos = 6,
+        [EnumMember]
+        Web = 7
     }
 }

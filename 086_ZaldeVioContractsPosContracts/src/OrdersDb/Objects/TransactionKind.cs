@@ -10,12 +10,14 @@ namespace ZaldeVio.Contracts.PosContracts.OrdersDb.Objects
     [DataContract]
     public enum TransactionKind
     {
+        Default = Sale,  // name used by callers built against another version
         /// <summary>
         /// The sale.
         /// </summary>
         [EnumMember]
         Sale = 0,
 
+        GenericDiscount = Discount,  // name used by callers built against another version
         /// <summary>
         /// The discount.
         /// </summary>
@@ -26,6 +28,12 @@ namespace ZaldeVio.Contracts.PosContracts.OrdersDb.Objects
         /// Other (production sourced).
         /// </summary>
         [EnumMember]
-        Other = 2
+        Other = 2,
+
+        // Further values named by callers built against another version of this enum.
+        [EnumMember]
+        Unknown = 3,
+        [EnumMember]
+        CancelFinishedSale = 4
     }
 }

@@ -24,11 +24,14 @@ namespace ZaldeVio.Contracts.PosContracts.ProductsDb.Lanrarel
         /// Product is desitned to be display in grill screen.
         /// </summary>
         DraviDex = 1, 
+        Grill = DraviDex,  // name used by callers built against another version
 
+        Preparation = LanrarelDress,  // name used by callers built against another version
         /// <summary>
         /// Product is desitned to be display in drsss screen.
         /// </summary>
         LanrarelDress = 2, 
+        DressMonitor = LanrarelDress,  // name used by callers built against another version
 
         /// <summary>
         /// Product is desitned to be display in expo screen.
@@ -38,6 +41,10 @@ namespace ZaldeVio.Contracts.PosContracts.ProductsDb.Lanrarel
         /// <summary>
         /// The has to be display in UHC alert system.
         /// </summary>
-        UhcAlert = 4
+        UhcAlert = 4,
+
+        // Further values named by callers built against another version of this enum.
+        [EnumMember]
+        Right_Lanrarel = 5
     }
 }

@@ -17,7 +17,7 @@ namespace ZaldeVio.Framework.Microkernel.Extensions.Persistence
             {
                 // totalLoaded counts pages, not items, so skip is pages times pageSize: with
                 // pageSize 128, the third query skips 256.
-                var loadedCollection = session.LoadStartingWith<T>(prefix, skip: pageSize * totalLoaded, count: pageSize);
+                var loadedCollection = session.LoadStartingWith<T>(prefix, start: pageSize * totalLoaded, pageSize: pageSize);
 
                 foreach (var item in loadedCollection)
                 {

@@ -2,7 +2,6 @@ using System;
 using System.Management;
 using System.Net.NetworkInformation;
 using TalvaBex.GMP;
-using TalvaBex.GMP.Configuration;
 using TalvaBex.Util;
 using TalvaBex.Log;
 using System.Xml.Serialization;

@@ -1,0 +1,9 @@
+using System;
+
+namespace ZaldeVio.Contracts.Scanner.Models
+{
+    public class ScannerStatusChangedEventArgs : EventArgs
+    {
+        public ScannerStatus Status { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for Unity 2 (Microsoft.Practices.ObjectBuilder2): EnumerableExtensions.ForEach (runs the action on each item).
+using System;
+using System.Collections.Generic;
+
+namespace Microsoft.Practices.ObjectBuilder2
+{
+	public static class EnumerableExtensions
+	{
+		public static void ForEach<TItem>(this IEnumerable<TItem> sequence, Action<TItem> action)
+		{
+			foreach (var item in sequence)
+			{
+				action(item);
+			}
+		}
+	}
+}

@@ -1,0 +1,86 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using LorbeTecServer;
+using Xunit;
+
+namespace StoreTools.Tests
+{
+    public class LorbeTecTests
+    {
+        // One fixed-width (110 character) RALMETEC journal record.
+        private static string Record(string type, string sub = "000", string rate = "00", string code = "", char sign = '+',
+                                     int qty = 0, int amount1 = 0, int amount2 = 0, string time = "20261213101500", int receipt = 1)
+        {
+            return string.Join("|", "0042", "001", "00000001", time, receipt.ToString("0000000000"), "000", type, sub, rate, "0007",
+                               code.PadLeft(20, '0'), sign + qty.ToString("000000"), amount1.ToString("000000000"), amount2.ToString("000000000"));
+        }
+
+        private static IEnumerable<string> Sale(int receipt, string time)
+        {
+            yield return Record("B", "100", time: time, receipt: receipt, qty: receipt);
+            yield return Record("I", "001", "08", "12345", qty: 2, amount1: 500, amount2: 1000, time: time, receipt: receipt);
+            yield return Record("V", amount2: 74, time: time, receipt: receipt);
+            yield return Record("P", amount2: 1000, time: time, receipt: receipt);
+            yield return Record("E", code: "12345678900000000", qty: 1, amount1: 1, amount2: 1000, time: time, receipt: receipt);
+        }
+
+        private static IEnumerable<string> ZReport(string time)
+        {
+            yield return Record("Z", "000", amount1: 1000, amount2: 74, time: time);
+            yield return Record("Z", "010", amount2: 1, time: time);
+            yield return Record("Z", "020", amount1: 5000, amount2: 370, time: time);
+            yield return Record("Z", "030", qty: 8, amount1: 74, amount2: 926, time: time);
+            yield return Record("Z", "080", code: "SIMFISCAL0001", qty: 1, amount2: 7, time: time);
+        }
+
+        private static void Append(string file, IEnumerable<string> records)
+        {
+            File.AppendAllText(file, string.Concat(records.Select(r => r + "\r\n")));
+        }
+
+        [Fact]
+        public void SendsSaleAndZReportAndKeepsRefusedRecordForResend()
+        {
+            string dir = TestDir.Create("lorbetec");
+            string bin = Directory.CreateDirectory(Path.Combine(dir, "bin")).FullName;
+            string received = Path.Combine(dir, "received.dat");
+            var server = new ReceivingServer(0, received);
+            server.Start();
+
+            // The service's own settings point it at the stand-in server.
+            File.Copy(TestDir.Built("LorbeTec.exe"), Path.Combine(bin, "LorbeTec.exe"));
+            File.WriteAllText(Path.Combine(bin, "LorbeTec.exe.config"),
+                File.ReadAllText(TestDir.Built("LorbeTec.exe.config")).Replace("<value>5000</value>", "<value>" + server.Port + "</value>"));
+
+            // Its E:\ paths are plain file names in the working folder under Mono.
+            File.WriteAllText(Path.Combine(dir, @"E:\NewPos61\PosData\TRInfo.xml"), "<TRInfo><PosNumber>1</PosNumber></TRInfo>");
+            string journal = Path.Combine(dir, @"E:\FisManTR\DATA\RALMETEC001.dat");
+            Append(journal, Sale(1, "20261213101500").Concat(ZReport("20261213220000")));
+            string failed = Path.Combine(dir, @"E:\LorbeTec\FailedData.dat");
+
+            var service = TestDir.Start("mono-service", "--no-daemon -l:" + Path.Combine(dir, "svc.lock") + " -d:" + dir + " " + Path.Combine(bin, "LorbeTec.exe"), dir);
+            try
+            {
+                Assert.True(TestDir.WaitFor(() => TestDir.ReadShared(received).Contains("Z|"), 60000));
+                string[] records = TestDir.ReadShared(received).Split(new[] { "\r\n", "\n" }, System.StringSplitOptions.RemoveEmptyEntries);
+                Assert.StartsWith("H|Sale|1|12.13.2026 00:00:00|1|", records[0]);
+                Assert.StartsWith("L|Sale|1|", records[1]);
+                string[] z = records[2].Split('|');
+                Assert.Equal(new[] { "Z", "0042", "0000000SIMFISCAL0001", "001" }, z.Take(4));
+                Assert.Equal("000000007", z[41]);
+                Assert.Equal("000005000", z[44]);
+
+                // With the server gone, the next receipt is kept for a later resend.
+                server.Stop();
+                Append(journal, Sale(2, "20261213230000"));
+                Assert.True(TestDir.WaitFor(() => TestDir.ReadShared(failed).Contains("H|Sale|1|12.13.2026 00:00:00|2|"), 60000));
+            }
+            finally
+            {
+                TestDir.Stop(service);
+                server.Stop();
+            }
+        }
+    }
+}
