@@ -1,4 +1,5 @@
 using System.ServiceModel;
+using System.ServiceModel.Web;
 using ZaldeVio.Contracts.PosContracts.OrdersDb.Objects;
 using ZaldeVio.Framework.ServiceContracts;
 
@@ -12,6 +13,7 @@ namespace ZaldeVio.Contracts.AutoBundling
     public interface IAutoBundling : IService
     {
         [OperationContract]
+        [WebInvoke(BodyStyle = WebMessageBodyStyle.WrappedRequest)]
         string ProcessAutoBundlingRequest(Sale sale, bool shouldInsertItens);
     }
 }
