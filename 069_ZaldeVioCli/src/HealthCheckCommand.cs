@@ -18,7 +18,7 @@ namespace ZaldeVio.Cli
             // A missing second argument gives null, which the HTTP client replaces with the
             // default address.
             var baseAddress = arguments.ElementAtOrDefault(1); // arguments[1] optional
-            return ZaldeVioHttpClient.Post(baseAddress, "microkernel/ping");
+            return ZaldeVioHttpClient.Post(baseAddress, "microkernel/Ping");
         }
     }
 }

@@ -17,7 +17,7 @@ namespace ZaldeVio.Cli
         {
             // Optional base address; null falls back to the default local address.
             var baseAddress = arguments.ElementAtOrDefault(1); // arguments[1] optional
-            return ZaldeVioHttpClient.Post(baseAddress, "microkernel/restart");
+            return ZaldeVioHttpClient.Post(baseAddress, "microkernel/Restart");
         }
     }
 }

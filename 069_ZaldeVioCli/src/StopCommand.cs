@@ -17,7 +17,7 @@ namespace ZaldeVio.Cli
         {
             // Optional second argument; null selects the default local address.
             var baseAddress = arguments.ElementAtOrDefault(1); // arguments[1] optional
-            return ZaldeVioHttpClient.Post(baseAddress, "microkernel/stop");
+            return ZaldeVioHttpClient.Post(baseAddress, "microkernel/Stop");
         }
     }
 }

@@ -36,8 +36,9 @@ namespace ZaldeVio.Cli
                 try
                 {
                     // Blocks on the async call; ConfigureAwait(false) stops the continuation
-                    // needing the caller's context. The body is empty.
-                    using (var httpResponse = httpClient.PostAsync(api, null).ConfigureAwait(false).GetAwaiter().GetResult())
+                    // needing the caller's context. The body is empty, sent as text (Mono's WCF host
+                    // fails on a POST that has no content type).
+                    using (var httpResponse = httpClient.PostAsync(api, new StringContent(string.Empty)).ConfigureAwait(false).GetAwaiter().GetResult())
                     {
                         return httpResponse.IsSuccessStatusCode ? 0 : HttpErrorCode;
                     }

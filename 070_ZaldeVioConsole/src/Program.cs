@@ -1,6 +1,7 @@
 namespace ZaldeVio.Console {
 	using System;
 	using System.Linq;
+	using System.Threading.Tasks;
 
 	using ZaldeVio.Framework.Microkernel;
 	using ZaldeVio.Framework.Microkernel.Processes;

@@ -21,8 +21,12 @@ namespace ZaldeVio.Framework.Microkernel
 
             try
             {
-                // A null content type leaves the response's existing content type unchanged.
-                response.ContentType = responseContentType ?? response.ContentType;
+                // A null content type leaves the response's existing content type unchanged (and
+                // is not set again: Mono refuses that once the headers are sent).
+                if (responseContentType != null)
+                {
+                    response.ContentType = responseContentType;
+                }
 
                 // With setContentLength false, the listener chooses the framing, for example
                 // chunked output.

@@ -6,9 +6,10 @@ namespace ZaldeVio.Framework.Np6Messaging
     using System.Linq;
     using System.Runtime.InteropServices;
     using System.Text;
+    using System.Threading.Tasks;
     using Extensions;
     using Logging;
-    using NativeResources;
+    using static NativeResources;
     using Tracing;
 
     /// <summary>

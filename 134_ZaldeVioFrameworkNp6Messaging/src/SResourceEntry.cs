@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using ZaldeVio.Framework.Np6Messaging.NativeResources;
+using static ZaldeVio.Framework.Np6Messaging.NativeResources;
 
 namespace ZaldeVio.Framework.Np6Messaging
 {

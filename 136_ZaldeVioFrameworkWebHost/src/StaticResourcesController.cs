@@ -1,8 +1,10 @@
+extern alias webapiformatting;
 using System;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using webapiformatting::System.Net.Http;
 using System.Net.Http.Headers;
 using System.Web.Http;
 using ZaldeVio.Framework.InternalServices;
@@ -67,7 +69,7 @@ namespace ZaldeVio.Framework.WebHost
         [NonAction]
         private bool ShouldRedirectRequest(string fileName)
         {
-            var path = Url.Request.RequestUri.AbsolutePath;
+            var path = Request.RequestUri.AbsolutePath;
             return !path.EndsWith(fileName) && !path.EndsWith("/");
         }
 
@@ -82,7 +84,7 @@ namespace ZaldeVio.Framework.WebHost
         [NonAction]
         private HttpResponseMessage CreateRedirectResponseMessage()
         {
-            var uri = Url.Request.RequestUri;
+            var uri = Request.RequestUri;
             // Rebuilds the URL with a slash after the path and before the query, e.g. "/site?x=1"
             // becomes "/site/?x=1".
             var location = @"{0}://{1}:{2}{3}/{4}".Fmt(uri.Scheme, uri.Host, uri.Port, uri.AbsolutePath, uri.Query);

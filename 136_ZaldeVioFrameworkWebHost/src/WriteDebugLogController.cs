@@ -1,6 +1,8 @@
+extern alias webapiformatting;
 using System.ComponentModel.Composition;
 using System.Net;
 using System.Net.Http;
+using webapiformatting::System.Net.Http;
 using System.Web.Http;
 using ZaldeVio.Framework.Logging;
 

@@ -332,7 +332,7 @@ namespace TestGUI
 
 			TalvaBex.ErrorInformation errorDetails;
 
-			var res = fcu.fcuGetErrorDetails(z_No, out errorDetails);
+			fcu.fcuGetErrorDetails(z_No, out errorDetails);
 
 			ShowReturnVal(fcu.fcuEJDump(1, "20150101", "00000933", "20191110", "00000933", null));
 		}

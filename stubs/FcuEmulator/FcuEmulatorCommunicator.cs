@@ -2,12 +2,13 @@
 // (Config/TalvaBex.config: emulation UseEmulation="true" Assembly="FcuEmulator.dll"
 // TypeName="FcuEmulator.FcuEmulatorCommunicator") instead of talking to the unit over RS-232.
 // It reads each command frame the driver sends, keeps the unit's state (receipt, day totals,
-// Z reports, VAT and department tables, header, software package) and answers with a reply
+// Z reports, VAT and department tables, header, software package, TSM addresses) and answers with a reply
 // frame, or with NAK and an FCU error code when the command does not fit the state.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using TalvaBex;
@@ -165,6 +166,21 @@ namespace FcuEmulator
             public string fiscalVersion = "1.0.0";
             public string memoryVersion = "1.0.0";
             public string eventVersion = "1.0.0";
+            public string secureICVersion = "1.0.0";
+            public string kernelVersion = "1.0.0";
+            public string batteryVoltage = "3.0V";
+            public string eventLogUniqueId = "EL" + Guid.NewGuid().ToString("N").Substring(0, 14).ToUpperInvariant();
+            public string fmUniqueId = "FM" + Guid.NewGuid().ToString("N").Substring(0, 14).ToUpperInvariant();
+
+            // The unit's own network (it answers on loopback) and the TSM servers set by
+            // INITIALISE_TSM_INFO: ip 12 digits, port 6, for primary and secondary. No reporting
+            // time is scheduled (above 2400) until a TSM sets one.
+            public string localIp = "127.0.0.1";
+            public string localNetmask = "255.0.0.0";
+            public string localGateway = "";
+            public string macAddress = "02:00:00:00:00:01";
+            public string tsmAddresses = new string(' ', 12) + "000000" + new string(' ', 12) + "000000";
+            public string fiscalReportingTime = "2500";
 
             public TRANSACTION_STATE state = TRANSACTION_STATE.MONITOR;
             public TRANSACTION_TYPE type = TRANSACTION_TYPE.UNKNOWN;
@@ -236,7 +252,17 @@ namespace FcuEmulator
                     case FPCOMMAND_ID.GET_PRINTIER_STATE:
                         return new string('0', 16);
                     case FPCOMMAND_ID.GET_APP_VERSIONS:
-                        return fiscalVersion.PadRight(10) + memoryVersion.PadRight(10) + eventVersion.PadRight(10);
+                        return fiscalVersion.PadRight(10) + memoryVersion.PadRight(10) + eventVersion.PadRight(10)
+                            + secureICVersion.PadRight(10) + kernelVersion.PadRight(10) + dateTime
+                            + ("BATTERY VOLTAGE:" + batteryVoltage).PadRight(20) + eventLogUniqueId.PadRight(16) + fmUniqueId.PadRight(16);
+                    case FPCOMMAND_ID.INITIALISE_TSM_INFO:
+                        need(!receiptOpen, ERROR_CODE_FCU.ERR_OPEN_TRANSACTION);
+                        tsmAddresses = text(d, 0, 36);
+                        return null;
+                    case FPCOMMAND_ID.GET_TSM_INFO:
+                        return tsmAddresses;
+                    case FPCOMMAND_ID.TSM_DIAGNOSTIC:
+                        return tsmDiagnostic();
                     case FPCOMMAND_ID.LOGIN:
                         user = intField(d, 0, 1);
                         return null;
@@ -366,6 +392,42 @@ namespace FcuEmulator
                 sb.Append("0");
                 sb.Append(user.ToString());
                 return sb.ToString();
+            }
+
+            /// <summary>
+            /// ethernet 1, configuration 1 (static), local ip, netmask, gateway (15 each), then
+            /// for each TSM server ip 15, port 5 and whether it takes a TCP connection (1), MAC 17,
+            /// reporting time 4.
+            /// </summary>
+            string tsmDiagnostic()
+            {
+                StringBuilder sb = new StringBuilder("10");
+                sb.Append(localIp.PadRight(15)).Append(localNetmask.PadRight(15)).Append(localGateway.PadRight(15));
+                for (int i = 0; i < 2; i++)
+                {
+                    string ip = tsmAddresses.Substring(i * 18, 12).Trim();
+                    int port = int.Parse(tsmAddresses.Substring(i * 18 + 12, 6));
+                    if (ip.Length == 12 && ip.All(char.IsDigit))
+                        ip = string.Join(".", Enumerable.Range(0, 4).Select(o => int.Parse(ip.Substring(o * 3, 3)).ToString()));
+                    sb.Append(ip.PadRight(15)).Append(num(port, 5)).Append(reachable(ip, port) ? '1' : '0');
+                }
+                sb.Append(macAddress.PadRight(17)).Append(fiscalReportingTime);
+                return sb.ToString();
+            }
+
+            static bool reachable(string ip, int port)
+            {
+                if (ip.Length == 0 || port == 0)
+                    return false;
+                try
+                {
+                    using (TcpClient client = new TcpClient())
+                        return client.ConnectAsync(ip, port).Wait(1000) && client.Connected;
+                }
+                catch (Exception)
+                {
+                    return false;
+                }
             }
 
             long vatOf(long amount, int vatIndex)
@@ -527,6 +589,7 @@ namespace FcuEmulator
                 z.MetaData.FisNo = fiscalReceiptsToday;
                 z.MetaData.Date = now.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                 z.MetaData.Time = now.ToString("HH:mm", System.Globalization.CultureInfo.InvariantCulture);
+                day.FiscalCount = fiscalReceiptsToday;
                 z.GroupFields.Add(day);
                 zReports[zNo] = z;
                 cumulativeSales += day.TotalSales;

@@ -1,4 +1,6 @@
 using System;
+using System.Net;
+using System.Net.Sockets;
 using FcuEmulator;
 using TalvaBex;
 using Xunit;
@@ -85,6 +87,37 @@ namespace TalvaBex.Tests
             string line;
             Assert.Equal(0, printer.fcuGetReceiptHeader(0, out line));
             Assert.Equal("ORNEK MAGAZA", line);
+        }
+
+        [Fact]
+        public void TsmDiagnosticAndVersionInfo()
+        {
+            TcpListener tsm = new TcpListener(IPAddress.Loopback, 0);
+            tsm.Start();
+            try
+            {
+                string port = ((IPEndPoint)tsm.LocalEndpoint).Port.ToString();
+                Assert.Equal(0, printer.fcuSetTSMInfo("127000000001", port, "127000000001", "0"));
+                TSMInfo info;
+                Assert.Equal(0, printer.fcuTSMDiagnostic((int)TSMReportType.DISPLAY_REPORT, out info));
+                Assert.Equal("127.0.0.1", info.tsmPrimaryIP);
+                Assert.Equal(IpReachableStatus.IP_REACHABLE, info.tsmPrimaryIPReachable);
+                Assert.Equal("127.0.0.1", info.tsmSecondaryIP);
+                Assert.Equal(IpReachableStatus.IP_NOT_REACHABLE, info.tsmSecondIPReachable);
+                Assert.True(int.Parse(info.FiscalReportingTime) >= 0);
+            }
+            finally
+            {
+                tsm.Stop();
+            }
+
+            AppVersion version;
+            Assert.Equal(0, printer.fcuAppVersions2(out version));
+            string date;
+            Assert.Equal(0, printer.fcuGetTime(out date));
+            Assert.Equal(date, version.systemDate);
+            Assert.StartsWith("BATTERY VOLTAGE:", version.batteryVoltage);
+            Assert.NotEqual("", version.FMUniqueId);
         }
 
         [Fact]

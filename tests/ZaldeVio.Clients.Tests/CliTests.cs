@@ -19,12 +19,12 @@ namespace ZaldeVio.Clients.Tests
         {
             using (var server = new Loopback((ctx, body) =>
             {
-                if (ctx.Request.Url.AbsolutePath != "/custom/microkernel/ping") ctx.Response.StatusCode = 404;
+                if (ctx.Request.Url.AbsolutePath != "/custom/microkernel/Ping") ctx.Response.StatusCode = 404;
                 return "";
             }))
             {
                 Assert.Equal(0, Run("healthcheck", "127.0.0.1:" + server.Port + "/custom"));
-                Assert.Equal(new[] { "POST /custom/microkernel/ping " }, server.Seen);
+                Assert.Equal(new[] { "POST /custom/microkernel/Ping " }, server.Seen);
             }
         }
 

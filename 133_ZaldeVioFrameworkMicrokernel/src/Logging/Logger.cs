@@ -533,15 +533,18 @@ namespace ZaldeVio.Framework.Microkernel.Logging
 
         private static TraceEventType ToTraceEventType(string severity)
         {
-            // The match is case-sensitive. Any unlisted value, including "Info", maps to
-            // Information.
-            switch (severity)
+            // The name is matched case-sensitively by the LogType value it names, so an alias that
+            // Enum.ToString may give (such as "ErrorLog" or "Critical") maps as its value does. Any
+            // other value, including "Info", maps to Information.
+            LogType type;
+            Enum.TryParse(severity, out type);
+            switch (type)
             {
-                case "Warning":
+                case LogType.Warning:
                     return TraceEventType.Warning;
-                case "Error":
+                case LogType.Error:
                     return TraceEventType.Error;
-                case "Fatal":
+                case LogType.Fatal:
                     return TraceEventType.Critical;
                 default:
                     return TraceEventType.Information;

@@ -47,7 +47,7 @@ namespace ZaldeVio.Framework.Microkernel.PubSub
         {
             var session = GetSessionByGuid(sessionId);
             response.ContentType = ServerSentEventsMimeType;
-            await response.WriteAsync(HttpEvent.StartListening.ToServerSentEventString());
+            await response.WriteAsync(HttpEvent.StartListening.ToServerSentEventString(), null, false, false);
 
             // Loops until a write fails or a stop event is sent; each pass waits at most
             // SendIdleEventTimeSpan for up to 10 events.
@@ -70,7 +70,7 @@ namespace ZaldeVio.Framework.Microkernel.PubSub
                     var stop = false;
                     foreach (var httpEvent in httpEvents)
                     {
-                        var success = await response.WriteAsync(httpEvent.ToServerSentEventString());
+                        var success = await response.WriteAsync(httpEvent.ToServerSentEventString(), null, false, false);
                         // The stop event and a failed write are not added to the consumed list, so
                         // they stay pending for the session.
                         if (!success || httpEvent == HttpEvent.StopListening)

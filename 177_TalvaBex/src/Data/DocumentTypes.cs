@@ -90,7 +90,9 @@ namespace TalvaBex
     }
 
     /// <summary>
-    /// Fiscal application, fiscal memory and event log versions (three 10-character fields).
+    /// Fiscal application, fiscal memory, event log, secure IC and kernel versions (10 characters
+    /// each), system date 14 (yyyyMMddHHmmss), battery voltage 20 (as the unit prints it, e.g.
+    /// "BATTERY VOLTAGE:3.0V"), event log and fiscal memory unique ids (16 each).
     /// </summary>
     [ComVisible(true)]
     public class AppVersion
@@ -98,6 +100,12 @@ namespace TalvaBex
         public string fiscalAppVersion = "";
         public string fiscalMemory = "";
         public string eventLog = "";
+        public string secureIC = "";
+        public string kernelVersion = "";
+        public string systemDate = "";
+        public string batteryVoltage = "";
+        public string eventLogUniqueId = "";
+        public string FMUniqueId = "";
 
         public static AppVersion parseFromCmdBytes(byte[] data)
         {
@@ -106,6 +114,12 @@ namespace TalvaBex
             v.fiscalAppVersion = r.str(10).Trim();
             v.fiscalMemory = r.str(10).Trim();
             v.eventLog = r.str(10).Trim();
+            v.secureIC = r.str(10).Trim();
+            v.kernelVersion = r.str(10).Trim();
+            v.systemDate = r.str(14).Trim();
+            v.batteryVoltage = r.str(20).Trim();
+            v.eventLogUniqueId = r.str(16).Trim();
+            v.FMUniqueId = r.str(16).Trim();
             return v;
         }
     }
@@ -116,31 +130,42 @@ namespace TalvaBex
     [ComVisible(true)]
     public class TSMInfo
     {
-        public int ethernetConnected;
-        public int configuration;
+        public TSMEthernetConnectionStatus ethernetConnected;
+        public TSMConfigType configuration;
         public string localIPAddress;
         public string localNetmask;
         public string localGatewayAddress;
         public string tsmPrimaryIP;
         public string tsmPrimaryPort;
-        public int tsmPrimaryIPReachable;
+        public IpReachableStatus tsmPrimaryIPReachable;
+        public string tsmSecondaryIP;
+        public string tsmSecondaryPort;
+        public IpReachableStatus tsmSecondIPReachable;
+        public string MACAddress;
+        public string FiscalReportingTime;
 
         /// <summary>
         /// Layout: ethernet 1, configuration 1, local ip 15, netmask 15, gateway 15, TSM ip 15,
-        /// TSM port 5, TSM reachable 1.
+        /// TSM port 5, TSM reachable 1, secondary TSM ip 15, port 5, reachable 1, MAC address 17,
+        /// fiscal reporting time 4 (HHmm; above 2400 the unit does not report).
         /// </summary>
         public static TSMInfo parseFromCmdBytes(byte[] data)
         {
             TSMInfo t = new TSMInfo();
             FieldReader r = new FieldReader(data);
-            t.ethernetConnected = r.num(1);
-            t.configuration = r.num(1);
+            t.ethernetConnected = (TSMEthernetConnectionStatus)r.num(1);
+            t.configuration = (TSMConfigType)r.num(1);
             t.localIPAddress = r.str(15).Trim();
             t.localNetmask = r.str(15).Trim();
             t.localGatewayAddress = r.str(15).Trim();
             t.tsmPrimaryIP = r.str(15).Trim();
             t.tsmPrimaryPort = r.str(5).Trim();
-            t.tsmPrimaryIPReachable = r.num(1);
+            t.tsmPrimaryIPReachable = (IpReachableStatus)r.num(1);
+            t.tsmSecondaryIP = r.str(15).Trim();
+            t.tsmSecondaryPort = r.str(5).Trim();
+            t.tsmSecondIPReachable = (IpReachableStatus)r.num(1);
+            t.MACAddress = r.str(17).Trim();
+            t.FiscalReportingTime = r.str(4).Trim();
             return t;
         }
     }

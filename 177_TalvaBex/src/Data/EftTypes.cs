@@ -27,11 +27,21 @@ namespace TalvaBex
         {
             get { return Data == null ? 0 : Data.Length; }
         }
+
+        /// <summary>
+        /// Takes the first length bytes of data.
+        /// </summary>
+        public void setData(byte[] data, int length)
+        {
+            Data = new byte[length];
+            Array.Copy(data, Data, length);
+        }
     }
 
     /// <summary>
     /// Result of a finished card payment. Payload layout: amount 12, acquirer 4, batch 6,
-    /// stan 6, installment 2, authorization code 12, reference 12, masked card 19.
+    /// stan 6, installment 2, authorization code 12, reference 12, masked card 19; msg keeps the
+    /// payload as the unit sent it.
     /// </summary>
     [ComVisible(true)]
     public class EftPayment
@@ -44,9 +54,11 @@ namespace TalvaBex
         public string authorizationCode = "";
         public string referenceNo = "";
         public string maskedCardNo = "";
+        public ByteArray msg = new ByteArray();
 
         public static void fromCmdBytes(ref EftPayment payment, byte[] data)
         {
+            payment.msg = new ByteArray(data);
             FieldReader r = new FieldReader(data);
             payment.amount = r.lng(12);
             payment.acquirerID = r.num(4);
@@ -101,6 +113,32 @@ namespace TalvaBex
         {
             info.msg = new ByteArray(data);
         }
+
+        /// <summary>
+        /// The cashier's answer to an info request: the TLV bytes of the answer element, with the
+        /// request's type.
+        /// </summary>
+        public void from(TalvaBex.Tlv.TLVELement answer, int type)
+        {
+            this.type = type;
+            msg = new ByteArray(answer.getTlvBytes());
+        }
+    }
+
+    /// <summary>
+    /// A usable loyalty point record of an info request: type 2, definition 20, amount 6 (BCD).
+    /// </summary>
+    [ComVisible(true)]
+    public class Point
+    {
+        public int type;
+        public string definition = "";
+        public long amount;
+
+        public override string ToString()
+        {
+            return string.Format("{0}:{1}:{2}", type, definition.TrimEnd('\0', ' '), amount);
+        }
     }
 
     /// <summary>
@@ -109,17 +147,20 @@ namespace TalvaBex
     [ComVisible(true)]
     public class Bank
     {
+        public int index;
         public int AcquirerID;
         public string Name = "";
     }
 
     /// <summary>
-    /// The bank list: count 2, then records of acquirer id 4 and name 20.
+    /// The bank list: count 2, then records of acquirer id 4 and name 20; a bank's index is its
+    /// place in the list.
     /// </summary>
     [ComVisible(true)]
     public class BankListHolder
     {
         public Bank[] banks = new Bank[0];
+        public int count;
 
         public static BankListHolder create()
         {
@@ -134,8 +175,9 @@ namespace TalvaBex
                 int count = r.num(2);
                 Bank[] banks = new Bank[count];
                 for (int i = 0; i < count; i++)
-                    banks[i] = new Bank { AcquirerID = r.num(4), Name = r.str(20).Trim() };
+                    banks[i] = new Bank { index = i, AcquirerID = r.num(4), Name = r.str(20).Trim() };
                 holder.banks = banks;
+                holder.count = count;
                 return ERROR_CODE.EC_ERR_NO_ERROR.toInt();
             }
             catch (Exception)

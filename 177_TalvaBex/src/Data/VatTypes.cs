@@ -168,13 +168,14 @@ namespace TalvaBex
     {
         public struct DeptVatDistribution
         {
-            public int department;
+            public int index;
             public int percent;
-            public long total;
-            public long vat;
+            public long saleTotal;
+            public long vatTotal;
         }
 
-        public DeptVatDistribution[] distributions = new DeptVatDistribution[0];
+        public DeptVatDistribution[] sales = new DeptVatDistribution[0];
+        public int count;
 
         public int fromCmdBytes(byte[] data)
         {
@@ -185,13 +186,14 @@ namespace TalvaBex
                 while (!r.AtEnd)
                 {
                     DeptVatDistribution d;
-                    d.department = r.num(2);
+                    d.index = r.num(2);
                     d.percent = r.num(4);
-                    d.total = r.lng(12);
-                    d.vat = r.lng(12);
+                    d.saleTotal = r.lng(12);
+                    d.vatTotal = r.lng(12);
                     list.Add(d);
                 }
-                distributions = list.ToArray();
+                sales = list.ToArray();
+                count = sales.Length;
                 return ERROR_CODE.EC_ERR_NO_ERROR.toInt();
             }
             catch (Exception)

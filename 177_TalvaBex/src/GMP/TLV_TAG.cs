@@ -209,5 +209,26 @@ namespace TalvaBex.GMP
         STORAGE_TEST_RESPONSE_MSG = 0xffe007,
         TIME = 0xdfe025,
         TRANSACTION_ORDER_NUM = 0xdfe026,
+
+        // Newer names of tags above, used by the test bench (187).
+        TAG_REQUEST_FROM_EFT = INFO_REQUEST,
+        TAG_RESPONSE_FROM_ECR = INFO_RESPONSE,
+        TAG_USABLE_POINT_INFORMATION = POINT_INFO,
+        TAG_BANK_LIST_REQUEST = REQ_BANK_LIST,
+        TAG_BANK_LIST = RESP_BANK_LIST,
+        TAG_BANK_INFORMATION = TAG_BANKAPP_LIST,
+        TAG_ACQUIRER_IDENTIFICATION = ACQUIRER_ID,
+        TAG_ACQUIRER_BATCH = BATCH_NO,
+        TAG_ACQUIRER_INDIVITUAL_TRANSACTION = STAN_NO,
+        TAG_EFT_PAYMENT_AMOUNT = EFT_PAYMENT_AMOUNT,
+        TAG_TRANSACTION_TYPE = EFT_TRANSACTION_TYPE,
+        TAG_SECOND_COPY_REQUEST = EFT_SECOND_COPY_REQUEST,
+        TAG_EFT_POS_PAGE_TYPE = EFT_SLIP_TYPE,
+
+        // Names the test bench (187) uses that have no tag above; placeholders like the ones
+        // before, NOT the device's tags.
+        TAG_HOST_PARAMETERS = 0xdfe027,
+        TAG_HOST_RELATED_DATA = 0xdfe028,
+        TAG_VOID_REQUEST = 0xffe008,
     }
 }

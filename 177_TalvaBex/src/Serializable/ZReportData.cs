@@ -32,6 +32,8 @@ namespace TalvaBex.Serializable
         public long TicketCount;
         public long CumulativeSales;
         public long CumulativeVat;
+        public long FiscalCount;
+        public long EJ_FREE_LINE;
         public List<DepartmentTotal> departmentTotals = new List<DepartmentTotal>();
     }
 
