@@ -1,5 +1,6 @@
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Xml.Linq;
 using PedSim;
 using Xunit;
@@ -9,10 +10,12 @@ namespace StoreTools.Tests
     public class PedSimTests
     {
         // The listener binds to the host's first IPv4 address, which is not loopback here, so the
-        // requests go straight to the handler that the listener hands each received document to.
-        private static XElement Ask(PrimaryCommands commands, string request)
+        // requests cross a loopback connection and are read and answered by the same two calls the
+        // listener makes on each accepted socket.
+        private static XElement Ask(PrimaryCommands commands, Socket client, Socket accepted, string request)
         {
-            return XElement.Parse(commands.GetResult(XDocument.Parse(request)));
+            client.Send(Encoding.ASCII.GetBytes(request));
+            return XElement.Parse(commands.GetResult(commands.ReceiveMessage(accepted)));
         }
 
         [Fact]
@@ -26,19 +29,25 @@ namespace StoreTools.Tests
             string paramFile = System.IO.Path.Combine(TestDir.Create("pedsim"), "PedParameters.xml");
             var status = new PedStatus();
             var commands = new PrimaryCommands(port, new PedParameters(), status, paramFile, new object(), new System.Windows.Forms.TextBox());
+            var loopback = new TcpListener(IPAddress.Loopback, 0);
+            loopback.Start();
             try
             {
-                XElement session = Ask(commands, "<TRANSACTION><FUNCTION_TYPE>SESSION</FUNCTION_TYPE><COMMAND>START</COMMAND></TRANSACTION>");
+                var client = new TcpClient();
+                client.Connect(IPAddress.Loopback, ((IPEndPoint)loopback.LocalEndpoint).Port);
+                Socket accepted = loopback.AcceptSocket();
+                XElement session = Ask(commands, client.Client, accepted, "<TRANSACTION><FUNCTION_TYPE>SESSION</FUNCTION_TYPE><COMMAND>START</COMMAND></TRANSACTION>");
                 Assert.Equal("SUCCESS", (string)session.Element("TERMINATION_STATUS"));
                 Assert.True(status.SessionOpen);
 
-                XElement capture = Ask(commands, "<TRANSACTION><FUNCTION_TYPE>PAYMENT</FUNCTION_TYPE><COMMAND>CAPTURE</COMMAND><TRANS_AMOUNT>12.50</TRANS_AMOUNT></TRANSACTION>");
+                XElement capture = Ask(commands, client.Client, accepted, "<TRANSACTION><FUNCTION_TYPE>PAYMENT</FUNCTION_TYPE><COMMAND>CAPTURE</COMMAND><TRANS_AMOUNT>12.50</TRANS_AMOUNT></TRANSACTION>");
                 Assert.Equal("APPROVED", (string)capture.Element("RESULT"));
                 Assert.Equal("12.50", (string)capture.Element("APPROVED_AMOUNT"));
                 Assert.Equal("************1234", (string)capture.Element("ACCT_NUM"));
             }
             finally
             {
+                loopback.Stop();
                 commands.KeepListening = false;
             }
         }
