@@ -25,6 +25,7 @@ namespace ZaldeVio.App.Tests
         private readonly string[] _arguments;
         private Process _process;
         private Process _databaseServer;
+        private Process _databaseHolder;
 
         public Kernel(params string[] extraArguments)
         {
@@ -61,8 +62,10 @@ namespace ZaldeVio.App.Tests
         public Kernel Start()
         {
             var database = Path.Combine(Folder, "Out");
+            // As README starts it: the DbServer serves as long as a holder process lives, not the kernel's first process.
+            _databaseHolder = Program("sleep", "infinity", Folder);
             _databaseServer = Program("mono", "ZaldeVio.DbServer.exe -DatabasePort=" + DatabasePort + " -DatabaseFolder=" + database + "/Database" +
-                                              " -RunDbInMemory=false -Pid=" + Process.GetCurrentProcess().Id + " -InitializeEvent=DbInit -ShutdownEvent=DbShutdown" +
+                                              " -RunDbInMemory=false -Pid=" + _databaseHolder.Id + " -InitializeEvent=DbInit -ShutdownEvent=DbShutdown" +
                                               " -DatabaseMutex=DbMutex -MiniDumpOutput=" + database + " -RavenPluginsDirectory=RavenPlugins", Folder);
             // As in README, the kernel starts once the database server answers.
             var until = DateTime.UtcNow.AddSeconds(60);
@@ -181,7 +184,7 @@ namespace ZaldeVio.App.Tests
             {
                 try { Process.GetProcessById(pid).Kill(); } catch (Exception) { }
             }
-            foreach (var process in new[] { _process, _databaseServer }.Where(p => p != null))
+            foreach (var process in new[] { _process, _databaseHolder, _databaseServer }.Where(p => p != null))
             {
                 try { if (!process.HasExited) process.Kill(); } catch (Exception) { }
             }
