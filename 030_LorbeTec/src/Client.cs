@@ -560,7 +560,7 @@ namespace LorbeTec
                 PromoProducts.Clear();
                 if (File.Exists(@"E:\FisManTR\config\PROMO.DAT"))
                 {
-                    Stream fsPromoFile = File.Open(@"E:\\FisManTR\\config\\PROMO.DAT",FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                    Stream fsPromoFile = File.Open(@"E:\FisManTR\config\PROMO.DAT",FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                     StreamReader srPromoFileReader = new StreamReader(fsPromoFile);
 
                     String LocalReadingLine = "";

@@ -39,27 +39,31 @@ namespace StoreTools.Tests
             File.AppendAllText(file, string.Concat(records.Select(r => r + "\r\n")));
         }
 
+        // Starts the service in a work folder, with its own settings pointing it at the stand-in server.
+        private static System.Diagnostics.Process StartService(string dir, ReceivingServer server)
+        {
+            string bin = Directory.CreateDirectory(Path.Combine(dir, "bin")).FullName;
+            File.Copy(TestDir.Built("LorbeTec.exe"), Path.Combine(bin, "LorbeTec.exe"));
+            File.WriteAllText(Path.Combine(bin, "LorbeTec.exe.config"),
+                File.ReadAllText(TestDir.Built("LorbeTec.exe.config")).Replace("<value>5000</value>", "<value>" + server.Port + "</value>"));
+            File.WriteAllText(Path.Combine(dir, @"E:\NewPos61\PosData\TRInfo.xml"), "<TRInfo><PosNumber>1</PosNumber></TRInfo>");
+            return TestDir.Start("mono-service", "--no-daemon -l:" + Path.Combine(dir, "svc.lock") + " -d:" + dir + " " + Path.Combine(bin, "LorbeTec.exe"), dir);
+        }
+
         [Fact]
         public void SendsSaleAndZReportAndKeepsRefusedRecordForResend()
         {
             string dir = TestDir.Create("lorbetec");
-            string bin = Directory.CreateDirectory(Path.Combine(dir, "bin")).FullName;
             string received = Path.Combine(dir, "received.dat");
             var server = new ReceivingServer(0, received);
             server.Start();
 
-            // The service's own settings point it at the stand-in server.
-            File.Copy(TestDir.Built("LorbeTec.exe"), Path.Combine(bin, "LorbeTec.exe"));
-            File.WriteAllText(Path.Combine(bin, "LorbeTec.exe.config"),
-                File.ReadAllText(TestDir.Built("LorbeTec.exe.config")).Replace("<value>5000</value>", "<value>" + server.Port + "</value>"));
-
             // Its E:\ paths are plain file names in the working folder under Mono.
-            File.WriteAllText(Path.Combine(dir, @"E:\NewPos61\PosData\TRInfo.xml"), "<TRInfo><PosNumber>1</PosNumber></TRInfo>");
             string journal = Path.Combine(dir, @"E:\FisManTR\DATA\RALMETEC001.dat");
             Append(journal, Sale(1, "20261213101500").Concat(ZReport("20261213220000")));
             string failed = Path.Combine(dir, @"E:\LorbeTec\FailedData.dat");
 
-            var service = TestDir.Start("mono-service", "--no-daemon -l:" + Path.Combine(dir, "svc.lock") + " -d:" + dir + " " + Path.Combine(bin, "LorbeTec.exe"), dir);
+            var service = StartService(dir, server);
             try
             {
                 Assert.True(TestDir.WaitFor(() => TestDir.ReadShared(received).Contains("Z|"), 60000));
@@ -75,6 +79,34 @@ namespace StoreTools.Tests
                 server.Stop();
                 Append(journal, Sale(2, "20261213230000"));
                 Assert.True(TestDir.WaitFor(() => TestDir.ReadShared(failed).Contains("H|Sale|1|12.13.2026 00:00:00|2|"), 60000));
+            }
+            finally
+            {
+                TestDir.Stop(service);
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void MarksAPromotedProductWithTheReceiptsPromoCode()
+        {
+            string dir = TestDir.Create("lorbetec-promo");
+            string received = Path.Combine(dir, "received.dat");
+            var server = new ReceivingServer(0, received);
+            server.Start();
+
+            File.WriteAllText(Path.Combine(dir, @"E:\FisManTR\config\PROMO.DAT"), "P: 00000000000000012345\r\n");
+            List<string> sale = Sale(1, "20261213101500").ToList();
+            sale.Insert(2, Record("X", "001", code: "CAMP7", time: "20261213101500"));
+            Append(Path.Combine(dir, @"E:\FisManTR\DATA\RALMETEC001.dat"), sale);
+
+            var service = StartService(dir, server);
+            try
+            {
+                Assert.True(TestDir.WaitFor(() => TestDir.ReadShared(received).Contains("L|"), 60000));
+                string line = TestDir.ReadShared(received).Split('\n').First(r => r.StartsWith("L|"));
+                Assert.Contains("|00000000000000012345|", line);
+                Assert.Contains("|000000000000000CAMP7|null$#$", line);
             }
             finally
             {

@@ -145,7 +145,6 @@ namespace PedSim
                     break;
                 }
             }
-            listenSocket.Shutdown(SocketShutdown.Both);
             listenSocket.Dispose();
         }
 

@@ -1036,7 +1036,7 @@ namespace PedSim
                     pedParams.MacLabel = "QUAVIREX_SIM";
                     pedParams.MacKey = Convert.ToBase64String(aesEncryptionKey);
 
-                    aesEncryptionKey.CopyTo(MacKey, 0);
+                    MacKey = aesEncryptionKey;
 
                     pedParams.Save(PedParamFileName);
 
