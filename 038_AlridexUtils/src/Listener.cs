@@ -117,7 +117,6 @@ namespace Alridex.Utils
             if (_Client != null)
             {
                 _Client.Client.Disconnect(false);
-                _Client.Client.Shutdown(SocketShutdown.Both);
                 // Set Client to null to force connect
                 _Client = null;
             }

@@ -79,28 +79,28 @@ namespace Alridex.CMS
                 // wide, values start at 193 and are 118 wide; that passes the edge at 311, so
                 // values are trimmed to 114.
                 int dx = bounds.Width / 2;
-                this.TaxText.Size = new System.Drawing.Size(dx + 35, (int)this.TaxText.Font.GetHeight());
-                this.TaxValue.Size = new System.Drawing.Size(dx - 35, (int)this.TaxValue.Font.GetHeight());
+                this.TaxText.Size = new System.Drawing.Size(dx + 35, this.TaxText.Font.Height);
+                this.TaxValue.Size = new System.Drawing.Size(dx - 35, this.TaxValue.Font.Height);
                 this.TaxValue.Location = new System.Drawing.Point(dx + 35 + 5, this.TaxValue.Location.Y);
                 if (this.TaxValue.Location.X + this.TaxValue.Width > bounds.Width)
                 {
                     this.TaxValue.Size = new System.Drawing.Size(bounds.Width - this.TaxValue.Location.X, this.TaxValue.Height);
                 }
 
-                this.SubTotalText.Size = new System.Drawing.Size(dx + 35, (int)this.SubTotalText.Font.GetHeight());
+                this.SubTotalText.Size = new System.Drawing.Size(dx + 35, this.SubTotalText.Font.Height);
                 // The Tax row keeps its designed Y and acts as the anchor. Sub-Total sits one font
                 // height plus 5 above it, and Total one font height plus 10 below it.
                 this.SubTotalText.Location = new System.Drawing.Point(this.SubTotalText.Location.X, this.TaxValue.Location.Y - (int)this.SubTotalText.Font.GetHeight() - 5);
-                this.SubTotalValue.Size = new System.Drawing.Size(dx - 35, (int)this.SubTotalValue.Font.GetHeight());
+                this.SubTotalValue.Size = new System.Drawing.Size(dx - 35, this.SubTotalValue.Font.Height);
                 this.SubTotalValue.Location = new System.Drawing.Point(dx + 35 + 5, this.TaxValue.Location.Y - (int)this.SubTotalValue.Font.GetHeight() - 5);
                 if (this.SubTotalValue.Location.X + this.SubTotalValue.Width > bounds.Width)
                 {
                     this.SubTotalValue.Size = new System.Drawing.Size(bounds.Width - this.SubTotalValue.Location.X, this.SubTotalValue.Height);
                 }
 
-                this.TotalText.Size = new System.Drawing.Size(dx + 35, (int)this.TotalText.Font.GetHeight());
+                this.TotalText.Size = new System.Drawing.Size(dx + 35, this.TotalText.Font.Height);
                 this.TotalText.Location = new System.Drawing.Point(this.TotalText.Location.X, this.TaxValue.Location.Y + (int)this.TotalText.Font.GetHeight() + 10);
-                this.TotalValue.Size = new System.Drawing.Size(dx - 35, (int)this.TotalValue.Font.GetHeight());
+                this.TotalValue.Size = new System.Drawing.Size(dx - 35, this.TotalValue.Font.Height);
                 this.TotalValue.Location = new System.Drawing.Point(dx + 5 + 35, this.TaxValue.Location.Y + (int)this.TotalValue.Font.GetHeight() + 10);
                 if (this.TotalValue.Location.X + this.TotalValue.Width > bounds.Width)
                 {

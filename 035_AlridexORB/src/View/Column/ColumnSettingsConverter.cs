@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.ComponentModel;
 using System.Windows.Data;
 using System.Resources;
 using System.Windows;
@@ -15,8 +16,9 @@ namespace Alridex.ORB.View.Column
             ColumnView column = value as ColumnView;
             if (column == null) return null;
             // Looks up the resource key "Column[index].parameter". With index 2 and parameter
-            // Title, that gives "Column[2].Title".
-            return MainWindow.Current.resourceManager.GetString(string.Format("Column[{0}].{1}", column.ColumnIndex, parameter)); 
+            // Title, that gives "Column[2].Title". The text is turned into the bound property's type
+            // (a colour into a Brush, "0.7" into a double).
+            return TypeDescriptor.GetConverter(targetType).ConvertFromInvariantString(MainWindow.Current.resourceManager.GetString(string.Format("Column[{0}].{1}", column.ColumnIndex, parameter))); 
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
