@@ -368,10 +368,10 @@ namespace dorlaVia
             string ralmetecNoExtension = ralmetec.RALMETECFileName.Split('.')[0];
             try
             {
-                // Only names exactly 10 characters long count, such as RALMETEC001.005, which is three
+                // Only names exactly 15 characters long count, such as RALMETEC001.005: RALMETEC, three
                 // digits of register, a dot and three digits of index.
                 List<string> hists = Directory.GetFiles(ralmetec.RALMETECHistoryFolderName, ralmetecNoExtension + ".*")
-                    .Where(o => o.Split(new char[] { '\\' }).LastOrDefault().Length == 10).ToList();
+                    .Where(o => Path.GetFileName(o).Length == 15).ToList();
 
 
                 // Renames run from the highest index down, so each file moves into a number that

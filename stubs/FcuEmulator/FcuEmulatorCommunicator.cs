@@ -20,7 +20,7 @@ using TalvaBex.Tlv;
 
 namespace FcuEmulator
 {
-    public class FcuEmulatorCommunicator : IOKCCommunucator
+    public partial class FcuEmulatorCommunicator : IOKCCommunucator
     {
         const byte NAK = 0x15;
         const int VAT_COUNT = 8;
@@ -96,7 +96,17 @@ namespace FcuEmulator
 
         public int sendUpdatePackageCommand(TLVELement data)
         {
-            return 0;
+            if (!isOpen)
+                return (int)ERROR_CODE.ERR_COMMUCATION;
+            try
+            {
+                unit.uploadBlock(data);
+                return 0;
+            }
+            catch (Refused r)
+            {
+                return r.Code;
+            }
         }
 
         #endregion
@@ -160,7 +170,7 @@ namespace FcuEmulator
         /// <summary>
         /// What the unit remembers.
         /// </summary>
-        class UnitState
+        partial class UnitState
         {
             public string serialNo = "EMU000000001";
             public string fiscalVersion = "1.0.0";
@@ -283,8 +293,10 @@ namespace FcuEmulator
                     case FPCOMMAND_ID.OPEN_RECEIPT:
                         return openDocument(TRANSACTION_TYPE.NON_FISCAL);
                     case FPCOMMAND_ID.ITEM:
-                    case FPCOMMAND_ID.REG_ITEM:
                         return item(d);
+                    case FPCOMMAND_ID.REG_ITEM:
+                        // the driver's operation 1 (void) ends the record in '0', operation 2 in '1'
+                        return d.Length > 150 && d[150] == '0' ? voidItem(d) : item(d);
                     case FPCOMMAND_ID.ITEM_DISC:
                     case FPCOMMAND_ID.REG_ITEM_DISC:
                         return itemDiscount(d);
@@ -303,15 +315,19 @@ namespace FcuEmulator
                         return null;
                     case FPCOMMAND_ID.CLOSE_DOCUMENT_1:
                     case FPCOMMAND_ID.CLOSE_DOCUMENT_2:
+                    case FPCOMMAND_ID.EFT_TRX_END:
                         return closeDocument();
                     case FPCOMMAND_ID.CANCEL_DOCUMENT:
                         need(receiptOpen, ERROR_CODE_FCU.ERR_WRONG_STATE);
-                        if (type != TRANSACTION_TYPE.NON_FISCAL)
+                        if (type != TRANSACTION_TYPE.NON_FISCAL && state != TRANSACTION_STATE.PICKUP_LOAN)
                         {
                             day.AbordCount++;
                             day.AbortTotal += total;
                         }
+                        journalDocument("IPTAL", false);
                         endDocument();
+                        // the cancelled document still takes its close, as the unit's callers send it
+                        cancelledAwaitingClose = true;
                         return null;
 
                     case FPCOMMAND_ID.X_REPORT:
@@ -355,13 +371,13 @@ namespace FcuEmulator
                             mealDepartment = intField(d, 1, 4);
                             mealVat = intField(d, 5, 4);
                         }
-                        return num(mealVat, 4) + num(mealDepartment, 4);
+                        return num(mealDepartment, 4) + num(mealVat, 4);
 
                     case FPCOMMAND_ID.SW_UPDATE_CHUNK_UPLOAD:
                         return updatePart(d);
 
                     default:
-                        throw new Refused(ERROR_CODE_FCU.ERR_NOT_SUPPORTED);
+                        return runMore(id, d, handler);
                 }
             }
 
@@ -375,12 +391,14 @@ namespace FcuEmulator
                 sb.Append(num((int)state, 2));
                 sb.Append(((int)type & 0xFF).ToString("X2"));
                 sb.Append("00");
-                sb.Append('0');
+                // 'E': the day is closed (no fiscal receipt since the last Z); the Z number is then the
+                // last Z's, otherwise the open day's
+                sb.Append(dayOpen ? '0' : 'E');
                 sb.Append(num(documentNo, 4));
                 sb.Append(num(total, 8));
                 sb.Append(num(vat, 8));
                 sb.Append(num(Math.Max(0, total - paid), 8));
-                sb.Append(num(zNo, 4));
+                sb.Append(num(dayOpen ? zNo + 1 : zNo, 4));
                 sb.Append("01");
                 sb.Append(serialNo.PadRight(12));
                 sb.Append("127.0.0.1".PadRight(15));
@@ -445,6 +463,8 @@ namespace FcuEmulator
                 state = docType == TRANSACTION_TYPE.NON_FISCAL ? TRANSACTION_STATE.NONFISCAL : TRANSACTION_STATE.RECEIPT;
                 type = docType;
                 documentNo++;
+                dayOpen |= docType != TRANSACTION_TYPE.NON_FISCAL;
+                cancelledAwaitingClose = false;
                 return num(documentNo, 6);
             }
 
@@ -467,6 +487,8 @@ namespace FcuEmulator
                 if (discount > 0)
                     amount -= discType == '%' ? amount * discount / 100 : discount;
                 lines.Add(new ReceiptLine { amount = amount, vatIndex = vatIndex });
+                if (d.Length >= 150)
+                    registerOrderItem(long.Parse(text(d, 138, 12).Trim()));
                 return total.ToString();
             }
 
@@ -504,16 +526,24 @@ namespace FcuEmulator
 
             /// <summary>
             /// amount 8, text 42, tender type 1 (0-9, then 'A'...), cash-back 1, authorization 12.
-            /// The reply is the 12-character balance (negative: change due).
+            /// The reply is the 12-character balance (negative: change due); for a card (types 1
+            /// and 5) it is followed by a finished step ("0", "00") and the card payment record.
             /// </summary>
             string tender(byte[] d)
             {
+                char t = (char)d[50];
+                long before = paid;
+                string balance = pay(intField(d, 0, 8), char.IsDigit(t) ? t - '0' : t - 'A' + 10);
+                if (t == '1' || t == '5')
+                    return balance + "000" + cardPayment(Math.Min(paid - before, total - before), banks[0].Key, 0);
+                return balance;
+            }
+
+            string pay(long amount, int tenderType)
+            {
                 need(state == TRANSACTION_STATE.RECEIPT || state == TRANSACTION_STATE.TOTAL || state == TRANSACTION_STATE.RECIPT_ENDING, ERROR_CODE_FCU.ERR_WRONG_STATE);
-                long amount = intField(d, 0, 8);
                 need(amount > 0, ERROR_CODE_FCU.ERR_NEG_OR_ZERO_TND);
                 need(lines.Count > 0, ERROR_CODE_FCU.ERR_NEED_TENDER);
-                char t = (char)d[50];
-                int tenderType = char.IsDigit(t) ? t - '0' : t - 'A' + 10;
                 long balanceBefore = total - paid;
                 need(balanceBefore > 0, ERROR_CODE_FCU.ERR_TENDER_AMOUNT);
                 paid += amount;
@@ -528,7 +558,14 @@ namespace FcuEmulator
 
             string closeDocument()
             {
+                if (!receiptOpen && cancelledAwaitingClose)
+                {
+                    cancelledAwaitingClose = false;
+                    return null;
+                }
                 need(receiptOpen, ERROR_CODE_FCU.ERR_WRONG_STATE);
+                if (state == TRANSACTION_STATE.PICKUP_LOAN)
+                    return closePickUpLoan();
                 if (type != TRANSACTION_TYPE.NON_FISCAL)
                 {
                     need(lines.Count > 0 && paid >= total, ERROR_CODE_FCU.ERR_NEED_TENDER);
@@ -560,6 +597,7 @@ namespace FcuEmulator
                         }
                     }
                 }
+                journalDocument("TOPLAM " + total, type != TRANSACTION_TYPE.NON_FISCAL);
                 endDocument();
                 return null;
             }
@@ -580,23 +618,33 @@ namespace FcuEmulator
             string zReport()
             {
                 need(!receiptOpen, ERROR_CODE_FCU.ERR_OPEN_TRANSACTION);
+                zReports[zNo + 1] = openDay();
                 zNo++;
+                zDates[zNo] = DateTime.Now.ToString("yyyyMMdd");
+                cumulativeSales += day.TotalSales;
+                cumulativeVat += day.TotalVat;
+                day = new ZReportGroup();
+                fiscalReceiptsToday = 0;
+                dayOpen = false;
+                return null;
+            }
+
+            /// <summary>
+            /// The open day's totals as Z report zNo + 1 (what the Z report will hold).
+            /// </summary>
+            ZReportData openDay()
+            {
                 day.CumulativeSales = cumulativeSales;
                 day.CumulativeVat = cumulativeVat;
                 DateTime now = DateTime.Now;
                 ZReportData z = new ZReportData();
-                z.MetaData.No = zNo;
+                z.MetaData.No = zNo + 1;
                 z.MetaData.FisNo = fiscalReceiptsToday;
                 z.MetaData.Date = now.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                 z.MetaData.Time = now.ToString("HH:mm", System.Globalization.CultureInfo.InvariantCulture);
                 day.FiscalCount = fiscalReceiptsToday;
                 z.GroupFields.Add(day);
-                zReports[zNo] = z;
-                cumulativeSales += day.TotalSales;
-                cumulativeVat += day.TotalVat;
-                day = new ZReportGroup();
-                fiscalReceiptsToday = 0;
-                return null;
+                return z;
             }
 
             /// <summary>
@@ -606,11 +654,23 @@ namespace FcuEmulator
             string zFile(int no, ICallBackHandler handler)
             {
                 ZReportData z;
-                need(zReports.TryGetValue(no, out z), ERROR_CODE_FCU.ERR_Z_NOT_FOUND);
+                if (no == zNo + 1 && dayOpen)
+                    z = openDay();
+                else
+                    need(zReports.TryGetValue(no, out z), ERROR_CODE_FCU.ERR_Z_NOT_FOUND);
                 string tmp = Path.GetTempFileName();
                 z.serialize(tmp);
                 byte[] xml = File.ReadAllBytes(tmp);
                 File.Delete(tmp);
+                sendFile(xml, handler);
+                return null;
+            }
+
+            /// <summary>
+            /// Streams a file to the driver's file handler in TAG_FILE_TRANSFER blocks.
+            /// </summary>
+            static void sendFile(byte[] xml, ICallBackHandler handler)
+            {
                 uint tag = (uint)TLV_TAG.TAG_FILE_TRANSFER;
                 if (handler != null && handler.matches(tag))
                 {
@@ -625,7 +685,6 @@ namespace FcuEmulator
                         handler.notify(message);
                     }
                 }
-                return null;
             }
 
             string departmentTables(int size)

@@ -81,7 +81,9 @@ public class ApplicationXmlTests
             foreach (var i in a.inputs)
             {
                 names.Add(Tuple.Create(i.assemblyName, i.typeName));
-                if (!string.IsNullOrEmpty(i.validator)) names.Add(Tuple.Create(i.assemblyName, i.validator));
+                // StateActionDisplay validates every input before the action runs: each needs a validator.
+                Assert.False(string.IsNullOrEmpty(i.validator), file + " action " + a.ID);
+                names.Add(Tuple.Create(i.assemblyName, i.validator));
                 if (i.keyboardID != null) Assert.Contains(i.keyboardID, c.keyboards.Select(k => k.ID));
             }
         }

@@ -1,8 +1,10 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using FcuEmulator;
 using TalvaBex;
+using TalvaBex.Serializable;
 using Xunit;
 
 namespace TalvaBex.Tests
@@ -129,6 +131,191 @@ namespace TalvaBex.Tests
             string text;
             printer.fcuErrorCodeAsString(result, out text);
             Assert.Contains("ERR_WRONG_STATE", text);
+        }
+
+        void sale(int price)
+        {
+            openReceipt();
+            int total, balance;
+            Assert.Equal(0, printer.fcuItem(0, "1001", "COLA", 1, price, 2, 0, "AD", 0, "", 0, 1, out total));
+            Assert.Equal(0, printer.fcuTender(price, "NAKIT", (int)TenderType.Cash, out balance));
+            Assert.Equal(0, printer.fcuCloseDoc(0));
+        }
+
+        [Fact]
+        public void VoidItemCardTenderAndCancelThenClose()
+        {
+            openReceipt();
+            int total;
+            Assert.Equal(0, printer.fcuItem(0, "1001", "COLA", 3, 100, 2, 0, "AD", 0, "", 0, 1, out total));
+            Assert.Equal(0, printer.fcuItem(0, "1002", "SU", 1, 50, 2, 0, "AD", 0, "", 0, 1, out total));
+            Assert.Equal(0, printer.fcuItem(1, "1002", "SU", 1, 50, 2, 0, "AD", 0, "", 0, 1, out total));
+            Assert.Equal(300, total);
+
+            int balance;
+            EftPayment payment;
+            Assert.Equal(0, printer.fcuTender2(300, "KART", (int)TenderType.CreditCard, out balance, out payment));
+            Assert.Equal(0, balance);
+            Assert.Equal(300, payment.amount);
+            Assert.NotEqual("", payment.authorizationCode);
+            Assert.Equal(0, printer.fcuCloseDoc(0));
+
+            // dorlaVia's void receipt and CancelOpenedDoc close the document after cancelling it
+            openReceipt();
+            Assert.Equal(0, printer.fcuItem(0, "1001", "COLA", 1, 100, 2, 0, "AD", 0, "", 0, 1, out total));
+            Assert.Equal(0, printer.fcuCancelDoc());
+            Assert.Equal(0, printer.fcuCloseDoc(0));
+            Assert.Equal((int)ERROR_CODE_FCU.ERR_WRONG_STATE, printer.fcuCloseDoc(0));
+        }
+
+        [Fact]
+        public void LastZReportReadsClosedDay()
+        {
+            sale(100);
+            Assert.Equal(0, printer.fcuZ());
+            sale(250);
+            FCUState state;
+            Assert.Equal(0, printer.fcuGetInfo(out state));
+            Assert.NotEqual('E', state.Flag);
+            Assert.Equal(2, state.ZNumber);
+            Assert.Equal(0, printer.fcuZ());
+
+            // LastZReport: flag 'E' means the Z number is the last Z report's
+            Assert.Equal(0, printer.fcuGetInfo(out state));
+            Assert.Equal('E', state.Flag);
+            Assert.Equal(2, state.ZNumber);
+            string file = System.IO.Path.GetTempFileName();
+            Assert.Equal(0, printer.fcuZFile(state.ZNumber, file));
+            Assert.Equal(250, ZReportData.deserialize(file).GroupFields[0].TotalSales);
+        }
+
+        [Fact]
+        public void DrawerPickUpAndLastDocumentCopy()
+        {
+            int status;
+            Assert.Equal(0, printer.fcuDrawer(0, out status));
+            Assert.Equal((int)DRAWER_ID.DRAWER_ID_CLOSED, status);
+            Assert.Equal((int)ERROR_CODE_FCU.ERROR_EJ_RECORDNOTFOUND, printer.fcuPrintCopyLastDocument());
+
+            // dorlaVia's cash loan: open, add the amount, close
+            Assert.Equal(0, printer.fcuOpenPickUpLoan(1));
+            Assert.Equal(0, printer.fcuAddPickUpLoanAmount(0, 0, 5000, ""));
+            Assert.Equal(0, printer.fcuClosePickUpLoan());
+            Assert.Equal(0, printer.fcuDrawer(0, out status));
+            Assert.Equal((int)DRAWER_ID.DRAWER_ID_OPEN, status);
+            Assert.Equal(0, printer.fcuPrintCopyLastDocument());
+            Assert.Equal(0, printer.fcuSetFooter(0, "TESEKKURLER"));
+        }
+
+        [Fact]
+        public void JournalAndFiscalMemoryReports()
+        {
+            sale(100);
+            sale(200);
+            string today = DateTime.Now.ToString("yyyyMMdd");
+            Assert.Equal(0, printer.fcuEJReport(0, 1, today, today));
+            Assert.Equal(0, printer.fcuEJCopy(0, "1", "1", "1", "2"));
+            string dump = System.IO.Path.GetTempFileName();
+            Assert.Equal(0, printer.fcuEJDump(0, "1", "2", "1", "2", dump));
+            Assert.Contains("TOPLAM 200", System.IO.File.ReadAllText(dump));
+            Assert.Equal((int)ERROR_CODE_FCU.ERR_FM_SEARCH_NOTFOUND, printer.fcuFM(0, "1", "1"));
+
+            Assert.Equal(0, printer.fcuZ());
+            Assert.Equal(0, printer.fcuFM(0, "1", "1"));
+            Assert.Equal(0, printer.fcuFMReceipt(1, today, today));
+            FMReceiptReport report;
+            Assert.Equal(0, printer.fcuGetFMReceipt(0, "1", "1", 0, out report));
+            Assert.Equal(new long[] { 100, 200 }, report.receipts.Select(r => r.total));
+        }
+
+        [Fact]
+        public void UsersOwnerInfoAndServiceMode()
+        {
+            // SupervisorActions' AddUser, ChangePassword and ListUsers
+            Assert.Equal(0, printer.fcuAddUser(1, "AYSE", "1234"));
+            Assert.Equal((int)ERROR_CODE_FCU.ERR_USER_EXIST, printer.fcuAddUser(2, "AYSE", "1234"));
+            Assert.Equal(0, printer.fcuChangePassword("AYSE", "4321"));
+            string users;
+            Assert.Equal(0, printer.fcuGetUsers(out users));
+            Assert.Equal("AYSE        1", users);
+
+            Assert.Equal(0, printer.fcuSetOwnerInfo("MAGAZA42", "T0000001", "1234567890", "39.92", "32.85"));
+            string store, terminal, tax, altitude, longitude;
+            Assert.Equal(0, printer.fcuGetOwnerInfo(out store, out terminal, out tax, out altitude, out longitude));
+            Assert.Equal(new[] { "MAGAZA42", "T0000001", "1234567890", "39.92", "32.85" }, new[] { store, terminal, tax, altitude, longitude });
+
+            string key;
+            Assert.Equal((int)ERROR_CODE_FCU.ERR_NO_SERVICE_REQUEST, printer.fcuServiceModeVerify("123456"));
+            Assert.Equal(0, printer.fcuServiceModeRequest("TECH01", out key));
+            Assert.NotEqual("", key);
+            Assert.Equal(0, printer.fcuServiceModeVerify("123456"));
+            Assert.Equal(0, printer.fcuServiceModeExit());
+            Assert.Equal((int)ERROR_CODE_FCU.ERR_WRONG_STATE, printer.fcuServiceModeExit());
+        }
+
+        [Fact]
+        public void EftPaymentAndBankList()
+        {
+            BankListHolder banks;
+            Assert.Equal(0, printer.eftBankList(out banks));
+            Assert.Equal(2, banks.count);
+            openReceipt();
+            int total;
+            Assert.Equal(0, printer.fcuItem(0, "1001", "COLA", 2, 250, 2, 0, "AD", 0, "", 0, 1, out total));
+            EftPayment payment;
+            InfoMsg info;
+            long balance;
+            string auth;
+            Tender tender = new Tender { nTenderAmount = 500, strText = "KART" };
+            Assert.Equal(0, printer.eftPayment(tender, 0, banks.banks[1].AcquirerID, 3, out payment, out info, out balance, out auth));
+            Assert.Equal(0, balance);
+            Assert.Equal(3, payment.installment);
+            Assert.Equal(banks.banks[1].AcquirerID, payment.acquirerID);
+            Assert.Equal(0, printer.fcuCloseDoc(0));
+        }
+
+        [Fact]
+        public void RestaurantOrder()
+        {
+            int order;
+            Assert.Equal(0, printer.fcuBeginOrder(1, out order));
+            Assert.Equal(0, printer.fcuAddItem(order, new Item { nEntryId = 11, strItemCode = "1001", strItemText = "COLA", nQuantity = 2, nUnitPrice = 150 }));
+            Assert.Equal(0, printer.fcuAddItem(order, new Item { nEntryId = 12, strItemCode = "1002", strItemText = "SU", nQuantity = 1, nUnitPrice = 50 }));
+            OrderList open;
+            Assert.Equal(0, printer.fcuGetOpenOrders(out open));
+            Assert.Equal(350, open.orders.Single().nTotal);
+
+            openReceipt();
+            int total;
+            Assert.Equal(0, printer.fcuRegisteredItem(11, 2, "1001", "COLA", 2, 150, 2, 0, "AD", 0, "", 0, 1, out total));
+            ItemList missing;
+            Assert.Equal(0, printer.fcuGetMissingItems(order, out missing));
+            Assert.Equal(12, missing.items.Single().nEntryId);
+            Assert.Equal(0, printer.fcuCancelDoc());
+
+            Assert.Equal(0, printer.fcuCloseCompletedOrder(new CompletedOrderInfo { nOrderId = order, strDate = "13/12/2026", strSerialNumber = "EMU000000001" }));
+            Assert.Equal(0, printer.fcuGetOpenOrders(out open));
+            Assert.Empty(open.orders);
+        }
+
+        [Fact]
+        public void UploadedPackageChangesVersionAndMealVoucherReadsBack()
+        {
+            string package = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllBytes(package, new byte[1500]);
+            Assert.Equal(0, printer.fcuUploadSoftwarePackage(package));
+            AppVersion version;
+            Assert.Equal(0, printer.fcuAppVersions2(out version));
+            Assert.Equal("1.0.1", version.fiscalAppVersion.Trim());
+
+            int result, department, vat;
+            Assert.Equal(0, printer.fcuSetMealVoucherDepartmentInfo(3, 80, out result));
+            Assert.Equal(0, printer.fcuGetMealVoucherDepartmentInfo(out department, out vat));
+            Assert.Equal(3, department);
+
+            ErrorInformation error;
+            printer.fcuGetErrorDetails((int)ERROR_CODE_FCU.ERR_USER_EXIST, out error);
+            Assert.Equal("ERR_USER_EXIST", error.ID);
         }
     }
 }

@@ -67,6 +67,19 @@ namespace TalvaBex.Tests
         }
 
         [Fact]
+        public void EndOfDayFreesFirstJournalCopyName()
+        {
+            RALMETEC journal = new RALMETEC { RALMETECFileName = "RALMETEC001.DAT" };
+            journal.RALMETECHistoryFolderName = Path.Combine(Path.GetTempPath(), "HISTORY" + Guid.NewGuid().ToString("N"));
+            makeFolders(journal.RALMETECHistoryFolderName);
+            File.WriteAllText(Path.Combine(journal.RALMETECHistoryFolderName, "RALMETEC001.001"), "day 1");
+
+            Assert.Equal("RALMETEC001.001", journal.getRALMETECHistoryName(journal));
+            Assert.Equal("day 1", File.ReadAllText(Path.Combine(journal.RALMETECHistoryFolderName, "RALMETEC001.002")));
+            Assert.False(File.Exists(Path.Combine(journal.RALMETECHistoryFolderName, "RALMETEC001.001")));
+        }
+
+        [Fact]
         public void UpdaterUploadsPackageAndArchivesIt()
         {
             makeFolders("/FisManTR/upd");

@@ -63,11 +63,12 @@ namespace TalvaBex.Definitions
         }
 
         /// <summary>
-        /// FCUState.Flag holds the flag character the FCU sends.
+        /// FCUState.Flag holds the flag character the FCU sends: 'E' once the day is closed by a Z
+        /// report (as ActionLib's LastZReport reads it).
         /// </summary>
         public enum FcuFlags
         {
-            FLAG_DAYSYNCED = '1'
+            FLAG_DAYSYNCED = 'E'
         }
 
         /// <summary>
