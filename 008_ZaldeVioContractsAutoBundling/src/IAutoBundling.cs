@@ -13,7 +13,7 @@ namespace ZaldeVio.Contracts.AutoBundling
     public interface IAutoBundling : IService
     {
         [OperationContract]
-        [WebInvoke(BodyStyle = WebMessageBodyStyle.WrappedRequest)]
+        [WebInvoke(UriTemplate = "ProcessAutoBundlingRequest?shouldInsertItens={shouldInsertItens}")]
         string ProcessAutoBundlingRequest(Sale sale, bool shouldInsertItens);
     }
 }

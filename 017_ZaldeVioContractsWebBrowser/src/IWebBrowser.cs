@@ -1,5 +1,6 @@
 using System.ServiceModel;
 using System.ServiceModel.Web;
+using ZaldeVio.Framework.ServiceContracts;
 
 namespace ZaldeVio.Contracts.WebBrowser
 {
@@ -7,13 +8,14 @@ namespace ZaldeVio.Contracts.WebBrowser
     /// WCF contract through which a client asks the host to open a browser view.
     /// </summary>
     [ServiceContract]
-    public interface IWebBrowser
+    public interface IWebBrowser : IService
     {
         /// <summary>
-        /// WebInvoke with no arguments defaults to POST; returns whether the view was shown.
+        /// WebInvoke defaults to POST; the three arguments travel in the query string (a bare body
+        /// holds one part only). Returns whether the view was shown.
         /// </summary>
         [OperationContract]
-        [WebInvoke]
+        [WebInvoke(UriTemplate = "Show?pluginName={pluginName}&nodeName={nodeName}&queryString={queryString}")]
         bool Show(string pluginName, string nodeName, string queryString);
     }
 }

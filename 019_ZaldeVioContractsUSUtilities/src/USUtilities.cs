@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using System.ServiceModel;
+using System.ServiceModel.Web;
 using ZaldeVio.Framework.ServiceContracts;
 
 namespace ZaldeVio.Contracts.USUtilities {
@@ -30,7 +31,9 @@ namespace ZaldeVio.Contracts.USUtilities {
 
     [ServiceContract]
     public interface IUtility : IService {
-        [OperationContract]
+        // The template is the default one, written out because Mono's formatter reads only the
+        // method's own attribute and would otherwise put the request in the query string.
+        [OperationContract, WebInvoke(UriTemplate = "UtilityMessenger")]
         UtilityData UtilityMessenger ( UtilityData commandInstructions );
 
     }//IUtility

@@ -1,5 +1,6 @@
 using ZaldeVio.Framework.ServiceContracts;
 using System.ServiceModel;
+using System.ServiceModel.Web;
 
 namespace ZaldeVio.Contracts.CustomerPreferenceBarcode
 {
@@ -7,7 +8,7 @@ namespace ZaldeVio.Contracts.CustomerPreferenceBarcode
     /// Without this attribute WCF would not expose the interface as a service contract.
     /// </summary>
     [ServiceContract]
-    public interface ICustomerPreferenceBarcode
+    public interface ICustomerPreferenceBarcode : IService
     {
         [OperationContract]
         string GetQrCodeByOrderKey(string orderKey, int orderId);
@@ -15,9 +16,11 @@ namespace ZaldeVio.Contracts.CustomerPreferenceBarcode
         /// <summary>
         /// The result is returned as a JSON string.
         /// </summary>
-        [OperationContract]
+        // The template is the default one, written out because Mono's formatter reads only the
+        // method's own attribute and would otherwise put the string in the query string.
+        [OperationContract, WebInvoke(UriTemplate = "ConvertQrCodeToSaleJson")]
         string ConvertQrCodeToSaleJson(string qrCode);
-        [OperationContract]
+        [OperationContract, WebInvoke(UriTemplate = "GetQrCodeByView")]
         string GetQrCodeByView(string view);
     }
 

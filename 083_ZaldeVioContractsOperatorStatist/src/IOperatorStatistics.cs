@@ -26,7 +26,9 @@ namespace ZaldeVio.Contracts.OperatorStatistics
         /// Update Statistics method to save the operator statistics
         /// </summary>
         /// <param name="operatorStatistics">Get the operator statistics data</param>
-        [WebInvoke]
+        /// <remarks>The template is the default one, written out because Mono's formatter would
+        /// otherwise put the data in the query string.</remarks>
+        [WebInvoke(UriTemplate = "UpdateStatistics")]
         [OperationContract]
         void UpdateStatistics(OperatorStatisticData operatorStatistics);
     }

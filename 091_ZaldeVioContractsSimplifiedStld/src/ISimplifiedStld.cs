@@ -16,7 +16,9 @@ namespace ZaldeVio.Contracts.SimplifiedStld
         /// maximumNumberOfRecords defaults to 400.
         /// </summary>
         [OperationContract()]
-        [WebInvoke()]
+        [WebInvoke(UriTemplate = "GenerateSimplifiedStldViews?businessDate={businessDate}&eventType={eventType}&checkpoint={checkpoint}&piiHandlingCustomerId={piiHandlingCustomerId}" +
+            "&piiHandlingCustomerName={piiHandlingCustomerName}&piiHandlingCardNumber={piiHandlingCardNumber}&piiHandlingAuthorizationCode={piiHandlingAuthorizationCode}" +
+            "&piiHandlingPciHashKey={piiHandlingPciHashKey}&maximumNumberOfRecords={maximumNumberOfRecords}")]
         SimplifiedStldResponse GenerateSimplifiedStldViews(DateTime businessDate, string eventType, int checkpoint, 
             string piiHandlingCustomerId, string piiHandlingCustomerName, string piiHandlingCardNumber, 
             string piiHandlingAuthorizationCode, string piiHandlingPciHashKey, int maximumNumberOfRecords = 400);

@@ -7,7 +7,7 @@ namespace ZaldeVio.Contracts.Workflows
     /// Log identifiers and their message templates; every template's first placeholder is the node
     /// name.
     /// </summary>
-    public static class Logs
+    public static partial class Logs
     {
         
         public const int WorkflowProcessedSuccessfully = 1;

@@ -10,7 +10,7 @@ namespace ZaldeVio.Framework {
 	/// A string-keyed bag of arbitrary values that callers read back with a type conversion.
 	/// </summary>
 	[Serializable]
-	[DataContract]
+	[CollectionDataContract]
 	public class CustomData : Dictionary<string, object> {
 		/// <summary>
 		/// A missing key returns defaultValue; a present value goes through Convert.ChangeType,

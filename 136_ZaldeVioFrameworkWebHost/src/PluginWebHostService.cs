@@ -72,7 +72,9 @@ namespace ZaldeVio.Framework.WebHost
 
         public void Open(string siteName)
         {
-            var port = _systemProperties.Get(DefaultSystemProperties.HttpPort, (int)0);
+            // Mono's HttpListener cannot share the kernel's port with a listener in the plugin's
+            // AppDomain: there the web host takes a free port and the kernel forwards to it.
+            var port = Type.GetType("Mono.Runtime") == null ? _systemProperties.Get(DefaultSystemProperties.HttpPort, (int)0) : FreePort();
             var root = _systemProperties.Get(DefaultSystemProperties.HttpPrefix, (string)null);
             // Binds on all interfaces under "{prefix}/{site}"; with no prefix the path starts with
             // "/", e.g. "/Shop".
@@ -116,7 +118,16 @@ namespace ZaldeVio.Framework.WebHost
             // Blocks until the server is listening; only then is the plugin's web host path
             // recorded.
             this._server.OpenAsync().Wait();
-            _pluginsManager.WithPluginInstance(_pluginId, new WebHostPluginInstanceUpdater(baseUri.AbsolutePath).SetWebHostPath);
+            _pluginsManager.WithPluginInstance(_pluginId, new WebHostPluginInstanceUpdater(baseUri.AbsolutePath, Type.GetType("Mono.Runtime") == null ? 0 : port).SetWebHostPath);
+        }
+
+        private static int FreePort()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Any, 0);
+            listener.Start();
+            var port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
 
         public void RegisterResourceAssembly(string assemblyName)
@@ -146,15 +157,18 @@ namespace ZaldeVio.Framework.WebHost
         private class WebHostPluginInstanceUpdater
         {
             private readonly string _path;
+            private readonly int _port;
 
-            public WebHostPluginInstanceUpdater(string path)
+            public WebHostPluginInstanceUpdater(string path, int port)
             {
                 _path = path;
+                _port = port;
             }
 
             public void SetWebHostPath(PluginInstance instance)
             {
                 instance.WebHostPath = _path;
+                instance.WebHostPort = _port;
             }
         }
     }

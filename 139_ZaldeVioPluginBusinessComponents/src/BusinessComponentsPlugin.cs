@@ -11,7 +11,6 @@ using ZaldeVio.Framework;
 using ZaldeVio.Lib.NP6HttpBridge;
 using ZaldeVio.Plugin.BusinessComponents.Callers;
 using ZaldeVio.Framework.Logging;
-using ZaldeVio.Plugin.BusinessComponents.API;
 using ZaldeVio.Plugin.BusinessComponents.Extensions;
 
 namespace ZaldeVio.Plugin.BusinessComponents

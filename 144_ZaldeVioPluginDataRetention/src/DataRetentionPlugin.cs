@@ -177,9 +177,9 @@ namespace ZaldeVio.Plugin.DataRetention
                 // _lastPurge is not updated.
                 Task.WaitAll(PluginsToPurge.Select(plugin => TaskEx.Run(() =>
                 {
-                    var shortTermPurgeList = plugin.PurgeEntities.Where(e => (e.Term == Term.ShortTerm));
-                    var midTermPurgeList = plugin.PurgeEntities.Where(e => (e.Term == Term.MidTerm));
-                    var longTermPurgeList = plugin.PurgeEntities.Where(e => (e.Term == Term.LongTerm));
+                    var shortTermPurgeList = plugin.PurgeEntities.Where(e => (e.Term == Term.Short));
+                    var midTermPurgeList = plugin.PurgeEntities.Where(e => (e.Term == Term.Mid));
+                    var longTermPurgeList = plugin.PurgeEntities.Where(e => (e.Term == Term.Long));
 
                     var pluginTerms = ResolvePluginPurge(plugin.Name);
 

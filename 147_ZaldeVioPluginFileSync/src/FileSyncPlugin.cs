@@ -138,7 +138,7 @@ namespace ZaldeVio.Plugin.FileSync
 					// are sent out too; a path that is already watched keeps its watcher.
 					StartWatchFile(fileSyncNotificationInfo.FilePath);
 
-					FileInfoBase fileInfo =
+					IFileInfo fileInfo =
 						_fileSystem.FileInfo.FromFileName(fullPath);
 
 					if (fileSyncNotificationInfo.Action == FileSyncActions.Delete)
@@ -190,7 +190,7 @@ namespace ZaldeVio.Plugin.FileSync
 		/// </summary>
 		private void SyncDownloadFile(FileSyncNotificationMessage message,
 			FileSyncNotificationInfo fileSyncNotificationInfo,
-			FileInfoBase fileInfo)
+			IFileInfo fileInfo)
 		{
 			var downloadFileSync = ServiceRouting.OnInstance(FileSync, message.OriginInstanceName);
 
@@ -264,7 +264,7 @@ namespace ZaldeVio.Plugin.FileSync
 			return Path.GetFullPath(fullPath).StartsWith(basePath, StringComparison.OrdinalIgnoreCase);
 		}
 
-		private void SyncDeleteFile(FileSyncNotificationInfo fileSyncNotificationInfo, FileInfoBase fileInfo)
+		private void SyncDeleteFile(FileSyncNotificationInfo fileSyncNotificationInfo, IFileInfo fileInfo)
 		{
 			Logger.WriteDebug($"Deleting {fileSyncNotificationInfo.FilePath}.");
 
@@ -440,7 +440,7 @@ namespace ZaldeVio.Plugin.FileSync
 				}
 			}
 
-			FileInfoBase fileInfo =
+			IFileInfo fileInfo =
 				_fileSystem.FileInfo.FromFileName(filePath.CalculateFullPath(SystemProperties.Get(DefaultSystemProperties.DataFolder)));
 
 			// Returns null when the watched file does not exist on disk.

@@ -29,7 +29,7 @@ namespace ZaldeVio.Plugin.FileSync
             _logger = logger;
             _fileSyncNotificationInfoFactory = fileSyncNotificationInfoFactory;
 
-            FileInfoBase fileInfo = fileSystem.FileInfo.FromFileName(filePath.CalculateFullPath(dataFolder));
+            IFileInfo fileInfo = fileSystem.FileInfo.FromFileName(filePath.CalculateFullPath(dataFolder));
 
             // The watcher is on the parent directory, filtered by the file's name, so the file can
             // be missing when watching starts and its later creation is still seen.

@@ -15,7 +15,6 @@ using ZaldeVio.Contracts.ALRIDEX.Model;
 using ZaldeVio.Contracts.ALRIDEX.Model.Configuration;
 using ZaldeVio.Contracts.ALRIDEX.Model.Orders;
 using ZaldeVio.Framework;
-using ZaldeVio.Framework.Helpers;
 using ZaldeVio.Framework.InternalServices;
 using ZaldeVio.Framework.InternalServices.MediaDb;
 using ZaldeVio.Framework.InternalServices.PubSub;

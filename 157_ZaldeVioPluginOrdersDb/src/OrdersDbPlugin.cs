@@ -4,6 +4,7 @@ using System.ComponentModel.Composition;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Microsoft.Win32;
 using ZaldeVio.Contracts.PosContracts.Messages;
 using ZaldeVio.Contracts.PosContracts.OrdersDb;
@@ -155,7 +156,7 @@ namespace ZaldeVio.Plugin.OrdersDb
         {
             using (var session = Persistence.OpenSession())
             {
-                var queryable = session.Query<Sale>();
+                IQueryable<Sale> queryable = session.Query<Sale>();
                 if (query.BusinessDay.HasValue)
                 {
                     queryable = queryable.Where(sale => sale.BusinessDay == query.BusinessDay.Value);

@@ -28,6 +28,8 @@ namespace ZaldeVio.Plugin.ProductOutage
             return ProductOutage.ProductIds;
         }
 
+        public override IEnumerable<LogDescriptor> LogTable => Logs.Table;
+
         public override void OnStart()
         {
             // Passes null as the default, so the data folder property must be set or creating the

@@ -255,7 +255,7 @@ namespace ZaldeVio.Plugin.ProductsDb
             // The capacity hint avoids rehashing for typical catalog sizes, and on duplicate codes
             // the dictionary does not throw.
             return Loader.Products
-                .ToDictionary(product => product.Code, product => product, EstimatedProductsCount, ignoreDuplicateKeys: true);
+                .ToDictionary(product => product.Code, product => product, EstimatedProductsCount, @override: true);
         }
 
         private void OnLoaded(object sender, LoadedEventArgs loadedEventArgs)

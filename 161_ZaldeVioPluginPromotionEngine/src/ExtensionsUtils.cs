@@ -4,13 +4,13 @@ using System.Xml.Serialization;
 
 namespace ZaldeVio.Plugin.PromotionEngine
 {
-    internal class ExtensionsUtils
+    internal static class ExtensionsUtils
     {
         /// <summary>
         /// Serializes any object with XmlSerializer; obj must not be null because its runtime type
         /// picks the serializer.
         /// </summary>
-        public static string ToXml(object obj)
+        public static string ToXml(this object obj)
         {
             var serializer = new XmlSerializer(obj.GetType());
 

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
-using Microsoft.Practices.Unity.Configuration.ConfigurationHelpers;
 using Microsoft.Practices.ObjectBuilder2;
 using ZaldeVio.Contracts.PosContracts.Promotion;
 using PromotionEngine.Core;
@@ -28,6 +27,9 @@ using PromotionStep = ZaldeVio.Contracts.PosContracts.Promotion.PromotionSteps.P
 using CoreSetItemPriceAction = PromotionEngine.Core.Actions.SetItemPriceAction;
 using ZaldeVio.Contracts.PosContracts.OrdersDb;
 using ZaldeVio.Contracts.PosContracts.OrdersDb.Objects;
+using Promotion = PromotionEngine.Core.Promotion;
+using RedemptionMode = ZaldeVio.Contracts.PosContracts.Promotion.RedemptionMode;
+using PromotionRejectionCause = ZaldeVio.Contracts.PosContracts.Promotion.PromotionRejectionCause;
 
 namespace ZaldeVio.Plugin.PromotionEngine
 {
@@ -390,7 +392,7 @@ namespace ZaldeVio.Plugin.PromotionEngine
 
             }, _cancellationTokenSource.Token);
 
-            _barcodePromotionsLoadTask = TaskEx.Run(() =>
+            _barcodePromotionsLoadTask = TaskEx.Run<IEnumerable<Promotion>>(() =>
             {
                 try
                 {
@@ -424,7 +426,7 @@ namespace ZaldeVio.Plugin.PromotionEngine
 
             }, _cancellationTokenSource.Token);
 
-            _onTotalPromotionsLoadTask = TaskEx.Run(() =>
+            _onTotalPromotionsLoadTask = TaskEx.Run<IDictionary<long, Promotion>>(() =>
             {
                 try
                 {
@@ -458,7 +460,7 @@ namespace ZaldeVio.Plugin.PromotionEngine
 
             }, _cancellationTokenSource.Token);
 
-            _activeModePromotionsLoadTask = TaskEx.Run(() =>
+            _activeModePromotionsLoadTask = TaskEx.Run<IDictionary<long, Promotion>>(() =>
             {
                 try
                 {
@@ -489,7 +491,7 @@ namespace ZaldeVio.Plugin.PromotionEngine
                 }
             }, _cancellationTokenSource.Token);
 
-            _activeModeOnTotalPromotionsLoadTask = TaskEx.Run(() =>
+            _activeModeOnTotalPromotionsLoadTask = TaskEx.Run<IEnumerable<long>>(() =>
             {
                 try
                 {

@@ -4,7 +4,6 @@ using System.Runtime.Serialization;
 
 using ZaldeVio.Contracts.PosContracts.Promotion;
 
-using ZaldeVio.Framework.Collections;
 using ZaldeVio.Framework.Persistence;
 
 namespace ZaldeVio.Plugin.PromotionTool

@@ -84,7 +84,7 @@ namespace ZaldeVio.Plugin.PromotionTool
                 int v;
                 if (!int.TryParse(raw, out v))
                 {
-                    _log.Write(LogCode.RedemptionModeAttributeInvalid, promotionRecord.PromotionId, "priority");
+                    _log.Write(Logs.PromotionInvalidValue, promotionRecord.PromotionId, "priority");
                     // Returning null skips storing this promotion. Store then dereferences the
                     // null result when building its message, so only the file import path copes
                     // with it.
@@ -113,7 +113,7 @@ namespace ZaldeVio.Plugin.PromotionTool
                 bool v;
                 if (!bool.TryParse(raw, out v))
                 {
-                    _log.Write(LogCode.RedemptionModeAttributeInvalid, promotionRecord.PromotionId, "exclusive");
+                    _log.Write(Logs.PromotionInvalidValue, promotionRecord.PromotionId, "exclusive");
                     return null;
                 }
                 promotionRecord.Exclusive = v;
@@ -136,7 +136,7 @@ namespace ZaldeVio.Plugin.PromotionTool
                 bool v;
                 if (!bool.TryParse(raw, out v))
                 {
-                    _log.Write(LogCode.RedemptionModeAttributeInvalid, promotionRecord.PromotionId, "countTowardsPromotionLimit");
+                    _log.Write(Logs.PromotionInvalidValue, promotionRecord.PromotionId, "countTowardsPromotionLimit");
                     return null;
                 }
                 promotionRecord.CountTowardsPromotionLimit = v;
@@ -145,7 +145,7 @@ namespace ZaldeVio.Plugin.PromotionTool
             // leaves such a promotion out, and GetEveryDayPromotionsIds includes it.
             if (!promotionRecord.CountTowardsPromotionLimit && promotionRecord.Exclusive)
             {
-                _log.Write(LogCode.PromotionConfigurationNotValid, promotionRecord.PromotionId);
+                _log.Write(Logs.PromotionMismatchConfig, promotionRecord.PromotionId);
             }
 
             // The document key is "Promotions/" plus the raw id, so storing the same id again
@@ -261,7 +261,7 @@ namespace ZaldeVio.Plugin.PromotionTool
                 }
                 catch (Exception ex)
                 {
-                    _log.Write(LogCode.QueryPromotionError, mode, ex.Message);
+                    _log.Write(Logs.QueryPromotionByRedemptionModeError, mode, ex.Message);
                     throw;
                 }
             }
@@ -296,7 +296,7 @@ namespace ZaldeVio.Plugin.PromotionTool
                 }
                 catch (Exception ex)
                 {
-                    _log.Write(LogCode.QueryExclusivePromotionsError, ex.Message);
+                    _log.Write(Logs.LoadExclusivePromotionsIds, ex.Message);
                     throw;
                 }
             }
@@ -352,7 +352,7 @@ namespace ZaldeVio.Plugin.PromotionTool
             }
             catch (Exception ex)
             {
-                _log.Write(LogCode.ImportPromotionsFileFailed, filePathList, ex.Message);
+                _log.Write(Logs.ImportPromotionFileError, filePathList, ex.Message);
                 throw;
             }
         }
@@ -564,7 +564,7 @@ namespace ZaldeVio.Plugin.PromotionTool
                 }
                 catch (Exception ex)
                 {
-                    _log.Write(LogCode.QueryEveryDayPromotionsError, ex.Message);
+                    _log.Write(Logs.LoadEveryDayPromotionsIds, ex.Message);
                     throw;
                 }
             }
@@ -587,7 +587,7 @@ namespace ZaldeVio.Plugin.PromotionTool
                 }
                 catch (Exception ex)
                 {
-                    _log.Write(LogCode.QueryPromotionError, ex.Message);
+                    _log.Write(Logs.QueryPromotionByRedemptionModeError, ex.Message);
                     throw;
                 }
             }

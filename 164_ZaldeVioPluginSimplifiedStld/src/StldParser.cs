@@ -4,15 +4,9 @@ using System.Linq;
 using System.Globalization;
 using System.Xml.Linq;
 using ZaldeVio.Framework;
-using ZaldeVio.Contracts.PosContracts.Config.Settings;
 using CookComputing.XmlRpc;
 using ZaldeVio.Contracts.PosContracts.ProductsDb;
-using ZaldeVio.Contracts.PosContracts.Base;
-using ZaldeVio.Contracts.PosContracts.ProductGroups;
-using ZaldeVio.Plugin.SimplifiedStld.TeradataBulkLoad;
-using ZaldeVio.Plugin.SimplifiedStld.MRetailFeedMiddleware;
 using ZaldeVio.Contracts.SimplifiedStld.Model;
-using ZaldeVio.Contracts.SimplifiedStld.Model.CouponMatchback;
 
 namespace ZaldeVio.Plugin.SimplifiedStld
 {

@@ -8,6 +8,7 @@ using System.Xml.XPath;
 using CookComputing.XmlRpc;
 using ZaldeVio.Contracts.PosContracts.Stld;
 using ZaldeVio.Framework;
+using ZaldeVio.Framework.Configuration;
 using ZaldeVio.Framework.InternalServices;
 using ZaldeVio.Framework.Logging;
 using ZaldeVio.Framework.Persistence;

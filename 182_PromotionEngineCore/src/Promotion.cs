@@ -9,7 +9,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using PromotionEngine.Core.Actions;
 using PromotionEngine.Core.Conditions;
-using PromotionEngine.Core.EventQueue;
 
 namespace PromotionEngine.Core
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using PromotionEngine.Core.Actions;
 using PromotionEngine.Core.ActionResponses;
 using PromotionEngine.Core.Conditions;
-using PromotionEngine.Core.EventQueue;
 
 namespace PromotionEngine.Core
 {

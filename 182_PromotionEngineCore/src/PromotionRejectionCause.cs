@@ -66,6 +66,11 @@ namespace PromotionEngine.Core
         /// <summary>
         /// A value indicating that none of the preceding errors has occurred.
         /// </summary>
-        Other
+        Other,
+
+        // Causes named by the plugin's mapper (161) for engines that report them.
+        MissingDiscountItem, MissingRequiredItem, LowerPriorityDiscountItemRejected, LowerPriorityPromotion, NotEligible,
+        NotBestActionRejected, NotBestReevaluateRejected, AwherenceRejected, InactivePromotion, DiscardedAlternative,
+        AlreadyAppliedThisLoop, ExceedsMaximumLoops, PromotionAlreadyApplied, LimitNumberOfTimesExceeded, PromotionSuppressedCouponLimit
     }
 }

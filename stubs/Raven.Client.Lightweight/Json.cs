@@ -120,7 +120,9 @@ namespace Raven.Json.Linq
             ContractResolver = new PrivateSetterContractResolver(),
             DateParseHandling = DateParseHandling.None,
             DateTimeZoneHandling = DateTimeZoneHandling.RoundtripKind,
-            NullValueHandling = NullValueHandling.Include
+            NullValueHandling = NullValueHandling.Include,
+            // As the real client: a member declared as a base type or interface keeps its concrete type.
+            TypeNameHandling = TypeNameHandling.Auto
         };
 
         internal static readonly JsonSerializer Serializer = JsonSerializer.Create(Settings);

@@ -110,8 +110,12 @@ namespace Raven.Client.Document
             var value = type == typeof(string) ? key : long.TryParse(key.Substring(key.LastIndexOf('/') + 1), out var number) ? Convert.ChangeType(number, type) : null;
             if (value == null && type != typeof(string))
                 return;
+            // A read-only key property (one computed from other members) is left as it is, as Raven does.
             if (identity is PropertyInfo property)
-                property.SetValue(entity, value);
+            {
+                if (property.CanWrite)
+                    property.SetValue(entity, value);
+            }
             else
                 ((FieldInfo) identity).SetValue(entity, value);
         }

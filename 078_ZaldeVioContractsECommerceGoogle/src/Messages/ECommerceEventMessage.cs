@@ -8,7 +8,7 @@ namespace ZaldeVio.Contracts.ECommerceGoogleAnalytics.Messages
     public class ECommerceEventMessage
         : ECommerceMessage
     {
-        public const string DefaultTopic = "RDIAnalyticsEvent_Event";
+        public const string DefaultTopic = "QUAVIREXAnalyticsEvent_Event";
 
         public override string HitType { get { return "event"; } }
 

@@ -8,7 +8,7 @@ namespace ZaldeVio.Contracts.ECommerceGoogleAnalytics.Messages
     public class ECommerceExceptionMessage
         : ECommerceMessage
     {
-        public const string DefaultTopic = "RDIAnalyticsEvent_Exception";
+        public const string DefaultTopic = "QUAVIREXAnalyticsEvent_Exception";
 
         public override string HitType { get { return "exception"; } }
 

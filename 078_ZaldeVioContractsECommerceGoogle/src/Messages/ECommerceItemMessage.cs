@@ -8,7 +8,7 @@ namespace ZaldeVio.Contracts.ECommerceGoogleAnalytics.Messages
     public class ECommerceItemMessage
         : ECommerceMessage
     {
-        public const string DefaultTopic = "RDIAnalyticsEvent_Item";
+        public const string DefaultTopic = "QUAVIREXAnalyticsEvent_Item";
 
         public override string HitType { get { return "item"; } }
 

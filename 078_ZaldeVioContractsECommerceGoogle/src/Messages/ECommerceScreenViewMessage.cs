@@ -8,7 +8,7 @@ namespace ZaldeVio.Contracts.ECommerceGoogleAnalytics.Messages
     public class ECommerceScreenViewMessage
         : ECommerceMessage
     {
-        public const string DefaultTopic = "RDIAnalyticsEvent_ScreenView";
+        public const string DefaultTopic = "QUAVIREXAnalyticsEvent_ScreenView";
 
         public override string HitType { get { return "screenview"; } }
 

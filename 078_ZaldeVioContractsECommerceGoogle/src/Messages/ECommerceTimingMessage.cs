@@ -8,13 +8,13 @@ namespace ZaldeVio.Contracts.ECommerceGoogleAnalytics.Messages
     public class ECommerceTimingMessage
         : ECommerceMessage
     {
-        public const string DefaultTopic = "RDIAnalyticsEvent_Timing";
+        public const string DefaultTopic = "QUAVIREXAnalyticsEvent_Timing";
 
         public override string HitType { get { return "timing"; } }
 
         [JsonConstructor]
         public ECommerceTimingMessage()
-            : base("RDIAnalyticsEvent_Timing")
+            : base("QUAVIREXAnalyticsEvent_Timing")
         { }
 
         /// <summary>

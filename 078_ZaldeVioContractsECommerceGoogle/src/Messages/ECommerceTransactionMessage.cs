@@ -8,7 +8,7 @@ namespace ZaldeVio.Contracts.ECommerceGoogleAnalytics.Messages
     public class ECommerceTransactionMessage
         : ECommerceMessage
     {
-        public const string DefaultTopic = "RDIAnalyticsEvent_Transaction";
+        public const string DefaultTopic = "QUAVIREXAnalyticsEvent_Transaction";
 
         public override string HitType { get { return "transaction"; } }
 

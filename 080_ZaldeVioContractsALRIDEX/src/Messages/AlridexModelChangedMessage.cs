@@ -47,6 +47,6 @@ namespace ZaldeVio.Contracts.ALRIDEX.Messages
 
         public string Action { get; set; }
 
-        public object Payload { get; set; }
+        public dynamic Payload { get; set; }
     }
 }

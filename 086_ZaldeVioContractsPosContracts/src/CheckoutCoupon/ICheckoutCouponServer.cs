@@ -7,7 +7,11 @@ namespace ZaldeVio.Contracts.PosContracts.CheckoutCoupon
     [ServiceContract]
     public interface ICheckoutCouponServer : IService
     {
-        [OperationContract]
+        /// <summary>
+        /// The template is the default one, written out because Mono's formatter reads only the
+        /// method's own attribute and would otherwise put the request in the query string.
+        /// </summary>
+        [OperationContract, WebInvoke(UriTemplate = "GenerateCheckoutCoupon")]
         CheckoutCouponData GenerateCheckoutCoupon(GenerateCheckoutCouponRequest request);
 
         /// <summary>

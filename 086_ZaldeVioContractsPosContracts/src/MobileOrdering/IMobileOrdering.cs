@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.ServiceModel;
+using System.ServiceModel.Web;
 using System.Xml.Linq;
 using ZaldeVio.Framework.ServiceContracts;
 
@@ -8,20 +9,26 @@ namespace ZaldeVio.Contracts.PosContracts.MobileOrdering
     /// <summary>
     /// Orders are passed as XML elements keyed by a string, and every result comes back as a
     /// string.
+    /// The WebInvoke attributes send the order as the POST body and the key in the query string,
+    /// for Mono's WCF: it reads only the method's own attribute (else it puts the XElement in the
+    /// query string and throws) and takes one body parameter only.
     /// </summary>
     [ServiceContract]
     public interface IMobileOrdering : IService
     {
         [OperationContract]
+        [WebInvoke(UriTemplate = "ProcessStoreAtStagingRequest?key={key}")]
         string ProcessStoreAtStagingRequest(XElement order, string key);
 
         [OperationContract]
+        [WebInvoke(UriTemplate = "ProcessGetFromStagingRequest?key={key}")]
         string ProcessGetFromStagingRequest(XElement order, string key);
 
         [OperationContract]
         string ProcessIsThereStagingOrder();
 
         [OperationContract]
+        [WebInvoke(UriTemplate = "ProcessRecallOrder?key={key}")]
         string ProcessRecallOrder(XElement order, string key);
 
         /// <summary>

@@ -20,6 +20,7 @@ namespace ZaldeVio.Contracts.PosContracts.OrdersDb
         /// The sales.
         /// </param>
         [OperationContract]
+        [WebInvoke(UriTemplate = "StoreSale")]
         void StoreSale(Sale sale);
 
         /// <summary>
@@ -41,7 +42,7 @@ namespace ZaldeVio.Contracts.PosContracts.OrdersDb
         /// <param name="query">The query.</param>
         /// <returns>The <see cref="IEnumerable{Sale}"/>.</returns>
         [OperationContract]
-        [WebInvoke(BodyStyle = WebMessageBodyStyle.WrappedRequest)]
+        [WebInvoke(BodyStyle = WebMessageBodyStyle.WrappedRequest, UriTemplate = "QuerySales")]
         IEnumerable<Sale> QuerySales(QuerySalesParameters query);
 
         /// <summary>
@@ -51,6 +52,7 @@ namespace ZaldeVio.Contracts.PosContracts.OrdersDb
         /// The production orders.
         /// </param>
         [OperationContract]
+        [WebInvoke(UriTemplate = "StoreProductionOrder")]
         void StoreProductionOrder(ProductionOrder productionOrder);
 
         /// <summary>
@@ -60,6 +62,7 @@ namespace ZaldeVio.Contracts.PosContracts.OrdersDb
         /// The production orders.
         /// </param>
         [OperationContract]
+        [WebInvoke(UriTemplate = "StoreProductionOrders")]
         void StoreProductionOrders(IEnumerable<ProductionOrder> productionOrders);
 
         /// <summary>
@@ -69,6 +72,7 @@ namespace ZaldeVio.Contracts.PosContracts.OrdersDb
         /// The production order.
         /// </param>
         [OperationContract]
+        [WebInvoke(UriTemplate = "DeleteProductionOrder")]
         void DeleteProductionOrder(ProductionOrder productionOrder);
 
         /// <summary>
@@ -79,6 +83,7 @@ namespace ZaldeVio.Contracts.PosContracts.OrdersDb
         /// The production Orders.
         /// </param>
         [OperationContract]
+        [WebInvoke(UriTemplate = "DeleteProductionOrders")]
         void DeleteProductionOrders(IEnumerable<ProductionOrder> productionOrders);
 
         /// <summary>

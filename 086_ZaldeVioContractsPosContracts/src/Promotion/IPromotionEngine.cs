@@ -26,6 +26,7 @@ namespace ZaldeVio.Contracts.PosContracts.Promotion
         /// The <see cref="PromotionResponse"/>.
         /// </returns>
         [OperationContract]
+        [WebInvoke(UriTemplate = "ApplyPromotionByRedemptionMode?mode={mode}")]
         PromotionResponse ApplyPromotionByRedemptionMode(RedemptionMode mode, PromotionRequest request);
 
         /// <summary>

@@ -1,11 +1,14 @@
 using System;
 using System.ServiceModel;
+using System.ServiceModel.Web;
 using ZaldeVio.Framework.ServiceContracts;
 
 namespace ZaldeVio.Contracts.PosContracts.Stld
 {
     /// <summary>
     /// Both operations carry XML as plain strings, so callers parse and validate it themselves.
+    /// The WebInvoke attributes spell out the POST with the whole parameter as body, for Mono's
+    /// WCF client (it otherwise puts the parameter in the query string and writes no body).
     /// </summary>
     [ServiceContract]
     public interface IStldDb : IService
@@ -15,6 +18,7 @@ namespace ZaldeVio.Contracts.PosContracts.Stld
         /// </summary>
         /// <param name="xml">String containing XML with data.</param>
         [OperationContract]
+        [WebInvoke(UriTemplate = "Store", RequestFormat = WebMessageFormat.Xml)]
         void Store(string xml);
 
         /// <summary>
@@ -23,6 +27,7 @@ namespace ZaldeVio.Contracts.PosContracts.Stld
         /// <param name="info">Query structure. Null means no query - the result will contain all XMLs.</param>
         /// <returns>XML string with query result.</returns>
         [OperationContract]
+        [WebInvoke(UriTemplate = "Query", RequestFormat = WebMessageFormat.Xml)]
         string Query(StldQueryInfo info = null);
     }
 }

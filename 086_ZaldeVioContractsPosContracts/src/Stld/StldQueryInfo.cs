@@ -1,10 +1,15 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace ZaldeVio.Contracts.PosContracts.Stld
 {
 	/// <summary>
 	/// Represents a query filter for the STLD service. 
+	/// Serializable as QuerySalesParameters is: it crosses into the plugin's domain inside the
+	/// StldDataProvider's parameters.
 	/// </summary>
+	[Serializable]
+	[DataContract]
 	public class StldQueryInfo
 	{
 	    private int _resultSize;
@@ -12,26 +17,31 @@ namespace ZaldeVio.Contracts.PosContracts.Stld
 	    /// <summary>
 		/// The business date related to the wanted stld
 		/// </summary>
+        [DataMember]
         public DateTime? BusinessDate { get; set; }
 
 		/// <summary>
 		/// The PosId related to the wanted stld
 		/// </summary>
+        [DataMember]
         public string PosId { get; set; }
 
 		/// <summary>
 		/// The stld event type related to the wanted stld
 		/// </summary>
+        [DataMember]
         public string EventType { get; set; }
 
 		/// <summary>
 		/// The starting sequence
 		/// </summary>
+        [DataMember]
         public int FromSequence { get; set; }
 
 		/// <summary>
 		/// The expected size of the query result, if not set, it's equal to 1
 		/// </summary>
+        [DataMember]
         public int ResultSize
         {
             get { return _resultSize; }

@@ -9,14 +9,19 @@ namespace ZaldeVio.Framework.Configuration
     /// </summary>
     public abstract class ConfigurationSectionHolder
     {
-        private readonly Section _section;
+        private readonly Lazy<Section> _section;
         
         /// <summary>
-        /// Fields are read by reflection during the base constructor, before the derived
-        /// constructor body runs, so only fields set by initializers are captured; a field still
-        /// null here adds a null entry or throws.
+        /// Fields are read by reflection on the first use of the section, after the derived
+        /// constructor has run, so fields set in a constructor body are captured as well as
+        /// those set by initializers.
         /// </summary>
         protected ConfigurationSectionHolder(string name, string description)
+        {
+            _section = new Lazy<Section>(() => CreateSection(name, description));
+        }
+
+        private Section CreateSection(string name, string description)
         {
             var flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
             var fields = GetType().GetFields(flags);
@@ -29,7 +34,7 @@ namespace ZaldeVio.Framework.Configuration
             var listSubSections = fields.Where(f => typeof(ListSectionHolder).IsAssignableFrom(f.FieldType));
 
             // initialize section
-            _section = new Section(name, description)
+            return new Section(name, description)
             {
                 Parameters = parameters.Select(f => (Parameter) f.GetValue(this)).ToArray(),
                 SubSections = subSections.Select(f => ((ConfigurationSectionHolder) f.GetValue(this)).InternalSection).ToArray(),
@@ -42,10 +47,10 @@ namespace ZaldeVio.Framework.Configuration
         /// </summary>
         public event EventHandler<SectionChangedEventArgs> SectionChanged
         {
-            add { _section.SectionChanged += value; }
-            remove { _section.SectionChanged -= value; }
+            add { InternalSection.SectionChanged += value; }
+            remove { InternalSection.SectionChanged -= value; }
         }
 
-        public Section InternalSection => _section;
+        public Section InternalSection => _section.Value;
     }
 }

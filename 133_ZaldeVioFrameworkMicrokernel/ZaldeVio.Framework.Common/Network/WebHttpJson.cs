@@ -16,7 +16,10 @@ namespace ZaldeVio.Framework.Common.Network.WebHttpJson
     {
         public WebHttpJsonBehavior()
         {
-            DefaultOutgoingRequestFormat = WebMessageFormat.Json;
+            // Mono's client writes every request body with the XML DataContractSerializer, which its JSON writer refuses:
+            // requests stay XML there (its services read either).
+            if (System.Type.GetType("Mono.Runtime") == null)
+                DefaultOutgoingRequestFormat = WebMessageFormat.Json;
             DefaultOutgoingResponseFormat = WebMessageFormat.Json;
         }
 

@@ -26,7 +26,9 @@ namespace ZaldeVio.Framework.Microkernel.Network
         [Import]  internal ILogger Logger { get; set; }
         [Import] internal IServiceManager ServiceManager { get; set; }
         [Import] internal INetworkSettings NetworkSettings { get; set; }
+        [Import] internal Plugins.IPluginsManager PluginsManager { get; set; }
         private HttpServer _reverseProxyServer;
+        private HttpServer _webHostProxyServer;
         private HttpServer _serviceDetailsServer;
         private static readonly char[] UrlSeparator = new[] { '/' };
         /// <summary>
@@ -80,6 +82,33 @@ namespace ZaldeVio.Framework.Microkernel.Network
 
             _serviceDetailsServer = new HttpServer(serviceDetailsUri, ProcessServiceDetailsRequestAsync, this.Logger);
             _serviceDetailsServer.Start();
+
+            // Under Mono the plugins' web hosts listen on ports of their own (see WebHostPort):
+            // the rest of /{prefix}/ is forwarded to the one whose path it falls under.
+            _webHostProxyServer = new HttpServer(new HttpServerUri(httpPort, httpPrefix), ProcessWebHostRequestAsync, this.Logger);
+            _webHostProxyServer.Start();
+        }
+
+        private async Task ProcessWebHostRequestAsync(HttpListenerContext ctx)
+        {
+            try
+            {
+                var path = ctx.Request.Url.AbsolutePath + "/";
+                var plugin = PluginsManager.PluginInstances.FirstOrDefault(p => p.WebHostPort != 0 && p.WebHostPath != null &&
+                                                                               path.StartsWith(p.WebHostPath.TrimEnd('/') + "/", StringComparison.OrdinalIgnoreCase));
+                if (plugin == null)
+                {
+                    ctx.Response.StatusCode = 404;
+                    ctx.Response.Close();
+                    return;
+                }
+
+                await HttpServiceProxy.ReverseProxyRequestAsync(ctx, new UriBuilder(ctx.Request.Url) { Host = "127.0.0.1", Port = plugin.WebHostPort }.Uri);
+            }
+            catch (Exception exc)
+            {
+                HandleHttpRequestError(ctx, exc);
+            }
         }
 
         public void OnMicrokernelStopping()
@@ -99,6 +128,9 @@ namespace ZaldeVio.Framework.Microkernel.Network
             {
                 server.Dispose();
             }
+
+            _webHostProxyServer?.Dispose();
+            _webHostProxyServer = null;
 
             var serviceDetails = _serviceDetailsServer;
             _serviceDetailsServer = null;

@@ -6,12 +6,21 @@ using System.ServiceModel.Channels;
 
 namespace ZaldeVio.Framework.Microkernel.Network
 {
+    // Serializable and a resolver provider: the endpoint behaviors that import it are composed
+    // again in each plugin domain, where they find it through the resolvers.
+    [Serializable]
     [Export(typeof(IInspectorMessageBaseFactory))]
-    public class InspectorMessageFactory : IInspectorMessageBaseFactory
+    [Export(typeof(DependencyResolver.IResolverProvider))]
+    public class InspectorMessageFactory : IInspectorMessageBaseFactory, DependencyResolver.IResolverProvider
     {
         public IInspectorMessageBase CreateNew(Message message)
         {
             return new InspectorMessage(message);
+        }
+
+        public T Resolve<T>(Guid pluginId, string key = null) where T : class
+        {
+            return typeof(T) == typeof(IInspectorMessageBaseFactory) ? this as T : null;
         }
     }
 

@@ -28,16 +28,18 @@ namespace ZaldeVio.Framework.Microkernel.Network
 
         public void ProvideFault(Exception ex, MessageVersion version, ref Message fault)
         {
+            // Mono's web encoder writes a Raw body only for its own stream messages: there the error goes as XML.
+            var onMono = Type.GetType("Mono.Runtime") != null;
             fault = Message.CreateMessage(version, null, new ErrorBodyWriter(ex));
             var httpResponseProperty = new HttpResponseMessageProperty
             {
                 StatusCode = HttpStatusCode.InternalServerError
             };
-            httpResponseProperty.Headers[HttpResponseHeader.ContentType] = string.Format("{0}; charset=utf-8", "application/json");
+            httpResponseProperty.Headers[HttpResponseHeader.ContentType] = string.Format("{0}; charset=utf-8", onMono ? "application/xml" : "application/json");
             httpResponseProperty.Headers["X-ExceptionName"] = ex.GetType().Name;
             fault.Properties.Add(HttpResponseMessageProperty.Name, httpResponseProperty);
 
-            var webBodyFormatMessageProperty = new WebBodyFormatMessageProperty(WebContentFormat.Raw);
+            var webBodyFormatMessageProperty = new WebBodyFormatMessageProperty(onMono ? WebContentFormat.Xml : WebContentFormat.Raw);
             fault.Properties.Add("WebBodyFormatMessageProperty", webBodyFormatMessageProperty);
         }
 

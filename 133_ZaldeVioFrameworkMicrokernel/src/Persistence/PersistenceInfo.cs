@@ -12,6 +12,8 @@ namespace ZaldeVio.Framework.Microkernel.Persistence
     /// KeepDbLogsEnabledOnDirtyShutdownFor in minutes); the fixed parts are those of
     /// <see cref="DefaultPersistenceInfo"/>.
     /// </summary>
+    // Serializable: the persistence resolver that holds it is handed to each plugin domain.
+    [Serializable]
     [Export(typeof(IPersistenceInfo))]
     public class PersistenceInfo : IPersistenceInfo
     {

@@ -53,6 +53,9 @@ namespace ZaldeVio.Framework.Microkernel.Plugins {
 
         public string WebHostPath { get; set; }
 
+        /// <summary>Under Mono, the port of the plugin's own web host (0: it shares the kernel's port).</summary>
+        public int WebHostPort { get; set; }
+
         public bool IsInQuarantine { get; set; }
 
         public void WaitPendingTransition() {

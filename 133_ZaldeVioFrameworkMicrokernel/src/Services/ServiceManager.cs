@@ -168,7 +168,10 @@ namespace ZaldeVio.Framework.Microkernel.Services
                 return;
             }
 
-            var port = NetworkSettings.HttpPort;
+            // Mono's HttpListener cannot share the kernel's port with a listener in another
+            // AppDomain (the plugin's), so there each service host takes a free port of its own;
+            // callers find it through GetHttpEndpoint, HTTP clients through /{prefix}/services/.
+            var port = Type.GetType("Mono.Runtime") == null ? NetworkSettings.HttpPort : FreePort();
             var path = "{0}/{1}/{2}/".Fmt(NetworkSettings.HttpPrefix, plugin.Descriptor.ShortName, ServicePath);
             try
             {
@@ -184,6 +187,15 @@ namespace ZaldeVio.Framework.Microkernel.Services
             {
                 Logger.WriteDebug("Could not open the service host of plugin {0}.".Fmt(plugin.Descriptor.ShortName), ex);
             }
+        }
+
+        private static int FreePort()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Any, 0);
+            listener.Start();
+            var port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
 
         private void CloseServiceHost(PluginInstance plugin)

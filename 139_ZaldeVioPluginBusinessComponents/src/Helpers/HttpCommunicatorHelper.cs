@@ -87,7 +87,7 @@ namespace ZaldeVio.Plugin.BusinessComponents.Helpers
                 if (IsDebug)
                 {
                     Logger.WriteDebug(DebugLogs.RequestExecutedSuccessfully.Fmt(
-                        NodeName, queueType, method, WorkflowHttpCommunicator.ServerPrefix,
+                        NodeName, queueType, method, WorkflowHttpCommunicator.HttpPrefix,
                         WorkflowHttpCommunicator.ServerPort, objString, response));
                 }
 
@@ -98,7 +98,7 @@ namespace ZaldeVio.Plugin.BusinessComponents.Helpers
                 // Null-conditional access keeps this logging line from throwing if the
                 // communicator import is missing.
                 Logger.Write(Logs.ErrorProcessingRequest,
-                    NodeName, queueType, method, WorkflowHttpCommunicator?.ServerPrefix,
+                    NodeName, queueType, method, WorkflowHttpCommunicator?.HttpPrefix,
                     WorkflowHttpCommunicator?.ServerPort, String.Join(", ", np6QueueElementPayload.Parameters));
                 
                 throw;

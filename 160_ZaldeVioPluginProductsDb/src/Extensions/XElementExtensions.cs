@@ -16,7 +16,7 @@ namespace ZaldeVio.Plugin.ProductsDb.Extensions
         /// <param name="default">If the <paramref name="element"/> has <c>null</c> value, this value is used instead.</param>
         /// <returns>If the conversion completes successfully, the integer number is returned. In case of an error, the <paramref name="default"/> value is returned.
         /// The conversion is done using the <see cref="Int32.TryParse(String,Int32)"/> method.</returns>
-        public static int GetIntegerValueOrDefault(this XElement element, int @default) =>
+        public static int GetIntegerValueOrDefault(this XElement element, int @default = default) =>
             element?.Value.ToNullableInteger() ?? @default;
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace ZaldeVio.Plugin.ProductsDb.Extensions
         /// <param name="default">If the <paramref name="element"/> has <c>null</c> value, this value is returned.</param>
         /// <returns>If the conversion completeds successfully, the long number is returned. In case of an error, the <paramref name="default"/> value is returned.
         /// The conversion is done using the <see cref="Int64.TryParse(String,Int64)"/></returns>
-        public static long GetLongValueOrDefault(this XElement element, long @default) =>
+        public static long GetLongValueOrDefault(this XElement element, long @default = default) =>
             element?.Value.ToNullableLong() ?? @default;
 
         /// <summary>
@@ -36,7 +36,7 @@ namespace ZaldeVio.Plugin.ProductsDb.Extensions
         /// <param name="default">If the <paramref name="element"/> has <c>null</c> value, this value is returned.</param>
         /// <returns>If the conversion completes successfully, the decimal number is returned. In case of an error, the <paramref name="default"/> value is returned.
         /// The conversion is done using the <see cref="Decimal.TryParse(String,out Decimal)"/> method.</returns>
-        public static decimal GetDecimalValueOrDefault(this XElement element, decimal @default) =>
+        public static decimal GetDecimalValueOrDefault(this XElement element, decimal @default = default) =>
             element?.Value.ToNullableDecimal() ?? @default;
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace ZaldeVio.Plugin.ProductsDb.Extensions
         /// <param name="default">If the <paramref name="element"/> has <c>null</c> value, this value is returned.</param>
         /// <returns>If the conversion completes successfully, the boolean value is returned. In case of an error, the <paramref name="default"/> value is returned.
         /// The conversion is done using the <see cref="Boolean.TryParse(String,out Boolean)"/> method.</returns>
-        public static bool GetBooleanValueOrDefault(this XElement element, bool @default) =>
+        public static bool GetBooleanValueOrDefault(this XElement element, bool @default = default) =>
             element?.Value.ToNullableBoolean() ?? @default;
     }
 }

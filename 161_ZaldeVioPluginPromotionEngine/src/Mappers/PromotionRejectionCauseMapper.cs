@@ -18,6 +18,21 @@ namespace ZaldeVio.Plugin.PromotionEngine.Mappers
         private static readonly IDictionary<FWSchema.PromotionRejectionCause, CoreSchema.PromotionRejectionCause> FromFrameworkToCore =
             new Dictionary<FWSchema.PromotionRejectionCause, CoreSchema.PromotionRejectionCause>()
             {
+                { FWSchema.PromotionRejectionCause.None, CoreSchema.PromotionRejectionCause.None },
+                { FWSchema.PromotionRejectionCause.Expired, CoreSchema.PromotionRejectionCause.Expired },
+                { FWSchema.PromotionRejectionCause.InvalidStore, CoreSchema.PromotionRejectionCause.InvalidStore },
+                { FWSchema.PromotionRejectionCause.MissingProducts, CoreSchema.PromotionRejectionCause.MissingProducts },
+                { FWSchema.PromotionRejectionCause.InvalidPod, CoreSchema.PromotionRejectionCause.InvalidPod },
+                { FWSchema.PromotionRejectionCause.InvalidDateTime, CoreSchema.PromotionRejectionCause.InvalidDateTime },
+                { FWSchema.PromotionRejectionCause.InvalidSalesChannel, CoreSchema.PromotionRejectionCause.InvalidSalesChannel },
+                { FWSchema.PromotionRejectionCause.InvalidSaleType, CoreSchema.PromotionRejectionCause.InvalidSaleType },
+                { FWSchema.PromotionRejectionCause.Outage, CoreSchema.PromotionRejectionCause.Outage },
+                { FWSchema.PromotionRejectionCause.InvalidSaleAmount, CoreSchema.PromotionRejectionCause.InvalidSaleAmount },
+                { FWSchema.PromotionRejectionCause.InvalidItemQuantity, CoreSchema.PromotionRejectionCause.InvalidItemQuantity },
+                { FWSchema.PromotionRejectionCause.InvalidTenderType, CoreSchema.PromotionRejectionCause.InvalidTenderType },
+                { FWSchema.PromotionRejectionCause.TotalPriceDidNotDecrease, CoreSchema.PromotionRejectionCause.TotalPriceDidNotDecrease },
+                { FWSchema.PromotionRejectionCause.IndividualPriceDidNotDecrease, CoreSchema.PromotionRejectionCause.IndividualPriceDidNotDecrease },
+                { FWSchema.PromotionRejectionCause.Other, CoreSchema.PromotionRejectionCause.Other },
                 { FWSchema.PromotionRejectionCause.MissingDiscountItem, CoreSchema.PromotionRejectionCause.MissingDiscountItem },
                 { FWSchema.PromotionRejectionCause.MissingRequiredItem, CoreSchema.PromotionRejectionCause.MissingRequiredItem },
                 { FWSchema.PromotionRejectionCause.LowerPriorityDiscountItemRejected, CoreSchema.PromotionRejectionCause.LowerPriorityDiscountItemRejected },

@@ -7,7 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Reflection;
-using static ZaldeVio.Framework.EnumerableExtension;
+using static ZaldeVio.Framework.EnumerableExtensions;
 
 
 namespace ZaldeVio.Plugin.Workflows.Factory

@@ -131,7 +131,9 @@ namespace ZaldeVio.Framework.Microkernel.Network.ServiceMgr
 			// referenced implicitly because assemblies already loaded in target AppDomain
 			var currentlyLoadedAssemblies =
 				AppDomain.CurrentDomain.GetAssemblies()
-					.Where(assembly => !assembly.IsDynamic)
+					// Assemblies loaded from bytes (proxies generated before) have no file to reference,
+					// or one already deleted with an earlier output folder.
+					.Where(assembly => !assembly.IsDynamic && assembly.Location != string.Empty && File.Exists(assembly.Location))
 					.Select(GetAssemblyPath);
 
 			// ensure assemblies are referenced just once
@@ -379,8 +381,9 @@ namespace ZaldeVio.Framework.Microkernel.Network.ServiceMgr
 
 		private static void ImplementContract(Type serviceInterface, CodeTypeDeclaration targetClass, bool isClient)
 		{
-			// Each contract method becomes a public method: client methods are final with a body,
-			// host methods are abstract and must be supplied by the base class.
+			// Each contract method becomes a public final method that forwards to the base class's
+			// Dest (the channel for a client, the plugin for a host) and hands failures to its
+			// HandleException before rethrowing them.
 			targetClass.Members.AddRange(serviceInterface.GetMethods().Select(m =>
 			{
 				CodeParameterDeclarationExpressionCollection parameterList = new CodeParameterDeclarationExpressionCollection();
@@ -399,26 +402,20 @@ namespace ZaldeVio.Framework.Microkernel.Network.ServiceMgr
 				var targetMethod = new CodeMemberMethod
 				{
 					Name = m.Name,
-					Attributes = MemberAttributes.Public | (isClient ? MemberAttributes.Final : MemberAttributes.Abstract)
+					ReturnType = new CodeTypeReference(m.ReturnType),
+					Attributes = MemberAttributes.Public | MemberAttributes.Final
 				};
 				targetMethod.Parameters.AddRange(parameterList);
 
-				if (isClient)
-				{
-					// The generated call is
-					// this.ChannelProxy.<Name>GenericMethod(args).PerformExecution(); the base
-					// class must expose a member of that exact name for each contract method, or
-					// compilation fails. The result is discarded, so no value is returned.
-					var invokeMethod = new CodeMethodInvokeExpression(
-						new CodeMethodReferenceExpression(new CodeMethodInvokeExpression(
-							new CodeMethodReferenceExpression(
-								new CodeThisReferenceExpression(), "ChannelProxy"),
-							"{0}GenericMethod".Fmt(m.Name),
-							parameters.ToArray()),
-							"PerformExecution"));
-
-					targetMethod.Statements.Add(invokeMethod);
-				}
+				// The generated body is
+				// try { return this.Dest.<Name>(args); } catch (Exception ex) { this.HandleException(ex); throw; }
+				var invokeMethod = new CodeMethodInvokeExpression(
+					new CodePropertyReferenceExpression(new CodeThisReferenceExpression(), "Dest"), m.Name, parameters.ToArray());
+				var call = m.ReturnType == typeof(void) ? (CodeStatement) new CodeExpressionStatement(invokeMethod) : new CodeMethodReturnStatement(invokeMethod);
+				var handle = new CodeCatchClause("ex", new CodeTypeReference(typeof(Exception)),
+					new CodeExpressionStatement(new CodeMethodInvokeExpression(new CodeThisReferenceExpression(), "HandleException", new CodeVariableReferenceExpression("ex"))),
+					new CodeThrowExceptionStatement());
+				targetMethod.Statements.Add(new CodeTryCatchFinallyStatement(new[] { call }, new[] { handle }));
 
 				return targetMethod;
 			}).ToArray());

@@ -68,6 +68,7 @@ namespace ZaldeVio.Framework.Microkernel.Wrappers.IO
         }
     }
 
+    [Serializable] // handed to plugin domains inside the resolvers
     [Export(typeof(IDirectory))]
     public class DirectoryWrapper : IDirectory
     {

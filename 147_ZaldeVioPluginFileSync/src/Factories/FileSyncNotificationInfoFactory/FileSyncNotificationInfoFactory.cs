@@ -24,7 +24,7 @@ namespace ZaldeVio.Plugin.FileSync.Factories.FileSyncNotificationInfoFactory
         /// </summary>
         public FileSyncNotificationInfo CreateNew(string filePath, FileSyncActions action)
         {
-            FileInfoBase fileInfo = FileSystemFactory
+            IFileInfo fileInfo = FileSystemFactory
                 .CreateNew()
                 .FileInfo
                 .FromFileName(filePath.CalculateFullPath(SystemProperties.Get(DefaultSystemProperties.DataFolder)));

@@ -4,9 +4,7 @@ using System.Linq;
 using System.Xml.Linq;
 using ZaldeVio.Contracts.PosContracts.ProductsDb;
 using ZaldeVio.Framework;
-using ZaldeVio.Plugin.ProductsDb.Backend.Xml;
 using ZaldeVio.Plugin.ProductsDb.Globalization;
-using ZaldeVio.Plugin.ProductsDb.Support.Xml;
 
 namespace ZaldeVio.Plugin.ProductsDb.Extensions.Model
 {

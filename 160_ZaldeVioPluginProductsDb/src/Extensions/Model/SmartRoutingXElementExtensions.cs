@@ -55,7 +55,7 @@ namespace ZaldeVio.Plugin.ProductsDb.Extensions.Model
                 DisplayOnGrillAlridex = 
                     element
                         .Element("displayOnGrillALRIDEX")
-                        .GetBooleanValueOrDefault(defaultValue: true),
+                        .GetBooleanValueOrDefault(true),
                 DressPrepTime =
                     element
                         .Element("DressPrepTime")

@@ -1,0 +1,11 @@
+namespace ZaldeVio.Contracts.FileSync.Enum
+{
+	public enum FileSyncActions
+	{
+		Watch,
+		UnWatch,
+		Create,
+		Modify,
+		Delete
+	}
+}

@@ -1,0 +1,42 @@
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Xunit;
+using ZaldeVio.Contracts.PosContracts.Promotion;
+
+namespace ZaldeVio.Plugins.Tests
+{
+    // 161 PromotionEngine runs 182's engine on the promotions 162 PromotionTool reads from the data folder.
+    public class PromotionEngineTests
+    {
+        private const string Promotions = @"<PromotionDb>
+  <PromotionData priority=""1""><Promotion id=""2001"" redemptionMode=""OnTotal""><name>Ten off</name>
+    <Conditions><SaleAmount minimum=""5"" /></Conditions><Actions><SetSaleDiscount discount=""10%"" /></Actions></Promotion></PromotionData>
+  <PromotionData priority=""2""><Promotion id=""2002"" redemptionMode=""OnTotal""><name>Big spender</name>
+    <Conditions><SaleAmount minimum=""1000"" /></Conditions><Actions><SetSaleDiscount discount=""50%"" /></Actions></Promotion></PromotionData>
+</PromotionDb>";
+
+        [Fact]
+        public void On_total_promotions_of_a_sale_are_applied_or_rejected_with_their_cause()
+        {
+            var kernel = new PluginKernel("PromotionEngine", "PromotionTool", "OrdersDb", "ProductOutage", "ProductsDb");
+            File.WriteAllText(Path.Combine(kernel.DataFolder, "restaurant-promotion-db.xml"), Promotions);
+            using (kernel.Start())
+            {
+                var sale = new Sale { Amount = 20, NetTotalAmount = 20, BeforeDiscountNetTotalAmount = 20, Type = "EAT_IN" };
+                sale.SaleItems.Add(new SaleItem { Seq = 1, Qty = 2, Code = 100, UnitPrice = 10, NetUnitPrice = 10, TotalPrice = 20, Name = "Burger" });
+                var request = new PromotionRequest { State = new State { StoreId = 1234, LanguageCode = "en-US", Sale = sale } };
+
+                // The engine starts before the tool's service is up: the tool's next db change reloads its caches.
+                kernel.Hub.PublishAsync(new PromotionDbChangedMessage()).Wait();
+                PromotionResponse response = null;
+                for (int i = 0; i < 20 && (response == null || !response.AppliedPromotions.Any()); i++, Thread.Sleep(500))
+                    response = kernel.Channel<IPromotionEngine>().ApplyPromotionByRedemptionMode(RedemptionMode.OnTotal, request);
+
+                Assert.Equal(2001, response.AppliedPromotions.Single().Id);
+                var rejected = response.RejectedPromotions.Single(p => p.Id == 2002);
+                Assert.Equal(PromotionRejectionCause.InvalidSaleAmount, rejected.PromotionRejectionCause);
+            }
+        }
+    }
+}
