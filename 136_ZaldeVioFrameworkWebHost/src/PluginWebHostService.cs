@@ -74,7 +74,8 @@ namespace ZaldeVio.Framework.WebHost
         {
             // Mono's HttpListener cannot share the kernel's port with a listener in the plugin's
             // AppDomain: there the web host takes a free port and the kernel forwards to it.
-            var port = Type.GetType("Mono.Runtime") == null ? _systemProperties.Get(DefaultSystemProperties.HttpPort, (int)0) : FreePort();
+            var ownPort = Type.GetType("Mono.Runtime") != null;
+            var port = ownPort ? Microkernel.Services.ServiceManager.FreePort() : _systemProperties.Get(DefaultSystemProperties.HttpPort, (int)0);
             var root = _systemProperties.Get(DefaultSystemProperties.HttpPrefix, (string)null);
             // Binds on all interfaces under "{prefix}/{site}"; with no prefix the path starts with
             // "/", e.g. "/Shop".
@@ -118,16 +119,7 @@ namespace ZaldeVio.Framework.WebHost
             // Blocks until the server is listening; only then is the plugin's web host path
             // recorded.
             this._server.OpenAsync().Wait();
-            _pluginsManager.WithPluginInstance(_pluginId, new WebHostPluginInstanceUpdater(baseUri.AbsolutePath, Type.GetType("Mono.Runtime") == null ? 0 : port).SetWebHostPath);
-        }
-
-        private static int FreePort()
-        {
-            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Any, 0);
-            listener.Start();
-            var port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
+            _pluginsManager.WithPluginInstance(_pluginId, new WebHostPluginInstanceUpdater(baseUri.AbsolutePath, ownPort ? port : 0).SetWebHostPath);
         }
 
         public void RegisterResourceAssembly(string assemblyName)

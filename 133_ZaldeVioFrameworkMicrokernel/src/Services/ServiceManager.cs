@@ -189,7 +189,8 @@ namespace ZaldeVio.Framework.Microkernel.Services
             }
         }
 
-        private static int FreePort()
+        /// <summary>A free TCP port, for a listener that cannot share the kernel's port under Mono (also 136's web host).</summary>
+        public static int FreePort()
         {
             var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Any, 0);
             listener.Start();
