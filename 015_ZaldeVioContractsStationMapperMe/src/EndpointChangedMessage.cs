@@ -3,7 +3,7 @@ using ZaldeVio.Framework.InternalServices.PubSub;
 namespace ZaldeVio.Contracts.StationMapper.Messages
 {
     /// <summary>
-    /// Carries no payload; subscribers match on the "EndpointChanged" name alone.
+    /// Carries the id of the endpoint that changed; subscribers match on the "EndpointChanged" name.
     /// </summary>
     public class EndpointChangedMessage : MessageBase
     {
@@ -14,5 +14,7 @@ namespace ZaldeVio.Contracts.StationMapper.Messages
             : base("EndpointChanged")
         {
         }
+
+        public string Id { get; set; }
     }
 }

@@ -13,9 +13,9 @@ namespace ZaldeVio.Extension.Np6Integrator.ProductOutage
 
         public override void OnStarting(INp6IntegratorPlugin instance)
         {
-            // Registers the module with the plugin runtime; it starts with the host, keeps running
-            // when the host stops, and is restarted if it faults.
-            Microkernel.AddPluginOnTopology("ZaldeVio.Plugin.ProductOutage.dll", null, true, new PluginTopologyOptions(startOnStart: true, stopOnStop: false, restartOnFaulted: true));
+            // Registers the module with the plugin runtime; it runs when demoted, is not replicated
+            // on failover, and loads a single instance.
+            Microkernel.AddPluginOnTopology("ZaldeVio.Plugin.ProductOutage.dll", null, true, new PluginTopologyOptions(shouldRunWhenDemoted: true, shouldReplicateWhenFailover: false, loadSingleInstance: true));
         }
 
         /// <summary>

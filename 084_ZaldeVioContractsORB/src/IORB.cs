@@ -1,6 +1,7 @@
 namespace ZaldeVio.Contracts.ORB
 {
     using System.ServiceModel;
+    using System.ServiceModel.Web;
 
     using Model;
     using Framework.ServiceContracts;
@@ -11,7 +12,8 @@ namespace ZaldeVio.Contracts.ORB
     [ServiceContract]
     public interface IORB : IService
     {
-        [OperationContract]
+        // Under Mono the web client takes a body parameter only from an explicit WebInvoke.
+        [OperationContract, WebInvoke(UriTemplate = "SendOrder")]
         void SendOrder(Order order);
 
         /// <summary>

@@ -74,7 +74,7 @@ namespace ZaldeVio.Contracts.PosContracts.Multichannel
         /// Redeems the offers.
         /// </summary>
         /// <param name="parameters">The redemption parameters.</param>
-        [OperationContract]
+        [OperationContract, WebInvoke(UriTemplate = "RedeemOffers")]
         void RedeemOffers(RedeemOffersParameters parameters);
 
         /// <summary>
@@ -111,7 +111,7 @@ namespace ZaldeVio.Contracts.PosContracts.Multichannel
         /// Sends generic requests well defined by the parties, valleRo handles it
         /// differently than for any field
         /// </summary>
-        [OperationContract]
+        [OperationContract, WebInvoke(UriTemplate = "GenericValleroRequest?action={action}&payload={payload}")]
         GenericResponse GenericValleroRequest(string action, Dictionary<string, string> parameters = null,
                                           string payload = null);
 

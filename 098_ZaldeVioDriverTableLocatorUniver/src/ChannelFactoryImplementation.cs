@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel.Composition;
+using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Web;
 
@@ -21,8 +22,9 @@ namespace ZaldeVio.Driver.TableLocatorUniversal
             }
 
             // WebChannelFactory applies the REST/JSON web behaviour, so the WebGet template on
-            // IUniversalService is honoured.
-            var channelFactory = new WebChannelFactory<T>(new Uri(address));
+            // IUniversalService is honoured. The WebHttpBinding is named, as .NET takes it for a bare address
+            // (Mono's WebChannelFactory would look it up in a client configuration, which has none).
+            var channelFactory = new WebChannelFactory<T>(new WebHttpBinding(), new Uri(address));
             return channelFactory;
         }
     }

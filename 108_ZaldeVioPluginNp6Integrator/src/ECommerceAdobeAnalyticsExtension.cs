@@ -79,13 +79,13 @@ namespace ZaldeVio.Plugin.Np6Integrator
             Logger.WriteDebug("Adding ECommerceAdobeAnalytics plugin on topology as client.");
 
             //Adding the ECommerceAdobeAnalytics plugin on topology
-            var pluginOptions = new PluginTopologyOptions(isA: true, isCS: false, isWS: true);
+            var pluginOptions = new PluginTopologyOptions(true, false, true);
             // The instance name is appended so each till gets its own node, such as
             // "ECommerceAdobeAnalyticsClient-TILL1", rather than sharing one.
             _nodeName = "{0}-{1}".Fmt(BaseNodeNameForClient, SystemProperties.Get(DefaultSystemProperties.InstanceName));
             // The node name must be assigned before this call and before the section is built,
             // because both use _nodeName.
-            Microkernel.AddPluginOnTopology(PluginName, _nodeName, isSingleStation: true, options: pluginOptions);
+            Microkernel.AddPluginOnTopology(PluginName, _nodeName, true, pluginOptions);
 
             ConfigureSectionAsClient();
         }
@@ -103,10 +103,10 @@ namespace ZaldeVio.Plugin.Np6Integrator
             Logger.WriteDebug("Adding ECommerceAdobeAnalytics plugin on topology as server.");
 
             //Adding the ECommerceAdobeAnalytics plugin on topology
-            var pluginOptions = new PluginTopologyOptions(isA: false, isCS: true, isWS: true);
+            var pluginOptions = new PluginTopologyOptions(false, true, true);
             // The server uses one fixed node name, which assumes a single server node per store.
             _nodeName = NodeNameForServer;
-            Microkernel.AddPluginOnTopology(PluginName, _nodeName, isSingleStation: true, options: pluginOptions);
+            Microkernel.AddPluginOnTopology(PluginName, _nodeName, true, pluginOptions);
 
             ConfigureSectionAsServer();
         }

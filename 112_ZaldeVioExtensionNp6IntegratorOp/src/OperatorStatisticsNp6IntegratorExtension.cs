@@ -89,9 +89,9 @@ namespace ZaldeVio.Extension.Np6Integrator.OperatorStatistics
 
         private void RegisterPlugin(INp6IntegratorPlugin instance)
         {
-            // Service plugin, not a proxy, started automatically, so the statistics service runs
-            // on the way station.
-            PluginTopologyOptions topologyOptions = new PluginTopologyOptions(isServicePlugin: true, isProxyPlugin: false, autostart: true);
+            // Runs when demoted, not replicated on failover, single instance, so the statistics
+            // service runs on the way station.
+            PluginTopologyOptions topologyOptions = new PluginTopologyOptions(shouldRunWhenDemoted: true, shouldReplicateWhenFailover: false, loadSingleInstance: true);
             this.Microkernel.AddPluginOnTopology("ZaldeVio.Plugin.OperatorStatistics.dll", null, true, topologyOptions);
             this.Logger.WriteDebug("Registered OperatorStatistics plugin.");
         }

@@ -7,6 +7,7 @@ using Np = ZaldeVio.Framework.InternalServices;
 namespace ZaldeVio.Extension.Np6Integrator.StationMapper
 {
     using System.ComponentModel.Composition;
+    using System.Linq;
 
 
     /// <summary>
@@ -40,6 +41,19 @@ namespace ZaldeVio.Extension.Np6Integrator.StationMapper
 
         [Import]
         public Np.IMicrokernel Microkernel { get; set; }
+
+        public override void OnStarting(INp6IntegratorPlugin instance)
+        {
+            var service = instance.GetServices(ServiceType).FirstOrDefault(instance.IsSetToStart);
+            if (service == null)
+            {
+                Logger.WriteDebug(ServiceNotFoundMessage);
+                return;
+            }
+
+            Logger.WriteDebug(string.Format(ServiceFoundMessage, service));
+            Microkernel.AddPluginOnTopology(StationMapperAssemblyName, null, true, true);
+        }
 
         public override void OnStopping(INp6IntegratorPlugin instance)
         {

@@ -28,7 +28,6 @@ using SavePlatenStatus = ZaldeVio.Plugin.GalleDor.Controllers.SavePlatenStatus;
 using ZaldeVio.Contracts.TalvoNo.Config;
 using System.Collections;
 using ZaldeVio.Plugin.GalleDor.Controllers.AlertAcknowledge;
-using ZaldeVio.Contracts.TalvoNo.Messages.GenericCommand;
 using ZaldeVio.Contracts.PosContracts.ProductsDb;
 
 namespace ZaldeVio.Plugin.GalleDor
@@ -55,7 +54,7 @@ namespace ZaldeVio.Plugin.GalleDor
 		/// it is treated as fake too. Fake proteins are never reported to smart routing.
 		/// </summary>
 		protected Func<string, bool> ProteinIsNotFake = delegate(string proteinKey) { return proteinKey?.Contains("FAKE_") == false; };
-		public readonly Config Config = new Config();
+		public readonly Config.Config Config = new Config.Config();
 		private ITimer _timer;
 		private const string NoSegmentKey = "no segmentation";
 		private string _nodeName;

@@ -174,7 +174,7 @@ namespace ZaldeVio.Plugin.Multichannel
             // diagnostics below are logged.
             if (ChannelProviderFactories.Length == 0)
             {
-                Logger.Write(MultichannelNoChannelProviderFoundAndCreated);
+                Logger.Write(NoChannelProviderFactory);
 
                 return new IChannelProvider[0];
             }
@@ -234,18 +234,18 @@ namespace ZaldeVio.Plugin.Multichannel
 
             if (emptyChannelProviderFactories.Length > 0)
             {
-                Logger.Write(MultichannelNullContractName, emptyChannelProviderFactories.Length,
+                Logger.Write(InvalidChannelProviderFactories, emptyChannelProviderFactories.Length,
                     emptyChannelProviderFactories.Select(factory => factory.GetType().FullName).Join(", "));
             }
 
             if (emptyChannelTypeConfigurations.Length > 0)
             {
-                Logger.Write(MultichannelNullChannelType, emptyChannelTypeConfigurations.Length);
+                Logger.Write(InvalidChannelProviderConfigurations, emptyChannelTypeConfigurations.Length);
             }
 
             if (unknownChannelTypeCofigurations.Length > 0)
             {
-                Logger.Write(MultichannelUnknownChannelType, unknownChannelTypeCofigurations.Length,
+                Logger.Write(NoChannelProviderFactoryForConfigurations, unknownChannelTypeCofigurations.Length,
                     unknownChannelTypeCofigurations
                         .Select(configuration => configuration.ChannelType.Value)
                         .Distinct(IgnoreCase)
@@ -261,13 +261,13 @@ namespace ZaldeVio.Plugin.Multichannel
                     .Select(ToHumanReadableFactoryExceptions)
                     .Join(", ");
 
-                Logger.Write(MultichannelFailedToCreateChannelProviders, failedFactoryCreations.Length,
+                Logger.Write(ChannelProviderFactoriesThrownExceptionWhileCreatingProvider, failedFactoryCreations.Length,
                     failedFactoryCreationExceptions);
             }
 
             if (emptyProducedChannelProviders.Length > 0)
             {
-                Logger.Write(MultichannelEmptyProducedChannelProviders, emptyProducedChannelProviders.Length,
+                Logger.Write(ChannelProviderFactoriesReturnedNull, emptyProducedChannelProviders.Length,
                     emptyProducedChannelProviders
                         .Select(providerOrException => providerOrException.Factory.GetType().FullName)
                         .Distinct()
@@ -281,12 +281,12 @@ namespace ZaldeVio.Plugin.Multichannel
                     .Select(ToHumanReadableFactoryProviders)
                     .Join(", ");
 
-                Logger.Write(MultichannelChannelProvidersCreated, notEmptyProducedChannelProviders.Length,
+                Logger.Write(CreatedChannelProviders, notEmptyProducedChannelProviders.Length,
                     notEmptyProducedChannelProviderTypes);
             }
             else
             {
-                Logger.Write(MultichannelNoChannelProviderCreated);
+                Logger.Write(NoChannelProvidersCreated);
             }
 
             // Only non-null providers are returned, in configuration order and then factory order.

@@ -7,7 +7,6 @@ using System.Xml.Linq;
 using ZaldeVio.Contracts.ContentManagement;
 using ZaldeVio.Contracts.PosContracts.Np6Integrator;
 using ZaldeVio.Framework;
-using ZaldeVio.Framework.ExceptionManagement;
 using ZaldeVio.Framework.InternalServices;
 using ZaldeVio.Framework.Logging;
 

@@ -110,13 +110,13 @@ namespace ZaldeVio.Plugin.Np6Integrator
         private void AddPluginOnToplogyAsClient()
         {
             Logger.WriteDebug("Adding ContentManagement plugin on topology as client.");
-            var topologyOptions = new PluginTopologyOptions(load: true, export: false, startOnLoad: true);
+            var topologyOptions = new PluginTopologyOptions(true, false, true);
             // Client node name is the base name plus the instance name, for example
             // "ContentManagementClient-" followed by the instance, so each node gets its own
             // section.
             _nodeNameForClient = "{0}-{1}".Fmt(BaseNodeNameForClient, SystemProperties.Get(DefaultSystemProperties.InstanceName));
 
-            Microkernel.AddPluginOnTopology(PluginName, _nodeNameForClient, startOnLoad: true, topologyOptions: topologyOptions);
+            Microkernel.AddPluginOnTopology(PluginName, _nodeNameForClient, true, topologyOptions);
             // Must run before ApplyPackageIfNeeded inside it and before the command is registered,
             // because applying routes to _nodeNameForClient.
             ConfigureSectionAsClient();
@@ -198,7 +198,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
             try
             {
                 imagesRepostoryPath = FindImagesRepositoryPath();
-                Logger.Write(LogMessages.Info_ContentManagementApplyingPackage, storeDbSeqNumber, imagesRepostoryPath);
+                Logger.Write(Logs.ApplyingMediaPackage, storeDbSeqNumber, imagesRepostoryPath);
                 StartClientPlugin();
                 // StartClientPlugin must succeed first; the routed call targets the client node's
                 // plugin instance.
@@ -210,7 +210,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
             }
             catch (Exception ex)
             {
-                Logger.Write(LogMessages.Error_ContentManagementTryApplyPackageIssue, storeDbSeqNumber);
+                Logger.Write(Logs.ErrorApplyingMediaPackage, storeDbSeqNumber);
                 // Exceptions are swallowed here; the caller only sees false.
                 Logger.WriteDebug("Failed to apply media package '{0}' to destination file '{1}'. Will try again on the next restart. Error message: {2}. Stack Trace: {3}".Fmt(storeDbSeqNumber, imagesRepostoryPath, ex.Message, ex.StackTrace));
                 return false;
@@ -285,16 +285,16 @@ namespace ZaldeVio.Plugin.Np6Integrator
             // defaults to "false".
             return _instance
                 .GetServices(StoServiceType)
-                .Any(service => _instance.GetServiceAttributes(service, StartOnLoadAttribute, defaultVal: "false") == "true");
+                .Any(service => _instance.GetServiceAttributes(service, StartOnLoadAttribute, "false") == "true");
         }
 
         private void AddPluginOnTopologyAsServer()
         {
             Logger.WriteDebug("Adding ContentManagement plugin on topology as server.");
-            // Server role exports the plugin without loading it here, while the client role loads
-            // it without exporting.
-            var topologyOptions = new PluginTopologyOptions(load: false, export: true, startOnLoad: true);
-            Microkernel.AddPluginOnTopology(PluginName, NodeNameForServer, startOnLoad: true, topologyOptions: topologyOptions);
+            // The server role does not run when demoted and is replicated on failover, while the
+            // client role runs when demoted and is not replicated.
+            var topologyOptions = new PluginTopologyOptions(false, true, true);
+            Microkernel.AddPluginOnTopology(PluginName, NodeNameForServer, true, topologyOptions);
             ConfigureSectionAsServer();
         }
 

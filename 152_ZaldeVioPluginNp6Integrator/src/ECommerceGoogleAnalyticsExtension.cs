@@ -85,11 +85,11 @@ namespace ZaldeVio.Plugin.Np6Integrator
 		{
 			Logger.WriteDebug("Adding ECommerceGoogleAnalytics plugin on topology as client.");
 
-			var options = new PluginTopologyOptions(messageBusEnabled: true, discoveryEnabled: false, idleEnabled: true);
+			var options = new PluginTopologyOptions(true, false, true);
 			// Each client gets a node name unique to its instance, e.g.
 			// "ECommerceGoogleAnalyticsClient-POS01" for instance name POS01.
 			_nodeName = "{0}-{1}".Fmt(BaseNodeNameForClient, SystemProperties.Get(DefaultSystemProperties.InstanceName));
-			Microkernel.AddPluginOnTopology(PluginName, _nodeName, isStatisticalPlugin: true, options: options);
+			Microkernel.AddPluginOnTopology(PluginName, _nodeName, true, options);
 			ConfigureSectionAsClient();
 		}
 
@@ -103,9 +103,9 @@ namespace ZaldeVio.Plugin.Np6Integrator
 		{
 			Logger.WriteDebug("Adding ECommerceGoogleAnalytics plugin on topology as server.");
 
-			var options = new PluginTopologyOptions(messageBusEnabled: false, discoveryEnabled: true, idleEnabled: true);
+			var options = new PluginTopologyOptions(false, true, true);
 			_nodeName = NodeNameForServer;
-			Microkernel.AddPluginOnTopology(PluginName, _nodeName, isStatisticalPlugin: true, options: options);
+			Microkernel.AddPluginOnTopology(PluginName, _nodeName, true, options);
 			ConfigureSectionAsServer();
 		}
 

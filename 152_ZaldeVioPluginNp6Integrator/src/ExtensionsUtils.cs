@@ -9,9 +9,9 @@ using System.Runtime.Serialization.Json;
 
 namespace ZaldeVio.Plugin.Np6Integrator
 {
-    internal class ExtensionsUtils
+    internal static class ExtensionsUtils
     {
-        public static string ToXml(object obj)
+        public static string ToXml(this object obj)
         {
             // The serializer comes from the runtime type, so derived objects serialize with their
             // own members.
@@ -34,7 +34,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
 
         }
 
-        public static string ToJson(object obj)
+        public static string ToJson(this object obj)
         {
             var stream1 = new MemoryStream();
             var ser = new DataContractJsonSerializer(obj.GetType());
@@ -47,7 +47,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
             return sr.ReadToEnd();
         }
 
-        public static string GetMessageParameter(XElement zaldeviomessage, string parameterName, string defaultValue = null)
+        public static string GetMessageParameter(this XElement zaldeviomessage, string parameterName, string defaultValue = null)
         {
             // The first Parameter with a matching name attribute wins; defaultValue is returned
             // only when none matches.

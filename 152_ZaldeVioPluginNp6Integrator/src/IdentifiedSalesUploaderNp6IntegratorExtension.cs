@@ -64,8 +64,8 @@ namespace ZaldeVio.Plugin.Np6Integrator
 
             // add the plugin to the server options
             var option = isFailOverEnabled ?
-                         new PluginTopologyOptions(runInAll: false, runInMaster: true, runInSlave: true) :
-                         new PluginTopologyOptions(runInAll: true, runInMaster: false, runInSlave: true);
+                         new PluginTopologyOptions(false, true, true) :
+                         new PluginTopologyOptions(true, false, true);
 
             Microkernel.AddPluginOnTopology("ZaldeVio.Plugin.IdentifiedSalesUploader.dll", null, true, option);
 

@@ -42,7 +42,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
             if (configNode == null)
             {
                 // Without the localization node, every format keeps its current value.
-                this.Log.Write(Messages.StoreDbLocalizationTagNotFound, LocalizationIntegratorExtension.StoreDbLocalizationPath);
+                this.Log.Write(Logs.MissingLocalizationConfig, LocalizationIntegratorExtension.StoreDbLocalizationPath);
                 return;
             }
 
@@ -78,7 +78,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
             var node = localizationNode.Element(elementTag);
             if (node == null)
             {
-                this.Log.Write(Messages.LocalizationTagNotFoundInStoreDb, elementTag);
+                this.Log.Write(Logs.MissingLocalizationElement, elementTag);
                 return;
             }
 
@@ -89,7 +89,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
             }
             catch (FormatException)
             {
-                this.Log.Write(Messages.CantConvertLocalizationProperty, elementTag, typeof(T));
+                this.Log.Write(Logs.InvalidLocalizationElementValue, elementTag, typeof(T));
             }
         }
     }

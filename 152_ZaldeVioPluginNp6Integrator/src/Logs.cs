@@ -76,6 +76,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
 		public const int EmptyServiceList = 46;
 		public const int PosDbFileNotFound = 47;
 		public const int WaystationWillBeLoadedByZaldeVio = 48;
+		public const int Services_CreationNotSupported = 49;
 
 		/// <summary>
 		/// Event-log ids form a separate numbering from the log ids above and are passed as the
@@ -187,7 +188,8 @@ namespace ZaldeVio.Plugin.Np6Integrator
 					new LogDescriptor(OnlyStoServicesInFile, "The file '{0}' was removed from initialization because has only STO services.", LogType.Debug),
 					new LogDescriptor(EmptyServiceList, "The file '{0}' was removed from initialization because has no services configured.", LogType.Debug),
 					new LogDescriptor(PosDbFileNotFound, "The file '{0}' was ignored because it was not present in the available pos-db catalog managed by NP6 Integrator.", LogType.Debug),
-					new LogDescriptor(WaystationWillBeLoadedByZaldeVio, "The file '{0}' was removed from initialization because Waystation service is defined to be started by ZaldeVio.", LogType.Debug)
+					new LogDescriptor(WaystationWillBeLoadedByZaldeVio, "The file '{0}' was removed from initialization because Waystation service is defined to be started by ZaldeVio.", LogType.Debug),
+					new LogDescriptor(Services_CreationNotSupported, "No pos-db holds a PST service, so services cannot be created or named.", LogType.Safe)
 				};
 		}
 	}

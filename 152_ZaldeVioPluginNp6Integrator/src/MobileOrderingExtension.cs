@@ -8,7 +8,6 @@ using ZaldeVio.Contracts.PosContracts.MobileOrdering;
 using ZaldeVio.Contracts.PosContracts.Np6Integrator;
 using ZaldeVio.Framework;
 using ZaldeVio.Framework.Configuration;
-using ZaldeVio.Framework.ExceptionManagement;
 using ZaldeVio.Framework.InternalServices;
 using ZaldeVio.Framework.Logging;
 using Microsoft.Practices.EnterpriseLibrary.Common.Utility;
@@ -389,9 +388,9 @@ namespace ZaldeVio.Plugin.Np6Integrator
 
         private void LoadMobileOrderingPlugin()
         {
-            // The plugin is marked as optional for configurations and usable both at setup time
-            // and at run time.
-            var topologyOptions = new PluginTopologyOptions(isNeededForAllConfigurations: false, canBeSetupTime: true, canBeRunTime: true);
+            // The plugin does not run when demoted, is replicated on failover and loads a single
+            // instance.
+            var topologyOptions = new PluginTopologyOptions(false, true, true);
             Microkernel.AddPluginOnTopology("ZaldeVio.Plugin.MobileOrdering.dll", null, true, topologyOptions);
         }
 
@@ -454,7 +453,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
             }
 
             // Update configuration service with the missing OperationMode Parameters section
-            ConfigurationManager.UpdateSection(section, writeFile: false, fireEvents: true, callExtensions: true);
+            ConfigurationManager.UpdateSection(section, false, true, true);
         }
 
         public override void OnStopping(INp6IntegratorPlugin instance)

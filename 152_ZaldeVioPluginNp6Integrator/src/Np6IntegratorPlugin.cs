@@ -22,7 +22,6 @@ namespace ZaldeVio.Plugin.Np6Integrator
     using Framework.Exceptions;
     using Framework.Extensions;
     using Framework.InternalServices;
-    using Framework.InternalServices.Configuration;
     using Framework.Logging;
     using Framework.Np6Messaging;
     using Framework.Persistence;
@@ -226,7 +225,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
                 return true;
             }
 
-            Logger.Write(Logs.PluginNotStarted_NP6MinimumVersion, @extension.GetType().Name, np6MinVersion.Version.ToString(), currentNp6Version);
+            Logger.Write(Logs.Np6MinimunVersionRequired, @extension.GetType().Name, np6MinVersion.Version.ToString(), currentNp6Version);
 
             return false;
         }
@@ -308,7 +307,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
         {
             if (!IsNp6Installed())
             {
-                this.Logger.Write(Logs.NP6NotFound);
+                this.Logger.Write(Logs.Np6NotInstalled);
 
                 return;
             }
@@ -1871,7 +1870,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
             }
             catch (Exception e)
             {
-                Logger.Write(Logs.StartingNP6IntegratorPluginFailed, e);
+                Logger.Write(Logs.FailedToInitializeMessaging, e);
                 this.Microkernel.Stop(-1);
 
                 throw;
@@ -1995,7 +1994,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
             var service = GetService(referenceServiceIdentifier);
             if (service.Key == null || service.Value == null)
             {
-                Logger.Write(Logs.SetStoreWideConfigurationParam_PosDbNotFound, referenceServiceIdentifier);
+                Logger.Write(Logs.MissingPosDbFileForService, referenceServiceIdentifier);
 
                 return;
             }
@@ -2096,7 +2095,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
                 }
                 catch (Exception ex)
                 {
-                    this.Logger.Write(Logs.ErrorReloading, pluginExtension.GetType().Name);
+                    this.Logger.Write(Logs.ErrorReloadingExtension, pluginExtension.GetType().Name);
                     this.Logger.WriteDebug($"Error reloading Np6Integrator extension [{pluginExtension.GetType().Name}]", ex);
                 }
             }
@@ -2142,28 +2141,28 @@ namespace ZaldeVio.Plugin.Np6Integrator
             }
             catch (ServiceNotFoundException e)
             {
-                this.Logger.Write(Logs.ExecutingValleroCommand_ImplementationNotFound);
+                this.Logger.Write(Logs.MultichannelServiceNotFound);
                 this.Logger.WriteDebug("Sevice not found. ", e);
                 responseMessage = e.Message;
                 responseCode = (int)ExecValleroCommandResult.SERVICE_NOT_FOUND;
             }
             catch (MultichannelValleroServerException e)
             {
-                this.Logger.Write(Logs.ExecutingValleroCommand_MultichannelValleroServerException, e.ResultCode.ToString(CultureInfo.InvariantCulture), givenJsonRequest);
+                this.Logger.Write(Logs.ValleroCommandExecutionError, e.ResultCode.ToString(CultureInfo.InvariantCulture), givenJsonRequest);
                 this.Logger.WriteDebug("Error executing valleRo command. ", e);
                 responseMessage = e.Message;
                 responseCode = (int)ExecValleroCommandResult.VALLERO_COMMAND_EXECUTION_ERROR;
             }
             catch (InvalidOperationException e)
             {
-                this.Logger.Write(Logs.ExecutingValleroCommand_InvalidOperationException, commandName);
+                this.Logger.Write(Logs.InvalidValleroCommand, commandName);
                 this.Logger.WriteDebug("Invalid valleRo command. ", e);
                 responseMessage = e.Message;
                 responseCode = (int)ExecValleroCommandResult.INVALID_VALLERO_COMMAND;
             }
             catch (Exception e)
             {
-                this.Logger.Write(Logs.ExecutingValleroCommand_Exception);
+                this.Logger.Write(Logs.UnexpectedException, e.Message);
                 this.Logger.WriteDebug("Unexpected exception. ", e);
                 responseMessage = e.Message;
                 responseCode = (int)ExecValleroCommandResult.INNER_EXCEPTION;
@@ -2205,7 +2204,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
             }
             else
             {
-                Logger.Write(Logs.ExecutingZaldeVioCommand_CommandNotRecognized, zaldevioCommand.GetElement("Command"));
+                Logger.Write(Logs.InvalidZaldeVioCommand, zaldevioCommand.GetElement("Command"));
 
                 responseCode = 20;
             }
@@ -2251,7 +2250,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
             }
             catch (Exception)
             {
-                this.Logger.Write(Logs.Np6Messaging_SendReceiveFailed, command, receiver);
+                this.Logger.Write(Logs.ErrorSendingNp6Message, command, receiver);
                 throw;
             }
         }
@@ -2265,7 +2264,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
             }
             catch (Exception)
             {
-                this.Logger.Write(Logs.Np6Messaging_SendReceiveFailed, command, receiver);
+                this.Logger.Write(Logs.ErrorSendingNp6Message, command, receiver);
                 throw;
             }
         }

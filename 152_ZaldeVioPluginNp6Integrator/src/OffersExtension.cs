@@ -21,6 +21,7 @@ using ZaldeVio.Framework;
 using ZaldeVio.Framework.Exceptions;
 using Microsoft.Practices.EnterpriseLibrary.Common.Utility;
 using ZaldeVio.Framework.GenericContracts;
+using System.Threading.Tasks;
 
 namespace ZaldeVio.Plugin.Np6Integrator
 {

@@ -178,7 +178,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
 
             var promotionRequest = ParsePromotionRequest(zaldeVioMessage);
 
-            var ids = Array.ConvertAll(zaldeVioMessage.GetMessageParameter("ids", "")
+            var ids = Array.ConvertAll<string, int>(zaldeVioMessage.GetMessageParameter("ids", "")
                 .Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries), Convert.ToInt32);
 
             var result = PromotionEngine.ApplyPromotionByPromotionId(ids, promotionRequest);
@@ -197,7 +197,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
 
             var promotionRequest = ParsePromotionRequest(zaldeVioMessage);
 
-            var ids = Array.ConvertAll(zaldeVioMessage.GetMessageParameter("ids", "")
+            var ids = Array.ConvertAll<string, int>(zaldeVioMessage.GetMessageParameter("ids", "")
                 .Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries), Convert.ToInt32);
 
             var result = PromotionEngine.ApplyActivePromotionByPromotionId(ids, promotionRequest);

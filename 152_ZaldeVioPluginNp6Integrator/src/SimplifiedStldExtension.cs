@@ -83,7 +83,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
 		/// </summary>
 		private void MergeConfiguration()
 		{
-			Microkernel.AddPluginOnTopology("ZaldeVio.Plugin.SimplifiedStld.dll");
+			Microkernel.AddPluginOnTopology("ZaldeVio.Plugin.SimplifiedStld.dll", null, false, null);
 			ICommitableConfigurationSectionBuilder configuration = _instance.CreateConfigurationSectionBuilder("SimplifiedStld");
 
 			// Throws if StoreDB/StoreDBSeqNumber is absent from the store database XML.

@@ -5,6 +5,7 @@ using System.Linq;
 using ZaldeVio.Framework;
 using ZaldeVio.Framework.InternalServices;
 using ZaldeVio.Framework.InternalServices.I18N;
+using II18N = ZaldeVio.Plugin.StationMapper.Services.II18N;
 
 namespace ZaldeVio.Plugin.StationMapper
 {

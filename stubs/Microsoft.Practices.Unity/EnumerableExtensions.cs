@@ -1,4 +1,5 @@
-// Stand-in for Unity 2 (Microsoft.Practices.ObjectBuilder2): EnumerableExtensions.ForEach (runs the action on each item).
+// Stand-in for Unity 2 (Microsoft.Practices.ObjectBuilder2): EnumerableExtensions.ForEach (runs the action on each item)
+// and JoinStrings (joins the items' strings with the separator).
 using System;
 using System.Collections.Generic;
 
@@ -12,6 +13,11 @@ namespace Microsoft.Practices.ObjectBuilder2
 			{
 				action(item);
 			}
+		}
+
+		public static string JoinStrings<TItem>(this IEnumerable<TItem> sequence, string separator)
+		{
+			return string.Join(separator, sequence);
 		}
 	}
 }

@@ -12,6 +12,7 @@ using System.Text;
 using Xunit;
 using ZaldeVio.Framework.InternalServices.PubSub;
 using ZaldeVio.Framework.Microkernel;
+using ZaldeVio.Framework.Microkernel.Drivers;
 using ZaldeVio.Framework.Microkernel.Network.ServiceMgr;
 using ZaldeVio.Framework.Microkernel.Plugins;
 using ZaldeVio.Framework.Microkernel.PubSub;
@@ -39,6 +40,8 @@ namespace ZaldeVio.Plugins.Tests
         /// <summary>Each kernel its own instance name: Mono keeps the instance mutex of a stopped kernel in the process.</summary>
         public readonly string InstanceName = "test" + Guid.NewGuid().ToString("N").Substring(0, 8);
         public readonly Dictionary<string, string> Properties = new Dictionary<string, string>();
+        /// <summary>Plugins laid out under plugins/ (installed) but not in the topology: for a plugin that another adds on the topology.</summary>
+        public readonly List<string> Installed = new List<string>();
         private readonly List<string> _configuration = new List<string>();
         private readonly string[] _plugins;
         private readonly string _previousFolder = Environment.CurrentDirectory;
@@ -92,7 +95,7 @@ namespace ZaldeVio.Plugins.Tests
             // The plugins folder of 018's start, with the named plugins only, beside the kernel assemblies.
             var plugins = Path.Combine(Bin, "plugins");
             if (Directory.Exists(plugins)) Directory.Delete(plugins, true);
-            foreach (var plugin in _plugins)
+            foreach (var plugin in _plugins.Concat(Installed))
                 CopyFolder(Path.Combine(Checkout, "018_ZaldeVioApp", "bin", "Debug", "plugins", plugin), Path.Combine(plugins, plugin));
             Environment.CurrentDirectory = Bin;
 
@@ -120,6 +123,8 @@ namespace ZaldeVio.Plugins.Tests
 
             var started = false;
             Microkernel = ZaldeVioMicrokernel.CreateNew(container);
+            // The kernel's DriverFinder, like the PluginsFinder, keeps its own default keychain (AlwaysAuthorizedKeychain).
+            ((DriverFinder)container.GetExportedValue<IDriverFinder>()).Keychain = AlwaysAuthorizedKeychain.Instance;
             Microkernel.Started += () => started = true;
             Microkernel.Start(properties.Select(p => "-D" + p.Key + "=" + p.Value).Concat(_configuration).ToArray());
             if (!started)

@@ -28,10 +28,12 @@ namespace ZaldeVio.Plugins.Tests
                 var request = new PromotionRequest { State = new State { StoreId = 1234, LanguageCode = "en-US", Sale = sale } };
 
                 // The engine starts before the tool's service is up: the tool's next db change reloads its caches.
-                kernel.Hub.PublishAsync(new PromotionDbChangedMessage()).Wait();
                 PromotionResponse response = null;
-                for (int i = 0; i < 20 && (response == null || !response.AppliedPromotions.Any()); i++, Thread.Sleep(500))
+                for (int i = 0; i < 60 && (response == null || !response.AppliedPromotions.Any()); i++, Thread.Sleep(500))
+                {
+                    kernel.Hub.PublishAsync(new PromotionDbChangedMessage()).Wait();
                     response = kernel.Channel<IPromotionEngine>().ApplyPromotionByRedemptionMode(RedemptionMode.OnTotal, request);
+                }
 
                 Assert.Equal(2001, response.AppliedPromotions.Single().Id);
                 var rejected = response.RejectedPromotions.Single(p => p.Id == 2002);

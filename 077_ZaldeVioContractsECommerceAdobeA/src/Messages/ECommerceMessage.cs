@@ -48,7 +48,6 @@ namespace ZaldeVio.Contracts.ECommerceAdobeAnalytics.Messages
         }
 
         public string ProtocolVersion { get; internal set; }
-        public string Topic { get; set; }
         public string Timestamp { get; set; } //yyyy-MM-ddTHH:mm:ss.fff format
         public string Source { get; set; }
         public string ClientId { get; set; }

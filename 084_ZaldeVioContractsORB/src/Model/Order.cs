@@ -16,7 +16,7 @@ namespace ZaldeVio.Contracts.ORB.Model
             OrderStatus = new OrderStatus();
         }
 
-        public OrderStatus OrderStatus { get; private set; }
+        public OrderStatus OrderStatus { get; set; }
         public string HomeDeliveryOrderId { get; set; }
         public string Key { get; set; }
         public string Major { get; set; }

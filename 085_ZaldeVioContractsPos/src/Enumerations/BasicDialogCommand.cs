@@ -13,6 +13,8 @@ namespace ZaldeVio.Contracts.Pos.Enumerations
         [EnumMember]
         Ok,
         [EnumMember]
-        Cancel
+        Cancel,
+        [EnumMember]
+        Execute
     }
 }

@@ -19,6 +19,10 @@ namespace ZaldeVio.Contracts.Pos.Enumerations
         [EnumMember]
         RecallFromMemory,
         [EnumMember]
-        SelectOrder
+        SelectOrder,
+        [EnumMember]
+        ReprintPreview,
+        [EnumMember]
+        Refund
     }
 }

@@ -13,6 +13,7 @@ namespace ZaldeVio.Contracts.Pos.Enumerations
         ButtonPressed,
         Timeout,
         Closed,
-        Idle
+        Idle,
+        ResolveDialog
     }
 }

@@ -15,5 +15,7 @@ namespace ZaldeVio.Contracts.Pos.Enumerations
 
         [EnumMember]
         Hidden = 1,
+        [EnumMember]
+        Off = 0,
     }
 }

@@ -14,5 +14,8 @@ namespace ZaldeVio.Contracts.Pos.Enumerations
         [EnumMember] StoreWideRollback,
         [EnumMember] Close,
         [EnumMember] Cancel,
+        [EnumMember] Recall,
+        [EnumMember] Serve,
+        [EnumMember] Export,
     }
 }

@@ -86,6 +86,8 @@ namespace ZaldeVio.Contracts.Pos.Enumerations {
     /// </summary>
     [EnumMember()]
     Clear,
+    [EnumMember()]
+    Cancel,
     #endregion
   }
 }

@@ -79,7 +79,11 @@ namespace ZaldeVio.Contracts.Pos.Enumerations {
     /// Screen numpad enter.
     /// </summary>
     [EnumMember()]
-    Enter
+    Enter,
+    [EnumMember()]
+    Cancel,
+    [EnumMember()]
+    Timeout
     #endregion
   }
 }

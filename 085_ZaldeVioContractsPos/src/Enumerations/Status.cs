@@ -42,6 +42,11 @@ namespace ZaldeVio.Contracts.Pos.Enumerations {
     /// The departament was closed.
     /// </summary>
     [EnumMember()]
-    Closed
+    Closed,
+    // The names the screen driver (100) gives these states, after NP6's pos status words.
+    NotInit = NotInitialized,
+    Oper = OperatorLogged,
+    Block = Blocked,
+    OperBlk = OperatorTimeBlocked
   }
 }

@@ -383,7 +383,7 @@ namespace ZaldeVio.Contracts.PosContracts.Np6Integrator
         Dictionary<string, Dictionary<string, string>> GetServiceAdaptorByType(
             string serviceIdentifier,
             string adaptorType,
-            Dictionary<string, Dictionary<string, string>> fallback,
+            Dictionary<string, Dictionary<string, string>> fallback = null,
             bool? startOnLoadFilter = null);
 
         /// <summary>
@@ -408,7 +408,7 @@ namespace ZaldeVio.Contracts.PosContracts.Np6Integrator
         /// Returns the value of the specified parameter of the service adaptor or if not available returns fallback
         /// value.
         /// </returns>
-        string GetServiceAdaptorParam(string serviceIdentifier, string adaptorName, string sectionName, string paramName, string fallback);
+        string GetServiceAdaptorParam(string serviceIdentifier, string adaptorName, string sectionName, string paramName, string fallback = null);
 
         /// <summary>
         /// Retrieves the specific service defined attribute(element name) value

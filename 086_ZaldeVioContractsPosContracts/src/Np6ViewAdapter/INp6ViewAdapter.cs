@@ -8,7 +8,8 @@ namespace ZaldeVio.Contracts.PosContracts.Np6ViewAdapter
     using ZaldeVio.Framework.ServiceContracts;
 
     /// <summary>
-    /// The Np6 service contract.
+    /// The Np6 service contract. The UriTemplates spell out the POST with the parameter as body,
+    /// for Mono's WCF client (it otherwise puts the parameter in the query string).
     /// </summary>
     [ServiceContract]
     public interface INp6ViewAdapter : IService
@@ -20,7 +21,7 @@ namespace ZaldeVio.Contracts.PosContracts.Np6ViewAdapter
         /// The element.
         /// </param>
         [OperationContract]
-        [WebInvoke]
+        [WebInvoke(UriTemplate = "Store")]
         void Store(XElement element);
 
         /// <summary>
@@ -30,7 +31,7 @@ namespace ZaldeVio.Contracts.PosContracts.Np6ViewAdapter
         /// The xml.
         /// </param>
         [OperationContract]
-        [WebInvoke]
+        [WebInvoke(UriTemplate = "StoreXml")]
         void StoreXml(string xml);
 
         /// <summary>
@@ -56,6 +57,7 @@ namespace ZaldeVio.Contracts.PosContracts.Np6ViewAdapter
         /// The Sale.
         /// </returns>
         [OperationContract]
+        [WebInvoke(UriTemplate = "ParseFromXml")]
         Sale ParseFromXml(XElement element);
     }
 }

@@ -824,7 +824,7 @@ namespace ZaldeVio.Extension.Np6Integrator.ORB.Configurations
             DaysOfWeek day;
             // The day part is expanded to a full day name before it is parsed. If parsing fails,
             // day keeps the default value of DaysOfWeek, and that default is what gets stored.
-            Enum.TryParse(scheduleSectionValue[2].GetFullDayName(), out day);
+            Enum.TryParse(StringHelper.GetFullDayName(scheduleSectionValue[2]), out day);
             scheduleConfig.Program.Days.ValueString = day.ToString();
         }
 
@@ -971,7 +971,7 @@ namespace ZaldeVio.Extension.Np6Integrator.ORB.Configurations
             }
 
             media.Name.ValueString = mediaName;
-            media.Type.ValueString = mediaName.GetMediaType();
+            media.Type.ValueString = StringHelper.GetMediaType(mediaName);
             // Seconds come from the caller when it passes a value. Otherwise they come from the
             // text after the first '#' in the item, and otherwise from DefaultMedia.Seconds. So
             // "promo.png#8" gives 8 seconds when no seconds are passed, and a passed "15" always

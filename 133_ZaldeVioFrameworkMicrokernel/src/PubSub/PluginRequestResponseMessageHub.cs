@@ -253,9 +253,10 @@ namespace ZaldeVio.Framework.Microkernel.PubSub
 
         private Task<int> PublishAsync(string message)
         {
-            // The publish delegate is run through BeginInvoke/EndInvoke to get a Task on .NET 4.0;
-            // the false argument is passed as the delegate's boolean parameter.
-            return Task<int>.Factory.FromAsync(RemotePublishDelegate.BeginInvoke, RemotePublishDelegate.EndInvoke, message, false, null);
+            // The publish delegate is run on a pool thread to get a Task (as PluginMessageHub does): its
+            // BeginInvoke/EndInvoke on the hub's cross-domain proxy aborts Mono. The false argument is
+            // passed as the delegate's boolean parameter.
+            return TaskEx.Run(() => RemotePublishDelegate(message, false));
         }
 
         private async Task<T> WaitOrThrowAsync<T>(Task<T> task, TimeSpan time, string token, Func<Exception> exceptionFactory)

@@ -7,7 +7,7 @@ namespace ZaldeVio.Plugin.GalleDor.Extensions
         /// <summary>
         /// Null and empty count as equal; otherwise a null never matches a non-null value.
         /// </summary>
-        public static bool CompareIgnoreCase(string s1, string s2)
+        public static bool CompareIgnoreCase(this string s1, string s2)
         {
             if (string.IsNullOrEmpty(s1) && string.IsNullOrEmpty(s2))
                 return true;

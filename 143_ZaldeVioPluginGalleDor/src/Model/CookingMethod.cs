@@ -13,6 +13,11 @@ namespace ZaldeVio.Plugin.GalleDor.Model
         /// <summary>
         /// Clamshell cooking method by using cook and dwell times
         /// </summary>
-        Clamshell
+        Clamshell,
+
+        /// <summary>
+        /// Fryer cooking method; its proteins may be placed while still blocked
+        /// </summary>
+        Fryer
     }
 }

@@ -11,7 +11,6 @@ using ZaldeVio.Framework.Logging;
 using ZaldeVio.Plugin.GalleDor.Config;
 using ZaldeVio.Plugin.GalleDor.Persistence;
 using ZaldeVio.Plugin.GalleDor.ProteinsRouters;
-using ZaldeVio.Plugin.GalleDor.Services.SideProcess;
 using ZaldeVio.Plugin.GalleDor.UiMessages;
 using ZaldeVio.Contracts.TalvoNo.Config;
 using Newtonsoft.Json;

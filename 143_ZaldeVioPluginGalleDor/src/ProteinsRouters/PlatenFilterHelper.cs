@@ -140,7 +140,7 @@ namespace ZaldeVio.Plugin.GalleDor.ProteinsRouters
 
             if (currentPlaten.IsInClamshellMode)
             {
-                if (proteins.Any(p => p.CookingMethod == CookingMethodEnum.Clamshell && p.BlockStatus == ProteinBlockStatus.BlockedByCookTime))
+                if (proteins.Any(p => p.CookingMethod == CookingMethod.Clamshell && p.BlockStatus == ProteinBlockStatus.BlockedByCookTime))
                 {
                     return false;
                 }

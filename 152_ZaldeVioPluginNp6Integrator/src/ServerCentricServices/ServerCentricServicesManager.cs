@@ -16,6 +16,7 @@ using System.Management;
 using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 
 namespace ZaldeVio.Plugin.Np6Integrator.ServerCentricServices
@@ -229,7 +230,7 @@ namespace ZaldeVio.Plugin.Np6Integrator.ServerCentricServices
             {
                 // Errors are logged and swallowed, so the plugin carries on even with a partial
                 // move.
-                Logger.Write((int)InfoMessage.ServerCentricServicesError, new object[] { ex.Message });
+                Logger.Write(Logs.ErrorCreatingServerCentricPosDb, new object[] { ex.Message });
             }
         }
 
@@ -606,7 +607,7 @@ namespace ZaldeVio.Plugin.Np6Integrator.ServerCentricServices
             }
             else
             {
-                Logger.Write((int)InfoMessage.ServerCentricNpAppWillNotStartBecauseCannotBeStopped);
+                Logger.Write(Logs.ServerCentricNpAppCanNotBeKilled);
             }
         }
 
@@ -656,7 +657,7 @@ namespace ZaldeVio.Plugin.Np6Integrator.ServerCentricServices
                 
                 if (cancellationTokenSource.IsCancellationRequested)
                 {
-                    Logger.Write((int)InfoMessage.ServerCentricNpAppHaveBeenStopped, exitCode);
+                    Logger.Write(Logs.ServerCentricNpAppExecutionWasCanceled, exitCode);
                     // clean the cancellation token, and dispose objects to clean resources.
                     cancellationTokenSource.Dispose();
                     cancellationTokenSource = null;
@@ -671,12 +672,12 @@ namespace ZaldeVio.Plugin.Np6Integrator.ServerCentricServices
                 if (new[] { 88, 89, 90, 93, 94, 97, 6, 98, 99, 100, 101, 104, 105 }.Contains(
                     npAppProcess.ExitCode))
                 {
-                    Logger.Write((int)InfoMessage.ServerCentricNpAppStoppedWithUnrecoverableError,
+                    Logger.Write(Logs.ServerCentricNpAppHasExitedAndWillNotBeRestarted,
                         npAppProcess.ExitCode);
                     return;
                 }
 
-                Logger.Write((int)InfoMessage.ServerCentricNpAppStoppedWillRestart, npAppPath,
+                Logger.Write(Logs.ServerCentricNpAppHasExitedAndWillBeRestarted, npAppPath,
                     npAppProcess.Id, exitCode, NpAppRestartDelay);
                 
                 try
@@ -717,7 +718,7 @@ namespace ZaldeVio.Plugin.Np6Integrator.ServerCentricServices
             }
             catch (Exception ex)
             {
-                Logger.Write((int)InfoMessage.ServerCentricNpAppNotStarted, ex.Message);
+                Logger.Write(Logs.ServerCentricNpAppHasFailedToStart, ex.Message);
                 return null;
             }
 
@@ -727,7 +728,7 @@ namespace ZaldeVio.Plugin.Np6Integrator.ServerCentricServices
                 return process;
             }
 
-            Logger.Write((int)InfoMessage.ServerCentricNpAppPathError, npAppPath);
+            Logger.Write(Logs.ServerCentricFileInformedIsNotAnExecutable, npAppPath);
 
             return null;
         }

@@ -5,10 +5,10 @@ using System.Linq;
 using System.Net.Http;
 using ZaldeVio.Contracts.ORB.Configurations;
 using ZaldeVio.Framework.InternalServices.MediaDb;
-using ZaldeVio.Framework.InternalServices.MediaDb.Operations;
 using ZaldeVio.Plugin.ORB.Configuration.ViewModel;
 using ZaldeVio.Plugin.ORB.Helpers;
 using ZaldeVio.Plugin.ORB.Services;
+using Media = ZaldeVio.Contracts.ORB.Configurations.Media;
 
 namespace ZaldeVio.Plugin.ORB.Configuration
 {

@@ -1,6 +1,7 @@
 using ZaldeVio.Framework.InternalServices.MediaDb;
 using ZaldeVio.Plugin.ORB.Configuration;
 using ZaldeVio.Contracts.ORB.Configurations;
+using Media = ZaldeVio.Contracts.ORB.Configurations.Media;
 
 namespace ZaldeVio.Plugin.ORB.Helpers
 {

@@ -10,6 +10,7 @@ using ZaldeVio.Framework.InternalServices.Topology;
 using ZaldeVio.Framework.Logging;
 using ZaldeVio.Plugin.StationMapper.Extensions;
 using ZaldeVio.Plugin.StationMapper.Model;
+using Endpoint = ZaldeVio.Plugin.StationMapper.Model.Endpoint;
 
 namespace ZaldeVio.Plugin.StationMapper.Services
 {

@@ -7,6 +7,7 @@ using ZaldeVio.Contracts.SystemMonitor.Messages;
 using ZaldeVio.Contracts.SystemMonitor.Model.Domain;
 using ZaldeVio.Contracts.SystemMonitor.Model.Services;
 using ZaldeVio.Framework;
+using PluginInformation = ZaldeVio.Contracts.SystemMonitor.Model.Domain.PluginInformation;
 using ZaldeVio.Framework.InternalServices;
 using ZaldeVio.Framework.InternalServices.PubSub;
 using ZaldeVio.Framework.Logging;

@@ -3,6 +3,7 @@ namespace ZaldeVio.Plugin.SystemMonitor.Extensions
     using ZaldeVio.Framework;
     using ZaldeVio.Framework.InternalServices;
     using ZaldeVio.Contracts.SystemMonitor.Model.Domain;
+    using PluginInformation = ZaldeVio.Contracts.SystemMonitor.Model.Domain.PluginInformation;
 
     public static class PluginMonitorInfoExtensions
     {

@@ -4,6 +4,7 @@ namespace ZaldeVio.Plugin.SystemMonitor.Services
     using System.Linq;
     using System.Collections.Generic;
     using System;
+    using System.Threading.Tasks;
     using ZaldeVio.Framework.InternalServices;
     using ZaldeVio.Contracts.SystemMonitor.Model.Services;
     using ZaldeVio.Contracts.SystemMonitor.Model.Domain;

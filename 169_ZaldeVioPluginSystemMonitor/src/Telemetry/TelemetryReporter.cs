@@ -80,7 +80,7 @@ namespace ZaldeVio.Plugin.SystemMonitor.Telemetry
 
         private long GetCpuUsagePercentage(long previous, long current)
         {
-            return Evaluators.CpuTimeCalculator.CalculatePeriodPercentage((long) ActiveMonitor.GetMonitorInterval().TotalMilliseconds, previous, current);
+            return ActiveMonitoring.Evaluators.CpuTimeCalculator.CalculatePeriodPercentage((long) ActiveMonitor.GetMonitorInterval().TotalMilliseconds, previous, current);
         }
     }
 }

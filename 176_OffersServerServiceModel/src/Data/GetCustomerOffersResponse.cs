@@ -82,10 +82,10 @@ namespace OffersServer.ServiceModel.Data
         public int[] Restaurants { get; set; }
 
         /// <summary>
-        /// Uses the nested Offer.OfferType enum, not the string type used by OfferInfo.
+        /// Uses the OfferType enum, not the string type used by OfferInfo.
         /// </summary>
         [DataMember(Name = "offerType")]
-        public Offer.OfferType OfferType { get; set; }
+        public Data.OfferType OfferType { get; set; }
 
         [DataMember(Name = "archived")]
         public bool Archived { get; set; }

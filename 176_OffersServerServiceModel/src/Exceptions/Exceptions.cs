@@ -316,7 +316,7 @@ namespace OffersServer.ServiceModel.Exceptions
     public class UnexpectedInternalError : OffersServiceException
     {
         public UnexpectedInternalError(Exception inner)
-            : base(ErrorCode.UnknownServiceException, inner.Message, inner, HttpStatusCode.InternalServerError)
+            : base(ErrorCode.UnexpectedInternalError, inner.Message, inner, HttpStatusCode.InternalServerError)
         {
         }
 
@@ -345,7 +345,7 @@ namespace OffersServer.ServiceModel.Exceptions
     public class ModelValidationException : OffersServiceException
     {
         public ModelValidationException(ValidationException exception)
-            : base(ErrorCode.ModelValidationFault, exception.Message, exception, HttpStatusCode.InternalServerError)
+            : base(ErrorCode.ModelValidation, exception.Message, exception, HttpStatusCode.InternalServerError)
         {
         }
 

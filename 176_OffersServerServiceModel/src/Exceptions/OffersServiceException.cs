@@ -1,7 +1,6 @@
 using System;
 using System.Net;
 using System.ServiceModel;
-using Ralvefen.ServiceLayer.Common;
 using System.Diagnostics.CodeAnalysis;
 
 namespace OffersServer.ServiceModel.Exceptions

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Ralvefen.ServiceLayer.Common;
 
 namespace OffersServer.ServiceModel.Exceptions
 {

@@ -32,6 +32,31 @@ namespace ZaldeVio.Contracts.Pos.Common.Enumerations
         [EnumMember]        
         Hour,
         [EnumMember]
-        Datetime
+        Datetime,
+        // The names below are those of the screen driver (100) and the extensions.
+        [EnumMember]
+        String,
+        [EnumMember]
+        Large,
+        [EnumMember]
+        Display,
+        [EnumMember]
+        Normal,
+        [EnumMember]
+        Numeric,
+        [EnumMember]
+        MaskedDate,
+        [EnumMember]
+        MaskedDateTime,
+        [EnumMember]
+        MaskedDecimal,
+        [EnumMember]
+        MaskedTime,
+        [EnumMember]
+        MaskedTimeshort,
+        [EnumMember]
+        MaskedPassword,
+        [EnumMember]
+        MaskedPercentage
     }
 }

@@ -17,6 +17,8 @@ namespace ZaldeVio.Contracts.Pos.Common.Enumerations
         Middle,
 
         [EnumMember]
-        Bottom
+        Bottom,
+        // The screen driver (100) names Middle so.
+        Center = Middle
     }
 }

@@ -75,7 +75,7 @@ namespace ZaldeVio.Contracts.Pos.Models.Screens
                 // button numbered above the limit is never listed.
                 var maxButtons = Type == 1001 || Type == 1002 ? 59 : 90;
                 // A null Buttons set yields an empty list rather than throwing.
-                return Buttons?.Where(b => b.State == ButtonState.Active  && b.Number <= maxButtons) ?? new List<ScreenButton>();
+                return Buttons?.Where(b => b.State == Enumerations.ScreenButtonState.Valid  && b.Number <= maxButtons) ?? new List<ScreenButton>();
             }
         }
 

@@ -4,6 +4,7 @@ using System.Runtime.Serialization;
 using ZaldeVio.Contracts.Pos.Common.Models;
 using ZaldeVio.Contracts.Pos.Enumerations;
 using ZaldeVio.Contracts.ScreenDb.Model;
+using Button = ZaldeVio.Contracts.ScreenDb.Model.Button;
 
 namespace ZaldeVio.Contracts.Pos.Models.Screens {
     /// <summary>

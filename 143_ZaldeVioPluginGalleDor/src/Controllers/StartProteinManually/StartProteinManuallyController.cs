@@ -1,6 +1,7 @@
 using System.ComponentModel.Composition;
 using System.Net;
 using System.Net.Http;
+using System.Threading.Tasks;
 using System.Web.Http;
 using ZaldeVio.Framework.WebHost;
 

@@ -75,7 +75,7 @@ namespace ZaldeVio.Plugin.ORB.Services.Formatter
             return major.Substring(major.Length - digitsNumber, digitsNumber);
         }
 
-        public string GetOrderId(Order order)
+        public string GetOrderId(Contracts.ORB.Model.Order order)
         {
             var major = order.Major ?? "0";
             var posId = GetPosId(order.Pos);

@@ -1,6 +1,4 @@
-using ZaldeVio.Plugin.StationMapper.Endpoint;
 using ZaldeVio.Plugin.StationMapper.Model;
-using ZaldeVio.Plugin.StationMapper.Properties;
 
 namespace ZaldeVio.Plugin.StationMapper.Controllers.Endpoint
 {

@@ -1,5 +1,4 @@
 using ZaldeVio.Plugin.StationMapper.Discoverers;
-using ZaldeVio.Plugin.StationMapper.Endpoint;
 using ZaldeVio.Plugin.StationMapper.Extensions;
 using ZaldeVio.Plugin.StationMapper.Services;
 using ZaldeVio.Framework.WebHost;

@@ -1,9 +1,11 @@
+extern alias webapiformatting;
 using System;
 using System.ComponentModel.Composition;
 using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using System.Web.Http;
+using webapiformatting::System.Net.Http;
 using ZaldeVio.Plugin.StationMapper.Discoverers;
 using ZaldeVio.Plugin.StationMapper.Extensions;
 using ZaldeVio.Plugin.StationMapper.Model;
@@ -20,7 +22,7 @@ namespace ZaldeVio.Plugin.StationMapper.Controllers.Mappings
         where TMapping: IMapping
     {
         [Import]
-        public StationMapper.Mappings.IMappings<T, TMapping> Mappings { get; set; }
+        public global::ZaldeVio.Plugin.StationMapper.Mappings.IMappings<T, TMapping> Mappings { get; set; }
 
         [Import]
         public IDiscoverer<T> Discoverer { get; set; }
@@ -30,7 +32,7 @@ namespace ZaldeVio.Plugin.StationMapper.Controllers.Mappings
         {
             // The whole stored set is returned in camel-case JSON with a 200 status.
             var mappingsDefinition = await Mappings.ReadAllAsync();
-            var response = Request.CreateResponse(HttpStatusCode.OK, mappingsDefinition.ToCamelCaseJson());
+            var response = CreateResponse(HttpStatusCode.OK, mappingsDefinition.ToCamelCaseJson());
             return response;
         }
 

@@ -1,3 +1,4 @@
+extern alias webapiformatting;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
@@ -5,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Web.Http;
+using webapiformatting::System.Net.Http;
 using ZaldeVio.Framework.InternalServices.Topology;
 using ZaldeVio.Framework.Logging;
 using ZaldeVio.Framework.WebHost;

@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using ZaldeVio.Contracts.SystemMonitor.Model.Domain;
 using ZaldeVio.Framework;
+using PluginInformation = ZaldeVio.Contracts.SystemMonitor.Model.Domain.PluginInformation;
 using ZaldeVio.Framework.InternalServices;
 
 namespace ZaldeVio.Plugin.SystemMonitor.ActiveMonitoring.Evaluables

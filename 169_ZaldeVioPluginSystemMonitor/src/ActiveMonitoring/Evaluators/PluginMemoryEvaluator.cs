@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.ComponentModel.Composition;
 using ZaldeVio.Contracts.SystemMonitor.Model.Domain;
 using ZaldeVio.Framework;
+using PluginInformation = ZaldeVio.Contracts.SystemMonitor.Model.Domain.PluginInformation;
 using ZaldeVio.Framework.EventPublishing;
 using ZaldeVio.Framework.InternalServices;
 using ZaldeVio.Framework.Logging;

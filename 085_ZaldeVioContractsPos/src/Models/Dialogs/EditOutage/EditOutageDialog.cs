@@ -1,4 +1,3 @@
-using ZaldeVio.Contracts.Pos.Common.Localization;
 using ZaldeVio.Contracts.Pos.Enumerations;
 using System;
 using System.Runtime.Serialization;

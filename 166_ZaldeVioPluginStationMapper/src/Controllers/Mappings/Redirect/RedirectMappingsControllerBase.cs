@@ -40,7 +40,7 @@ namespace ZaldeVio.Plugin.StationMapper.Controllers.Mappings.Redirect
                                    };
 
             var redirectMappingDefinition = redirectMappings.ToList();
-            var response = Request.CreateResponse(HttpStatusCode.OK, redirectMappingDefinition.ToCamelCaseJson());
+            var response = CreateResponse(HttpStatusCode.OK, redirectMappingDefinition.ToCamelCaseJson());
             return response;
         }
     }

@@ -1,5 +1,4 @@
 using ZaldeVio.Contracts.Pos.Enumerations;
-using ZaldeVio.Framework.Messages.Ui;
 
 namespace ZaldeVio.Contracts.Pos.UI.Messages.ScreenMessages.DoubleCrew
 {

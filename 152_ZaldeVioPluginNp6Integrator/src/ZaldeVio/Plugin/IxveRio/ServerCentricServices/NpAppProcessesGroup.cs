@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
 
-namespace ZaldeVio.Plugin.IxveRio.ServerCentricServices
+namespace ZaldeVio.Plugin.Np6Integrator.ServerCentricServices
 {
     /// <summary>
     /// Ties an id and its cancellation source to the processes it groups.

@@ -1,7 +1,7 @@
 using System.Diagnostics;
 using System.ComponentModel.Composition;
 
-namespace ZaldeVio.Plugin.IxveRio.ServerCentricServices
+namespace ZaldeVio.Plugin.Np6Integrator.ServerCentricServices
 {
 	[Export(typeof(IProcessWrapper))]
     public class ProcessWrapper : IProcessWrapper

@@ -1,4 +1,4 @@
-namespace ZaldeVio.Plugin.IxveRio.ServerCentricServices
+namespace ZaldeVio.Plugin.Np6Integrator.ServerCentricServices
 {
     public class ServerCentricHtmlServiceData
     {

@@ -2,13 +2,13 @@ using System;
 using ZaldeVio.Framework;
 using ZaldeVio.Framework.Configuration;
 using ZaldeVio.Framework.Logging;
-using ZaldeVio.Contracts.PosContracts.IxveRio;
+using ZaldeVio.Contracts.PosContracts.Np6Integrator;
 using System.ComponentModel.Composition;
 using System.Text.RegularExpressions;
 using ZaldeVio.Framework.Extensions;
 using ZaldeVio.Framework.InternalServices;
 
-namespace ZaldeVio.Plugin.IxveRio.Services
+namespace ZaldeVio.Plugin.Np6Integrator.Services
 {
     /// <summary>
     /// Copies values from the legacy locations into the newer configuration sections and saves only
@@ -21,7 +21,7 @@ namespace ZaldeVio.Plugin.IxveRio.Services
         public IConfigurationManager ConfigurationManager { get; set; }
 
         [Import]
-        public IIxveRioPlugin IxveRioPlugin { get; set; }
+        public INp6IntegratorPlugin IxveRioPlugin { get; set; }
 
         [Import]
         public IPluginController PluginController { get; set; }

@@ -1,0 +1,10 @@
+namespace ZaldeVio.Plugin.ECommerceAdobeAnalytics.Enums
+{
+    public enum CustometricType
+    {
+        Unknown,
+        Fixed,
+        CustomMetricsEvent,
+        CustomMetricsField
+    }
+}

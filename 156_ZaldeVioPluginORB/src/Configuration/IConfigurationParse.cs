@@ -1,0 +1,9 @@
+using ZaldeVio.Plugin.ORB.Configuration.ViewModel;
+
+namespace ZaldeVio.Plugin.ORB.Configuration
+{
+    public interface IConfigurationParse
+    {
+        ConfigurationViewModel ParseConfig();
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZaldeVio.Plugin.ORB.Configuration
+{
+    public interface IMediaPathConverter
+    {
+        string GetSupportedFormatByName(string mediaName);
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZaldeVio.Plugin.ORB.Services.Formatter
+{
+    public interface IOrderFormatter
+    {
+        string GetOrderId(Contracts.ORB.Model.Order order);
+    }
+}

@@ -1,0 +1,108 @@
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using System.Xml.Linq;
+using Xunit;
+using ZaldeVio.Contracts.PosContracts.Np6Integrator;
+
+namespace ZaldeVio.Plugins.Tests
+{
+    // 152 Np6Integrator: the orchestrator of the POS node. It starts only where NP6 (UpdtMainCore.dll in -DNp6BinPath) is
+    // installed; then it reads NP6's data files, hosts the INp6IntegratorExtensions beside it and serves NP6 commands.
+    // It is an infrastructure plugin: the kernel runs it on every instance, so the tests install it and put it on no node.
+    public class Np6IntegratorTests
+    {
+        [Fact]
+        public void Without_NP6_it_logs_that_NP6_is_not_installed_and_stays_idle()
+        {
+            var kernel = Kernel();
+            kernel.Properties["Np6BinPath"] = Path.Combine(kernel.Folder, "NoNP6");
+            using (Started(kernel))
+            {
+                Assert.Contains("NP6 UpdtMainCore.dll was not found. Np6Integrator plugin will not be functional.", kernel.Log);
+                Assert.DoesNotContain("Starting Np6Integrator extension", kernel.Log);
+            }
+        }
+
+        [Fact]
+        public void With_NP6_it_starts_the_extensions_whose_plugin_is_installed_and_they_add_it_on_the_topology()
+        {
+            using (var kernel = Np6("<Section name=\"CustomerPreferenceBarcode\"><Parameter name=\"enable\" value=\"true\" /></Section>", "CustomerPreferenceBarcode"))
+            {
+                Assert.Contains("Finished starting Np6Integrator extension 'CustomerPreferenceBarcodeExtension'", kernel.Log);
+                for (var i = 0; i < 100 && !kernel.Log.Contains("Plugin ZaldeVio.Plugin.CustomerPreferenceBarcode.dll started!"); i++) Thread.Sleep(200);
+                Assert.Contains("Plugin ZaldeVio.Plugin.CustomerPreferenceBarcode.dll started!", kernel.Log);
+            }
+        }
+
+        [Fact]
+        public void A_store_wide_parameter_without_a_value_gives_the_getters_fallback()
+        {
+            // 107 reads Store.wide/CustomerPreferenceBarcode/enable with the fallback "false": no value, no plugin.
+            using (var kernel = Np6("<Section name=\"CustomerPreferenceBarcode\"><Parameter name=\"enable\" /></Section>", "CustomerPreferenceBarcode"))
+            {
+                Assert.Contains("[CustomerPreferenceBarcode] feature is disabled.", kernel.Log);
+                Assert.DoesNotContain("Creating plugin: ZaldeVio.Plugin.CustomerPreferenceBarcode.dll", kernel.Log);
+            }
+        }
+
+        [Fact]
+        public void ExecuteZaldeVioCommand_runs_a_registered_command_and_answers_an_unknown_one_with_nothing()
+        {
+            using (var kernel = Np6(""))
+            {
+                // As NP6 calls it: a JSON POST with the command XML wrapped in commandXml.
+                var reload = kernel.Send("POST", "services/INp6Integrator/ExecuteZaldeVioCommand", "{\"commandXml\":\"<Message><Command>ReloadConfiguration</Command></Message>\"}");
+                Assert.Equal(HttpStatusCode.OK, reload.Key);
+                Assert.Equal("\"NoError\"", reload.Value);
+                Assert.Contains("Calling reloading for each extension", kernel.Log);
+
+                var unknown = kernel.Send("POST", "services/INp6Integrator/ExecuteZaldeVioCommand", "{\"commandXml\":\"<Message><Command>Nope</Command></Message>\"}");
+                Assert.Equal("\"\"", unknown.Value);
+                Assert.Contains("Unknown ZaldeVio command: [Nope]", kernel.Log);
+            }
+        }
+
+        [Fact]
+        public void GetDataRequestTypes_lists_the_data_types_of_the_running_data_providers()
+        {
+            var kernel = new PluginKernel("StldDb", "StldDataProvider");
+            kernel.Installed.Add("Np6Integrator");
+            using (Started(kernel))
+            {
+                Assert.Contains("StldDataProvider", kernel.Channel<INp6Integrator>().GetDataRequestTypes().ToList());
+            }
+        }
+
+        private static PluginKernel Kernel(params string[] installed)
+        {
+            var kernel = new PluginKernel();
+            var topology = Path.Combine(kernel.DataFolder, "topology.xml");
+            File.WriteAllText(topology, File.ReadAllText(topology).Replace("ids=\"\"", "ids=\"None\""));  // no plugin on the node
+            kernel.Installed.Add("Np6Integrator");
+            kernel.Installed.AddRange(installed);
+            return kernel;
+        }
+
+        private static PluginKernel Started(PluginKernel kernel)
+        {
+            kernel.Start();
+            for (var i = 0; i < 100 && !kernel.Log.Contains("Plugin ZaldeVio.Plugin.Np6Integrator.dll started!"); i++) Thread.Sleep(200);
+            return kernel;
+        }
+
+        // NP6 as 152 finds it: its bin folder (the stand-in's stubs/NP6/bin, with UpdtMainCore.dll and npApp.exe) in
+        // -DNp6BinPath and NP6's store-db.xml in the data folder, with the given Store.wide sections (no start file: no pos-db).
+        private static PluginKernel Np6(string storeWideSections, params string[] installed)
+        {
+            var kernel = Kernel(installed);
+            kernel.Properties["Np6BinPath"] = Path.Combine(PluginKernel.Checkout, "stubs", "NP6", "bin");
+            kernel.Properties["Np6Integrator.UpdtMain"] = "-I NP6";
+            var storeDb = XElement.Load(Path.Combine(kernel.DataFolder, "store-db.xml"));
+            storeDb.Element("StoreDB").Add(XElement.Parse("<Configuration type=\"Store.wide\">" + storeWideSections + "</Configuration>"));
+            storeDb.Save(Path.Combine(kernel.DataFolder, "store-db.xml"));
+            return Started(kernel);
+        }
+    }
+}
