@@ -1,5 +1,4 @@
 extern alias webapiformatting;
-using System;
 using System.Net;
 using System.Net.Http;
 using System.ServiceModel.Channels;
@@ -26,18 +25,6 @@ namespace ZaldeVio.Plugin.StationMapper.Extensions
         {
             var remoteEndpoint = (RemoteEndpointMessageProperty)request.Properties[RemoteEndpointMessageProperty.Name];
             return IPAddress.Parse(remoteEndpoint.Address);
-        }
-
-        // Web API 2's error responses, which the Web API 1 that Mono ships (and 136 hosts on) lacks.
-
-        public static HttpResponseMessage CreateErrorResponse(this HttpRequestMessage request, HttpStatusCode statusCode, HttpError error)
-        {
-            return request.CreateResponse(statusCode, error);
-        }
-
-        public static HttpResponseMessage CreateErrorResponse(this HttpRequestMessage request, HttpStatusCode statusCode, Exception exception)
-        {
-            return request.CreateResponse(statusCode, new HttpError(exception));
         }
     }
 }
