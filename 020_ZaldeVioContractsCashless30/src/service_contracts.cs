@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using System.ServiceModel;
+using System.ServiceModel.Web;
 
 using ZaldeVio.Framework.ServiceContracts;
 
@@ -28,6 +29,8 @@ namespace ZaldeVio.Contracts.Cashless30
     /// <summary>
     /// Request and reply are the same type, so the reply also comes back as a topic and text pair.
     /// </summary>
-    [OperationContract] CashlessData PedMessenger(CashlessData commandInstructions);
+    // The template is the default one, written out because Mono's formatter reads only the method's own
+    // attribute and would otherwise put the request in the query string.
+    [OperationContract, WebInvoke(UriTemplate = "PedMessenger")] CashlessData PedMessenger(CashlessData commandInstructions);
   }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ServiceModel;
+using System.ServiceModel.Web;
 using ZaldeVio.Framework.ServiceContracts;
 using ZaldeVio.Contracts.TalvoNo.BeforeRoute;
 using ZaldeVio.Contracts.TalvoNo.Config;
@@ -22,6 +23,7 @@ namespace ZaldeVio.Contracts.TalvoNo
         /// <param name="request">The request.</param>
         /// <returns></returns>
         [OperationContract]
+        [WebInvoke(UriTemplate = "BeforeRoute")]  // the request as the body, for Mono's WCF client
         BeforeRouteHookResponse BeforeRoute(BeforeRouteHookRequest request);
 
         /// <summary>
@@ -37,6 +39,7 @@ namespace ZaldeVio.Contracts.TalvoNo
         /// <param name="message"> The message. </param>
         /// <param name="monitorSide"> The LEFT or RIGHT monitor.</param>
         [OperationContract]
+        [WebInvoke(UriTemplate = "ProcessDraviDexCommand?monitorSide={monitorSide}")]  // one body parameter, for Mono's WCF client
         void ProcessDraviDexCommand(DraviDexCommandMessage message, string monitorSide);
 
         /// <summary>
@@ -96,6 +99,7 @@ namespace ZaldeVio.Contracts.TalvoNo
         /// <param name="side">The side.</param>
         /// <returns>lanrarel monitor platen config</returns>
         [OperationContract]
+        [WebInvoke(UriTemplate = "GetLanrarelMonitorPlatenConfig")]  // the side as the body, for Mono's WCF client
         IEnumerable<PlatenConfig> GetLanrarelMonitorPlatenConfig(string side);
 
         /// <summary>

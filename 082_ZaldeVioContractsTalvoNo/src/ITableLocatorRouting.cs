@@ -1,4 +1,5 @@
 using System.ServiceModel;
+using System.ServiceModel.Web;
 using ZaldeVio.Framework.ServiceContracts;
 using ZaldeVio.Contracts.TalvoNo.BeforeRoute;
 using ZaldeVio.Contracts.TalvoNo.Notification;
@@ -18,6 +19,7 @@ namespace ZaldeVio.Contracts.TalvoNo
         /// <param name="request">The request.</param>
         /// <returns></returns>
         [OperationContract]
+        [WebInvoke(UriTemplate = "BeforeRoute")]  // the request as the body, for Mono's WCF client
         BeforeRouteHookResponse BeforeRoute(BeforeRouteHookRequest request);
 
         /// <summary>

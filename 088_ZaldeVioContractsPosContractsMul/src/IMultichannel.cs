@@ -82,7 +82,7 @@ namespace ZaldeVio.Contracts.PosContracts.Multichannel
         /// </summary>
         /// <param name="request">The generate checkout code checkout code request.</param>
         /// <returns>Related GenerateCheckoutCouponResponse instance</returns>
-        [OperationContract]
+        [OperationContract, WebInvoke(UriTemplate = "GenerateCheckoutCoupon")]
         CheckoutCouponData GenerateCheckoutCoupon(GenerateCheckoutCouponRequest request);
 
 		/// <summary>

@@ -1,6 +1,5 @@
 using System.ComponentModel.Composition;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Configurations;
-using ZaldeVio.Contracts.Reports.USReports.Operations.Configurations.Extra;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Extensions;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping;
 

@@ -1,6 +1,7 @@
 using System;
 using ZaldeVio.Contracts.PosContracts.Exceptions;
 using ZaldeVio.Framework;
+using ZaldeVio.Framework.Logging;
 using RemoteOrderInterface.Common.CustomClasses;
 using RemoteOrderInterface.Customer.Contracts;
 using ZaldeVio.Contracts.PosContracts.Multichannel;

@@ -2,6 +2,7 @@ using System;
 using ZaldeVio.Contracts.PosContracts.Exceptions;
 using ZaldeVio.Contracts.PosContracts.Multichannel;
 using ZaldeVio.Framework;
+using ZaldeVio.Framework.Logging;
 using RemoteOrderInterface.Common.CustomClasses;
 using RemoteOrderInterface.Customer.Contracts;
 using System.ServiceModel;

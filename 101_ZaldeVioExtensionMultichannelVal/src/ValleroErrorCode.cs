@@ -1,4 +1,3 @@
-using ZaldeVio.Framework.Attributes;
 namespace ZaldeVio.Extension.Multichannel.Vallero
 {
     /// <summary>

@@ -4,7 +4,6 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using System.Xml.Linq;
 using ZaldeVio.Contracts.PosContracts.Np6Integrator;
-using ZaldeVio.Contracts.PosContracts.Np6Integrator.Extensions;
 using ZaldeVio.Contracts.PosContracts.OrdersDb.Objects;
 using ZaldeVio.Contracts.TalvoNo;
 using ZaldeVio.Contracts.TalvoNo.BeforeRoute;

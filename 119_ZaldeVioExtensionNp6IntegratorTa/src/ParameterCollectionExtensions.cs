@@ -4,7 +4,6 @@ using System.Linq;
 using ZaldeVio.Framework;
 using ZaldeVio.Framework.Configuration;
 using ZaldeVio.Framework.Logging;
-using ZaldeVio.Framework.Logging.Extensions;
 using ZaldeVio.Framework.Utils;
 
 namespace ZaldeVio.Extension.Np6Integrator.TableLocatorRouting

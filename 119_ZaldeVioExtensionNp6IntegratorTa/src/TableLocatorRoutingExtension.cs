@@ -82,7 +82,7 @@ namespace ZaldeVio.Extension.Np6Integrator.TableLocatorRouting
                 SubscribeMessageHubEvents();
 
                 Logger.WriteDebug("[Table Locator Routing] Adding plugin on topology");
-                Microkernel.AddPluginOnTopology(moduleFilename: "ZaldeVio.Plugin.TableLocatorRouting.dll", position: null, start: true, inZaldeVioTopology: true);
+                Microkernel.AddPluginOnTopology(pluginName: "ZaldeVio.Plugin.TableLocatorRouting.dll", nodeName: null, waitPluginCreation: true, loadSingleInstance: true);
                 Logger.WriteDebug("[Table Locator Routing] Reading routing configuration.");
                 ReadTableLocatorConfiguration();
             }

@@ -7,6 +7,7 @@ using ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.AccumulatedCash;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Configuration;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.FamilyGroup;
+using Readings = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.AccumulatedCash.Readings;
 
 #endregion
 
@@ -96,7 +97,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
 
 			var eatinTaxes = new EatInTaxes(sourceObject);
 			var eatinTaxesRefunds = new EatInTaxesRefunds(sourceObject);
-			var eatinNetSales = new NetSales(sourceObject, SaleType.EatIn);
+			var eatinNetSales = new NetSales(sourceObject, SaleType.EAT_IN);
 			EatIn = new EatInTakeOutNetSales(eatinNetSales, taxList, eatinTaxes, eatinTaxesRefunds);
 
 			// Despite the takeOut prefix, these three values are built from the eat-in classes and
@@ -120,7 +121,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
 			var taxesRefunds = new TakeoutTaxesRefunds(sourceObject);
 			// Take-out net sales cover both the TakeOut and the ForThere sale types, while eat-in
 			// uses EatIn alone.
-			var netSales = new NetSales(sourceObject, SaleType.TakeOut, SaleType.ForThere);
+			var netSales = new NetSales(sourceObject, SaleType.TAKE_OUT, SaleType.OTHER);
 			var eatInTakeOutNetSales = new EatInTakeOutNetSales(netSales, taxList, taxes, taxesRefunds);
 
             var takeOutProductCard = new TakeOutProductCard(productMixSourceObject);

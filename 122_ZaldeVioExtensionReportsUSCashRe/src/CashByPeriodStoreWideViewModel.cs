@@ -67,7 +67,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
             var eatInTaxesRefunds = new EatInTaxesRefunds(posMap);
             // Eat-in net sales cover only the EatIn sale type. Takeout below combines TakeOut and
             // CurbService.
-            var eatInNetSales = new NetSales(posMap, new[] {SaleType.EatIn});
+            var eatInNetSales = new NetSales(posMap, new[] {SaleType.EAT_IN});
             EatIn = new EatInTakeOutNetSales(eatInNetSales, taxesList, eatInTaxesSale, eatInTaxesRefunds);
             var eatInDiscard = new EatInDiscard(posMap);
             var eatInFee = new EatInFee(posMap);
@@ -85,7 +85,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
             var takeoutTaxesSale = new TakeoutTaxes(posMap);
             var takeoutTaxesRefunds = new TakeoutTaxesRefunds(posMap);
             var takeOutNetSales =
-                new NetSales(posMap, new[] {SaleType.TakeOut, SaleType.CurbService});
+                new NetSales(posMap, new[] {SaleType.TAKE_OUT, SaleType.OTHER});
             var takeoutNetSales = new EatInTakeOutNetSales(takeOutNetSales, taxesList, takeoutTaxesSale, takeoutTaxesRefunds);
             // Every input here is assigned above. Moving this line earlier would pass null
             // properties.

@@ -91,7 +91,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
             var FullTaxList = TaxConfig.GetTaxesList(context.CommomConfig);
             var EatInTaxes = new EatInTaxes(CashPos);
             var EatInTaxesRefunds = new EatInTaxesRefunds(CashPos);
-            var EatInSales = new NetSales(CashPos, SaleType.EatIn);
+            var EatInSales = new NetSales(CashPos, SaleType.EAT_IN);
             EatIn = new EatInTakeOutNetSales(EatInSales, FullTaxList, EatInTaxes, EatInTaxesRefunds);
             var EatInDiscard = new EatInDiscard(CashPos);
             var EatInFee = new EatInFee(CashPos);
@@ -106,7 +106,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
             var TakeoutTaxesRefunds = new TakeoutTaxesRefunds(CashPos);
             // Takeout sales cover both the TakeOut and Pickup sale types, while eat-in covers
             // EatIn only.
-            var TakeoutTotalNetSales = new EatInTakeOutNetSales(new NetSales(CashPos, SaleType.TakeOut, SaleType.Pickup), FullTaxList, TakeoutTaxes, TakeoutTaxesRefunds);
+            var TakeoutTotalNetSales = new EatInTakeOutNetSales(new NetSales(CashPos, SaleType.TAKE_OUT, SaleType.OTHER), FullTaxList, TakeoutTaxes, TakeoutTaxesRefunds);
             var TakeoutProductCards = new TakeOutProductCard(ProductPos);
             var TakeoutProductCardsRefund = new TakeOutProductCardRefund(ProductPos);
             var TakeoutProductCertificate = new TakeOutProductCertificate(ProductPos);

@@ -10,6 +10,15 @@ using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Filters;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.ProductMix;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Product;
 using ZaldeVio.Framework;
+// These stand both here and in Model.Cashier; this report takes the Product ones (operator session forms).
+using EatInProductCard = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Product.EatInProductCard;
+using EatInProductCardRefund = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Product.EatInProductCardRefund;
+using EatInProductCertificate = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Product.EatInProductCertificate;
+using EatInProductCertificateRefund = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Product.EatInProductCertificateRefund;
+using TakeOutProductCard = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Product.TakeOutProductCard;
+using TakeOutProductCardRefund = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Product.TakeOutProductCardRefund;
+using TakeOutProductCertificate = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Product.TakeOutProductCertificate;
+using TakeOutProductCertificateRefund = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Product.TakeOutProductCertificateRefund;
 
 namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
 {
@@ -91,7 +100,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
                 //---- Containers
                 var posCash =
                     cashPosMapper
-                        .WherePodshortEquals(PodShortType.Pos)
+                        .WherePodshortEquals(PodShortType.DT)
                         .OperatorSession()
                         .WhereIdEquals(operatorSession.CashierId);
                 
@@ -163,7 +172,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
                 CashTransferOut = new CashTransferOut(cashOperatorSessionMapper);
                 var eatInTaxes = new EatInTaxes(cashOperatorSessionMapper);
                 var eatInTaxesRefunds = new EatInTaxesRefunds(cashOperatorSessionMapper);
-                var eatInAmount = new NetSales(cashOperatorSessionMapper, SaleType.EatIn);
+                var eatInAmount = new NetSales(cashOperatorSessionMapper, SaleType.EAT_IN);
                 EatIn = new EatInTakeOutNetSales(eatInAmount, taxList, eatInTaxes, eatInTaxesRefunds);
                 var eatInDiscard = new EatInDiscard(cashOperatorSessionMapper);
                 var eatInFee = new EatInFee(cashOperatorSessionMapper);
@@ -178,7 +187,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
                 var takeOutTaxesRefunds = new TakeoutTaxesRefunds(cashOperatorSessionMapper);
                 // Take-out net sales cover both the TakeOut and DelOut sale types, while eat-in
                 // covers EatIn only.
-                var takeOutNetSales = new NetSales(cashOperatorSessionMapper, SaleType.TakeOut, SaleType.DelOut);
+                var takeOutNetSales = new NetSales(cashOperatorSessionMapper, SaleType.TAKE_OUT, SaleType.OTHER);
                 var takeOutNetSaleOperation = new EatInTakeOutNetSales(takeOutNetSales, taxList, takeoutTaxes, takeOutTaxesRefunds);
                 var takeOutProductCard = new TakeOutProductCard(familyGroupSource, operatorSession);
                 var takeOutProductCardRefund = new TakeOutProductCardRefund(familyGroupSource, operatorSession);

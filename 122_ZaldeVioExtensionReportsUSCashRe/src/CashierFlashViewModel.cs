@@ -8,6 +8,15 @@ using ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.CashierFlash;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Configuration;
 using ZaldeVio.Framework;
+// These stand both here and in Model.Cashier; this report takes the CashierFlash ones (operator session forms).
+using EatInProductCard = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.CashierFlash.EatInProductCard;
+using EatInProductCardRefund = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.CashierFlash.EatInProductCardRefund;
+using EatInProductCertificate = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.CashierFlash.EatInProductCertificate;
+using EatInProductCertificateRefund = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.CashierFlash.EatInProductCertificateRefund;
+using TakeOutProductCard = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.CashierFlash.TakeOutProductCard;
+using TakeOutProductCardRefund = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.CashierFlash.TakeOutProductCardRefund;
+using TakeOutProductCertificate = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.CashierFlash.TakeOutProductCertificate;
+using TakeOutProductCertificateRefund = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.CashierFlash.TakeOutProductCertificateRefund;
 
 
 
@@ -35,9 +44,9 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
             var posMap = xmlRootMapper.CashRoot().Pos();
             var operatorSessionMap = posMap.OperatorSession().WhereLoggedIn();
             // Same operator-session chain as above, but limited to the POS entries whose pod short
-            // type is PodShortType.Arautero. The drive-thru figures built from this map see only
+            // type is PodShortType.DT. The drive-thru figures built from this map see only
             // those sessions.
-            var driveThruOperatorSessionMap = posMap.WherePodshortEquals(PodShortType.Arautero).OperatorSession().WhereLoggedIn();
+            var driveThruOperatorSessionMap = posMap.WherePodshortEquals(PodShortType.DT).OperatorSession().WhereLoggedIn();
 
             var familyGroupMap = xmlRootMapper.ProductMixRoot();
             var mixProductRootMap = xmlRootMapper.ProductMixRoot().Pos();
@@ -127,7 +136,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
 
             // TotalNetSales must exist before the breakfast, take-out, product-sales,
             // taxable-sales and TC/AC figures below, because each of them reads it.
-            TotalNetSales = new TotalNetSales(totalCash: cashTotalDriveThru, depositAmount: depositAmount, feeAmount: feeAmount,
+            TotalNetSales = new TotalNetSales(totalCash: cashTotalDriveThru, totalDeposit: depositAmount, feeCashTotalsPos: feeAmount,
                 giftCertificatesSold: GiftCertificatesSold, giftCardsSold: GiftCardsSold);
 
             // The breakfast percentage compares breakfast net sales with TotalNetSales.
@@ -138,11 +147,11 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
 
             var eatInTaxes = new EatInTaxes(operatorSessionMap);
             var eatInTaxesRefunds = new EatInTaxesRefunds(operatorSessionMap);
-            var eatInNetSales = new NetSales(operatorSessionMap, SaleType.EatIn);
+            var eatInNetSales = new NetSales(operatorSessionMap, SaleType.EAT_IN);
 
             // Eat-in and take-out net sales both go through EatInTakeOutNetSales with the
             // configured tax list and their own tax and tax-refund figures. Take-out counts both
-            // SaleType.TakeOut and SaleType.TakeOutPos.
+            // SaleType.TAKE_OUT and SaleType.OTHER.
             EatIn = new EatInTakeOutNetSales(eatInNetSales, taxTypes, eatInTaxes, eatInTaxesRefunds);
             var eatInDiscard = new EatInDiscard(operatorSessionMap);
             var eatInFee = new EatInFee(operatorSessionMap);
@@ -161,7 +170,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
 
             var takeOutTaxes = new TakeoutTaxes(operatorSessionMap);
             var takeOutTaxesRefunds = new TakeoutTaxesRefunds(operatorSessionMap);
-            var takeOutNetSales = new NetSales(operatorSessionMap, SaleType.TakeOut, SaleType.TakeOutPos);
+            var takeOutNetSales = new NetSales(operatorSessionMap, SaleType.TAKE_OUT, SaleType.OTHER);
 
             var takeOutProductCard = new TakeOutProductCard(mixProductRootMap, currentOperatorSession);
             var takeOutProductCardRefund = new TakeOutProductCardRefund(mixProductRootMap, currentOperatorSession);

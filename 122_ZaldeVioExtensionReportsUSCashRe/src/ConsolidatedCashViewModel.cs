@@ -11,7 +11,6 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
     using ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier;
     using ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Configuration;
     using ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.FamilyGroup;
-    using ZaldeVio.Extension.Reports.USCashReports.ViewModel.Common;
 
     #endregion
     /// <summary>
@@ -115,7 +114,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
             EatInTaxesRefunds taxesRefundEatIn = new EatInTaxesRefunds(cashPosMap);
 
             // Net Sales definitions
-            NetSales grossSalesValues = new NetSales(cashPosMap, SaleType.EatIn);
+            NetSales grossSalesValues = new NetSales(cashPosMap, SaleType.EAT_IN);
             // EatIn is reused by EatInNetSales, so it must be assigned first.
             EatIn = new EatInTakeOutNetSales(grossSalesValues, taxes, taxesTotalEatIn, taxesRefundEatIn);
             EatInDiscard discardSalesEatIn = new EatInDiscard(cashPosMap);
@@ -136,7 +135,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
 
             // Take-out gross covers both TakeOut and DriveThru sale types, so drive-thru sales
             // count inside the take-out figure here.
-            NetSales grossSalesTakeout = new NetSales(cashPosMap, SaleType.TakeOut, SaleType.DriveThru);
+            NetSales grossSalesTakeout = new NetSales(cashPosMap, SaleType.TAKE_OUT, SaleType.OTHER);
             EatInTakeOutNetSales netSalesTakeout = new EatInTakeOutNetSales(grossSalesTakeout, taxes, taxesTotalTakeout, taxesRefundTakeout);
 
             // From this point, all the data fetches extends from Eat In Gross Sales

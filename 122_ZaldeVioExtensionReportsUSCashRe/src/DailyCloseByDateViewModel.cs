@@ -13,7 +13,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
     /// </summary>
     public class DailyCloseByDateViewModel : CashierViewModel
     {
-        public DayNotClose DayNotClose { get; private set; }
+        public PointsOfSale DayNotClose { get; private set; }
 
         /// <summary>
         /// Builds the report figures in dependency order. Many figures take earlier ones as inputs,
@@ -33,7 +33,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
 
             var tenderMap = cashPosMap.CashDetails().Tender();
                 
-            DayNotClose = new DayNotClose(cashPosMap);             
+            DayNotClose = new PointsOfSale(cashPosMap);             
             TenderAnalysis = new ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.TenderAnalysis(tenderMap,0.00m);
             Readings = new Readings(cashPosMap);
             Overrings = new Overrings(cashPosMap);
@@ -99,7 +99,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
             var eatInTaxes = new EatInTaxes(cashPosMap);
             var eatInTaxesRefunds = new EatInTaxesRefunds(cashPosMap);
             // Eat-in net sales count only the EI sale type.
-            var eatInSales = new NetSales(cashPosMap, SaleType.EI);
+            var eatInSales = new NetSales(cashPosMap, SaleType.EAT_IN);
             EatIn = new EatInTakeOutNetSales(eatInSales, taxes, eatInTaxes, eatInTaxesRefunds);
 
             var eatInDiscard = new EatInDiscard(cashPosMap);
@@ -116,7 +116,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
             var takeoutTaxes = new TakeoutTaxes(cashPosMap);
             var takeoutTaxesRefunds = new TakeoutTaxesRefunds(cashPosMap);
             // Take-out net sales combine two sale types, TW and CC, into one figure.
-            var takeoutSales = new NetSales(cashPosMap, SaleType.TW, SaleType.CC);
+            var takeoutSales = new NetSales(cashPosMap, SaleType.TAKE_OUT, SaleType.OTHER);
             var takeoutNetSales = new EatInTakeOutNetSales(takeoutSales, taxes, takeoutTaxes, takeoutTaxesRefunds);
             
             var takeOutProductCard = new TakeOutProductCard(productMixPosMap);

@@ -9,6 +9,14 @@ using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Filters;
 using ZaldeVio.Framework;
 using System.Collections.Generic;
+// These stand both here and in Model.Cashier; this report takes the Product ones (operator session forms).
+using EatInProductCard = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Product.EatInProductCard;
+using EatInProductCardRefund = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Product.EatInProductCardRefund;
+using EatInProductCertificate = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Product.EatInProductCertificate;
+using TakeOutProductCard = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Product.TakeOutProductCard;
+using TakeOutProductCardRefund = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Product.TakeOutProductCardRefund;
+using TakeOutProductCertificate = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Product.TakeOutProductCertificate;
+using TakeOutProductCertificateRefund = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Product.TakeOutProductCertificateRefund;
 
 
 namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
@@ -35,7 +43,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
 
                 // Narrows the register's sessions to those whose id matches this cashier, so
                 // drive-thru cash and discards ignore other cashiers on the same register.
-                var itemsInCurrentSession = cashPosMapper.WherePodshortEquals(PodShortType.IsDefinedByMapping).OperatorSession()
+                var itemsInCurrentSession = cashPosMapper.WherePodshortEquals(PodShortType.DT).OperatorSession()
                                                                                                 .WhereIdEquals(operatorSession.CashierId);
                 var tenderMapper = cashOperatorSessionMapper.CashDetails().Tender();
                 var productMixPosMapper = productMixRootMapper.Pos();
@@ -120,7 +128,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
                 var taxesRefunds = new EatInTaxesRefunds(cashOperatorSessionMapper);
                 // Eat-in net sales cover only the EatIn sale type; take-out below combines
                 // Delivery and TakeOut.
-                var netSalesEatin = new NetSales(cashOperatorSessionMapper, SaleType.EatIn);
+                var netSalesEatin = new NetSales(cashOperatorSessionMapper, SaleType.EAT_IN);
                 this.EatIn = new EatInTakeOutNetSales(netSalesEatin, taxList, taxes, taxesRefunds);
                 
                 var eatInDiscard = new EatInDiscard(cashOperatorSessionMapper);
@@ -137,7 +145,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
                 
                 var takeoutTaxes = new TakeoutTaxes(cashOperatorSessionMapper);
                 var takeoutTaxesRefunds = new TakeoutTaxesRefunds(cashOperatorSessionMapper);
-                var takeOutNetSales = new EatInTakeOutNetSales(new NetSales(cashOperatorSessionMapper, SaleType.Delivery, SaleType.TakeOut), taxList, takeoutTaxes, takeoutTaxesRefunds);
+                var takeOutNetSales = new EatInTakeOutNetSales(new NetSales(cashOperatorSessionMapper, SaleType.OTHER, SaleType.TAKE_OUT), taxList, takeoutTaxes, takeoutTaxesRefunds);
 
                 var takeOutProdCard = new TakeOutProductCard(productMixPosMapper, operatorSession);
                 var takeOutProdCardRefunds = new TakeOutProductCardRefund(productMixPosMapper, operatorSession);

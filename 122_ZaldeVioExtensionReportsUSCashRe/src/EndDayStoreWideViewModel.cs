@@ -64,16 +64,16 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
             CashTransferOut = new CashTransferOut(pos);
 
             IEnumerable<TaxType> aux = TaxConfig.GetTaxesList(context.CommomConfig);
-            // The eat-in share counts only SaleType.Eatin. aux carries the configured tax types so
+            // The eat-in share counts only SaleType.EAT_IN. aux carries the configured tax types so
             // the share can be taxed.
-            EatIn = new EatInTakeOutNetSales(new NetSales(pos, SaleType.Eatin), aux , new EatInTaxes(pos), new EatInTaxesRefunds(pos));
+            EatIn = new EatInTakeOutNetSales(new NetSales(pos, SaleType.EAT_IN), aux , new EatInTaxes(pos), new EatInTaxesRefunds(pos));
             EatInNetSales = new EatInNetSales(EatIn, new EatInDiscard(pos),
                                               Overrings.EatinTotalCount, new EatInFee(pos), new EatInDeposit(pos), new EatInProductCard(pmRoot), new EatInProductCardRefund(pmRoot), new EatInProductCertificate(pmRoot), new EatInProductCertificateRefund(pmRoot));
 
 
             // The take-out figure combines Takeout and Drive sale types, so drive-through sales
             // also show up here and in PercentTakeOut.
-            TakeoutNetSales = new TakeOutNetSalesTotals(new EatInTakeOutNetSales(new NetSales(pos, SaleType.Takeout, SaleType.Drive), aux, new TakeoutTaxes(pos), new TakeoutTaxesRefunds(pos)), 
+            TakeoutNetSales = new TakeOutNetSalesTotals(new EatInTakeOutNetSales(new NetSales(pos, SaleType.TAKE_OUT, SaleType.OTHER), aux, new TakeoutTaxes(pos), new TakeoutTaxesRefunds(pos)), 
                                                         Overrings.Takeout, 
                                                         new TakeOut(new TakeOutProductCard(pmPos),
                                                                     new TakeOutProductCardRefund(pmPos),
@@ -104,8 +104,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
 
             BreakfastNetSales = new BreakfastNetSales(pos);
 
-            // The cast picks which interface of GiftCertificatesSold the constructor receives. The
-            // same cast is used for NonTaxableSales.
+            // The cast picks which interface of GiftCertificatesSold the constructor receives.
             TotalNetSales = new TotalNetSales(new TotalCash(pos), new DepositCashTotalsAmount(pos),
                                                 new FeeCashTotalsAmount(pos), (IGiftCertificatesSold) GiftCertificatesSold,
                                                 GiftCardsSold);
@@ -149,8 +148,8 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
 
             NonTaxableSales = new NonTaxableSales(new NeverTaxSales(pos).Totals, new NeverTaxRefund(pos),
                                                   new NeverTaxDiscount(pos), new NeverTaxManager(pos),
-                                                  new NeverTaxCrew(pos), (IGiftCertificatesSold) GiftCertificatesSold,
-                                                  (IGiftCardsSold) GiftCardsSold);
+                                                  new NeverTaxCrew(pos), GiftCertificatesSold,
+                                                  GiftCardsSold);
             // Taxable sales depend on TotalNetSales, NonTaxableSales and NoTaxSales. All three
             // must be assigned above.
             TaxableSalesAmount = new TaxableSalesAmount(TotalNetSales, NonTaxableSales, NoTaxSales);

@@ -93,7 +93,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
             IEnumerable<TaxType> taxes = TaxConfig.GetTaxesList(context.CommomConfig);
             var eatIn = new EatInTaxes(cashPosMap);
             var eatInRef = new EatInTaxesRefunds(cashPosMap);
-            var eardInTacsSales = new NetSales(cashPosMap, SaleType.EatIn);
+            var eardInTacsSales = new NetSales(cashPosMap, SaleType.EAT_IN);
             EatIn = new EatInTakeOutNetSales(eardInTacsSales, taxes, eatIn, eatInRef);
             var eatDisc = new EatInDiscard(cashPosMap);
             var eatFees = new EatInFee(cashPosMap);
@@ -108,7 +108,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
             var taxOutRefund = new TakeoutTaxesRefunds(cashPosMap);
             // Takeout net sales cover both counter and drive sale types; eat-in covers only the
             // eat-in type.
-            var saleTypes = new NetSales(cashPosMap, SaleType.Counter, SaleType.Drive);
+            var saleTypes = new NetSales(cashPosMap, SaleType.TAKE_OUT, SaleType.OTHER);
             var takeoutNetSales = new EatInTakeOutNetSales(saleTypes, taxes, taxOut, taxOutRefund);
             var taKeProdCard = new TakeOutProductCard(productPosMap);
             var taKeProdCardRefund = new TakeOutProductCardRefund(productPosMap);

@@ -155,13 +155,13 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
 
             // Each certificate code gets its own sales and refunds pair so the one and five
             // figures stay separate; their total is formed from both below.
-            const GiftCertificateProductCodes code = GiftCertificateProductCodes.Certificate_1_1_1;
+            const GiftCertificateProductCodes code = GiftCertificateProductCodes.GIFT_CERT_1_CODE;
             var sales1 = new GiftCertificateSales(prodMixPos, new[] { code });
             var refunds1 = new GiftCertificateRefunds(prodMixPos, new[] { code });
 			
 			OneDollarGiftCertificatesSold = new GiftCertificatesSold(sales1, refunds1);
 
-            const GiftCertificateProductCodes code5 = GiftCertificateProductCodes.Certificate_5_1_1;
+            const GiftCertificateProductCodes code5 = GiftCertificateProductCodes.GIFT_CERT_5_CODE;
             var sales5 = new GiftCertificateSales(prodMixPos, new[] { code5});
             var refunds5 = new GiftCertificateRefunds(prodMixPos, new[] { code5 });
 			
@@ -185,7 +185,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
 			var eatInTaxesRefunds = new EatInTaxesRefunds(pos);
 			// Eat-in net sales come from the single EatIn sale type; takeout below combines
 			// Takeout and DriveThru, so drive-thru sales count inside the takeout figures.
-			var eatInNetSalesTaxes = new NetSales(pos, SaleType.EatIn);
+			var eatInNetSalesTaxes = new NetSales(pos, SaleType.EAT_IN);
             
 			// The tax configuration list is applied to eat-in and takeout net sales in the same
 			// way.
@@ -211,7 +211,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
 			var takeoTaxesRefunds = new TakeoutTaxesRefunds(pos);
 			// This takeout net sales value is only held locally and reaches the report through
 			// TakeoutNetSales further down.
-			var tNetSales = new NetSales(pos, SaleType.Takeout, SaleType.DriveThru);
+			var tNetSales = new NetSales(pos, SaleType.TAKE_OUT, SaleType.OTHER);
 			var takeoutSalesTaxes = new EatInTakeOutNetSales(tNetSales, taxesConfig, takeoTaxes, takeoTaxesRefunds);
 
 			// Needs the readings, overrings, refunds, other receipts and both gift totals, so it

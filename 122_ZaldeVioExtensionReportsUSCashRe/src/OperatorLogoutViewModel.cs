@@ -8,6 +8,15 @@ using ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Configuration;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.OperatorLogout;
 using ZaldeVio.Framework;
+// These stand both here and in Model.Cashier; this report takes the OperatorLogout ones (operator session forms).
+using EatInProductCard = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.OperatorLogout.EatInProductCard;
+using EatInProductCardRefund = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.OperatorLogout.EatInProductCardRefund;
+using EatInProductCertificate = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.OperatorLogout.EatInProductCertificate;
+using EatInProductCertificateRefund = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.OperatorLogout.EatInProductCertificateRefund;
+using TakeOutProductCard = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.OperatorLogout.TakeOutProductCard;
+using TakeOutProductCardRefund = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.OperatorLogout.TakeOutProductCardRefund;
+using TakeOutProductCertificate = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.OperatorLogout.TakeOutProductCertificate;
+using TakeOutProductCertificateRefund = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.OperatorLogout.TakeOutProductCertificateRefund;
 
 namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
 {
@@ -36,7 +45,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
             // Drive-thru figures use their own session source, filtered to the drive-thru pod
             // before the last operator is picked, so it can select a different session than the
             // unfiltered source above.
-            var operatorSessionDriveSource = xmlRootMapper.CashRoot().Pos().WherePodshortEquals(PodShortType.DriveThru)
+            var operatorSessionDriveSource = xmlRootMapper.CashRoot().Pos().WherePodshortEquals(PodShortType.DT)
                                                 .OperatorSession().FindLastOperator();
             var productMixPos = xmlRootMapper.ProductMixRoot();
             var productMixPosSource = xmlRootMapper.ProductMixRoot().Pos();
@@ -123,7 +132,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
             var taxList=TaxConfig.GetTaxesList(context.CommomConfig);
             var eatInTaxes = new EatInTaxes(operatorSessionSource);
             var refundEatInTaxes = new EatInTaxesRefunds(operatorSessionSource);
-            var netSales=new NetSales(operatorSessionSource, SaleType.EatIn);
+            var netSales=new NetSales(operatorSessionSource, SaleType.EAT_IN);
             EatIn = new EatInTakeOutNetSales(netSales,
                                                 taxList,
                                                 eatInTaxes,
@@ -147,7 +156,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
             // Takeout net sales cover both takeout and drive-thru sale types, so drive-thru sales
             // are counted inside the takeout figure as well as in NetSalesDriveThru.
             var netSalesTakeoutTaxes = new EatInTakeOutNetSales(
-                                            new NetSales(operatorSessionSource,SaleType.TakeOut,SaleType.DriveThru), 
+                                            new NetSales(operatorSessionSource,SaleType.TAKE_OUT,SaleType.OTHER), 
                                             taxList, takeOutTaxes, refundTakeOutTaxes);
             var takeOutProductCard = new TakeOutProductCard(productMixPosSource, lastOperatorSession);
             var takeOutProductCardRefund = new TakeOutProductCardRefund(productMixPosSource, lastOperatorSession);

@@ -73,7 +73,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
             // This map differs from cashierOperationsMap: it keeps only drive-thru POS entries and
             // their logged-in sessions, not just the last operator. Only the drive-thru cash and
             // discard figures read from it.
-            var cashierViewOperationsMap = posMap.WherePodshortEquals(PodShortType.DriveThru).OperatorSession().WhereLoggedIn();
+            var cashierViewOperationsMap = posMap.WherePodshortEquals(PodShortType.DT).OperatorSession().WhereLoggedIn();
 
             var productMixRoot = root.ProductMixRoot();
             var productMixPos = root.ProductMixRoot().Pos();
@@ -163,7 +163,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
             var taxesList = TaxConfig.GetTaxesList(context.CommomConfig);
             var eatInTaxes = new EatInTaxes(cashierOperationsMap);
             var eatInTaxesRefunds = new EatInTaxesRefunds(cashierOperationsMap);
-            var netSales = new NetSales(cashierOperationsMap, SaleType.EatIn);
+            var netSales = new NetSales(cashierOperationsMap, SaleType.EAT_IN);
             // Eat-in net sales combine the eat-in NetSales with the configured tax list and the
             // eat-in taxes and tax refunds.
             EatIn = new EatInTakeOutNetSales(netSales, taxesList, eatInTaxes, eatInTaxesRefunds);
@@ -188,7 +188,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
             var takeoutTaxesRefunds = new TakeoutTaxesRefunds(cashierOperationsMap);
             // Take-out net sales are built from both TakeOut and DriveThru sale types, while the
             // eat-in NetSales above uses EatIn alone.
-            var eatInTakeOutNetSales = new EatInTakeOutNetSales(new NetSales(cashierOperationsMap, SaleType.TakeOut, SaleType.DriveThru), taxesList, takeoutTaxes, takeoutTaxesRefunds);
+            var eatInTakeOutNetSales = new EatInTakeOutNetSales(new NetSales(cashierOperationsMap, SaleType.TAKE_OUT, SaleType.OTHER), taxesList, takeoutTaxes, takeoutTaxesRefunds);
             var takeOutProductCard = new csp.TakeOutProductCard(productMixPos, operatorSession);
             var takeOutProductCardRefund = new csp.TakeOutProductCardRefund(productMixPos, operatorSession);
             var takeOutProductCertificate = new csp.TakeOutProductCertificate(productMixPos, operatorSession);

@@ -1,7 +1,6 @@
 using System.ComponentModel.Composition;
 using ZaldeVio.Contracts.Reports;
 using ZaldeVio.Contracts.Reports.USReports.Operations;
-using ZaldeVio.Contracts.Reports.USReports.Operations.Control;
 using ZaldeVio.Extension.Reports.USOffers.ViewModel.Offers;
 using ZaldeVio.Extension.Reports.USOffers.Template;
 using ZaldeVio.Extension.Reports.USOffers.ViewModel;

@@ -91,7 +91,12 @@ namespace ZaldeVio.Plugin.OffersClient
             /// <summary>
             /// Redeemed transaction state.
             /// </summary>
-            Redeemed = 3
+            Redeemed = 3,
+
+            /// <summary>
+            /// Completed transaction state.
+            /// </summary>
+            Completed = 4
         }
 
         /// <summary>

@@ -5,7 +5,6 @@ using ZaldeVio.Contracts.TalvoNo;
 using ZaldeVio.Contracts.TalvoNo.BeforeRoute;
 using ZaldeVio.Contracts.TalvoNo.Notification;
 using ZaldeVio.Contracts.TableLocator;
-using ZaldeVio.Framework.InternalServices.ConfigManager;
 using ZaldeVio.Framework.InternalServices.PubSub;
 using ZaldeVio.Framework.Logging;
 using ZaldeVio.Framework.ServiceContracts;

@@ -20,6 +20,30 @@ namespace ZaldeVio.Contracts.Reports
     {
         public T Model { get; set; }
 
+        private readonly System.Text.StringBuilder _output = new System.Text.StringBuilder();
+
+        /// <summary>
+        /// Writes the report: the body of the extension's Razor template (see ReportTemplate).
+        /// </summary>
+        public virtual void Execute()
+        {
+        }
+
+        public void Write(object value)
+        {
+            _output.Append(value);
+        }
+
+        public void WriteLiteral(string text)
+        {
+            _output.Append(text);
+        }
+
+        public override string ToString()
+        {
+            return _output.ToString();
+        }
+
         public string Decimal(decimal number, string decimalSeparator, string thousandSeparator, int decimalPlaces, int size = 39, Pad align = Pad.Left)
         {
             var format = new NumberFormatInfo { NumberDecimalSeparator = decimalSeparator, NumberGroupSeparator = thousandSeparator };

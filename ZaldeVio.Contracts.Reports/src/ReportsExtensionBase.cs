@@ -34,8 +34,9 @@ namespace ZaldeVio.Contracts.Reports
         {
             var model = new TModel();
             FillModel(model, config, data);
-            // The extensions' own print templates (122-129) are resources the tree lacks: the model is given as JSON.
-            return JsonConvert.SerializeObject(model, Formatting.Indented);
+            // The report's print template, where its extension carries one (Template.Resource); else the model as JSON.
+            var template = ReportTemplate.Find(GetType());
+            return template == null ? JsonConvert.SerializeObject(model, Formatting.Indented) : ReportTemplate.Render(GetType(), template, model);
         }
     }
 }

@@ -1,5 +1,11 @@
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using Newtonsoft.Json;
 using Xunit;
 using ZaldeVio.Contracts.PosContracts.ProductOutage;
 using ZaldeVio.Framework.Configuration;
@@ -18,6 +24,21 @@ namespace ZaldeVio.Plugins.Tests
             kernel.Installed.Add("Np6Integrator");
             kernel.Installed.AddRange(installed);
             kernel.Properties["Np6BinPath"] = Path.Combine(PluginKernel.Checkout, "stubs", "NP6", "bin");
+            return kernel;
+        }
+
+        private static PluginKernel WithPosDb(PluginKernel kernel, string posDb)
+        {
+            // NP6's start file names the pos-db that NP6 runs with; 152 copies it to zaldevio_pos-db.xml and reads the services.
+            File.WriteAllText(Path.Combine(kernel.DataFolder, "pos-db.xml"), posDb);
+            var startFile = Path.Combine(kernel.Folder, "start.np6");
+            File.WriteAllText(startFile, kernel.DataFolder + "|npapp.exe " + Path.Combine(kernel.DataFolder, "pos-db.xml") + " -x -y\n");
+            kernel.Properties["Np6Integrator.UpdtMain"] = "-I NP6 -F " + startFile;
+            // 152 then writes NP6's new start file to <Np6BinPath>\..\bat\ (Windows path): a copy of the stand-in's bin with that folder.
+            var bin = kernel.Properties["Np6BinPath"] = Path.Combine(kernel.Folder, "bin");
+            Directory.CreateDirectory(Path.Combine(bin, @"..\bat\"));
+            foreach (var file in new[] { "UpdtMainCore.dll", "npApp.exe" })
+                File.Copy(Path.Combine(PluginKernel.Checkout, "stubs", "NP6", "bin", file), Path.Combine(bin, file));
             return kernel;
         }
 
@@ -44,19 +65,9 @@ namespace ZaldeVio.Plugins.Tests
         [Fact]
         public void With_POS_and_PST_services_started_on_load_Workflows_Reports_and_StationMapper_are_added_and_configured()
         {
-            var kernel = Np6Integrator("ProductOutage", "Workflows", "Reports", "StationMapper");
-            // NP6's start file names the pos-db that NP6 runs with; 152 copies it to zaldevio_pos-db.xml and reads the services.
-            File.WriteAllText(Path.Combine(kernel.DataFolder, "pos-db.xml"), "<PosDB><Services>" +
+            var kernel = WithPosDb(Np6Integrator("ProductOutage", "Workflows", "Reports", "StationMapper"), "<PosDB><Services>" +
                 "<Service type=\"POS\" name=\"0001\" startonload=\"true\" /><Service type=\"PST\" name=\"0001\" startonload=\"true\" />" +
                 "<Service type=\"POS\" name=\"0002\" startonload=\"false\" /></Services></PosDB>");
-            var startFile = Path.Combine(kernel.Folder, "start.np6");
-            File.WriteAllText(startFile, kernel.DataFolder + "|npapp.exe " + Path.Combine(kernel.DataFolder, "pos-db.xml") + " -x -y\n");
-            kernel.Properties["Np6Integrator.UpdtMain"] = "-I NP6 -F " + startFile;
-            // 152 then writes NP6's new start file to <Np6BinPath>\..\bat\ (Windows path): a copy of the stand-in's bin with that folder.
-            var bin = kernel.Properties["Np6BinPath"] = Path.Combine(kernel.Folder, "bin");
-            Directory.CreateDirectory(Path.Combine(bin, @"..\bat\"));
-            foreach (var file in new[] { "UpdtMainCore.dll", "npApp.exe" })
-                File.Copy(Path.Combine(PluginKernel.Checkout, "stubs", "NP6", "bin", file), Path.Combine(bin, file));
             using (kernel.Start())
             {
                 Assert.True(Started(kernel, "Reports"), kernel.Log);
@@ -68,6 +79,53 @@ namespace ZaldeVio.Plugins.Tests
                 // Added on the topology (166 itself did not start here: it was unloaded after "prepared", cause left to 166).
                 Assert.Contains("Found service named as 'PST0001' configured to be started.Adding Station Mapper on topology.", kernel.Log);
                 Assert.Contains("Creating plugin: ZaldeVio.Plugin.StationMapper.dll", kernel.Log);
+            }
+        }
+
+        [Fact]
+        public void With_a_FOE_service_Multichannel_is_added_with_the_channel_NP6_names_and_NP6s_generic_request_reaches_it()
+        {
+            // The channel's server: a loopback stand-in for the third-party offers server (102) answering one request.
+            var offers = new HttpListener();
+            var url = "http://127.0.0.1:" + PluginKernel.FreePort() + "/";
+            offers.Prefixes.Add(url);
+            offers.Start();
+            var served = Task.Run(() =>
+            {
+                var context = offers.GetContext();
+                var body = Encoding.UTF8.GetBytes("{\"ResponseCode\":0}");
+                context.Response.ContentType = "application/json";
+                context.Response.OutputStream.Write(body, 0, body.Length);
+                context.Response.Close();
+                return context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath;
+            });
+            // 111 starts Multichannel for a FOE service, and takes the channels from NP6's Store.wide Multichannel sections.
+            var kernel = WithPosDb(Np6Integrator("ProductOutage", "Multichannel"), "<PosDB><Services><Service type=\"FOE\" name=\"0001\" startonload=\"true\" /></Services></PosDB>");
+            var storeDb = XElement.Load(Path.Combine(kernel.DataFolder, "store-db.xml"));
+            storeDb.Element("StoreDB").Element("StoreProfile").Add(XElement.Parse("<StoreDetails><StoreId>42</StoreId></StoreDetails>"));
+            storeDb.Element("StoreDB").Add(XElement.Parse("<Configurations><Configuration type=\"Store.wide\">" +
+                "<Section name=\"Multichannel\"><Parameter name=\"channels\" value=\"Offers\" /></Section><Section name=\"Multichannel.Offers\">" +
+                "<Parameter name=\"channelType\" value=\"ThirdPartyOffersProvider\" /><Parameter name=\"ServerEndpoint\" value=\"" + url + "\" /></Section>" +
+                "</Configuration></Configurations>"));
+            storeDb.Save(Path.Combine(kernel.DataFolder, "store-db.xml"));
+            using (offers)
+            using (kernel.Start())
+            {
+                Assert.True(Started(kernel, "Multichannel"), kernel.Log);
+                var section = kernel.Microkernel.CompositionContainer.GetExportedValue<IConfigurationManager>().ReadSection("Multichannel");   // 111 writes it for every node
+                var channel = section.ListSubSections.Single(l => l.Name == "Channels").Elements.Single();
+                Assert.Equal("ThirdPartyOffersProvider", channel.Get("ChannelType").ValueString);
+                var parameters = channel.ListSubSections.Single(l => l.Name == "Parameters").Elements.ToDictionary(p => p.Get("Key").ValueString, p => p.Get("Value").ValueString);
+                Assert.Equal(url, parameters["ServerEndpoint"]);
+                Assert.Equal("42", parameters["StoreId"]);
+
+                // As NP6 calls it: the command XML, its parameters forwarded to 151 and on to the channel's provider.
+                var response = kernel.Send("POST", "services/INp6Integrator/ExecuteZaldeVioCommand", JsonConvert.SerializeObject(new { commandXml =
+                    "<Message><Command>MultichannelGenericValleroRequest</Command><Parameters><Parameter name='Action' value='UndoRedeem' />" +
+                    "<Parameter name='CustomerId' value='7' /><Parameter name='OfferId' value='11' /></Parameters><Payload>{}</Payload></Message>" }));
+                Assert.True(served.Wait(30000), kernel.Log);
+                Assert.Equal("POST /offers/7/11/undoRedeem", served.Result);
+                Assert.Equal("GenericResponse", XElement.Parse(JsonConvert.DeserializeObject<string>(response.Value)).Name.LocalName);
             }
         }
     }

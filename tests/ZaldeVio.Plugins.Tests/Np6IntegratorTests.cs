@@ -1,10 +1,14 @@
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Text;
 using System.Threading;
 using System.Xml.Linq;
+using Newtonsoft.Json;
 using Xunit;
 using ZaldeVio.Contracts.PosContracts.Np6Integrator;
+using ZaldeVio.Framework.Microkernel.Plugins;
+using ZaldeVio.Framework.Np6Messaging;
 
 namespace ZaldeVio.Plugins.Tests
 {
@@ -61,6 +65,58 @@ namespace ZaldeVio.Plugins.Tests
                 var unknown = kernel.Send("POST", "services/INp6Integrator/ExecuteZaldeVioCommand", "{\"commandXml\":\"<Message><Command>Nope</Command></Message>\"}");
                 Assert.Equal("\"\"", unknown.Value);
                 Assert.Contains("Unknown ZaldeVio command: [Nope]", kernel.Log);
+            }
+        }
+
+        [Fact]
+        public void A_command_that_an_extension_registers_runs_through_ExecuteZaldeVioCommand()
+        {
+            // 112 registers the operator statistics commands and adds OperatorStatistics for a WAY service started on load.
+            var kernel = Kernel("OperatorStatistics");
+            File.WriteAllText(Path.Combine(kernel.DataFolder, "pos-db.xml"), "<PosDB><Services><Service type=\"WAY\" name=\"0001\" startonload=\"true\" /></Services></PosDB>");
+            var startFile = Path.Combine(kernel.Folder, "start.np6");
+            File.WriteAllText(startFile, kernel.DataFolder + "|npapp.exe " + Path.Combine(kernel.DataFolder, "pos-db.xml") + " -x -y\n");
+            kernel.Properties["Np6Integrator.UpdtMain"] = "-I NP6 -F " + startFile;
+            // 152 writes NP6's new start file to <Np6BinPath>\..\bat\ (a Windows path): a copy of the stand-in's bin with that folder.
+            var bin = kernel.Properties["Np6BinPath"] = Path.Combine(kernel.Folder, "bin");
+            Directory.CreateDirectory(Path.Combine(bin, @"..\bat\"));
+            foreach (var file in new[] { "UpdtMainCore.dll", "npApp.exe" })
+                File.Copy(Path.Combine(PluginKernel.Checkout, "stubs", "NP6", "bin", file), Path.Combine(bin, file));
+            using (Started(kernel))
+            {
+                for (var i = 0; i < 100 && !kernel.Log.Contains("Plugin ZaldeVio.Plugin.OperatorStatistics.dll started!"); i++) Thread.Sleep(200);
+                string Command(string name, string parameters) => JsonConvert.DeserializeObject<string>(kernel.Send("POST", "services/INp6Integrator/ExecuteZaldeVioCommand",
+                    JsonConvert.SerializeObject(new { commandXml = "<Message><Command>" + name + "</Command><Parameters>" + parameters + "</Parameters></Message>" })).Value);
+                const string op1 = "<Parameter name='BusinessDay' value='20261213' /><Parameter name='OperatorId' value='op1' />";
+
+                var updated = Command("ReductionPromoControllerIncreaseAuthorizedOperations", op1 + "<Parameter name='ReductionIncrease' value='2' /><Parameter name='PromoIncrease' value='1' />");
+                Assert.True(XElement.Parse(updated).Element("Success").Value == "true", updated + kernel.Log);
+                var statistics = XElement.Parse(Command("ReductionPromoControllerGetAuthorizedOperations", op1)).Elements("Parameter");
+                Assert.Equal(new[] { "Reductions=2", "Promos=1" }, statistics.Select(p => p.Attribute("name").Value + "=" + p.Attribute("value").Value));
+            }
+        }
+
+        [Fact]
+        public void Np6MessagingSendReceive_goes_to_the_handler_of_the_named_resource_and_returns_its_reply()
+        {
+            using (var kernel = Np6(""))
+            using (var pos = new Np6MessagingController())
+            {
+                Assert.Contains("Plugin ZaldeVio.Plugin.Np6Integrator.dll started!", kernel.Log);
+                // The POS side, as NP6 holds it: a resource with a handler for the command on the messaging library stand-in.
+                pos.Initialize();
+                pos.AddResource("POS0001");
+                pos.AddMsgHandler((ushort)77, "POS0001", (request, source) =>
+                    new NpMessage((ushort)78, null, Encoding.ASCII.GetBytes(source + ":" + Encoding.ASCII.GetString(request.Payload))));
+
+                // The operation of the plugin the kernel started, as its WCF host calls it: its two byte[] parameters cannot
+                // go through the kernel's web binding on Mono (one body parameter, no byte[] in a query string).
+                var np6Integrator = (INp6Integrator)kernel.Microkernel.CompositionContainer.GetExportedValue<IPluginsManager>()
+                    .PluginInstances.Single(p => p.Descriptor.ShortName == "Np6Integrator").Plugin;
+                var reply = np6Integrator.Np6MessagingSendReceive(77, "POS0001", new byte[0], Encoding.ASCII.GetBytes("ping"));
+
+                Assert.Equal(78, reply.UCommand);
+                Assert.Matches("^NPS[0-9]{4}:ping$", Encoding.ASCII.GetString(reply.Payload));
             }
         }
 

@@ -133,8 +133,9 @@ namespace ZaldeVio.Plugins.Tests
                 Dispose();
                 throw new InvalidOperationException("The microkernel did not start.\n" + log);
             }
-            // The plugins start after the kernel's own start: wait a while for each (one that cannot start is the test's to see).
-            for (var i = 0; i < 100 && _plugins.Any(p => !Log.Contains("Plugin ZaldeVio.Plugin." + p + ".dll started!")); i++)
+            // The plugins start after the kernel's own start: wait a while for each (one that cannot start is the test's to see);
+            // the DLL may hold more than the folder's name (plugins/Cashless30/ZaldeVio.Plugin.US.Cashless30.dll).
+            for (var i = 0; i < 100 && _plugins.Any(p => !Log.Contains("." + p + ".dll started!")); i++)
                 System.Threading.Thread.Sleep(200);
             return this;
         }

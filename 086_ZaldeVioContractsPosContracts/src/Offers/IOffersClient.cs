@@ -99,7 +99,7 @@ namespace ZaldeVio.Contracts.PosContracts.Offers
         /// The <see cref="PromotionResponse"/>.
         /// </returns>
         [OperationContract]
-        [WebInvoke]
+        [WebInvoke(UriTemplate = "RunOffer")]
         PromotionResponse RunOffer(RunOfferRequest runOfferRequest);
 
         /// <summary>
@@ -109,7 +109,7 @@ namespace ZaldeVio.Contracts.PosContracts.Offers
         /// The <see cref="PromotionResponse"/>.
         /// </returns>
         [OperationContract]
-        [WebInvoke]
+        [WebInvoke(UriTemplate = "RunActiveOffer")]
         PromotionResponse RunActiveOffer(RunOfferRequest runOfferRequest);
 
         /// <summary>
@@ -126,7 +126,7 @@ namespace ZaldeVio.Contracts.PosContracts.Offers
         /// </param>
         /// <deprecated>Deprecated due support to valleRo Offers Silver Solution</deprecated>
         [OperationContract]
-        [WebInvoke]
+        [WebInvoke(UriTemplate = "RedeemCustomerSelectedOffer?customerId={customerId}&overriden={overriden}")]
         [Obsolete("Deprecated due support to valleRo Offers Silver Solution")]
         void RedeemCustomerSelectedOffer(int customerId, bool overriden = false);
 
@@ -146,7 +146,7 @@ namespace ZaldeVio.Contracts.PosContracts.Offers
         /// if the offer is to be marked as redeemed against the customer account
         /// </param>
         [OperationContract]
-        [WebInvoke]
+        [WebInvoke(UriTemplate = "RedeemOffer?customerId={customerId}&offerId={offerId}&overriden={overriden}")]
         void RedeemOffer(int customerId, long offerId, bool overriden = false);
 
         /// <summary>
@@ -164,7 +164,7 @@ namespace ZaldeVio.Contracts.PosContracts.Offers
         /// The promotion Xml.
         /// </param>
         [OperationContract]
-        [WebInvoke]
+        [WebInvoke(UriTemplate = "RegisterOffer?customerId={customerId}&offerId={offerId}")]
         void RegisterOffer(int customerId, long offerId, string promotionXml);
 
         /// <summary>
@@ -187,7 +187,7 @@ namespace ZaldeVio.Contracts.PosContracts.Offers
         /// The OfferSummaryItem.
         /// </returns>
         [OperationContract]
-        [WebInvoke]
+        [WebInvoke(UriTemplate = "ValidateOffer")]
         OfferSummaryItem ValidateOffer(RunOfferRequest runOfferRequest);
 
         /// <summary>
@@ -203,7 +203,7 @@ namespace ZaldeVio.Contracts.PosContracts.Offers
         /// The <see cref="IEnumerable{PromotionStep}"/>.
         /// </returns>
         [OperationContract]
-        [WebInvoke]
+        [WebInvoke(UriTemplate = "GetOfferSteps?offerId={offerId}&customerId={customerId}")]
         IEnumerable<PromotionStep> GetOfferSteps(Int64 offerId, int customerId);
     }
 }

@@ -1,7 +1,6 @@
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Cash;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Config;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.HourlySales;
-using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Operator;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.OpenOrders;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.PosList;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.ProductMix;

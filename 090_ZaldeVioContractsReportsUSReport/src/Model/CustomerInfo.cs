@@ -1,5 +1,4 @@
 using System.Linq;
-using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Operations;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.View;
 using ZaldeVio.Framework;
 

@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Xml.XPath;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping;
-using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Operations;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.View;
 using ZaldeVio.Framework;
 

@@ -1,5 +1,4 @@
-using PosMountOrders;
-
+using static ZaldeVio.Contracts.Reports.USReports.Operations.Model.PosMountOrders;
 namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model
 {
     /// <summary>

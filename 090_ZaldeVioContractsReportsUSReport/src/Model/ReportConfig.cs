@@ -68,7 +68,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model
             // DateTime.MinValue.
             var businessDate = posMapper.Reduce<DateTime> (elements => {
                 return elements.Select (
-                                    selector: c => StringExtensions.ParseExactDateTime (
+                                    selector: c => Extensions.StringExtensions.ParseExactDateTime (
                                         c.GetAttribute ("businessDate", "00010101"),
                                         "yyyyMMdd"
                                     )

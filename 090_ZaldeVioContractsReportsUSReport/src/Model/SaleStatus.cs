@@ -2,6 +2,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model
 {
     public enum SaleStatus
     {
+        SALE_STATUS_UNKNOWN = 0,
         /// <summary>
         /// 0x0800 is 2048.
         /// </summary>

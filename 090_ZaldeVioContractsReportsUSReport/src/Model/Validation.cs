@@ -7,7 +7,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model
    /// </summary>
    public static class Validation
    {
-      public static void ThrowsIfIsNotValid(IValidation validation)
+      public static void ThrowsIfIsNotValid(this IValidation validation)
       {
          if (!validation.IsValid)
          {

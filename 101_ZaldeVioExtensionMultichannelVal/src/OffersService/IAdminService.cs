@@ -4,6 +4,7 @@ using System.ServiceModel;
 using System.ServiceModel.Web;
 using ZaldeVio.Extension.Multichannel.Vallero.OffersService.Data;
 using ZaldeVio.Extension.Multichannel.Vallero.OffersService.Exceptions;
+using OffersServer.ServiceModel.Exceptions;
 
 namespace ZaldeVio.Extension.Multichannel.Vallero.OffersService
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ZaldeVio.Contracts.TalvoNo.Config;
 using ZaldeVio.Extension.Np6Integrator.Routing.Model;
+using PlatenConfig = ZaldeVio.Extension.Np6Integrator.Routing.Model.PlatenConfig;
 
 namespace ZaldeVio.Extension.Np6Integrator.Routing.Helpers
 {

@@ -1,3 +1,4 @@
+using Newtonsoft.Json.Linq;
 using System;
 using System.ComponentModel.Composition;
 using System.Threading.Tasks;
@@ -52,7 +53,9 @@ namespace ZaldeVio.Extension.SmartRouting.DumpUi.Controllers
                 {
                     DumpFile dumpFile = new DumpFile(fullName);
                     dumpFile.FillContent();
-                    return this.CreateResponse(HttpStatusCode.OK, dumpFile);
+                    // As a JToken: Mono's Web API 1 writes with its own Json.NET, which cannot write the
+                    // events' JObject input and output (the response went out empty).
+                    return this.CreateResponse(HttpStatusCode.OK, JToken.FromObject(dumpFile));
                 }
                 catch (Exception exc)
                 {

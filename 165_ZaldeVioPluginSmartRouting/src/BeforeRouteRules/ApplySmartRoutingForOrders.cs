@@ -8,7 +8,6 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
     using ZaldeVio.Plugin.SmartRouting.Extensions;
     using ZaldeVio.Plugin.SmartRouting.Helpers;
     using ZaldeVio.Plugin.SmartRouting.Model;
-    using ZaldeVio.Plugin.SmartRouting.Utils;
 
     [Export(typeof(IBeforeRouteRule))]
     public class ApplySmartRoutingForOrders : BeforeRouteRuleBase

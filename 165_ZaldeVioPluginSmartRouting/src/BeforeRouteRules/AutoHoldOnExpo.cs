@@ -10,7 +10,6 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
     using ZaldeVio.Plugin.SmartRouting.Helpers;
     using ZaldeVio.Plugin.SmartRouting.Model;
     using ZaldeVio.Plugin.SmartRouting.Scheduling;
-    using ZaldeVio.Plugin.SmartRouting.Utils;
 
     /// <summary>
     /// Holds LANRAREL orders on expo until production has started and the highest cook time has passed,
@@ -71,7 +70,7 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
         {
             var order = this.ModelRepository.GetOrder(request.Order.OrderKey);
 
-            bool serveOnNonDeliverEarlyItems = ((request.Order.SaleStatus == ProductionOrderStatus.COMPLETE) || (request.Order.SaleStatus == ProductionOrderStatus.TOP_COMPLETE));
+            bool serveOnNonDeliverEarlyItems = ((request.Order.ProductionStatus == ProductionOrderStatus.COMPLETE) || (request.Order.ProductionStatus == ProductionOrderStatus.TOP_COMPLETE));
 
             // The first visit to a destination holds the order on expo and marks it held, so later
             // visits evaluate release instead.
@@ -90,7 +89,7 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
             // c) Order not yet released by LANRAREL is sent to lanrarel port (500)
 
             var justWaitingForLanrarel = ((request.Order.ProductionStatus == ProductionOrderStatus.EXPO) && serveOnNonDeliverEarlyItems);
-            // An order already on expo whose sale status is COMPLETE or TOP_COMPLETE is sent to
+            // An order already on expo whose production status is COMPLETE or TOP_COMPLETE is sent to
             // the queue port without any timing check.
             if (justWaitingForLanrarel)
             {

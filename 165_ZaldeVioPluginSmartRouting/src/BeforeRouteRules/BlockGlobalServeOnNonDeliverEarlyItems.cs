@@ -12,7 +12,6 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
     using ZaldeVio.Plugin.SmartRouting.Extensions;
     using ZaldeVio.Plugin.SmartRouting.Helpers;
     using ZaldeVio.Plugin.SmartRouting.Model;
-    using ZaldeVio.Plugin.SmartRouting.Utils;
 
     /// <summary>
     /// During a global serve of deliver-early items on a LANRAREL order, this rule cancels the route
@@ -65,7 +64,7 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
                     order,
                     globalServeOriginator);
 
-            var serveOnNonDeliverEarlyItems = ((request.Order.SaleStatus == ProductionOrderStatus.COMPLETE) || (request.Order.SaleStatus == ProductionOrderStatus.TOP_COMPLETE));
+            var serveOnNonDeliverEarlyItems = ((request.Order.ProductionStatus == ProductionOrderStatus.COMPLETE) || (request.Order.ProductionStatus == ProductionOrderStatus.TOP_COMPLETE));
 
             var runHook = isGlobalServeOnDeliverEarly && !serveOnNonDeliverEarlyItems && order.IsLanrarel;
             return runHook;

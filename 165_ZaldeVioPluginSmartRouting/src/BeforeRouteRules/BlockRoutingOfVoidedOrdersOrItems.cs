@@ -10,7 +10,6 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
     using ZaldeVio.Framework;
     using ZaldeVio.Framework.Configuration;
     using ZaldeVio.Framework.Logging;
-    using ZaldeVio.Framework.PreciseTime;
     using ZaldeVio.Plugin.SmartRouting.Dump;
     using ZaldeVio.Plugin.SmartRouting.Extensions;
     using ZaldeVio.Plugin.SmartRouting.Helpers;

@@ -8,7 +8,6 @@ using ZaldeVio.Contracts.PosContracts.OrdersDb.Objects;
 using ZaldeVio.Framework;
 using ZaldeVio.Framework.InternalServices.PubSub;
 using ZaldeVio.Framework.Logging;
-using ZaldeVio.Framework.PreciseTime;
 using ZaldeVio.Plugin.SmartRouting.Dump;
 using ZaldeVio.Plugin.SmartRouting.Extensions;
 using ZaldeVio.Plugin.SmartRouting.Helpers;

@@ -4,6 +4,7 @@ using System.Linq;
 using ZaldeVio.Contracts.TalvoNo;
 using ZaldeVio.Contracts.TalvoNo.BeforeRoute;
 using ZaldeVio.Contracts.PosContracts;
+using OrdersDb = ZaldeVio.Contracts.PosContracts.OrdersDb;
 using ZaldeVio.Plugin.SmartRouting.Dump;
 using ZaldeVio.Plugin.SmartRouting.Extensions;
 using ZaldeVio.Plugin.SmartRouting.Helpers;
@@ -137,7 +138,7 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
                     Dumper.StartEvent(request.Order.OrderKey, 0, "ScheduleRefresh", new {
                         Order = orderModel, ReleaseTime = minReleaseTime
                     });
-                    OrderScheduler.ScheduleRefresh(orderModel, minReleaseTime, isBtTime: false);
+                    OrderScheduler.ScheduleRefresh(orderModel, minReleaseTime, scheduleBeforeStart: false);
                 }
             }
 

@@ -1,6 +1,7 @@
 using ZaldeVio.Contracts.TalvoNo;
 using ZaldeVio.Contracts.TalvoNo.BeforeRoute;
 using ZaldeVio.Contracts.PosContracts;
+using OrdersDb = ZaldeVio.Contracts.PosContracts.OrdersDb;
 using ZaldeVio.Plugin.SmartRouting.Extensions;
 using ZaldeVio.Plugin.SmartRouting.Helpers;
 using System.ComponentModel.Composition;

@@ -196,7 +196,7 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
                     // The model flag set here is what ShouldRun later checks, so production
                     // requests to other screens skip this rule once the order is served.
                     order.ServedInProduction = true;
-                    OrderScheduler.ScheduleRefresh(order, 0, shouldReseat: false);
+                    OrderScheduler.ScheduleRefresh(order, 0, scheduleBeforeStart: false);
                 }
 
                 return true;
@@ -220,7 +220,7 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
                         Dumper.StartEvent(request.Order.OrderKey, 0, "ScheduleRefresh", new { order, refreshIn = reseatTime });
                         // One refresh is scheduled per item that is still waiting, each with its
                         // own delay.
-                        OrderScheduler.ScheduleRefresh(order, reseatTime, shouldReseat: false);
+                        OrderScheduler.ScheduleRefresh(order, reseatTime, scheduleBeforeStart: false);
                         Dumper.EndEvent(request.Order.OrderKey, 0, null, "Order {0} will be refreshed in {1} seconds".Fmt(request.Order.OrderKey, reseatTime));
                     }
                 });

@@ -4,6 +4,7 @@ using System.Linq;
 using ZaldeVio.Contracts.TalvoNo;
 using ZaldeVio.Contracts.TalvoNo.BeforeRoute;
 using ZaldeVio.Contracts.PosContracts;
+using OrdersDb = ZaldeVio.Contracts.PosContracts.OrdersDb;
 using ZaldeVio.Framework;
 using ZaldeVio.Plugin.SmartRouting.Extensions;
 using ZaldeVio.Plugin.SmartRouting.Helpers;

@@ -310,7 +310,7 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
             // scheduled for that release time and routing of the main order is aborted.
             if (firstGroup.LanrarelDressReleaseTime > currentOrderTime)
             {
-                OrderScheduler.ScheduleRefresh(order, firstGroup.LanrarelDressReleaseTime, Config.TriggerDressMonitorRouting.Value == "FIRST_PROTEIN_STARTED" ? ScheduleTrigger.FirstProteinStarted : ScheduleTrigger.ProductionStart);
+                OrderScheduler.ScheduleRefresh(order, firstGroup.LanrarelDressReleaseTime, Config.TriggerDressMonitorRouting.Value == "FIRST_PROTEIN_STARTED" ? ScheduleTrigger.FirstHighestCookingTimeProteinStarted : ScheduleTrigger.ProductionHasStarted);
                 response.Abort = true;
                 return;
             }

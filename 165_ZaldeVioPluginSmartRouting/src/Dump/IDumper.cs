@@ -7,7 +7,7 @@ namespace ZaldeVio.Plugin.SmartRouting.Dump
         /// <summary>
         /// StartEvent and EndEvent bracket one event for the same order key and sub-order id.
         /// </summary>
-        void StartEvent(string orderKey, int subOrderId, string eventType, object input);
-        void EndEvent(string orderKey, int subOrderId, object output, string log);
+        void StartEvent(string orderKey, int subOrderId, string eventType, object input = null);
+        void EndEvent(string orderKey, int subOrderId, object output = null, string log = null);
     }
 }

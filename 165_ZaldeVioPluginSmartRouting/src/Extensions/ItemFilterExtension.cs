@@ -51,10 +51,19 @@ namespace ZaldeVio.Plugin.SmartRouting.Extensions
 		/// <summary>
 		/// Sets only the remove flag, keeping any earlier quantity or exclusions.
 		/// </summary>
-		public static IList<ItemFilter> Add(this IList<ItemFilter> self, int index, bool remove)
+		public static IList<ItemFilter> Add(this IList<ItemFilter> self, int index, bool shouldFilter)
 		{
-			self.Add(index, null, remove, null, null);
+			self.Add(index, null, shouldFilter, null, null);
 			return self;
+		}
+
+		/// <summary>
+		/// Sets only the remove flag, as above. The contract's ItemFilter (and NP6's legacy XML) has no
+		/// cook-filter field, so bypassCookFilter is not carried to NP6.
+		/// </summary>
+		public static IList<ItemFilter> Add(this IList<ItemFilter> self, int index, bool filter, bool bypassCookFilter)
+		{
+			return self.Add(index, filter);
 		}
 
 		public static IEnumerable<int> GetIndexes(this IList<ItemFilter> self)

@@ -5,7 +5,6 @@ using ZaldeVio.Contracts.TalvoNo.DraviDex;
 using ZaldeVio.Framework;
 using ZaldeVio.Framework.Logging;
 using ZaldeVio.Plugin.SmartRouting.Extensions;
-using ZaldeVio.Plugin.SmartRouting.Mapping.SubBrands;
 using ZaldeVio.Plugin.SmartRouting.Model;
 using ZaldeVio.Plugin.SmartRouting.Model.Order;
 

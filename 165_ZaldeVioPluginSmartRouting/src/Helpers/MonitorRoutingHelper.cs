@@ -11,7 +11,6 @@ using System.Linq;
 using ZaldeVio.Contracts.TalvoNo.Config;
 using ZaldeVio.Contracts.TalvoNo.DraviDex;
 using ZaldeVio.Contracts.TalvoNo.Messages;
-using ZaldeVio.Contracts.PosContracts.Order;
 using ZaldeVio.Framework;
 using ZaldeVio.Framework.Configuration;
 using ZaldeVio.Framework.Exceptions;

@@ -4,7 +4,7 @@ namespace ZaldeVio.Plugin.SmartRouting.Helpers
 
     public static class StringHelper
     {
-        public static bool CompareIgnoreCase(string a, string b)
+        public static bool CompareIgnoreCase(this string a, string b)
         {
             // Two nulls count as equal, but a single null never equals anything, including an
             // empty string.

@@ -13,7 +13,6 @@ namespace ZaldeVio.Plugin.SmartRouting.LanrarelHandlers
     using ZaldeVio.Plugin.SmartRouting.Model;
     using ZaldeVio.Plugin.SmartRouting.Model.Order;
     using ZaldeVio.Plugin.SmartRouting.Scheduling;
-    using ZaldeVio.Plugin.SmartRouting.Utils;
 
     /// <summary>
     /// Handles a DraviDex start command: marks each listed protein as started and, once every
@@ -120,7 +119,7 @@ namespace ZaldeVio.Plugin.SmartRouting.LanrarelHandlers
 
                                 // finalize to allow all proteins time to start, and there we can decide
                                 // whether we can release the order
-                                this.OrderScheduler.ScheduleRefresh(order, 0, ScheduleTrigger.OrderStarted);
+                                this.OrderScheduler.ScheduleRefresh(order, 0, ScheduleTrigger.FirstHighestCookingTimeProteinStarted);
                             }
                         }
                     }

@@ -202,7 +202,7 @@ namespace ZaldeVio.Plugin.SmartRouting.Model
             if (total > 0)
             {
                 var orderKeys = string.Join(",", purged.Select(order => order.OrderKey));
-                Logger.Write(LoggingCategory.Debug, "Automatically purging {0} orders from the database: {1}", total, orderKeys);
+                Logger.WriteDebug("Automatically purging {0} orders from the database: {1}".Fmt(total, orderKeys));
             }
 
             if (this.Persistence != null)

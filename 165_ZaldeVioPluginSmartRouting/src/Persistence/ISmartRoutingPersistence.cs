@@ -3,7 +3,6 @@ using System.ComponentModel.Composition;
 using ZaldeVio.Contracts.TalvoNo.Config;
 using ZaldeVio.Contracts.TalvoNo.DraviDex;
 using ZaldeVio.Framework.Logging;
-using ZaldeVio.Framework.Utilities;
 
 namespace ZaldeVio.Plugin.SmartRouting.Persistence
 {

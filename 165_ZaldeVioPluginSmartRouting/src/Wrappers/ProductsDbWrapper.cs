@@ -99,21 +99,21 @@ namespace ZaldeVio.Plugin.SmartRouting.Wrappers
           if (products.Count == 0)
             throw new Exception("No products were found on ProductDb.");
 
-          Logger.WriteInfo("Reloaded products successfuly.");
+          Logger.Write(Logs.ProductsSuccessfullyLoaded);
           return products;
         }
         catch (Exception ex)
         {
           if (retries >= maxRetries)
           {
-            Logger.WriteError(
-              "Could not refresh products after trying for {0} times. Considering empty as result. Error: {1}, InnerException: {2}",
+            Logger.Write(
+              Logs.ProductsDbExceptionFatal,
               maxRetries, ex.Message, ex.InnerException);
             return new Dictionary<int, Product>();
           }
 
-          Logger.WriteWarning(
-            "Could not refresh products. Trying again [{0}/{1}]. Error: {2}, InnerException: {3}",
+          Logger.Write(
+            Logs.ProductsDbExceptionWarning,
             retries,
             maxRetries,
             ex.Message,

@@ -42,7 +42,7 @@ namespace ZaldeVio.Plugin.TableLocatorRouting.BeforeRouteRules
 
         public override bool ShouldRun(BeforeRouteHookRequest request)
         {
-            if((request.Order.TrackSaleStatus & TrackSaleStatus.AllOrders) == 0)
+            if((request.Order.TrackSaleStatus & SaleStatus.AllStatusMask) == 0)
                 return false;
 
             // IsEnabled.Value is read without a null check, so the setting has to be present

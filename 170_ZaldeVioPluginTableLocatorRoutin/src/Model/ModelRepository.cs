@@ -205,7 +205,7 @@ namespace ZaldeVio.Plugin.TableLocatorRouting.Model
             if(count > 0)
             {
                 string orderKeys = string.Join(",", deleted.Select(order => order.OrderKey));
-                Logger.Info("Deleted {0} old orders from table locator routing. Orders: {1}", count, orderKeys);
+                Logger.Info(Logs.OrdersPurged, count, orderKeys);
             }
 
             if(Persistence != null)

@@ -63,6 +63,21 @@ namespace OffersServer.ServiceModel.Exceptions
 		[EnumMember]
 		ModelValidation = 17,
 
+		[EnumMember]
+		OfferAlreadyRedeemed = 18,
+
+		[EnumMember]
+		InvalidLoyaltyCard = 19,
+
+		[EnumMember]
+		InactiveLoyaltyCard = 20,
+
+		[EnumMember]
+		InvalidReward = 21,
+
+		[EnumMember]
+		OfferNotRedeemed = 23,
+
 		/// <summary>
 		/// Kept apart at 99 so new specific codes can take 18 to 98 without moving it.
 		/// </summary>

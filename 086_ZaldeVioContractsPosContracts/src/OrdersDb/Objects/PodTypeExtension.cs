@@ -89,7 +89,7 @@ namespace ZaldeVio.Contracts.PosContracts.OrdersDb.Objects
             return ShortNames[self];
         }
 
-        public static PodType FromName(string name)
+        public static PodType FromName(this string name)
         {
             // Throws KeyNotFoundException for an unknown name and ArgumentNullException for null.
             return NamesToPod[name];

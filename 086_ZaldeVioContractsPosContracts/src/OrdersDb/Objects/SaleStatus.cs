@@ -76,12 +76,14 @@ namespace ZaldeVio.Contracts.PosContracts.OrdersDb.Objects
         Served = 0x0400,  // value named by callers built against another version
         Canceled = Voided,  // name used by callers built against another version
         Void = Voided,  // name used by callers built against another version
+        VoidedAsCreated = Voided,  // name used by callers built against another version
         /// <summary>
         /// Sale voided.
         /// </summary>
         [EnumMember]
         Voided = 0x00_0800,
 
+        VoidedAsSold = LastSaleVoided,  // name used by callers built against another version
         /// <summary>
         /// Last sale voided. 
         /// </summary>

@@ -1,4 +1,3 @@
-using ZaldeVio.Contracts.Commons.Security;
 
 namespace ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Cash
 {

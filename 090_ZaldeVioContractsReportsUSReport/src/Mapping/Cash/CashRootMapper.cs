@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Xml.Linq;
-using ZaldeVio.Contracts.Commons.Security;
 
 
 namespace ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Cash

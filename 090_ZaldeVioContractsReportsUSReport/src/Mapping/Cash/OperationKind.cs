@@ -13,6 +13,18 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Cash
         MANAGER,
         REFUND,
         CASHLESS_REFUND,
-        SALE
+        SALE,
+        WasteAndPrintingWaste,
+        // Kinds the product mix reports (126) select.
+        CashIn,
+        CashOut,
+        Discount,
+        Correction,
+        TransactionCorrection,
+        OtherAmounts,
+        BreakFree_Pay,
+        RedeemSlips_Pay,
+        VOID,
+        COUPON
     }
 }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Xml.Linq;
 
-using ZaldeVio.Contracts.Commons.Security;
 
 
 namespace ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Config

@@ -6,7 +6,6 @@ using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Cash;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.ProductMix;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Extensions;
 using ZaldeVio.Framework;
-using ZaldeVio.Contracts.Reports.USReports.Operations.Settings.LoadConfig.Model;
 
 namespace ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Filters
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Xml.Linq;
 
-using ZaldeVio.Contracts.Reports.USReports.Constants;
 
 namespace ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Sos {
   public class StoreTotalsMapper : ElementMapper, IStoreTotalsMap {

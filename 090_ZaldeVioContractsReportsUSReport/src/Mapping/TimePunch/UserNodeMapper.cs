@@ -1,6 +1,5 @@
 using System.Xml.Linq;
 
-using ZaldeVio.Contracts.Reports.USReports.Constants;
 
 namespace ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.TimePunch {
   /// <summary>

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml.Linq;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Extensions;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping;
-using ZaldeVio.Contracts.Reports.USReports.Operations.Resources;
 using ZaldeVio.Framework;
 
 namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.ActiveProducts

@@ -1,6 +1,5 @@
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Cash;
-using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Config.Filters;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Reduce;
 using ZaldeVio.Framework;
 

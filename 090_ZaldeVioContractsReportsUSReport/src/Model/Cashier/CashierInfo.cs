@@ -1,7 +1,6 @@
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Cash;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Cash.Filters;
-using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Config.Filters;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Reduce;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Model.Reduce;
 

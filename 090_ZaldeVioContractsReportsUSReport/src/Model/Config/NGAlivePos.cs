@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Config;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Model.Config.Reduce;
 

@@ -32,7 +32,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.ProductMix {
         /// DateTime.MinValue, which yields 00:00 to 01:00.
         /// </summary>
         protected override TimePeriod Reduce(IEnumerable<XElement> elements) =>
-            new TimePeriod(elements.Select(c => StringExtensions.ParseExactDateTime(c.GetAttribute("requestTime"), "HH:mm", "HH:mm:ss")).FirstOrDefault());
+            new TimePeriod(elements.Select(c => Operations.Extensions.StringExtensions.ParseExactDateTime(c.GetAttribute("requestTime"), "HH:mm", "HH:mm:ss")).FirstOrDefault());
             
     }
 }

@@ -8,6 +8,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Receipt
         Off,
         Plain,
         UserAction,
-        SmartGrill
+        SmartGrill,
+        NoReason
     }
 }

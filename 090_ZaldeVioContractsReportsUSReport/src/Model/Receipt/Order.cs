@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Xml.Linq;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Configurations;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Extensions;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ZaldeVio.Contracts.PosContracts.OrdersDb.Objects;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Model.Receipt.OrderItemSpecialization;
-using ZaldeVio.Framework.Extensions.EnumerableExtension;
 using ProductAction = ZaldeVio.Contracts.PosContracts.OrdersDb.Objects.ProductAction;
 
 namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Receipt

@@ -58,7 +58,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Receipt
                 }
 
                 // A grill add-on with default 0 and max 1 prints no quantity word.
-                if (isGrill && defaultQuantity == 0 && maxQuantity == 1 && productType == (int)ProductTypeEnum.ADD_ON)
+                if (isGrill && defaultQuantity == 0 && maxQuantity == 1 && productType == (int)PosContracts.OrdersDb.Objects.ProductType.OptionalComponent)
                 {
                     return OrderItemTypes.EmptyDescriptionGrill;
                 }
@@ -84,7 +84,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Receipt
                 return OrderItemTypes.NoGrill;
             }
 
-            if (isGrill && defaultQuantity == 0 && maxQuantity == 1 && productType == (int)ProductTypeEnum.ADD_ON)
+            if (isGrill && defaultQuantity == 0 && maxQuantity == 1 && productType == (int)PosContracts.OrdersDb.Objects.ProductType.OptionalComponent)
             {
                 return OrderItemTypes.EmptyDescriptionGrill;
             }

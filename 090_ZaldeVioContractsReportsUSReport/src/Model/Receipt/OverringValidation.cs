@@ -1,12 +1,8 @@
 using ZaldeVio.Contracts.Reports.USReports.Operations.Configurations;
-using ZaldeVio.Contracts.Reports.USReports.Operations.Configurations.Extensions;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Extensions;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.View;
 using ZaldeVio.Framework;
-using ZaldeVio.Framework.Logger;
-using ZaldeVio.Framework.Model;
-using ZaldeVio.Framework.Reports.Contracts.Logger;
 using System.Linq;
 
 namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Receipt

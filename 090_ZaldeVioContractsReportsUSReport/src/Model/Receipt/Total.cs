@@ -1,4 +1,3 @@
-using ZaldeVio.Contracts.Reports.USReports.Operations.Model.Printer;
 
 namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Receipt
 {

@@ -36,7 +36,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Sales
 
 					// When DT gives only the default item, WT is used instead. A real all-zero DT
 					// result also falls back to WT.
-					if (driveThruSales.Equals(default(Model.Sales.Reduce.DriveThruAverageTicketReduce.Item)))
+					if (driveThruSales.Equals(default(Model.Item)))
 					{
 						driveThruSales = mapper
 							.Pod()

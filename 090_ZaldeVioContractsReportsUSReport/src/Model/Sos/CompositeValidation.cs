@@ -23,7 +23,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Sos
         {
             Validations = validations;
 
-            (bool IsValid, string Message) result = Validations.Aggregate((true, string.Empty), 
+            (bool IsValid, string Message) result = Validations.Aggregate((IsValid: true, Message: string.Empty), 
                 (aggregated, current) =>
                 {
                     // The first message is taken as it comes. Any later message that differs

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
-using Microsoft.Practices.Unity.Configuration.ConfigurationHelpers;
 using ZaldeVio.Contracts.PosContracts.Np6Integrator;
 using ZaldeVio.Extension.Np6Integrator.Routing.Extensions;
 using ZaldeVio.Extension.Np6Integrator.Routing.Helpers;

@@ -3,14 +3,8 @@ using ZaldeVio.Contracts.Reports.USReports.Operations.Model;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Cash;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Model.ActiveProducts;
-using ZaldeVio.Contracts.Reports.USReports.Operations.Model.ActiveProducts.Cash;
-using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.ActiveProducts.Cash;
 using ZaldeVio.Framework.Configuration;
-using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.ActiveProducts.ProductMenu;
-using ZaldeVio.Contracts.Reports.USReports.Operations.Model.ActiveProducts.ProductMenu;
 using ZaldeVio.Framework.Extensions;
-using ZaldeVio.Contracts.Reports.USReports.Operations.Model.ActiveProducts.ProductMenu.Product;
-using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.ActiveProducts.ProductMenu.Product;
 
 namespace ZaldeVio.Extension.Reports.USProductsReports.ViewModel.ActiveProducts
 {    

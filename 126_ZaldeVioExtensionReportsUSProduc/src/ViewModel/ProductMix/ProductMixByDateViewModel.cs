@@ -61,7 +61,7 @@ namespace ZaldeVio.Extension.Reports.USProductsReports.ViewModel.ProductMix
             // Only discount and void operation kinds whose cash net amount equals zero are counted
             // here, so they can be passed to NumberOfTCs alongside the sale totals.
             var discountMap = operationKinds
-                .WhereIdIn(OperationKinds.DISCOUNT, OperationKinds.VOID)
+                .WhereIdIn(OperationKind.DISCOUNT, OperationKind.VOID)
                 .CashTotals()
                 .Cash()
                 .WhereNetAmountEqualsZero();
@@ -145,7 +145,7 @@ namespace ZaldeVio.Extension.Reports.USProductsReports.ViewModel.ProductMix
             // Only coupon-kind operations feed this map, and both couponAmount and crewAmount are
             // derived from that same map.
             var operationKindMap = operationKinds
-                .WhereIdIn(OperationKinds.COUPON)
+                .WhereIdIn(OperationKind.COUPON)
                 .CashTotals()
                 .Cash();
 

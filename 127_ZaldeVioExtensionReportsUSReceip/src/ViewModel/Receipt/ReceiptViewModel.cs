@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using ZaldeVio.Contracts.PosContracts.Extension.Configuration;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Config;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.View;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ZaldeVio.Contracts.TalvoNo.Config;
 using ZaldeVio.Framework.Configuration;
-using ZaldeVio.Plugin.SmartRouting.Algorithm.Protocol;
 using ZaldeVio.Plugin.SmartRouting.Extensions;
 using ZaldeVio.Plugin.SmartRouting.Model;
 using ZaldeVio.Plugin.SmartRouting.Model.Order;

@@ -106,7 +106,7 @@ namespace ZaldeVio.Plugin.SmartRouting.Helpers.AvailibilityHelper
 
         public override List<Protein> PlacedSegmentedProteins(string segmentType)
         {
-            List<string> monitorProteinKeys = Monitor.FullSubOrderKeys;
+            var monitorProteinKeys = Monitor.FullSubOrderKeys;
             // Only unserved proteins on this platen in the requested segment count, so a served
             // protein frees its cell.
             return (monitorProteinKeys.Select(a => ModelRepository.GetProtein(a)).Where(a => a.PlatenKey == Platen.PlatenKey && !a.Served && StringHelper.CompareIgnoreCase(segmentType, a.Segment))).ToList();

@@ -5,8 +5,6 @@ using System.Runtime.Serialization;
 using ZaldeVio.Framework;
 using ZaldeVio.Framework.Persistence;
 using ZaldeVio.Plugin.SmartRouting.Extensions;
-using ZaldeVio.Plugin.SmartRouting.Mapping.SubBrands;
-using ZaldeVio.Plugin.SmartRouting.Mapping.TableStatus;
 
 namespace ZaldeVio.Plugin.SmartRouting.Model.Order
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 
-using ZaldeVio.Contracts.Commons.Security;
 using ZaldeVio.Framework;
 
 

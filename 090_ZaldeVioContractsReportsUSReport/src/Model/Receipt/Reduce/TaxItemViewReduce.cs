@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Configurations;
-using ZaldeVio.Contracts.Reports.USReports.Operations.Helpers;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping;
 using ZaldeVio.Framework;
 using ZaldeVio.Framework.Extensions;

@@ -4,14 +4,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Microsoft.Practices.EnterpriseLibrary.Common.Utility;
-using Microsoft.Practices.Unity.Configuration.ConfigurationHelpers;
 using ZaldeVio.Contracts.TalvoNo.Config;
-using ZaldeVio.Extension.IxveRio.Routing.Extensions;
-using ZaldeVio.Extension.IxveRio.Routing.Model;
+using ZaldeVio.Extension.Np6Integrator.Routing.Extensions;
+using ZaldeVio.Extension.Np6Integrator.Routing.Model;
 using ZaldeVio.Framework;
 using ZaldeVio.Framework.Logging;
+using PlatenConfig = ZaldeVio.Extension.Np6Integrator.Routing.Model.PlatenConfig;
 
-namespace ZaldeVio.Extension.IxveRio.Routing.Helpers
+namespace ZaldeVio.Extension.Np6Integrator.Routing.Helpers
 {
     public static class ClamshellConfigReader
     {

@@ -1,0 +1,6 @@
+namespace ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Cash
+{
+	public interface ITaxSource : IMapper
+	{
+	}
+}

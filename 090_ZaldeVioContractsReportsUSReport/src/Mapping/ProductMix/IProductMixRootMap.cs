@@ -1,0 +1,6 @@
+namespace ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.ProductMix
+{
+	public interface IProductMixRootMap : IFamilyGroupSource, IProductInfoSource, IProductMixPosSource
+	{
+	}
+}

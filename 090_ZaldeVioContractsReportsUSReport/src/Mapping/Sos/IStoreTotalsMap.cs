@@ -1,0 +1,6 @@
+namespace ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Sos
+{
+	public interface IStoreTotalsMap : IServiceTimeSource
+	{
+	}
+}

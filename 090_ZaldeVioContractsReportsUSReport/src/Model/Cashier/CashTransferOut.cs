@@ -1,0 +1,30 @@
+using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping;
+using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Cash;
+using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Cash.Filters;
+using ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Reduce;
+
+namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier
+{
+	public class CashTransferOut
+	{
+		/// <summary>
+		/// Counts cash transfers out of the plain transfer type and their total amount.
+		/// </summary>
+		public CashTransferOut(ICashDetailsSource mapper)
+		{
+			var reduce =
+				mapper
+					.CashDetails()
+					.TransfersOut()
+					.WhereTypeEquals(TransferType.TRANSFER)
+					.Reduce<CountAmountReduce>();
+
+			Quantity = reduce.Value.Quantity;
+			Amount = reduce.Value.Amount;
+		}
+
+		public int Quantity { get; private set; }
+
+		public decimal Amount { get; private set; }
+	}
+}

@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Xunit;
+using ZaldeVio.Contracts.PosContracts.OrdersDb.Objects;
+using ZaldeVio.Contracts.PosContracts.ProductsDb;
+using ZaldeVio.Contracts.TalvoNo;
+using ZaldeVio.Contracts.TalvoNo.BeforeRoute;
+using ZaldeVio.Contracts.TalvoNo.Notification;
+using ZaldeVio.Framework.Configuration;
+using ZaldeVio.Framework.Exceptions;
+using ZaldeVio.Framework.Microkernel.Plugins;
+
+namespace ZaldeVio.Plugins.Tests
+{
+    // 117's Routing extension hands NP6's TalvoNoHook_BeforeRoute to ISmartRouting.BeforeRoute; products come from ProductsDb.
+    public class SmartRoutingTests
+    {
+        /// <summary>Kernel with SmartRouting and ProductsDb, product 500 a LANRAREL (grill) product, 600 a regular one, once SmartRouting holds the products.</summary>
+        static PluginKernel Start(params string[] settings)
+        {
+            var k = new PluginKernel("SmartRouting", "ProductsDb");
+            for (var i = 0; i < settings.Length; i += 2) k.Configure("SmartRouting", settings[i], settings[i + 1]);
+            var products = Path.Combine(k.DataFolder, "product-db.xml");
+            File.WriteAllText(products, File.ReadAllText(products).Replace("</ProductDb>",
+                "<Product productClass=\"Product\" statusCode=\"ACTIVE\" salable=\"true\"><ProductCode>500</ProductCode>" +
+                "<SmartRouting><LanrarelProduct>PRE_BUILT</LanrarelProduct><CookTime>90</CookTime></SmartRouting></Product>" +
+                "<Product productClass=\"Product\" statusCode=\"ACTIVE\" salable=\"true\"><ProductCode>600</ProductCode>" +
+                "<SmartRouting><CookTime>30</CookTime></SmartRouting></Product></ProductDb>"));
+            k.Start();
+            // ProductsDb's reload publishes ProductDbModifiedMessage, on which SmartRouting reloads its products.
+            for (var i = 0; ; i++)
+                try { k.Channel<IProductsDb>().Reload(); break; }
+                catch (ServiceNotFoundException) when (i < 100) { Thread.Sleep(200); }
+            for (var i = 0; i < 150 && !k.Log.Contains("Products successfully loaded."); i++) Thread.Sleep(200);
+            return k;
+        }
+
+        static BeforeRouteHookResponse StoreRequest(ISmartRouting routing, string key, SaleStatus status, params int[] codes)
+        {
+            var order = new Order { OrderKey = key, PodType = PodType.FrontCounter, TrackSaleStatus = status, SaleStatus = status };
+            for (var i = 0; i < codes.Length; i++) order.Items.Add(new Item { Index = i, Code = codes[i], Quantity = 1 });
+            return routing.BeforeRoute(new BeforeRouteHookRequest
+            {
+                Originator = "POS0001", Destination = "1", DestinationType = DestinationType.Store, BusinessDay = DateTime.Today, Order = order
+            });
+        }
+
+        [Fact]
+        public void BeforeRoute_sends_a_grill_sale_to_the_lanrarel_expo_queue_and_holds_back_a_sale_not_yet_totaled()
+        {
+            using (var kernel = Start("RouteOrders", "AFTERTOTAL", "LanrarelExpoQueue", "7"))
+            {
+                var routing = kernel.Channel<ISmartRouting>();
+
+                var grill = StoreRequest(routing, "POS0001:1", SaleStatus.Totalized, 500);
+                Assert.False(grill.Abort, kernel.Log);
+                Assert.Equal(new[] { "7" }, grill.RoutedAreas);
+
+                var regular = StoreRequest(routing, "POS0001:2", SaleStatus.Totalized, 600);
+                Assert.False(regular.Abort);
+                Assert.Empty(regular.RoutedAreas);
+
+                Assert.True(StoreRequest(routing, "POS0001:3", SaleStatus.InProgress, 500).Abort);
+                Assert.True(StoreRequest(routing, "POS0001:4", SaleStatus.Totalized, 500, 4242).Abort);
+            }
+        }
+
+        [Fact]
+        public void ProcessNotification_purges_the_orders_older_than_TimeToKeepOrders()
+        {
+            using (var kernel = Start("TimeToKeepOrders", "00:00:00"))
+            {
+                var routing = kernel.Channel<ISmartRouting>();
+                StoreRequest(routing, "POS0003:1", SaleStatus.Paid, 500);
+                Assert.Equal(NotificationResponseCodeEnum.Success, routing.ProcessNotification().ResponseCode);
+                for (var i = 0; i < 50 && !kernel.Log.Contains("orders from the database: POS0003:1"); i++) Thread.Sleep(200);
+                Assert.Contains("Automatically purging 1 orders from the database: POS0003:1", kernel.Log);
+            }
+        }
+
+        [Fact]
+        public void A_grill_monitor_written_to_the_SmartRouting_section_gives_its_platens_by_side()
+        {
+            using (var kernel = PluginKernel.Start("SmartRouting"))
+            {
+                // As 117 does before it starts the plugin: a DraviDexConfig monitor with one platen (SmartRouting reads them on start).
+                var container = kernel.Microkernel.CompositionContainer;
+                var configuration = container.GetExportedValue<IConfigurationManager>();
+                var section = configuration.ReadSection("SmartRouting");
+                var monitor = section.ListSubSections.First(l => l.Name == "DraviDexConfig").Add();
+                monitor.Get("Side").ValueString = "side2";
+                var platen = monitor.ListSubSections.First(l => l.Name == "Platens").Add();
+                platen.Get("PlatenKey").ValueString = "1";
+                platen.Get("PlatenName").ValueString = "Left";
+                configuration.UpdateSection(section, false, true, true);
+                Func<PluginInstance, bool> smartRouting = p => p.Descriptor.ShortName == "SmartRouting";
+                var plugins = container.GetExportedValue<IPluginsManager>();
+                plugins.UnloadSome(smartRouting);
+                plugins.CreateSome(smartRouting);
+                plugins.LoadSome(smartRouting);
+                plugins.StartSome(smartRouting);
+
+                var platens = kernel.Channel<ISmartRouting>().GetLanrarelMonitorPlatenConfig("side2");
+                Assert.Equal("Left", Assert.Single(platens).PlatenName);
+            }
+        }
+
+        [Fact]
+        public void A_routed_sale_is_dumped_and_130_serves_the_dump_file()
+        {
+            var kernel = new PluginKernel("SmartRouting");
+            kernel.Properties["SmartRouting.EnableDump"] = "true";
+            kernel.Properties["SmartRouting.EnableDumpUi"] = "true";
+            using (kernel.Start())
+            {
+                var key = "POS0002:" + Guid.NewGuid().ToString("N").Substring(0, 6);
+                StoreRequest(kernel.Channel<ISmartRouting>(), key, SaleStatus.Totalized, 100);
+                var file = Path.Combine(kernel.OutputFolder, "temp", "SmartRoutingDumps", key + ".txt");
+                Assert.True(File.Exists(file), kernel.Log);
+
+                var r = kernel.Send("GET", "SmartRouting/Node1/api/DumpFiles?fullName=" + Uri.EscapeDataString(file));
+                Assert.True(r.Key == System.Net.HttpStatusCode.OK, r.Value + kernel.Log);
+                Assert.Contains("BeforeRoute", r.Value);
+                Assert.Contains(key, r.Value);
+            }
+        }
+    }
+}
