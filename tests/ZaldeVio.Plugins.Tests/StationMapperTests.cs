@@ -10,7 +10,7 @@ namespace ZaldeVio.Plugins.Tests
     /// <summary>
     /// One kernel for the class, with FileSync (StationMapper imports its service on load) and StationMapper on Node1;
     /// endpoints POS1 and KIOSK1 from PosData/Endpoints.xml. When FileSync's service is not yet located, the kernel
-    /// restarts StationMapper after 5 s and its database then answers only after about a minute: the first call is retried.
+    /// restarts StationMapper after 5 s and its database then answers only after about a minute: the first call is retried for up to 90 s.
     /// </summary>
     public sealed class StationMapperKernel : IDisposable
     {
@@ -19,9 +19,13 @@ namespace ZaldeVio.Plugins.Tests
         public StationMapperKernel()
         {
             Kernel = PluginKernel.Start("FileSync", "StationMapper");
-            for (var i = 0; i < 3; i++)
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (watch.Elapsed.TotalSeconds < 90)
+            {
                 try { if (Kernel.Send("GET", "StationMapper/Node1/api/EndpointAliasMappings").Key == HttpStatusCode.OK) break; }
                 catch (WebException) { }
+                System.Threading.Thread.Sleep(1000);
+            }
         }
 
         public void Dispose() => Kernel.Dispose();

@@ -40,7 +40,7 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
                 if (!ItemsHelper.IsLanrarelProduct(item.Code)) return;
                 // Drive orders always keep the cook filter. Other pods bypass it only when LANRAREL
                 // expo is configured.
-                bool bypassCookFilter = MonitorRequestHelper.IsLanrarelExpoConfigured && request.Order.PodType != OrdersDb.Objects.PodType.Drive;
+                bool bypassCookFilter = MonitorRequestHelper.IsLanrarelExpoConfigured && request.Order.PodType != OrdersDb.Objects.PodType.DriveThrough;
                 response.ItemFilters.Add(item.Index, filter: true, bypassCookFilter: bypassCookFilter);
             });
 

@@ -26,7 +26,6 @@ namespace ZaldeVio.Contracts.PosContracts.OrdersDb.Objects
         DriveThrough = 1,
         DRIVE_THROUGH = DriveThrough,  // name used by callers built against another version
         DriveThru = DriveThrough,  // name used by callers built against another version
-        Drive = DriveThrough,  // name used by callers built against another version
 
         WT = WalkThrough,  // name used by callers built against another version
         WALK_THRU = WalkThrough,  // name used by callers built against another version
