@@ -58,37 +58,22 @@ namespace ZaldeVio.Plugins.Tests
         // pair, or an undo of a pair not redeemed, is answered 409 with the provider's ErrorResponse JSON.
         private sealed class OffersServer : IDisposable
         {
-            private readonly HttpListener _listener = new HttpListener();
+            private readonly HttpListener _listener;
             private readonly HashSet<string> _redeemed = new HashSet<string>();
             public readonly string Url = "http://127.0.0.1:" + PluginKernel.FreePort() + "/";
             public readonly List<string> Calls = new List<string>();
 
-            public OffersServer()
-            {
-                _listener.Prefixes.Add(Url);
-                _listener.Start();
-                new Thread(Serve) { IsBackground = true }.Start();
-            }
+            public OffersServer() => _listener = Loopback.Serve(Url, Answer);
 
-            private void Serve()
+            private Tuple<int, string> Answer(HttpListenerRequest request, string body)
             {
-                while (_listener.IsListening)
-                {
-                    HttpListenerContext context;
-                    try { context = _listener.GetContext(); } catch (Exception) { return; }
-                    var path = context.Request.Url.AbsolutePath.Trim('/').Split('/');   // offers/{customer}/{offer}/{action}
-                    var pair = path[1] + "/" + path[2];
-                    var action = path[3];
-                    lock (Calls) Calls.Add(action + " " + pair);
-                    var done = action == "redeem" ? _redeemed.Add(pair) : _redeemed.Remove(pair);
-                    var body = done ? "{\"ResponseCode\":0}"
-                        : "{\"ErrorCode\":\"" + (action == "redeem" ? "InvalidReward" : "CouponNotRedeemed") + "\",\"ErrorMessage\":\"" + action + " refused for " + pair + "\"}";
-                    context.Response.StatusCode = done ? 200 : 409;
-                    context.Response.ContentType = "application/json";
-                    var bytes = Encoding.UTF8.GetBytes(body);
-                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                    context.Response.Close();
-                }
+                var path = request.Url.AbsolutePath.Trim('/').Split('/');   // offers/{customer}/{offer}/{action}
+                var pair = path[1] + "/" + path[2];
+                var action = path[3];
+                lock (Calls) Calls.Add(action + " " + pair);
+                var done = action == "redeem" ? _redeemed.Add(pair) : _redeemed.Remove(pair);
+                return done ? Tuple.Create(200, "{\"ResponseCode\":0}")
+                    : Tuple.Create(409, "{\"ErrorCode\":\"" + (action == "redeem" ? "InvalidReward" : "CouponNotRedeemed") + "\",\"ErrorMessage\":\"" + action + " refused for " + pair + "\"}");
             }
 
             public void Dispose() => _listener.Close();

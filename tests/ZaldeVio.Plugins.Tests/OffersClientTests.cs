@@ -110,47 +110,33 @@ namespace ZaldeVio.Plugins.Tests
         // a pair is redeemed once, a second redeem is answered 409 with the provider's ErrorResponse JSON.
         private sealed class OffersServer : IDisposable
         {
-            private readonly HttpListener _listener = new HttpListener();
+            private readonly HttpListener _listener;
             private readonly HashSet<string> _redeemed = new HashSet<string>();
             public readonly string Url = "http://127.0.0.1:" + PluginKernel.FreePort() + "/";
             public readonly List<string> Calls = new List<string>();
 
-            public OffersServer()
-            {
-                _listener.Prefixes.Add(Url);
-                _listener.Start();
-                new Thread(Serve) { IsBackground = true }.Start();
-            }
+            public OffersServer() => _listener = Loopback.Serve(Url, Answer);
 
-            private void Serve()
+            private Tuple<int, string> Answer(HttpListenerRequest request, string requestBody)
             {
-                while (_listener.IsListening)
+                var path = request.Url.AbsolutePath.Trim('/').Split('/');   // coupons?GenericCouponCode=.. | offers/{customer}/{offer}/redeem
+                string call, body;
+                var ok = true;
+                if (path[0] == "coupons")
                 {
-                    HttpListenerContext context;
-                    try { context = _listener.GetContext(); } catch (Exception) { return; }
-                    var path = context.Request.Url.AbsolutePath.Trim('/').Split('/');   // coupons?GenericCouponCode=.. | offers/{customer}/{offer}/redeem
-                    string call, body;
-                    var ok = true;
-                    if (path[0] == "coupons")
-                    {
-                        var code = context.Request.QueryString["GenericCouponCode"];
-                        call = "coupons " + code;
-                        body = "{\"id\":7,\"displayName\":\"Ann\",\"selectedOffer\":{\"serverId\":" + code.Substring(1) +
-                               ",\"promotionId\":2001,\"genericCouponCode\":\"" + code + "\"}}";
-                    }
-                    else
-                    {
-                        call = "redeem " + path[1] + "/" + path[2];
-                        ok = _redeemed.Add(path[1] + "/" + path[2]);
-                        body = ok ? "{\"ResponseCode\":0}" : "{\"ErrorCode\":\"InvalidReward\",\"ErrorMessage\":\"already redeemed\"}";
-                    }
-                    lock (Calls) Calls.Add(call);
-                    context.Response.StatusCode = ok ? 200 : 409;
-                    context.Response.ContentType = "application/json";
-                    var bytes = Encoding.UTF8.GetBytes(body);
-                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                    context.Response.Close();
+                    var code = request.QueryString["GenericCouponCode"];
+                    call = "coupons " + code;
+                    body = "{\"id\":7,\"displayName\":\"Ann\",\"selectedOffer\":{\"serverId\":" + code.Substring(1) +
+                           ",\"promotionId\":2001,\"genericCouponCode\":\"" + code + "\"}}";
                 }
+                else
+                {
+                    call = "redeem " + path[1] + "/" + path[2];
+                    ok = _redeemed.Add(path[1] + "/" + path[2]);
+                    body = ok ? "{\"ResponseCode\":0}" : "{\"ErrorCode\":\"InvalidReward\",\"ErrorMessage\":\"already redeemed\"}";
+                }
+                lock (Calls) Calls.Add(call);
+                return Tuple.Create(ok ? 200 : 409, body);
             }
 
             public void Dispose() => _listener.Close();

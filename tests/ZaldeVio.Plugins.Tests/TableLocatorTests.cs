@@ -60,35 +60,12 @@ namespace ZaldeVio.Plugins.Tests
             }
         }
 
-        /// <summary>A stand-in table-locator server: answers each request with answer(request), as (status, JSON).</summary>
-        private static HttpListener Server(int port, Func<HttpListenerRequest, Tuple<int, string>> answer)
-        {
-            var listener = new HttpListener();
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            listener.Start();
-            Task.Run(() =>
-            {
-                while (listener.IsListening)
-                {
-                    HttpListenerContext call;
-                    try { call = listener.GetContext(); } catch (Exception) { return; }
-                    var reply = answer(call.Request);
-                    var bytes = Encoding.UTF8.GetBytes(reply.Item2);
-                    call.Response.StatusCode = reply.Item1;
-                    call.Response.ContentType = "application/json";
-                    call.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                    call.Response.Close();
-                }
-            });
-            return listener;
-        }
-
         [Fact]
         public void LRS_returns_the_location_of_a_tag_among_the_active_orders_and_an_error_for_an_unknown_tag()
         {
             var port = PluginKernel.FreePort();
             var basic = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("key1:"));
-            using (Server(port, request => request.Url.AbsolutePath != "/lrs/api/v1/activeorders" ? Tuple.Create(404, "")
+            using (Loopback.Serve("http://127.0.0.1:" + port + "/", (request, body) => request.Url.AbsolutePath != "/lrs/api/v1/activeorders" ? Tuple.Create(404, "")
                 : request.Headers["Authorization"] != basic ? Tuple.Create(401, "")
                 : Tuple.Create(200, "{\"status\":0,\"count\":\"1\",\"items\":[{\"name\":\"12\",\"locationName\":\"T7\",\"state\":\"located\"," +
                     "\"created\":\"2026-12-13T20:00:00\",\"stateStarted\":\"2026-12-13T20:05:00\"}]}")))
@@ -105,7 +82,7 @@ namespace ZaldeVio.Plugins.Tests
         public void Universal_returns_the_table_of_a_tag_and_an_error_for_an_unknown_tag()
         {
             var port = PluginKernel.FreePort();
-            using (Server(port, request => request.Url.AbsolutePath == "/universal/Tag/12"
+            using (Loopback.Serve("http://127.0.0.1:" + port + "/", (request, body) => request.Url.AbsolutePath == "/universal/Tag/12"
                 ? Tuple.Create(200, "{\"TagId\":\"12\",\"LocatorInformation\":\"T7\",\"CustomerReadinessStatus\":\"Ready\"}")
                 : Tuple.Create(404, "")))
             using (var k = Kernel("TableLocatorUniversal", "http://127.0.0.1:" + port + "/universal/"))

@@ -103,77 +103,61 @@ namespace ZaldeVio.Plugins.Tests
         // GenerateCheckoutCoupon keeps the coupon, GetCheckoutCoupon finds it).
         private sealed class ValleroServer : IDisposable
         {
-            private readonly HttpListener _listener = new HttpListener();
+            private readonly HttpListener _listener;
             private readonly HashSet<string> _redeemed = new HashSet<string>();
             private readonly Dictionary<string, JArray> _coupons = new Dictionary<string, JArray>();
             public readonly string Url = "http://127.0.0.1:" + PluginKernel.FreePort() + "/";
             public readonly List<string> Calls = new List<string>();
 
-            public ValleroServer()
-            {
-                _listener.Prefixes.Add(Url);
-                _listener.Start();
-                new Thread(Serve) { IsBackground = true }.Start();
-            }
+            public ValleroServer() => _listener = Loopback.Serve(Url, Answer);
 
-            private void Serve()
+            private Tuple<int, string> Answer(HttpListenerRequest request, string body)
             {
-                while (_listener.IsListening)
+                var status = 200;
+                string answer;
+                switch (request.Url.AbsolutePath)
                 {
-                    HttpListenerContext context;
-                    try { context = _listener.GetContext(); } catch (Exception) { return; }
-                    var request = context.Request;
-                    var body = new StreamReader(request.InputStream).ReadToEnd();
-                    var status = 200;
-                    string answer;
-                    switch (request.Url.AbsolutePath)
-                    {
-                        case "/offers/login":
-                            Calls.Add("login");
-                            answer = "{\"sessionId\":\"S1\"}";
-                            break;
-                        case "/offers/customerWithOffersByTag":
-                            answer = request.QueryString["sessionId"] != "S1" ? Fault(2, out status)
-                                : "{\"customer\":{\"id\":7,\"tagId\":\"" + request.QueryString["tagId"] + "\",\"displayName\":\"Zoë\",\"offers\":["
-                                  + "{\"Id\":11,\"ShortDescription\":\"Free fries\"},{\"Id\":12,\"ShortDescription\":\"Free drink\"}]}}";
-                            break;
-                        case "/offers/redeemOffers":
-                            var redeem = JObject.Parse(body);
-                            var key = redeem["storeId"] + "/" + redeem["userId"] + "/" + string.Join(",", redeem["offerIds"]);
-                            Calls.Add("redeem " + key);
-                            answer = _redeemed.Add(key) ? "" : Fault(18, out status);
-                            break;
-                        case "/ROI/Customer":
-                            // the customer service's SOAP reply (ICustomerService.GetCustomerData): result code 1 and the customer
-                            var user = System.Xml.Linq.XElement.Parse(body).Descendants(System.Xml.Linq.XName.Get("userName", "http://tempuri.org/")).Single().Value;
-                            answer = "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><GetCustomerDataResponse xmlns=\"http://tempuri.org/\">"
-                                + "<GetCustomerDataResult xmlns:a=\"http://schemas.datacontract.org/2004/07/RemoteOrderInterface.Common.CustomClasses\">"
-                                + "<a:Data xmlns:b=\"http://schemas.datacontract.org/2004/07/RemoteOrderInterface.Customer.Contracts\"><b:CustomerID>7</b:CustomerID>"
-                                + "<b:FirstName>Zoë</b:FirstName><b:LastName>Lind</b:LastName></a:Data><a:ResultCode>" + (user == "zoe@mail" ? 1 : 2) + "</a:ResultCode>"
-                                + "</GetCustomerDataResult></GetCustomerDataResponse></s:Body></s:Envelope>";
-                            break;
-                        case "/ROI/Customer/RestaurantRequest":
-                            var generic = JObject.Parse(body);
-                            var parameters = (JArray)generic["Parameters"];
-                            var code = (string)parameters.FirstOrDefault(p => (string)p["Key"] == "couponCode")?["Value"];
-                            if ((string)generic["Action"] == "GenerateCheckoutCoupon")
-                            {
-                                code = "CC" + (_coupons.Count + 1);
-                                parameters.Add(new JObject { { "Key", "CouponCode" }, { "Value", code } });
-                                _coupons[code] = parameters;
-                            }
-                            answer = new JObject { { "Success", code != null && _coupons.ContainsKey(code) }, { "Parameters", code != null && _coupons.ContainsKey(code) ? _coupons[code] : new JArray() } }.ToString();
-                            break;
-                        default:
-                            answer = Fault(16, out status);
-                            break;
-                    }
-                    context.Response.StatusCode = status;
-                    context.Response.ContentType = answer.StartsWith("<") ? "text/xml; charset=utf-8" : "application/json";
-                    var bytes = Encoding.UTF8.GetBytes(answer);
-                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                    context.Response.Close();
+                    case "/offers/login":
+                        Calls.Add("login");
+                        answer = "{\"sessionId\":\"S1\"}";
+                        break;
+                    case "/offers/customerWithOffersByTag":
+                        answer = request.QueryString["sessionId"] != "S1" ? Fault(2, out status)
+                            : "{\"customer\":{\"id\":7,\"tagId\":\"" + request.QueryString["tagId"] + "\",\"displayName\":\"Zoë\",\"offers\":["
+                              + "{\"Id\":11,\"ShortDescription\":\"Free fries\"},{\"Id\":12,\"ShortDescription\":\"Free drink\"}]}}";
+                        break;
+                    case "/offers/redeemOffers":
+                        var redeem = JObject.Parse(body);
+                        var key = redeem["storeId"] + "/" + redeem["userId"] + "/" + string.Join(",", redeem["offerIds"]);
+                        Calls.Add("redeem " + key);
+                        answer = _redeemed.Add(key) ? "" : Fault(18, out status);
+                        break;
+                    case "/ROI/Customer":
+                        // the customer service's SOAP reply (ICustomerService.GetCustomerData): result code 1 and the customer
+                        var user = System.Xml.Linq.XElement.Parse(body).Descendants(System.Xml.Linq.XName.Get("userName", "http://tempuri.org/")).Single().Value;
+                        answer = "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><GetCustomerDataResponse xmlns=\"http://tempuri.org/\">"
+                            + "<GetCustomerDataResult xmlns:a=\"http://schemas.datacontract.org/2004/07/RemoteOrderInterface.Common.CustomClasses\">"
+                            + "<a:Data xmlns:b=\"http://schemas.datacontract.org/2004/07/RemoteOrderInterface.Customer.Contracts\"><b:CustomerID>7</b:CustomerID>"
+                            + "<b:FirstName>Zoë</b:FirstName><b:LastName>Lind</b:LastName></a:Data><a:ResultCode>" + (user == "zoe@mail" ? 1 : 2) + "</a:ResultCode>"
+                            + "</GetCustomerDataResult></GetCustomerDataResponse></s:Body></s:Envelope>";
+                        break;
+                    case "/ROI/Customer/RestaurantRequest":
+                        var generic = JObject.Parse(body);
+                        var parameters = (JArray)generic["Parameters"];
+                        var code = (string)parameters.FirstOrDefault(p => (string)p["Key"] == "couponCode")?["Value"];
+                        if ((string)generic["Action"] == "GenerateCheckoutCoupon")
+                        {
+                            code = "CC" + (_coupons.Count + 1);
+                            parameters.Add(new JObject { { "Key", "CouponCode" }, { "Value", code } });
+                            _coupons[code] = parameters;
+                        }
+                        answer = new JObject { { "Success", code != null && _coupons.ContainsKey(code) }, { "Parameters", code != null && _coupons.ContainsKey(code) ? _coupons[code] : new JArray() } }.ToString();
+                        break;
+                    default:
+                        answer = Fault(16, out status);
+                        break;
                 }
+                return Tuple.Create(status, answer);
             }
 
             private static string Fault(int errorCode, out int status)
