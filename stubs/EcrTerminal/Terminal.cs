@@ -48,7 +48,8 @@ namespace EcrTerminal
                 {
                     ecr = listener.AcceptTcpClient();
                 }
-                catch (Exception e) when (e is SocketException || e is ObjectDisposedException)
+                // Dispose stops the listener; between two accepts Mono reports that as "Not listening".
+                catch (Exception e) when (e is SocketException || e is ObjectDisposedException || e is InvalidOperationException)
                 {
                     return;
                 }
