@@ -10,6 +10,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using Xunit;
+using ZaldeVio.Framework;
 using ZaldeVio.Framework.InternalServices.PubSub;
 using ZaldeVio.Framework.Microkernel;
 using ZaldeVio.Framework.Microkernel.Drivers;
@@ -119,7 +120,7 @@ namespace ZaldeVio.Plugins.Tests
             var catalog = new FilteredCatalog(new AggregateCatalog(kernelAssemblies),
                 part => ReflectionModelServices.GetPartType(part).Value != typeof(PluginsFinder));
             var container = new CompositionContainer(catalog, true);
-            container.ComposeExportedValue<IPluginsFinder>(new PluginsFinder());
+            container.ComposeExportedValue<IPluginsFinder>(new RetryingPluginsFinder());
 
             var started = false;
             Microkernel = ZaldeVioMicrokernel.CreateNew(container);
@@ -182,6 +183,25 @@ namespace ZaldeVio.Plugins.Tests
             _database = null;
             Environment.CurrentDirectory = _previousFolder;
             try { Directory.Delete(Folder, true); } catch (Exception) { }
+        }
+
+        /// <summary>
+        /// The PluginsFinder, asked again (at most three times more) while it finds fewer plugins than the folder has
+        /// plugin folders: under Mono 6.8 its discovery AppDomain now and then fails to load a plugin that loads at the
+        /// next try ("Invalid Image", "Recursive type definition detected", a path not found), and the kernel then
+        /// runs without it.
+        /// </summary>
+        private sealed class RetryingPluginsFinder : IPluginsFinder
+        {
+            private readonly PluginsFinder _finder = new PluginsFinder();
+
+            public IEnumerable<PluginDescriptor> FindPlugins(string folder)
+            {
+                var expected = Directory.Exists(folder) ? Directory.GetDirectories(folder).Length : 0;
+                var found = _finder.FindPlugins(folder).ToList();
+                for (var i = 0; i < 3 && found.Count < expected; i++) found = _finder.FindPlugins(folder).ToList();
+                return found;
+            }
         }
 
         private static string ReadShared(string path)
