@@ -13,7 +13,11 @@ namespace ZaldeVio.Plugins.Tests
     // Multichannel section as 111 writes it: ChannelType "ThirdPartyOffersProvider", ServerEndpoint on loopback.
     public class MultichannelTests
     {
-        private static void AddChannel(PluginKernel kernel, string endpoint)
+        private static void AddChannel(PluginKernel kernel, string endpoint) =>
+            AddChannel(kernel, "ThirdPartyOffersProvider", new Dictionary<string, string> { { "ServerEndpoint", endpoint } });
+
+        /// <summary>Adds a channel of the given type and parameters to the node's Multichannel section, as 111 writes it.</summary>
+        internal static void AddChannel(PluginKernel kernel, string channelType, IDictionary<string, string> parameters)
         {
             var configuration = kernel.Microkernel.CompositionContainer.GetExportedValue<IConfigurationManager>();
             Section section = null;
@@ -21,10 +25,13 @@ namespace ZaldeVio.Plugins.Tests
             Assert.True(section != null, kernel.Log);
             section = section.Clone();
             var channel = System.Linq.Enumerable.Single(section.ListSubSections, l => l.Name == "Channels").Add();
-            channel.Get("ChannelType").ValueString = "ThirdPartyOffersProvider";
-            var parameter = System.Linq.Enumerable.Single(channel.ListSubSections, l => l.Name == "Parameters").Add();
-            parameter.Get("Key").ValueString = "ServerEndpoint";
-            parameter.Get("Value").ValueString = endpoint;
+            channel.Get("ChannelType").ValueString = channelType;
+            foreach (var pair in parameters)
+            {
+                var parameter = System.Linq.Enumerable.Single(channel.ListSubSections, l => l.Name == "Parameters").Add();
+                parameter.Get("Key").ValueString = pair.Key;
+                parameter.Get("Value").ValueString = pair.Value;
+            }
             configuration.UpdateNodeSection(section, "Node1");
         }
 

@@ -27,7 +27,7 @@ namespace ZaldeVio.Plugins.Tests
             return kernel;
         }
 
-        private static PluginKernel WithPosDb(PluginKernel kernel, string posDb)
+        internal static PluginKernel WithPosDb(PluginKernel kernel, string posDb)
         {
             // NP6's start file names the pos-db that NP6 runs with; 152 copies it to zaldevio_pos-db.xml and reads the services.
             File.WriteAllText(Path.Combine(kernel.DataFolder, "pos-db.xml"), posDb);

@@ -72,16 +72,8 @@ namespace ZaldeVio.Plugins.Tests
         public void A_command_that_an_extension_registers_runs_through_ExecuteZaldeVioCommand()
         {
             // 112 registers the operator statistics commands and adds OperatorStatistics for a WAY service started on load.
-            var kernel = Kernel("OperatorStatistics");
-            File.WriteAllText(Path.Combine(kernel.DataFolder, "pos-db.xml"), "<PosDB><Services><Service type=\"WAY\" name=\"0001\" startonload=\"true\" /></Services></PosDB>");
-            var startFile = Path.Combine(kernel.Folder, "start.np6");
-            File.WriteAllText(startFile, kernel.DataFolder + "|npapp.exe " + Path.Combine(kernel.DataFolder, "pos-db.xml") + " -x -y\n");
-            kernel.Properties["Np6Integrator.UpdtMain"] = "-I NP6 -F " + startFile;
-            // 152 writes NP6's new start file to <Np6BinPath>\..\bat\ (a Windows path): a copy of the stand-in's bin with that folder.
-            var bin = kernel.Properties["Np6BinPath"] = Path.Combine(kernel.Folder, "bin");
-            Directory.CreateDirectory(Path.Combine(bin, @"..\bat\"));
-            foreach (var file in new[] { "UpdtMainCore.dll", "npApp.exe" })
-                File.Copy(Path.Combine(PluginKernel.Checkout, "stubs", "NP6", "bin", file), Path.Combine(bin, file));
+            var kernel = Np6IntegratorExtensionsTests.WithPosDb(Kernel("OperatorStatistics"),
+                "<PosDB><Services><Service type=\"WAY\" name=\"0001\" startonload=\"true\" /></Services></PosDB>");
             using (Started(kernel))
             {
                 for (var i = 0; i < 100 && !kernel.Log.Contains("Plugin ZaldeVio.Plugin.OperatorStatistics.dll started!"); i++) Thread.Sleep(200);

@@ -27,17 +27,7 @@ namespace ZaldeVio.Plugins.Tests
         private static PluginKernel Start(OffersServer offers)
         {
             var kernel = Wait(PluginKernel.Start("OffersClient", "Multichannel"), "Plugin ZaldeVio.Plugin.OffersClient.dll started!");
-            var configuration = kernel.Microkernel.CompositionContainer.GetExportedValue<IConfigurationManager>();
-            Section section = null;
-            for (var i = 0; i < 100 && (section = configuration.ReadNodeSection("Multichannel", "Node1")) == null; i++) Thread.Sleep(100);
-            Assert.True(section != null, kernel.Log);
-            section = section.Clone();
-            var channel = section.ListSubSections.Single(l => l.Name == "Channels").Add();
-            channel.Get("ChannelType").ValueString = "ThirdPartyOffersProvider";
-            var parameter = channel.ListSubSections.Single(l => l.Name == "Parameters").Add();
-            parameter.Get("Key").ValueString = "ServerEndpoint";
-            parameter.Get("Value").ValueString = offers.Url;
-            configuration.UpdateNodeSection(section, "Node1");
+            MultichannelTests.AddChannel(kernel, "ThirdPartyOffersProvider", new Dictionary<string, string> { { "ServerEndpoint", offers.Url } });
             return Wait(kernel, "channel providers were created");
         }
 

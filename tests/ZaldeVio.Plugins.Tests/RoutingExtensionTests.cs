@@ -19,15 +19,8 @@ namespace ZaldeVio.Plugins.Tests
             var topology = Path.Combine(k.DataFolder, "topology.xml");
             File.WriteAllText(topology, File.ReadAllText(topology).Replace("ids=\"\"", "ids=\"None\""));  // no plugin on the node
             k.Installed.AddRange(new[] { "Np6Integrator", "TableLocatorRouting" });
-            // NP6 (stubs/NP6) running a pos-db with a QUE service; 152 writes NP6's new start file to <Np6BinPath>\..\bat\.
-            File.WriteAllText(Path.Combine(k.DataFolder, "pos-db.xml"), "<PosDB><Services><Service type=\"QUE\" name=\"0001\" startonload=\"true\" /></Services></PosDB>");
-            var startFile = Path.Combine(k.Folder, "start.np6");
-            File.WriteAllText(startFile, k.DataFolder + "|npapp.exe " + Path.Combine(k.DataFolder, "pos-db.xml") + " -x -y\n");
-            k.Properties["Np6Integrator.UpdtMain"] = "-I NP6 -F " + startFile;
-            var bin = k.Properties["Np6BinPath"] = Path.Combine(k.Folder, "bin");
-            Directory.CreateDirectory(Path.Combine(bin, @"..\bat\"));
-            foreach (var file in new[] { "UpdtMainCore.dll", "npApp.exe" })
-                File.Copy(Path.Combine(PluginKernel.Checkout, "stubs", "NP6", "bin", file), Path.Combine(bin, file));
+            // NP6 (stubs/NP6) running a pos-db with a QUE service.
+            Np6IntegratorExtensionsTests.WithPosDb(k, "<PosDB><Services><Service type=\"QUE\" name=\"0001\" startonload=\"true\" /></Services></PosDB>");
             var storeDb = XElement.Load(Path.Combine(k.DataFolder, "store-db.xml"));
             storeDb.Element("StoreDB").Add(XElement.Parse("<Configuration type=\"Store.wide\"><Section name=\"TableLocator\">" +
                 "<Parameter name=\"isEnabled\" value=\"true\" /><Parameter name=\"driver\" value=\"ZaldeVio.Driver.TableLocatorUniversal.dll\" />" +

@@ -19,25 +19,11 @@ namespace ZaldeVio.Plugins.Tests
     {
         private static IMultichannel Start(PluginKernel kernel, ValleroServer server)
         {
-            var configuration = kernel.Microkernel.CompositionContainer.GetExportedValue<IConfigurationManager>();
-            Section section = null;
-            for (var i = 0; i < 100 && (section = configuration.ReadNodeSection("Multichannel", "Node1")) == null; i++) Thread.Sleep(100);
-            Assert.True(section != null, kernel.Log);
-            section = section.Clone();
-            var channel = section.ListSubSections.Single(l => l.Name == "Channels").Add();
-            channel.Get("ChannelType").ValueString = "valleRo";
-            var parameters = new Dictionary<string, string>
+            MultichannelTests.AddChannel(kernel, "valleRo", new Dictionary<string, string>
             {
                 { "ServerEndpoint", server.Url + "ROI/Customer" }, { "OffersServerEndpoint", server.Url + "offers" },
                 { "OffersServerUser", "pos@store" }, { "OffersServerPassword", "secret" }, { "StoreId", "42" }
-            };
-            foreach (var pair in parameters)
-            {
-                var parameter = channel.ListSubSections.Single(l => l.Name == "Parameters").Add();
-                parameter.Get("Key").ValueString = pair.Key;
-                parameter.Get("Value").ValueString = pair.Value;
-            }
-            configuration.UpdateNodeSection(section, "Node1");
+            });
             for (var i = 0; i < 100 && !kernel.Log.Contains("channel providers were created"); i++) Thread.Sleep(100);
             return kernel.Channel<IMultichannel>();
         }
