@@ -1,14 +1,19 @@
 // Stand-in for the fiscal cash register unit (FCU): the commands of its drawer, electronic journal
-// and fiscal memory reports, users, owner info, service mode, pick-up/loan, footer, EFT terminal,
-// restaurant orders, last document copy and software package upload. Each answers in the layout
-// the TalvaBex driver reads back, from the unit's state and the command's data.
+// and fiscal memory reports, users, owner info, service mode, pick-up/loan, footer, EFT terminal
+// (payments, void, refund, end of day), restaurant orders, last document copy, event log, file
+// reports, technician set-up and resets, network setting, logos and software package upload. Each
+// answers in the layout the TalvaBex driver reads back, from the unit's state and the command's
+// data, or with a bare success where the driver reads nothing back.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using Mono.Security.X509;
 using TalvaBex;
 using TalvaBex.Command;
 using TalvaBex.Communication;
+using TalvaBex.GMP;
 using TalvaBex.Tlv;
 
 namespace FcuEmulator
@@ -63,11 +68,34 @@ namespace FcuEmulator
             return value < 0 ? "-" + (-value).ToString().PadLeft(len - 1, '0') : value.ToString().PadLeft(len, '0');
         }
 
+        /// <summary>
+        /// A card payment the EFT terminal took; its authorization code is its stan (12 digits).
+        /// End of day settles it: it can then be refunded, no longer voided.
+        /// </summary>
+        class CardPayment
+        {
+            public long amount;
+            public int acquirer;
+            public int batch;
+            public int stan;
+            public bool settled;
+        }
+
         partial class UnitState
         {
             const int MAX_USERS = 20;
             const int FM_PAGE = 25;
             const int ORDER_PAGE = 12;
+
+            // what the event log records; an event's type is its place here
+            static readonly FPCOMMAND_ID[] EVENTS =
+            {
+                FPCOMMAND_ID.LOGIN, FPCOMMAND_ID.LOGOUT, FPCOMMAND_ID.Z_REPORT, FPCOMMAND_ID.SET_DATE_TIME, FPCOMMAND_ID.DATE_TIME_ADJUST,
+                FPCOMMAND_ID.SERVICE_VERIFY, FPCOMMAND_ID.SERVICE_EXIT, FPCOMMAND_ID.INITIALISE, FPCOMMAND_ID.INITIALISE_FB,
+                FPCOMMAND_ID.INITIALISE_FM, FPCOMMAND_ID.FISCAL, FPCOMMAND_ID.DEFAULTS, FPCOMMAND_ID.FACTORY_ADMIN_RESET,
+                FPCOMMAND_ID.CLEAR_FSCPRM, FPCOMMAND_ID.RECOVER_SABOTAGE, FPCOMMAND_ID.EJ_BEGIN, FPCOMMAND_ID.EJ_END,
+                FPCOMMAND_ID.SET_ETH_INFO, FPCOMMAND_ID.UPLOAD_LOGO, FPCOMMAND_ID.REBOOT
+            };
 
             public bool dayOpen;
             public bool cancelledAwaitingClose;
@@ -90,6 +118,20 @@ namespace FcuEmulator
             };
             public string maskedCard = "435508******0001";
             public int stan;
+            public int batch = 1;
+            public List<CardPayment> cardPayments = new List<CardPayment>();
+
+            // the lines of the day's fiscal receipts, the event log (time, record), cashier,
+            // logos by number, network setting and technician set-up
+            public List<ReceiptLine> daySold = new List<ReceiptLine>();
+            public List<KeyValuePair<DateTime, string>> events = new List<KeyValuePair<DateTime, string>>();
+            public string cashier = "";
+            public Dictionary<int, byte[]> logos = new Dictionary<int, byte[]>();
+            public bool dhcp;
+            public bool fiscal = true;
+            public bool ejClosed;
+            public string pin = "";
+            public string certSerial = "";
 
             public List<Order> orders = new List<Order>();
             public int orderSeq;
@@ -225,6 +267,188 @@ namespace FcuEmulator
                         return balance + "000" + cardPayment(Math.Min(paid - before, total - before), acquirer, intField(d, 57, 2));
                     case FPCOMMAND_ID.EFT_BANK_LIST:
                         return num(banks.Count, 2) + string.Concat(banks.Select(b => num(b.Key, 4) + b.Value.PadRight(20)));
+                    // count 4, then amount 12, acquirer 4, authorization 12 of the open batch's payments
+                    case FPCOMMAND_ID.EFT_AUTH_TRXS:
+                        List<CardPayment> open = cardPayments.Where(p => !p.settled).ToList();
+                        return num(open.Count, 4) + string.Concat(open.Select(p => num(p.amount, 12) + num(p.acquirer, 4) + num(p.stan, 12)));
+                    // authorization 12; the reply is the amount 12
+                    case FPCOMMAND_ID.AUTH_TRXS_RMV:
+                        CardPayment authorized = cardPayments.FirstOrDefault(p => !p.settled && num(p.stan, 12) == text(d, 0, 12).Trim());
+                        need(authorized != null, ERROR_CODE_FCU.ERR_NOT_FOUND);
+                        cardPayments.Remove(authorized);
+                        return num(authorized.amount, 12);
+                    // 0 void (the whole amount, before end of day) or 1 refund (up to what is left),
+                    // amount 8, acquirer 4, stan 6, batch 6
+                    case FPCOMMAND_ID.EFT_VOID:
+                        CardPayment card = cardPayments.FirstOrDefault(p => p.acquirer == intField(d, 9, 4) && p.stan == intField(d, 13, 6) && p.batch == intField(d, 19, 6));
+                        need(card != null, ERROR_CODE_FCU.ERR_NOT_FOUND);
+                        long back = intField(d, 1, 8);
+                        if (d[0] == '0')
+                            need(!card.settled && back == card.amount, ERROR_CODE_FCU.ERR_EFT_AUTHO);
+                        else
+                            need(back > 0 && back <= card.amount, ERROR_CODE_FCU.ERR_TENDER_AMOUNT);
+                        card.amount -= back;
+                        if (card.amount == 0)
+                            cardPayments.Remove(card);
+                        return null;
+                    // acquirer 5 (0: every bank); its payments are settled and a new batch opens
+                    case FPCOMMAND_ID.EFT_EOD:
+                        int settling = intField(d, 0, 5);
+                        need(settling == 0 || banks.Any(b => b.Key == settling), ERROR_CODE_FCU.ERR_NOT_FOUND);
+                        foreach (CardPayment p in cardPayments.Where(p => settling == 0 || p.acquirer == settling))
+                            p.settled = true;
+                        batch++;
+                        return null;
+                    case FPCOMMAND_ID.EFT_PRINT_COPY:
+                        need(cardPayments.Any(), ERROR_CODE_FCU.ERR_EFT_SLIP);
+                        return null;
+                    // type 2 and the request's TLV; the reply has the request's type, and for a bank
+                    // list request the terminal's banks (acquirer 4 and name each)
+                    case FPCOMMAND_ID.EFT_INFO_REQ:
+                        if (d.Length < 5 || (d[2] << 16 | d[3] << 8 | d[4]) != (int)TLV_TAG.REQ_BANK_LIST)
+                            return text(d, 0, 2);
+                        CompositeTlvElement bankList = new CompositeTlvElement((uint)TLV_TAG.RESP_BANK_LIST);
+                        foreach (KeyValuePair<int, string> b in banks)
+                            bankList.addChild(new SimpleTLVElement((uint)TLV_TAG.TAG_BANKAPP_LIST, enc.GetBytes(num(b.Key, 4) + b.Value)));
+                        return text(d, 0, 2) + enc.GetString(bankList.getTlvBytes());
+
+                    // tender type 1; the reply is what is left to pay on the open receipt
+                    case FPCOMMAND_ID.GET_PAYMENT_REMAINING:
+                        need(receiptOpen, ERROR_CODE_FCU.ERR_WRONG_STATE);
+                        return (total - paid).ToString();
+                    // department 2, rate 4, total 12, VAT 12 for each department and VAT sold today
+                    case FPCOMMAND_ID.GET_VAT_DIST_BY_DEPT:
+                        return string.Concat(daySold.GroupBy(l => new { l.dept, l.vatIndex }).Select(g => num(g.Key.dept, 2) + num(vats[g.Key.vatIndex], 4)
+                            + num(g.Sum(l => l.amount), 12) + num(g.Sum(l => vatOf(l.amount, l.vatIndex)), 12)));
+                    // security flag 2 (4: not in fiscal mode), events 2, environment 2 (80: service
+                    // mode), fiscal memory 2, soft error 4, PIN 8, serial 12, certificate serial 12
+                    case FPCOMMAND_ID.GET_SEC_INFO:
+                        return (fiscal ? "00" : "04") + "00" + (serviceMode ? "80" : "00") + "00" + "0000"
+                            + pin.PadRight(8) + serialNo.PadRight(12) + certSerial.PadRight(12);
+
+                    // day 3 (days back from today), start 4, count 3; records of 30
+                    case FPCOMMAND_ID.GET_EVENT_LOG:
+                        List<string> logged = eventsOf(intField(d, 0, 3), intField(d, 0, 3)).Skip(intField(d, 3, 4)).Take(intField(d, 7, 3)).ToList();
+                        need(logged.Any(), ERROR_CODE_FCU.ERROR_EVENT_NO_RECORD);
+                        return string.Concat(logged);
+                    // 0 days first 3 to last 3, or 1 the last days up to last 3; long report 1
+                    case FPCOMMAND_ID.PRINT_EVENTLOG_REPORT:
+                        need(eventsOf(d[0] == '0' ? intField(d, 1, 3) : 0, intField(d, 4, 3)).Any(), ERROR_CODE_FCU.ERROR_EVENT_NO_RECORD);
+                        return null;
+
+                    // date 8 (yyyyMMdd), report type 1: the day's Z reports in the fiscal memory
+                    case FPCOMMAND_ID.FILE_FISCAL_REPORT:
+                        List<int> zs = zDates.Where(z => z.Value == text(d, 0, 8)).Select(z => z.Key).ToList();
+                        need(zs.Any(), ERROR_CODE_FCU.ERR_FM_SEARCH_NOTFOUND);
+                        sendFile(enc.GetBytes(string.Concat(zs.Select(z => "Z " + z + " " + zDates[z] + " TOPLAM " + zReports[z].GroupFields[0].TotalSales
+                            + " KDV " + zReports[z].GroupFields[0].TotalVat + "\n"))), handler);
+                        return null;
+                    // start 8, end 8 (yyyyMMdd), document type 1, report type 1: the journal's
+                    // documents of those days
+                    case FPCOMMAND_ID.FILE_RECEIPT_DOCUMENT_REPORT:
+                        found = journalIn('D', intField(d, 0, 8), 0, intField(d, 8, 8), int.MaxValue).ToList();
+                        need(found.Any(), ERROR_CODE_FCU.ERROR_EJ_RECORDNOTFOUND);
+                        sendFile(enc.GetBytes(string.Concat(found.Select(r => r.text))), handler);
+                        return null;
+                    case FPCOMMAND_ID.FILE_NEW_CERTIFICATE:
+                        sendFile(newCertificate(), handler);
+                        return null;
+
+                    // the electronic journal ends; a new, empty one begins
+                    case FPCOMMAND_ID.EJ_END:
+                        need(!receiptOpen, ERROR_CODE_FCU.ERR_OPEN_TRANSACTION);
+                        ejClosed = true;
+                        return null;
+                    case FPCOMMAND_ID.EJ_BEGIN:
+                        need(ejClosed, ERROR_CODE_FCU.ERROR_EJ_INITIALIZED);
+                        ejClosed = false;
+                        journal.Clear();
+                        return null;
+
+                    // PIN 8, device type 1: a new unit or fiscal board, not yet in fiscal mode
+                    case FPCOMMAND_ID.INITIALISE:
+                    case FPCOMMAND_ID.INITIALISE_FB:
+                        need(!receiptOpen, ERROR_CODE_FCU.ERR_OPEN_TRANSACTION);
+                        pin = text(d, 0, 8).Trim();
+                        fiscal = false;
+                        return null;
+                    case FPCOMMAND_ID.FISCAL:
+                        need(!fiscal, ERROR_CODE_FCU.ERR_FISCAL_MODE);
+                        fiscal = true;
+                        return null;
+                    // Z number 4, cumulative sales 16, VAT 16: a new, empty fiscal memory carries on from them
+                    case FPCOMMAND_ID.INITIALISE_FM:
+                        need(!receiptOpen, ERROR_CODE_FCU.ERR_OPEN_TRANSACTION);
+                        zNo = intField(d, 0, 4);
+                        cumulativeSales = long.Parse(text(d, 4, 16));
+                        cumulativeVat = long.Parse(text(d, 20, 16));
+                        zReports.Clear();
+                        zDates.Clear();
+                        return null;
+                    // memory type 1: 4 is the event log (179's DeleteEventLog)
+                    case FPCOMMAND_ID.CLEAR_FSCPRM:
+                        if (intField(d, 0, 1) == 4)
+                            events.Clear();
+                        return null;
+                    // owner info, TSM servers and network back to the factory's
+                    case FPCOMMAND_ID.DEFAULTS:
+                        UnitState factory = new UnitState();
+                        ownerInfo = factory.ownerInfo;
+                        tsmAddresses = factory.tsmAddresses;
+                        localIp = factory.localIp;
+                        localNetmask = factory.localNetmask;
+                        localGateway = factory.localGateway;
+                        dhcp = false;
+                        return null;
+                    case FPCOMMAND_ID.FACTORY_ADMIN_RESET:
+                        users.Clear();
+                        return null;
+                    case FPCOMMAND_ID.REBOOT:
+                        user = 0;
+                        cashier = "";
+                        return null;
+
+                    // DHCP 1, then for a static setup ip, netmask, network and gateway (15 each)
+                    case FPCOMMAND_ID.SET_ETH_INFO:
+                        dhcp = d[0] == '1';
+                        if (!dhcp)
+                        {
+                            localIp = text(d, 1, 15).Trim();
+                            localNetmask = text(d, 16, 15).Trim();
+                            localGateway = text(d, 46, 15).Trim();
+                        }
+                        return null;
+                    // logo number (a byte), '0' first or '1' further chunk, data
+                    case FPCOMMAND_ID.UPLOAD_LOGO:
+                        byte[] logo = d.Skip(2).ToArray();
+                        if (d[1] != '0')
+                        {
+                            need(logos.ContainsKey(d[0]), ERROR_CODE_FCU.ERR_NOT_FOUND);
+                            logo = logos[d[0]].Concat(logo).ToArray();
+                        }
+                        logos[d[0]] = logo;
+                        return null;
+
+                    // nothing the driver reads back: EFT set-up and matching, drawer permission,
+                    // customer display, diagnostics and tests, server requests and technician checks
+                    case FPCOMMAND_ID.EFT_CONFIGURE:
+                    case FPCOMMAND_ID.EFT_MATCH:
+                    case FPCOMMAND_ID.OPEN_DRAWER_EFT_PERMISSION:
+                    case FPCOMMAND_ID.PRINT_CD_TEXT:
+                    case FPCOMMAND_ID.SELF_TT:
+                    case FPCOMMAND_ID.TSM_TEST:
+                    case FPCOMMAND_ID.RECOVER_SABOTAGE:
+                    case FPCOMMAND_ID.CRITICAL_HEALTH:
+                    case FPCOMMAND_ID.SELF_INTEG:
+                    case FPCOMMAND_ID.REPAIR_FIRMWARE:
+                    case FPCOMMAND_ID.SEND_SIGN_INFO:
+                    case FPCOMMAND_ID.PARAM_REQUEST:
+                    case FPCOMMAND_ID.RECEIPT_PARAMS:
+                    case FPCOMMAND_ID.LOAD_SECURITY_PARAM:
+                    case FPCOMMAND_ID.GET_BANK_PUBLIC:
+                    case FPCOMMAND_ID.LANNELIX_REG:
+                    case FPCOMMAND_ID.SW_UPDATE_REQUEST:
+                        return null;
 
                     // order type 2; the reply is the order id 4
                     case FPCOMMAND_ID.ADVANCE_START:
@@ -313,6 +537,47 @@ namespace FcuEmulator
                 return total.ToString();
             }
 
+            /// <summary>
+            /// Records an event of EVENTS, 30 characters: date 6 (ddMMyy), time 4, source 2,
+            /// criticality 1, type 2, cashier 11, state 1, flag 1 (not sent), repeat count 2.
+            /// </summary>
+            internal void logEvent(FPCOMMAND_ID id)
+            {
+                int type = Array.IndexOf(EVENTS, id) + 1;
+                if (type == 0)
+                    return;
+                DateTime now = DateTime.Now;
+                EVENT_SOURCE source = serviceMode ? EVENT_SOURCE.AUTHORIZED_SERVICE : user > 0 ? EVENT_SOURCE.USER : EVENT_SOURCE.TERMINAL;
+                LANNELIX_STATE at = serviceMode ? LANNELIX_STATE.SERVICE : user > 0 ? LANNELIX_STATE.SALES : LANNELIX_STATE.TERMINAL_CLOSED;
+                events.Add(new KeyValuePair<DateTime, string>(now, now.ToString("ddMMyyHHmm") + num((int)source, 2) + "1" + num(type, 2)
+                    + cashier.PadRight(11).Substring(0, 11) + (int)at + (int)FLAG.NOT_SEND + "00"));
+            }
+
+            /// <summary>
+            /// Event records of the days first to last back from today.
+            /// </summary>
+            IEnumerable<string> eventsOf(int first, int last)
+            {
+                return events.Where(e => (DateTime.Today - e.Key.Date).Days >= first && (DateTime.Today - e.Key.Date).Days <= last).Select(e => e.Value);
+            }
+
+            /// <summary>
+            /// A new self-signed certificate of the unit (subject: its serial number), DER.
+            /// </summary>
+            byte[] newCertificate()
+            {
+                RSA key = RSA.Create();
+                X509CertificateBuilder cert = new X509CertificateBuilder(3);
+                cert.SerialNumber = Guid.NewGuid().ToByteArray().Take(6).ToArray();
+                cert.SerialNumber[0] &= 0x7F;
+                certSerial = BitConverter.ToString(cert.SerialNumber).Replace("-", "");
+                cert.IssuerName = cert.SubjectName = "CN=" + serialNo;
+                cert.NotBefore = DateTime.Now;
+                cert.NotAfter = DateTime.Now.AddYears(10);
+                cert.SubjectPublicKey = key;
+                return cert.Sign(key);
+            }
+
             void registerOrderItem(long entryId)
             {
                 if (entryId != 0)
@@ -341,7 +606,8 @@ namespace FcuEmulator
             string cardPayment(long amount, int acquirer, int installment)
             {
                 stan++;
-                return num(amount, 12) + num(acquirer, 4) + num(zNo + 1, 6) + num(stan, 6) + num(installment, 2)
+                cardPayments.Add(new CardPayment { amount = amount, acquirer = acquirer, batch = batch, stan = stan });
+                return num(amount, 12) + num(acquirer, 4) + num(batch, 6) + num(stan, 6) + num(installment, 2)
                     + num(stan, 12) + (num(zNo + 1, 4) + num(stan, 8)) + maskedCard.PadRight(19);
             }
 

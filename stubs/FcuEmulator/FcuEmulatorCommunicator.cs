@@ -135,6 +135,7 @@ namespace FcuEmulator
             try
             {
                 string data = unit.run((FPCOMMAND_ID)request.CmdId, request.Data, handler);
+                unit.logEvent((FPCOMMAND_ID)request.CmdId);
                 reply.Data = data == null ? new byte[0] : enc.GetBytes(data);
                 status = 0;
             }
@@ -165,6 +166,7 @@ namespace FcuEmulator
         {
             public long amount;
             public int vatIndex;
+            public int dept;
         }
 
         /// <summary>
@@ -273,11 +275,14 @@ namespace FcuEmulator
                         return tsmAddresses;
                     case FPCOMMAND_ID.TSM_DIAGNOSTIC:
                         return tsmDiagnostic();
+                    // type 1, id 8, name 11, password 6
                     case FPCOMMAND_ID.LOGIN:
                         user = intField(d, 0, 1);
+                        cashier = text(d, 9, 11).Trim();
                         return null;
                     case FPCOMMAND_ID.LOGOUT:
                         user = 0;
+                        cashier = "";
                         return null;
                     case FPCOMMAND_ID.GET_DATE_TIME:
                         return dateTime;
@@ -289,6 +294,7 @@ namespace FcuEmulator
 
                     case FPCOMMAND_ID.OPEN_INVOICE:
                     case FPCOMMAND_ID.OPEN_RECEIPT_INV:
+                    case FPCOMMAND_ID.OPEN_DOCUMENT:
                         return openDocument(d.Length > 0 ? (TRANSACTION_TYPE)d[0] : TRANSACTION_TYPE.RECEIPT);
                     case FPCOMMAND_ID.OPEN_RECEIPT:
                         return openDocument(TRANSACTION_TYPE.NON_FISCAL);
@@ -311,7 +317,10 @@ namespace FcuEmulator
                         return tender(d);
                     case FPCOMMAND_ID.TEXT:
                     case FPCOMMAND_ID.TEXT_BLOCK:
+                    case FPCOMMAND_ID.PRINT_BLOCK_LINES:
                         need(receiptOpen, ERROR_CODE_FCU.ERR_WRONG_STATE);
+                        // "00[LOGO]" and the number prints an uploaded logo
+                        need(!text(d, 0, 8).Equals("00[LOGO]") || logos.ContainsKey(intField(d, 8, d.Length - 8)), ERROR_CODE_FCU.ERR_NOT_FOUND);
                         return null;
                     case FPCOMMAND_ID.CLOSE_DOCUMENT_1:
                     case FPCOMMAND_ID.CLOSE_DOCUMENT_2:
@@ -413,13 +422,13 @@ namespace FcuEmulator
             }
 
             /// <summary>
-            /// ethernet 1, configuration 1 (static), local ip, netmask, gateway (15 each), then
+            /// ethernet 1, configuration 1 (0 static, 1 DHCP), local ip, netmask, gateway (15 each), then
             /// for each TSM server ip 15, port 5 and whether it takes a TCP connection (1), MAC 17,
             /// reporting time 4.
             /// </summary>
             string tsmDiagnostic()
             {
-                StringBuilder sb = new StringBuilder("10");
+                StringBuilder sb = new StringBuilder(dhcp ? "11" : "10");
                 sb.Append(localIp.PadRight(15)).Append(localNetmask.PadRight(15)).Append(localGateway.PadRight(15));
                 for (int i = 0; i < 2; i++)
                 {
@@ -486,7 +495,7 @@ namespace FcuEmulator
                 char discType = (char)d[133];
                 if (discount > 0)
                     amount -= discType == '%' ? amount * discount / 100 : discount;
-                lines.Add(new ReceiptLine { amount = amount, vatIndex = vatIndex });
+                lines.Add(new ReceiptLine { amount = amount, vatIndex = vatIndex, dept = d.Length >= 138 ? intField(d, 134, 4) : 0 });
                 if (d.Length >= 150)
                     registerOrderItem(long.Parse(text(d, 138, 12).Trim()));
                 return total.ToString();
@@ -583,6 +592,7 @@ namespace FcuEmulator
                     }
                     day.TotalVat += vat;
                     day.Count++;
+                    daySold.AddRange(lines);
                     fiscalReceiptsToday++;
                     foreach (var p in paidByType)
                     {
@@ -624,6 +634,7 @@ namespace FcuEmulator
                 cumulativeSales += day.TotalSales;
                 cumulativeVat += day.TotalVat;
                 day = new ZReportGroup();
+                daySold.Clear();
                 fiscalReceiptsToday = 0;
                 dayOpen = false;
                 return null;

@@ -317,5 +317,181 @@ namespace TalvaBex.Tests
             printer.fcuGetErrorDetails((int)ERROR_CODE_FCU.ERR_USER_EXIST, out error);
             Assert.Equal("ERR_USER_EXIST", error.ID);
         }
+
+        EftPayment cardSale(int price)
+        {
+            openReceipt();
+            int total, balance;
+            EftPayment payment;
+            Assert.Equal(0, printer.fcuItem(0, "1001", "COLA", 1, price, 2, 0, "AD", 0, "", 0, 1, out total));
+            Assert.Equal(0, printer.fcuTender2(price, "KART", (int)TenderType.CreditCard, out balance, out payment));
+            Assert.Equal(0, printer.fcuCloseDoc(0));
+            return payment;
+        }
+
+        [Fact]
+        public void AuthorizedEftPaymentsAndVoidByAuthorizationCode()
+        {
+            EftPayment payment = cardSale(500);
+            AuthorizedPaymentList list;
+            Assert.Equal(0, printer.fcuGetAuthorizedEftPayments(out list));
+            Assert.Equal(payment.authorizationCode, list.payments.Single().authorizationCode);
+            int amount;
+            Assert.Equal(0, printer.eftVoidByAuthorizationCode(payment.authorizationCode, out amount));
+            Assert.Equal(500, amount);
+            Assert.Equal((int)ERROR_CODE_FCU.ERR_NOT_FOUND, printer.eftVoidByAuthorizationCode(payment.authorizationCode, out amount));
+            Assert.Equal(0, printer.fcuGetAuthorizedEftPayments(out list));
+            Assert.Empty(list.payments);
+        }
+
+        [Fact]
+        public void EftVoidRefundAndEndOfDay()
+        {
+            EftPayment first = cardSale(300), second = cardSale(400);
+            Assert.Equal(0, printer.eftVoid(first.acquirerID, first.stanNo, first.batchNo, 300));
+            Assert.Equal(0, printer.eftEOD(0));
+            // settled by end of day: refunded, no longer voided
+            Assert.Equal((int)ERROR_CODE_FCU.ERR_EFT_AUTHO, printer.eftVoid(second.acquirerID, second.stanNo, second.batchNo, 400));
+            Assert.Equal(0, printer.eftRefund(second.acquirerID, second.stanNo, second.batchNo, 150));
+            Assert.Equal((int)ERROR_CODE_FCU.ERR_TENDER_AMOUNT, printer.eftRefund(second.acquirerID, second.stanNo, second.batchNo, 300));
+            Assert.Equal(0, printer.eftPrintSecondCopy(3));
+
+            InfoMsg request = new InfoMsg { type = 1 }, response;
+            request.msg = new ByteArray(new TalvaBex.Tlv.CompositeTlvElement((uint)TalvaBex.GMP.TLV_TAG.REQ_BANK_LIST).getTlvBytes());
+            Assert.Equal(0, printer.eftInfoRequest(request, out response));
+            Assert.Contains("BANK 2", System.Text.Encoding.GetEncoding("iso-8859-9").GetString(response.msg.Data));
+            Assert.Equal(0, printer.eftConfigure(1, 1, "127.000.000.001", 5000));
+            Assert.Equal(0, printer.fcuMatchEft(1, "EMU000000001"));
+            Assert.Equal(0, printer.fcuEftPermission(100));
+        }
+
+        [Fact]
+        public void RemainingPaymentAndVatDistribution()
+        {
+            openReceipt();
+            int total, balance, remaining;
+            Assert.Equal(0, printer.fcuItem(0, "1001", "COLA", 2, 250, 2, 0, "AD", 0, "", 0, 3, out total));
+            Assert.Equal(0, printer.fcuTender(200, "NAKIT", (int)TenderType.Cash, out balance));
+            Assert.Equal(0, printer.fcuGetPaymentRemaining(0, out remaining));
+            Assert.Equal(300, remaining);
+            Assert.Equal(0, printer.fcuTender(300, "NAKIT", (int)TenderType.Cash, out balance));
+            Assert.Equal(0, printer.fcuCloseDoc(0));
+            sale(100);
+
+            DeptVatDistributions dv;
+            Assert.Equal(0, printer.fcuGetVatDistributionsByDepartment(out dv));
+            Assert.Equal(new[] { "3:180:500:76", "1:180:100:15" }, dv.sales.Select(x => x.index + ":" + x.percent + ":" + x.saleTotal + ":" + x.vatTotal));
+        }
+
+        [Fact]
+        public void EventLogListsWhatTheUnitDid()
+        {
+            Assert.Equal(0, printer.fcuLogin(1, "1", "AYSE", "1234"));
+            Assert.Equal(0, printer.fcuZ());
+            EventLogReport report;
+            Assert.Equal(0, printer.fcuGetLogs(0, 0, 32, out report));
+            Assert.Equal(new[] { 1, 3 }, report.logs.Select(l => l.EventType));
+            Assert.Equal("AYSE", report.logs[1].CashierName.Trim());
+            Assert.Equal(0, printer.fcuLogReportPrint(true, 0, 1, false));
+
+            // 179's DeleteEventLog: the log keeps only its own clearing
+            Assert.Equal(0, printer.fcuResetMemory(4));
+            Assert.Equal((int)ERROR_CODE_FCU.ERROR_EVENT_NO_RECORD, printer.fcuGetLogs(0, 1, 32, out report));
+        }
+
+        [Fact]
+        public void FiscalReceiptDocumentAndCertificateFiles()
+        {
+            sale(100);
+            Assert.Equal(0, printer.fcuZ());
+            DateInfo today = new DateInfo { year = DateTime.Now.Year, month = DateTime.Now.Month, day = DateTime.Now.Day };
+            string file = System.IO.Path.GetTempFileName();
+            Assert.Equal(0, printer.fcuGetFiscalReport(today, 1, file));
+            Assert.Contains("TOPLAM 100", System.IO.File.ReadAllText(file));
+            Assert.Equal(0, printer.fcuGetReceiptDocumentReport(today, today, 0, 0, file));
+            Assert.Contains("TOPLAM 100", System.IO.File.ReadAllText(file));
+            Assert.Equal(0, printer.fcuGetDeviceCert(file));
+            Assert.Equal("CN=EMU000000001", new System.Security.Cryptography.X509Certificates.X509Certificate2(file).Subject);
+            today.year--;
+            Assert.Equal((int)ERROR_CODE_FCU.ERR_FM_SEARCH_NOTFOUND, printer.fcuGetFiscalReport(today, 1, file));
+        }
+
+        [Fact]
+        public void JournalChangeAndDocumentPrinting()
+        {
+            Assert.Equal((int)ERROR_CODE_FCU.ERROR_EJ_INITIALIZED, printer.fcuEJBegin());
+            sale(100);
+            Assert.Equal(0, printer.fcuEJEnd());
+            Assert.Equal(0, printer.fcuEJBegin());
+            Assert.Equal((int)ERROR_CODE_FCU.ERROR_EJ_RECORDNOTFOUND, printer.fcuPrintCopyLastDocument());
+
+            int no;
+            Assert.Equal(0, printer.fcuOpenDocument(new Document { type = (int)TRANSACTION_TYPE.INVOICE, serialNumber = "A1", taxNumber = "1234567890", slipHeader = "FATURA" }, out no));
+            Assert.Equal(2, no);
+            Assert.Equal(0, printer.fcuPrintBlockLines("TESEKKURLER"));
+            Assert.Equal(0, printer.fcuDisplayCustomerMessage(1, "HOSGELDINIZ"));
+            Assert.Equal(0, printer.fcuCancelDoc());
+            Assert.Equal(0, printer.fcuPrintDiagnogistics());
+            Assert.Equal(0, printer.fcuTSMTest(1));
+        }
+
+        [Fact]
+        public void InitialiseFiscaliseResetsAndServiceChecks()
+        {
+            Assert.Equal(0, printer.fcuInitialize("12345678", 1));
+            string security;
+            Assert.Equal(0, printer.fcuGetSecurityInfo(out security));
+            Assert.Equal("04", security.Substring(0, 2));
+            Assert.Equal("12345678EMU000000001", security.Substring(12, 20));
+            Assert.Equal(0, printer.fcuFiscal());
+            Assert.Equal((int)ERROR_CODE_FCU.ERR_FISCAL_MODE, printer.fcuFiscal());
+            Assert.Equal(0, printer.fcuNewFiscalBoard("12345678", 1));
+            Assert.Equal(0, printer.fcuFiscal());
+
+            Assert.Equal(0, printer.fcuNewFiscalMemory(12, 1500, 270));
+            FCUState state;
+            Assert.Equal(0, printer.fcuGetInfo(out state));
+            Assert.Equal(12, state.ZNumber);
+
+            Assert.Equal(0, printer.fcuSetOwnerInfo("MAGAZA42", "T0000001", "1234567890", "39.92", "32.85"));
+            Assert.Equal(0, printer.fcuAddUser(1, "AYSE", "1234"));
+            Assert.Equal(0, printer.fcuResetParameters());
+            Assert.Equal(0, printer.fcuResetUsers());
+            string store, terminal, tax, altitude, longitude, users;
+            Assert.Equal(0, printer.fcuGetOwnerInfo(out store, out terminal, out tax, out altitude, out longitude));
+            Assert.Equal("", store);
+            Assert.Equal(0, printer.fcuGetUsers(out users));
+            Assert.Equal("", users);
+
+            foreach (int result in new[] { printer.fcuResetMemory(0), printer.fcuRecoverSabotage(), printer.fcuCheckRestoreHealth(),
+                printer.fcuIntegrity(0, 1), printer.fcuIntegrity(1, 1), printer.fcuReboot() })
+                Assert.Equal(0, result);
+        }
+
+        [Fact]
+        public void NetworkSettingsServerRequestsAndLogo()
+        {
+            Assert.Equal(0, printer.fcuSetIp(false, "192.168.1.10", "255.255.255.0", "192.168.1.0", "192.168.1.1"));
+            TSMInfo info;
+            Assert.Equal(0, printer.fcuTSMDiagnostic((int)TSMReportType.DISPLAY_REPORT, out info));
+            Assert.Equal(new[] { "192.168.1.10", "255.255.255.0", "192.168.1.1" }, new[] { info.localIPAddress, info.localNetmask, info.localGatewayAddress });
+            Assert.Equal(0, printer.fcuSetIp(true, "", "", "", ""));
+            Assert.Equal(0, printer.fcuTSMDiagnostic((int)TSMReportType.DISPLAY_REPORT, out info));
+            Assert.Equal(TSMConfigType.TSM_CONF_DHCP, info.configuration);
+
+            foreach (int result in new[] { printer.fcuSetMerchantInfo(new MerchantInfo { taxNumber = "1234567890", nameSurname = "AYSE" }),
+                printer.fcuParamUpdate(), printer.fcuReceiptParameterLoad(), printer.fcuLoadSecureIC(), printer.fcuPublicKeyNotify(),
+                printer.fcuRegisterLannelix(), printer.fcuSoftwareUpdate() })
+                Assert.Equal(0, result);
+
+            string png = System.IO.Path.GetTempFileName();
+            using (System.Drawing.Bitmap logo = new System.Drawing.Bitmap(64, 32))
+                logo.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            openReceipt();
+            Assert.Equal((int)ERROR_CODE_FCU.ERR_NOT_FOUND, printer.fcuLogoPrint(6));
+            Assert.Equal(0, printer.fcuSaveLogo(6, png));
+            Assert.Equal(0, printer.fcuLogoPrint(6));
+            Assert.Equal(0, printer.fcuCancelDoc());
+        }
     }
 }
