@@ -39,15 +39,7 @@ namespace ZaldeVio.Contracts.PosContracts.Multichannel
 
 		public const string JsonContentType = "application/json";
 
-		/// <summary>
-		/// The provider's response object (e.g. a JSON object); not sent over WCF, ContentType and ResponseCode are.
-		/// </summary>
-		public object Response { get; set; }
-
 		[DataMember]
 		public string ContentType { get; set; }
-
-		[DataMember]
-		public int ResponseCode { get; set; }
 	}
 }

@@ -275,9 +275,9 @@ namespace ZaldeVio.Extension.Multichannel.ThirdPartyOffersProvider
 
             return new GenericResponse
             {
-                Response = jsonResponse,
+                Payload = jsonResponse.ToString(),
                 ContentType = GenericResponse.JsonContentType,
-                ResponseCode = Convert.ToInt32(jsonResponse.GetValue("ResponseCode") ?? 0)
+                Success = Convert.ToInt32(jsonResponse.GetValue("ResponseCode") ?? 0) == 0
             };
         }
 
@@ -303,9 +303,9 @@ namespace ZaldeVio.Extension.Multichannel.ThirdPartyOffersProvider
 
             return new GenericResponse
             {
-                Response = jsonResponse,
+                Payload = jsonResponse.ToString(),
                 ContentType = GenericResponse.JsonContentType,
-                ResponseCode = Convert.ToInt32(jsonResponse.GetValue("ResponseCode") ?? 0)
+                Success = Convert.ToInt32(jsonResponse.GetValue("ResponseCode") ?? 0) == 0
             };
         }
 

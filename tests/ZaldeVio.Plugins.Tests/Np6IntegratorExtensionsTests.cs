@@ -125,7 +125,10 @@ namespace ZaldeVio.Plugins.Tests
                     "<Parameter name='CustomerId' value='7' /><Parameter name='OfferId' value='11' /></Parameters><Payload>{}</Payload></Message>" }));
                 Assert.True(served.Wait(30000), kernel.Log);
                 Assert.Equal("POST /offers/7/11/undoRedeem", served.Result);
-                Assert.Equal("GenericResponse", XElement.Parse(JsonConvert.DeserializeObject<string>(response.Value)).Name.LocalName);
+                // 102's answer as 111 reads it: success, with the server's reply (and its status) as the payload.
+                var answer = XElement.Parse(JsonConvert.DeserializeObject<string>(response.Value));
+                Assert.Equal("true", answer.Element("Success").Value);
+                Assert.Equal(200, (int)Newtonsoft.Json.Linq.JObject.Parse(answer.Element("Payload").Value)["Status"]);
             }
         }
     }
