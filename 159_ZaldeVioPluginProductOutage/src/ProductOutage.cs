@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using ZaldeVio.Contracts.PosContracts.Messages;
 using ZaldeVio.Framework.InternalServices;
 using ZaldeVio.Framework.InternalServices.PubSub;
@@ -15,6 +16,7 @@ namespace ZaldeVio.Plugin.ProductOutage
     {
         private FileSystemWatcher _fileSystemWatcher;
         private string _filePathChanged;
+        private ITimer _reloadTimer;
         private readonly TimeSpan _retryInterval = new TimeSpan(0, 0, 0, 0, 100);
         private readonly TimeSpan _dueTime = new TimeSpan(0, 0, 0, 0, 300);
 
@@ -56,6 +58,7 @@ namespace ZaldeVio.Plugin.ProductOutage
         {
             _fileSystemWatcher.EnableRaisingEvents = false;
             _fileSystemWatcher.Dispose();
+            _reloadTimer?.Dispose();
             Logger.Write(Logs.StopFileWatch, _fileSystemWatcher.Path, _fileSystemWatcher.Filter);
         }
 
@@ -76,6 +79,7 @@ namespace ZaldeVio.Plugin.ProductOutage
                     ProductIds = ProdOutageCollection.FromXml(xml).Items.Select(i => i.Code).ToList();
                 }
                 MessageHub.PublishAsync(new ProductOutageModifiedMessage());
+                _reloadTimer?.Dispose();
             }
             catch (Exception ex)
             {
@@ -89,10 +93,12 @@ namespace ZaldeVio.Plugin.ProductOutage
 
         private void fileSystemWatcher_Changed(object sender, FileSystemEventArgs e)
         {
-            _filePathChanged = e.FullPath;
+            // Mono's watcher gives the file's full path as its Name (and the folder twice in FullPath).
+            _filePathChanged = Path.Combine(_fileSystemWatcher.Path, Path.GetFileName(e.Name));
             // Reloads after 300 ms instead of at once, so the writer can finish and the burst of
-            // Changed events one save raises can settle first.
-            Scheduler.CreateTimer("OutagePackage", UpdateList, _dueTime, _retryInterval);
+            // Changed events one save raises can settle first (each restarts the wait); a failed
+            // load is retried every 100 ms until one succeeds.
+            Interlocked.Exchange(ref _reloadTimer, Scheduler.CreateTimer("OutagePackage", UpdateList, _dueTime, _retryInterval))?.Dispose();
         }
     }
 }
