@@ -10,6 +10,7 @@ using ZaldeVio.Contracts.PosContracts.OrdersDb;
 using ZaldeVio.Contracts.PosContracts.OrdersDb.Objects;
 using ZaldeVio.Framework;
 using ZaldeVio.Framework.Configuration;
+using ZaldeVio.Framework.DataPurge;
 using ZaldeVio.Framework.InternalServices;
 using ZaldeVio.Framework.Logging;
 using ZaldeVio.Framework.Persistence;
@@ -23,6 +24,7 @@ namespace ZaldeVio.Plugin.Np6ViewAdapter
     /// <summary>
     /// NP6 View Adapter Plugin
     /// </summary>
+    [DataPurge(typeof(View), Term.Short)]
     public class Np6ViewAdapterPlugin : Np6ViewAdapterBase, IDisposable
     {
         /// <summary>

@@ -16,12 +16,14 @@ namespace ZaldeVio.Plugin.OffersClient
     using Contracts.PosContracts.Promotion.PromotionSteps;
     using Framework;
     using Framework.Configuration;
+    using Framework.DataPurge;
     using Framework.Exceptions;
     using Framework.InternalServices;
     using Framework.Logging;
     using Framework.Persistence;
 
     [Export(typeof(IOffersClient))]
+    [DataPurge(typeof(OfferV2Data), Term.Short)]
     public class OffersClient : OffersClientBase, IDisposable
     {
         [Import]

@@ -10,6 +10,7 @@ using ZaldeVio.Contracts.PosContracts.Messages;
 using ZaldeVio.Contracts.PosContracts.OrdersDb;
 using ZaldeVio.Contracts.PosContracts.OrdersDb.Objects;
 using ZaldeVio.Framework;
+using ZaldeVio.Framework.DataPurge;
 using ZaldeVio.Framework.InternalServices;
 using ZaldeVio.Framework.InternalServices.PubSub;
 using ZaldeVio.Framework.Logging;
@@ -18,6 +19,7 @@ using ZaldeVio.Plugin.OrdersDb.Configuration;
 
 namespace ZaldeVio.Plugin.OrdersDb
 {
+    [DataPurge(typeof(Sale), Term.Short)]
     public class OrdersDbPlugin : OrdersDbBase, IDisposable
     {
         /// <summary>

@@ -11,6 +11,7 @@ using Microsoft.Win32;
 using ZaldeVio.Contracts.PosContracts.Stld;
 
 using ZaldeVio.Framework;
+using ZaldeVio.Framework.DataPurge;
 using ZaldeVio.Framework.InternalServices;
 using ZaldeVio.Framework.InternalServices.PubSub;
 using ZaldeVio.Framework.Logging;
@@ -23,6 +24,7 @@ namespace ZaldeVio.Plugin.StldDb
     /// purge.
     /// </summary>
     [Export(typeof(IStldDb))]
+    [DataPurge(typeof(StldEventRecord), Term.Short)]
     public class StldDbPlugin  : StldDbBase
     {
         #region Constants

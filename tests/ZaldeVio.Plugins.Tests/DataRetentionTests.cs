@@ -1,10 +1,8 @@
 using System;
-using System.Linq;
 using System.Threading;
 using Xunit;
 using ZaldeVio.Contracts.PosContracts.OrdersDb.Objects;
 using ZaldeVio.Framework.Configuration;
-using ZaldeVio.Framework.DataPurge;
 using ZaldeVio.Framework.Microkernel.Plugins;
 using ZaldeVio.Framework.Persistence;
 
@@ -17,7 +15,7 @@ namespace ZaldeVio.Plugins.Tests
         {
             using (var kernel = PluginKernel.Start("OrdersDb", "DataRetention"))
             {
-                // OrdersDb's sales, in its database on the node, as its StoreSale keeps them.
+                // OrdersDb's sales, in its database on the node, as its StoreSale keeps them; its class declares them [DataPurge] of the short term.
                 var database = kernel.Microkernel.CompositionContainer.GetExportedValue<IExtendedPersistence>();
                 void Store(string key)
                 {
@@ -30,9 +28,6 @@ namespace ZaldeVio.Plugins.Tests
                 Store("old");
                 Thread.Sleep(5000);
                 Store("new");
-                // No plugin of the build declares [DataPurge]: OrdersDb's found descriptor gets it, as its class would give it.
-                kernel.Microkernel.GetInstalledPlugins().Single(p => p.ShortName == "OrdersDb").MetaDataAttributes =
-                    new[] { new DataPurgeAttribute(typeof(Sale), Term.Short) };
                 var shortTerm = new Section("ShortTerm", "") { Parameters = new[] { new TimeSpanParameter("Delete", "") { Value = TimeSpan.FromSeconds(4) } } };
                 kernel.Microkernel.CompositionContainer.GetExportedValue<IConfigurationManager>()
                     .UpdateSection(new Section("DataRetention", "") { SubSections = new[] { shortTerm } });
