@@ -157,6 +157,19 @@ namespace Raven.Json.Linq
 
         private class PrivateSetterContractResolver : DefaultContractResolver
         {
+            // A type with several constructors and no default one (132's StringParameter) is rebuilt through the one
+            // whose parameters all name its members, as the real client reads it.
+            protected override JsonObjectContract CreateObjectContract(Type objectType)
+            {
+                var contract = base.CreateObjectContract(objectType);
+                if (contract.DefaultCreator != null || contract.CreatorParameters.Count > 0 || contract.OverrideCreator != null) return contract;
+                var constructor = objectType.GetConstructors().FirstOrDefault(c => c.GetParameters().All(p => contract.Properties.GetClosestMatchProperty(p.Name) != null));
+                if (constructor == null) return contract;
+                contract.OverrideCreator = args => constructor.Invoke(args);
+                foreach (var parameter in CreateConstructorParameters(constructor, contract.Properties)) contract.CreatorParameters.Add(parameter);
+                return contract;
+            }
+
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
             {
                 var property = base.CreateProperty(member, memberSerialization);

@@ -44,9 +44,9 @@ namespace ZaldeVio.Plugins.Tests
                 var section = configuration.ReadNodeSection("Workflows", "Node1").Clone();
                 section.Get("WorkflowHttpPort").ValueString = port.ToString();
                 section.Get("WorkflowHttpPrefix").ValueString = "NP61Workflow";
-                // The extension reads the values set (not the defaults), under the node name in lower case; stored whole
-                // (replace), as the RavenDB stand-in cannot read a stored Section back (its abstract Parameters).
-                configuration.UpdateNodeSection(section, "node1", replace: true);
+                // The extension reads the section under the node name in lower case: not the kernel's cached one for Node1,
+                // but the one that the RavenDB stand-in gives back (its parameters' types rebuilt, 132's StringParameter too).
+                configuration.UpdateNodeSection(section, "Node1");
                 var workflows = kernel.Channel<IWorkflows>();
 
                 WorkflowResponse Run(string reply, out string request)
