@@ -16,7 +16,7 @@ namespace ZaldeVio.Plugins.Tests
     // plugin is installed adds that plugin on the topology.
     public class Np6IntegratorExtensionsTests
     {
-        private static PluginKernel Np6Integrator(string inTopology, params string[] installed)
+        internal static PluginKernel Np6Integrator(string inTopology, params string[] installed)
         {
             // 152 is an infrastructure plugin: the kernel loads it once installed (in the topology too, it would run twice);
             // the test topology names another plugin (an empty plugin set would load every installed one).
@@ -39,6 +39,20 @@ namespace ZaldeVio.Plugins.Tests
             Directory.CreateDirectory(Path.Combine(bin, @"..\bat\"));
             foreach (var file in new[] { "UpdtMainCore.dll", "npApp.exe" })
                 File.Copy(Path.Combine(PluginKernel.Checkout, "stubs", "NP6", "bin", file), Path.Combine(bin, file));
+            return kernel;
+        }
+
+        /// <summary>NP6 runs a FOE service, for which 111 adds Multichannel (on no node) with the channel of NP6's Store.wide sections.</summary>
+        internal static PluginKernel WithFoeChannel(PluginKernel kernel, string url)
+        {
+            WithPosDb(kernel, "<PosDB><Services><Service type=\"FOE\" name=\"0001\" startonload=\"true\" /></Services></PosDB>");
+            var storeDb = XElement.Load(Path.Combine(kernel.DataFolder, "store-db.xml"));
+            storeDb.Element("StoreDB").Element("StoreProfile").Add(XElement.Parse("<StoreDetails><StoreId>42</StoreId></StoreDetails>"));
+            storeDb.Element("StoreDB").Add(XElement.Parse("<Configurations><Configuration type=\"Store.wide\">" +
+                "<Section name=\"Multichannel\"><Parameter name=\"channels\" value=\"Offers\" /></Section><Section name=\"Multichannel.Offers\">" +
+                "<Parameter name=\"channelType\" value=\"ThirdPartyOffersProvider\" /><Parameter name=\"ServerEndpoint\" value=\"" + url + "\" /></Section>" +
+                "</Configuration></Configurations>"));
+            storeDb.Save(Path.Combine(kernel.DataFolder, "store-db.xml"));
             return kernel;
         }
 
@@ -99,15 +113,7 @@ namespace ZaldeVio.Plugins.Tests
                 context.Response.Close();
                 return context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath;
             });
-            // 111 starts Multichannel for a FOE service, and takes the channels from NP6's Store.wide Multichannel sections.
-            var kernel = WithPosDb(Np6Integrator("ProductOutage", "Multichannel"), "<PosDB><Services><Service type=\"FOE\" name=\"0001\" startonload=\"true\" /></Services></PosDB>");
-            var storeDb = XElement.Load(Path.Combine(kernel.DataFolder, "store-db.xml"));
-            storeDb.Element("StoreDB").Element("StoreProfile").Add(XElement.Parse("<StoreDetails><StoreId>42</StoreId></StoreDetails>"));
-            storeDb.Element("StoreDB").Add(XElement.Parse("<Configurations><Configuration type=\"Store.wide\">" +
-                "<Section name=\"Multichannel\"><Parameter name=\"channels\" value=\"Offers\" /></Section><Section name=\"Multichannel.Offers\">" +
-                "<Parameter name=\"channelType\" value=\"ThirdPartyOffersProvider\" /><Parameter name=\"ServerEndpoint\" value=\"" + url + "\" /></Section>" +
-                "</Configuration></Configurations>"));
-            storeDb.Save(Path.Combine(kernel.DataFolder, "store-db.xml"));
+            var kernel = WithFoeChannel(Np6Integrator("ProductOutage", "Multichannel"), url);
             using (offers)
             using (kernel.Start())
             {

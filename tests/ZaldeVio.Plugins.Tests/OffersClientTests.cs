@@ -71,6 +71,17 @@ namespace ZaldeVio.Plugins.Tests
             }
         }
 
+        [Fact]
+        public void OffersClient_on_a_node_finds_the_Multichannel_that_111_adds_for_the_instance()
+        {
+            using (var offers = new OffersServer())
+            using (var kernel = Np6IntegratorExtensionsTests.WithFoeChannel(Np6IntegratorExtensionsTests.Np6Integrator("OffersClient", "Multichannel"), offers.Url))
+            {
+                Wait(kernel.Start(), "Plugin ZaldeVio.Plugin.Multichannel.dll started!");
+                Assert.Equal(11, kernel.Channel<IOffersClient>().RetrieveCustomerByMobileCode("C11").SelectedOffer.ServerId);
+            }
+        }
+
         private const string TenOff = @"<Promotion id=""2001"" redemptionMode=""OnTotal""><name>Ten off</name>
     <Conditions><SaleAmount minimum=""5"" /></Conditions><Actions><SetSaleDiscount discount=""10%"" /></Actions></Promotion>";
 

@@ -132,10 +132,11 @@ namespace ZaldeVio.Framework.Microkernel.Services
                    || string.Equals(serviceName, shortName, StringComparison.OrdinalIgnoreCase);
         }
 
+        // A service without a node (an instance-wide one) serves the callers of every node of its instance.
         internal static bool Matches(ServiceRoutingFilter filter, string instanceName, string nodeName, string logicalName)
         {
             return filter == null
-                   || (Matches(filter.InstanceName, instanceName) && Matches(filter.NodeName, nodeName) && Matches(filter.ServiceLogicalName, logicalName));
+                   || (Matches(filter.InstanceName, instanceName) && (string.IsNullOrEmpty(nodeName) || Matches(filter.NodeName, nodeName)) && Matches(filter.ServiceLogicalName, logicalName));
         }
 
         private static bool Matches(string wanted, string actual)
