@@ -249,7 +249,9 @@ namespace ZaldeVio.Framework.Microkernel.Network
             {
                 proxy.ContentLength = request.ContentLength64;
             }
-            proxy.ContentType = request.ContentType;
+            // A bodiless POST (an operation without parameters, e.g. 100's Initialize or KeepAlive on "Pos") goes as raw:
+            // Mono's WCF reads an empty JSON body as a message, fails outside any handler and ends the process.
+            proxy.ContentType = request.ContentLength64 == 0 && request.HttpMethod == "POST" ? "application/octet-stream" : request.ContentType;
             proxy.Date = DateTime.Now;
             proxy.UserAgent = request.UserAgent;
             proxy.KeepAlive = true;
