@@ -580,7 +580,7 @@ namespace ZaldeVio.Plugin.Pos
         public override void CloseDialog()
         {
             Publish(new UiCloseDialogMessage(Node, PosId));
-            _dialog.TrySetResult(new DialogResponse { Trigger = DialogResponseTrigger.Closed });
+            _dialog.TrySetResult(Response(DialogResponseTrigger.Closed));
         }
 
         public override void DialogButtonAction(int buttonIndex, IEnumerable<int> selectedOptionsIndexes)
@@ -597,16 +597,23 @@ namespace ZaldeVio.Plugin.Pos
         }
 
         /// <summary>
-        /// Shows the dialog and waits for its answer; past its timeout (none when unset or not positive) the UI closes it
-        /// and the answer is a timeout.
+        /// Shows the dialog and waits for its answer; past its timeout (none when unset or not positive) the answer is a
+        /// timeout and the UI is told to close the dialog.
         /// </summary>
         private DialogResponse Dialog(UiMessageBase message, TimeSpan? timeout)
         {
             var pending = _dialog = new TaskCompletionSource<DialogResponse>();
             Publish(message);
-            if (pending.Task.Wait(timeout > TimeSpan.Zero ? timeout.Value : Timeout.InfiniteTimeSpan)) return pending.Task.Result;
-            CloseDialog();
+            if (!pending.Task.Wait(timeout > TimeSpan.Zero ? timeout.Value : Timeout.InfiniteTimeSpan) && pending.TrySetResult(Response(DialogResponseTrigger.Timeout)))
+            {
+                Publish(new UiCloseDialogMessage(Node, PosId));
+            }
             return pending.Task.Result;
+        }
+
+        private static DialogResponse Response(DialogResponseTrigger trigger)
+        {
+            return new DialogResponse { Trigger = trigger, SelectedOptionsIndexes = new List<int>() };
         }
 
         // The contracts carry no message for the UI's answer to the numpad, pinpad and the dialogs below: each is shown
