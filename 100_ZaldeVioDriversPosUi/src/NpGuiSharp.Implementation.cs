@@ -335,7 +335,7 @@ namespace ZaldeVio.Drivers.Pos.Ui
 					// OptionIndex indexes the list shown by the most recent detail dialog. An
 					// index outside that list throws.
 					var buttonContainer = new TextContainer { Value = ReceiptFileParser.GetCleanText(_detailDialogData[optionIndex].FilePath) };
-					EnqueueCommand("UpdateDetailDialogOptionDetail", new { OptionIndex = optionIndex, Container = buttonContainer });
+					EnqueueCommand("UpdateDetailDialogOptionDetail", new { optionIndex, detail = buttonContainer });
 					break;
 
 				case "ScreenGrillPanelSelectTab":
@@ -856,7 +856,7 @@ namespace ZaldeVio.Drivers.Pos.Ui
 				startTime = startTime.AddSeconds(Convert.ToDouble(initialTime * -1));
 			}
 
-			EnqueueCommand("StartOrderTime", new { InitialTime = startTime, AlertThreshold = alertThreshold });
+			EnqueueCommand("StartOrderTime", new { startTime, alertThreshold });
 		}
 
 		public void StopOrderTime()

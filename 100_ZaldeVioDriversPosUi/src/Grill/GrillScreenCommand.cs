@@ -23,7 +23,7 @@ namespace ZaldeVio.Drivers.Pos.Ui.Grill
             {
                 itemId,
                 buttonIndex,
-                properties = buttonClone
+                screenButtonProperties = buttonClone
             });
         }
 
