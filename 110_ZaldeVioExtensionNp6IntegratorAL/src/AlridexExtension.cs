@@ -96,11 +96,11 @@ namespace ZaldeVio.Extension.Np6Integrator.ALRIDEX
             string alias = null;
             try
             {
-                // Assumes the identifier built by ServiceName: three type characters followed by
+                // Assumes the identifier built by ServiceName: the type's letters followed by
                 // four name digits, e.g. "ALRIDEX0007" gives "ALRIDEX" and "0007". A shorter string throws
                 // and is caught below, giving a null alias.
-                var usedServiceType = alridexService.Substring(0, 3);
-                var memberName = alridexService.Substring(3, 4);
+                var usedServiceType = new string(alridexService.TakeWhile(char.IsLetter).ToArray());
+                var memberName = alridexService.Substring(usedServiceType.Length, 4);
 
                 string queName = null;
                 foreach (var posDbXml in _instance.PosDbXmls)

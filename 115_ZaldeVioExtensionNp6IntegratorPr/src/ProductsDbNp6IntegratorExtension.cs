@@ -36,7 +36,7 @@ namespace ZaldeVio.Extension.Np6Integrator.ProductsDb
                     ShouldReplicateWhenFailover = false,
                 };
                 this.Logger.WriteDebug(string.Format("Adding '{0}' to topology.", "ZaldeVio.Plugin.ProductsDb.dll"));
-                this.Microkernel.AddPluginOnTopology("ZaldeVio.Plugin.ProductsDb.dll", null, false, topologyOptions);
+                this.Microkernel.AddPluginOnTopology("ZaldeVio.Plugin.ProductsDb.dll", null, true, topologyOptions);
             }
             else
             {

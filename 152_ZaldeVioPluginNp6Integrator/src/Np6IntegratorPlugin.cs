@@ -628,8 +628,8 @@ namespace ZaldeVio.Plugin.Np6Integrator
             }
             else
             {
-                var type = serviceIdentifier.Substring(0, 3);
-                var name = int.Parse(serviceIdentifier.Substring(3));
+                var type = new string(serviceIdentifier.TakeWhile(char.IsLetter).ToArray());
+                var name = int.Parse(serviceIdentifier.Substring(type.Length));
 
                 predicate = c => c.Value.Descendants("Service").Any(service => service.HasAttribute(AttributeType) && service.HasAttribute(AttributeName) &&
                             service.Attribute(AttributeType).Value == type && int.Parse(service.Attribute(AttributeName).Value) == name);
@@ -705,8 +705,8 @@ namespace ZaldeVio.Plugin.Np6Integrator
 
         public KeyValuePair<string, XElement> GetService(string serviceIdentifier)
         {
-            var type = serviceIdentifier.Substring(0, 3);
-            var name = int.Parse(serviceIdentifier.Substring(3));
+            var type = new string(serviceIdentifier.TakeWhile(char.IsLetter).ToArray());
+            var name = int.Parse(serviceIdentifier.Substring(type.Length));
 
             return PosDbXmls.Select(kvp => new KeyValuePair<string, XElement>(kvp.Key, kvp.Value
                 .Descendants("Service")
@@ -933,8 +933,8 @@ namespace ZaldeVio.Plugin.Np6Integrator
         {
             if (!string.IsNullOrEmpty(serviceIdentifier))
             {
-                var type = serviceIdentifier.Substring(0, 3);
-                var name = int.Parse(serviceIdentifier.Substring(3));
+                var type = new string(serviceIdentifier.TakeWhile(char.IsLetter).ToArray());
+                var name = int.Parse(serviceIdentifier.Substring(type.Length));
 
                 foreach (KeyValuePair<string, XElement> service in GetServices(type, name))
                 {

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -79,6 +80,26 @@ namespace ZaldeVio.Plugins.Tests
                 // Added on the topology (166 itself did not start here: it was unloaded after "prepared", cause left to 166).
                 Assert.Contains("Found service named as 'PST0001' configured to be started.Adding Station Mapper on topology.", kernel.Log);
                 Assert.Contains("Creating plugin: ZaldeVio.Plugin.StationMapper.dll", kernel.Log);
+            }
+        }
+
+        [Fact]
+        public void With_ALRIDEX_services_with_an_HTML_UI_ALRIDEX_is_added_for_a_kitchen_screen_and_ORB_for_an_order_board()
+        {
+            // 110 takes an ALRIDEX service without an ORB monitor type (its UI port from the service's AlridexUI adaptor), 113 one with it.
+            const string html = "<Section name=\"OperationMode\"><Parameter name=\"isHtmlUi\" value=\"true\" /></Section>";
+            var port = PluginKernel.FreePort();
+            var kernel = WithPosDb(Np6Integrator("ProductOutage", "ALRIDEX", "ORB"), "<PosDB><Services>" +
+                "<Service type=\"ALRIDEX\" name=\"0021\" startonload=\"true\"><Configuration>" + html + "</Configuration><Adaptors><Adaptor name=\"npAdpAlridexUI\">" +
+                "<Section name=\"main\"><Parameter name=\"alridexUIPort\" value=\"" + port + "\" /></Section></Adaptor></Adaptors></Service>" +
+                "<Service type=\"ALRIDEX\" name=\"0022\" startonload=\"true\"><Configuration>" + html +
+                "<Section name=\"WayOfWork\"><Parameter name=\"monitorType\" value=\"ORB\" /></Section></Configuration></Service></Services></PosDB>");
+            using (kernel.Start())
+            {
+                Assert.True(Started(kernel, "ALRIDEX"), kernel.Log);
+                new TcpClient("127.0.0.1", port).Dispose();   // the kitchen screen's production connection, on the port 110 configured
+                Assert.True(Started(kernel, "ORB"), kernel.Log);
+                Assert.DoesNotContain("Failed to load ORB plugin instance", kernel.Log);
             }
         }
 

@@ -7,6 +7,7 @@ using System.Xml.Linq;
 using Newtonsoft.Json;
 using Xunit;
 using ZaldeVio.Contracts.PosContracts.Np6Integrator;
+using ZaldeVio.Contracts.PosContracts.ProductsDb;
 using ZaldeVio.Framework.Microkernel.Plugins;
 using ZaldeVio.Framework.Np6Messaging;
 
@@ -37,6 +38,15 @@ namespace ZaldeVio.Plugins.Tests
                 Assert.Contains("Finished starting Np6Integrator extension 'CustomerPreferenceBarcodeExtension'", kernel.Log);
                 for (var i = 0; i < 100 && !kernel.Log.Contains("Plugin ZaldeVio.Plugin.CustomerPreferenceBarcode.dll started!"); i++) Thread.Sleep(200);
                 Assert.Contains("Plugin ZaldeVio.Plugin.CustomerPreferenceBarcode.dll started!", kernel.Log);
+            }
+        }
+
+        [Fact]
+        public void ProductsDb_that_its_extension_adds_is_started_and_reads_a_product()
+        {
+            using (var kernel = Np6("", "ProductsDb"))   // 115 adds ProductsDb, with no NP6 service or setting
+            {
+                Assert.Equal("Sandwich Meal", kernel.Channel<IProductsDb>().LoadProductByCode(1000).LongName);
             }
         }
 
