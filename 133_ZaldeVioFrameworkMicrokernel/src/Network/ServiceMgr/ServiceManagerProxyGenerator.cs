@@ -73,9 +73,9 @@ namespace ZaldeVio.Framework.Microkernel.Network.ServiceMgr
 					{
 						try
 						{
-							// LoadFile binds to this exact path, so the cached copy in the hash
-							// folder is used rather than one found by normal probing.
-							return Assembly.LoadFile(outputFile);
+							// Loaded from its bytes, so the cached copy in the hash folder binds its references
+							// in this domain (to this plugin folder's contract copy), not to the first domain's.
+							return Assembly.Load(File.ReadAllBytes(outputFile));
 						}
 						catch (BadImageFormatException)
 						{
