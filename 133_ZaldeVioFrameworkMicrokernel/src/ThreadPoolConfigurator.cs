@@ -7,6 +7,13 @@ namespace ZaldeVio.Framework.Microkernel
     {
         private const int MinThreads = 800;
         private const int MaxThreads = 1000;
+
+        /// <summary>
+        /// How many receives a WCF or web host keeps waiting at once. Mono's WCF blocks a pool thread on each
+        /// waiting receive and opens receives up to the host's throttle (a web host up to MaxConcurrentRequests),
+        /// so an unbounded throttle took every thread the pool added and left none for the plugins' starts.
+        /// </summary>
+        public static int MaxWaitingReceives => Type.GetType("Mono.Runtime") != null ? 2 : int.MaxValue;
         
         /// <summary>
         /// The pool limits are only ever raised, never lowered. Max is applied before min, because

@@ -113,6 +113,7 @@ namespace ZaldeVio.Framework.WebHost
 
             // Both limits are 1 GiB, 1024 * 1024 * 1024 bytes.
             hostConfiguration.MaxReceivedMessageSize = hostConfiguration.MaxBufferSize = 1024 * 1024 * 1024;
+            if (ownPort) hostConfiguration.MaxConcurrentRequests = Microkernel.ThreadPoolConfigurator.MaxWaitingReceives;
 
             this._server = new HttpSelfHostServer(hostConfiguration);
 

@@ -622,7 +622,7 @@ namespace ZaldeVio.Framework.Microkernel.Network
 
                 _serviceHost.Description.Behaviors.Add(new ServiceThrottlingBehavior
                 {
-                    MaxConcurrentSessions = int.MaxValue,
+                    MaxConcurrentSessions = ThreadPoolConfigurator.MaxWaitingReceives,
                     MaxConcurrentCalls = int.MaxValue,
                     MaxConcurrentInstances = int.MaxValue
                 });

@@ -64,11 +64,13 @@ namespace ZaldeVio.Framework.Microkernel.Plugins
         }
 
         /// <summary>
-        /// Quarantined instances get a process keyed by their own id, isolating each one alone.
+        /// Quarantined instances get a process keyed by their own id, isolating each one alone. Under Mono
+        /// the host process cannot start (its start event is named, and Mono's named events stay inside one
+        /// process): there a quarantined instance stays in this process, still without a step timeout.
         /// </summary>
         private IAppDomainWrapper CreateByIsInQuarantine(PluginInstance instance)
         {
-            if (!instance.IsInQuarantine)
+            if (!instance.IsInQuarantine || Type.GetType("Mono.Runtime") != null)
             {
                 return null;
             }

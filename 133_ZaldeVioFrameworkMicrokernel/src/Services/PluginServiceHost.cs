@@ -60,9 +60,10 @@ namespace ZaldeVio.Framework.Microkernel.Services
             behaviors.ForEach(httpEndpoint.Behaviors.Add);
 
             // Don't limit WCF in any way, the code is micro-threaded within its very own thread if wanted. Actually we aim to
-            // get rid of the message pump as quick as possible so let's open the flood gate wide open...
+            // get rid of the message pump as quick as possible so let's open the flood gate wide open (under Mono as wide
+            // as its pool allows: MaxWaitingReceives)...
             _host.Description.Behaviors.Add(new ServiceThrottlingBehavior {
-                MaxConcurrentSessions = int.MaxValue,
+                MaxConcurrentSessions = ThreadPoolConfigurator.MaxWaitingReceives,
                 MaxConcurrentCalls = int.MaxValue,
                 MaxConcurrentInstances = int.MaxValue
             });
