@@ -3,12 +3,14 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.ComponentModel.Composition.ReflectionModel;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
+using System.Xml.Linq;
 using Xunit;
 using ZaldeVio.Framework;
 using ZaldeVio.Framework.InternalServices.PubSub;
@@ -47,6 +49,9 @@ namespace ZaldeVio.Plugins.Tests
         private readonly string[] _plugins;
         private readonly string _previousFolder = Environment.CurrentDirectory;
         private MultiTenantInMemoryPersistence _database;
+        private Process _process;
+        /// <summary>The copy of 018's output that the kernel's own process runs from (StartSample).</summary>
+        private string _app;
         private IMessageHub _hub;
 
         public PluginKernel(params string[] plugins)
@@ -73,7 +78,7 @@ namespace ZaldeVio.Plugins.Tests
         /// Shared by the kernels of this test run, so that the service proxies that the kernel generates and loads
         /// into this process are generated once (a kernel's own logs are under OutputFolder/InstanceName).
         /// </summary>
-        public string OutputFolder => Path.Combine(Bin, "Out");
+        public string OutputFolder => Path.Combine(_app ?? Bin, "Out");
 
         public string BaseUrl => "http://127.0.0.1:" + Port + "/zaldevio/";
 
@@ -100,19 +105,6 @@ namespace ZaldeVio.Plugins.Tests
                 CopyFolder(Path.Combine(Checkout, "018_ZaldeVioApp", "bin", "Debug", "plugins", plugin), Path.Combine(plugins, plugin));
             Environment.CurrentDirectory = Bin;
 
-            var databasePort = FreePort();
-            _database = new MultiTenantInMemoryPersistence(databasePort);
-            _database.OpenSession().Dispose();
-
-            var properties = new Dictionary<string, string>
-            {
-                ["ShowSplash"] = "false", ["InstanceName"] = InstanceName, ["DataFolder"] = DataFolder, ["OutputFolder"] = OutputFolder,
-                ["DatabaseFolder"] = Path.Combine(Folder, "Database"), ["DatabaseBackupFolder"] = Path.Combine(Folder, "DbBackup"),
-                ["PluginIsolationStrategy"] = "None", ["MulticastGroup"] = "127.0.0.1", ["HttpPort"] = Port.ToString(),
-                ["ExternalDbUrl"] = "http://127.0.0.1:" + databasePort + "/"
-            };
-            foreach (var property in Properties) properties[property.Key] = property.Value;
-
             // 018's catalog (the ZaldeVio.*.dll beside its exe), without the PluginsFinder part.
             var kernelAssemblies = Directory.GetFiles(Path.Combine(Checkout, "018_ZaldeVioApp", "bin", "Debug"), "ZaldeVio.*.dll")
                 .Select(Path.GetFileName).Where(name => File.Exists(Path.Combine(Bin, name)))
@@ -127,7 +119,7 @@ namespace ZaldeVio.Plugins.Tests
             // The kernel's DriverFinder, like the PluginsFinder, keeps its own default keychain (AlwaysAuthorizedKeychain).
             ((DriverFinder)container.GetExportedValue<IDriverFinder>()).Keychain = AlwaysAuthorizedKeychain.Instance;
             Microkernel.Started += () => started = true;
-            Microkernel.Start(properties.Select(p => "-D" + p.Key + "=" + p.Value).Concat(_configuration).ToArray());
+            Microkernel.Start(Arguments());
             if (!started)
             {
                 var log = Log;
@@ -136,9 +128,57 @@ namespace ZaldeVio.Plugins.Tests
             }
             // The plugins start after the kernel's own start: wait a while for each (one that cannot start is the test's to see);
             // the DLL may hold more than the folder's name (plugins/Cashless30/ZaldeVio.Plugin.US.Cashless30.dll).
-            for (var i = 0; i < 100 && _plugins.Any(p => !Log.Contains("." + p + ".dll started!")); i++)
+            for (var i = 0; i < 100 && NotStarted.Any(); i++)
                 System.Threading.Thread.Sleep(200);
             return this;
+        }
+
+        /// <summary>
+        /// The kernel of 018's start with the sample topology as it ships (018_ZaldeVioApp/PosData/topology.xml, its instance
+        /// named as this kernel's), in a process of its own run from a copy of 018's output, so that each plugin and its
+        /// contract copies are found under plugins/&lt;Name&gt;/ only. tests/PluginHost composes it as Start does. The process
+        /// is killed at Dispose. Waits up to seconds for every plugin of the topology to start.
+        /// </summary>
+        public static PluginKernel StartSample(int seconds)
+        {
+            var sample = Path.Combine(Checkout, "018_ZaldeVioApp", "PosData", "topology.xml");
+            var kernel = new PluginKernel(XDocument.Load(sample).Descendants("PluginSet").SelectMany(set => ((string)set.Attribute("ids")).Split(',')).ToArray());
+            File.WriteAllText(Path.Combine(kernel.DataFolder, "topology.xml"), File.ReadAllText(sample).Replace("\"dev1\"", "\"" + kernel.InstanceName + "\""));
+            var app = kernel._app = Path.Combine(kernel.Folder, "app");
+            CopyFolder(Path.Combine(Checkout, "018_ZaldeVioApp", "bin", "Debug"), app, true);
+            File.Copy(Path.Combine(Bin, "PluginHost.exe"), Path.Combine(app, "PluginHost.exe"));
+            File.Copy(Path.Combine(app, "ZaldeVio.App.exe.config"), Path.Combine(app, "PluginHost.exe.config"));
+            var arguments = kernel.Arguments();
+            kernel._process = Process.Start(new ProcessStartInfo("mono", "PluginHost.exe " + string.Join(" ", arguments.Select(a => "\"" + a + "\"")))
+                { WorkingDirectory = app, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+            kernel._process.OutputDataReceived += (sender, e) => { };
+            kernel._process.ErrorDataReceived += (sender, e) => { };
+            kernel._process.BeginOutputReadLine();
+            kernel._process.BeginErrorReadLine();
+            for (var i = 0; i < seconds && kernel.NotStarted.Any(); i++)
+                System.Threading.Thread.Sleep(1000);
+            return kernel;
+        }
+
+        /// <summary>The plugins of the topology that have not started (the DLL may hold more than the folder's name).</summary>
+        public IEnumerable<string> NotStarted => _plugins.Where(p => !Log.Contains("." + p + ".dll started!"));
+
+        /// <summary>README's arguments, with this kernel's folders and ports and the RavenDB stand-in in memory (started here).</summary>
+        private string[] Arguments()
+        {
+            var databasePort = FreePort();
+            _database = new MultiTenantInMemoryPersistence(databasePort);
+            _database.OpenSession().Dispose();
+
+            var properties = new Dictionary<string, string>
+            {
+                ["ShowSplash"] = "false", ["InstanceName"] = InstanceName, ["DataFolder"] = DataFolder, ["OutputFolder"] = OutputFolder,
+                ["DatabaseFolder"] = Path.Combine(Folder, "Database"), ["DatabaseBackupFolder"] = Path.Combine(Folder, "DbBackup"),
+                ["PluginIsolationStrategy"] = "None", ["MulticastGroup"] = "127.0.0.1", ["HttpPort"] = Port.ToString(),
+                ["ExternalDbUrl"] = "http://127.0.0.1:" + databasePort + "/"
+            };
+            foreach (var property in Properties) properties[property.Key] = property.Value;
+            return properties.Select(p => "-D" + p.Key + "=" + p.Value).Concat(_configuration).ToArray();
         }
 
         /// <summary>The service client proxy that the kernel hands to a plugin importing T (WCF on the kernel's port).</summary>
@@ -178,30 +218,12 @@ namespace ZaldeVio.Plugins.Tests
         public void Dispose()
         {
             try { Microkernel?.Dispose(); } catch (Exception) { }
+            try { _process?.Kill(); _process?.WaitForExit(10000); } catch (Exception) { }
             Microkernel = null;
             _database?.Dispose();
             _database = null;
             Environment.CurrentDirectory = _previousFolder;
             try { Directory.Delete(Folder, true); } catch (Exception) { }
-        }
-
-        /// <summary>
-        /// The PluginsFinder, asked again (at most three times more) while it finds fewer plugins than the folder has
-        /// plugin folders: under Mono 6.8 its discovery AppDomain now and then fails to load a plugin that loads at the
-        /// next try ("Invalid Image", "Recursive type definition detected", a path not found), and the kernel then
-        /// runs without it.
-        /// </summary>
-        private sealed class RetryingPluginsFinder : IPluginsFinder
-        {
-            private readonly PluginsFinder _finder = new PluginsFinder();
-
-            public IEnumerable<PluginDescriptor> FindPlugins(string folder)
-            {
-                var expected = Directory.Exists(folder) ? Directory.GetDirectories(folder).Length : 0;
-                var found = _finder.FindPlugins(folder).ToList();
-                for (var i = 0; i < 3 && found.Count < expected; i++) found = _finder.FindPlugins(folder).ToList();
-                return found;
-            }
         }
 
         private static string ReadShared(string path)
@@ -210,11 +232,13 @@ namespace ZaldeVio.Plugins.Tests
                 return new StreamReader(stream).ReadToEnd();
         }
 
-        private static void CopyFolder(string from, string to)
+        private static void CopyFolder(string from, string to, bool withSubfolders = false)
         {
             Directory.CreateDirectory(to);
             foreach (var file in Directory.GetFiles(from))
                 File.Copy(file, Path.Combine(to, Path.GetFileName(file)), true);
+            foreach (var folder in withSubfolders ? Directory.GetDirectories(from) : new string[0])
+                CopyFolder(folder, Path.Combine(to, Path.GetFileName(folder)), true);
         }
 
         private static string FindCheckout()

@@ -103,7 +103,7 @@ namespace ZaldeVio.Framework.Microkernel.Network
                     return;
                 }
 
-                await HttpServiceProxy.ReverseProxyRequestAsync(ctx, new UriBuilder(ctx.Request.Url) { Host = "127.0.0.1", Port = plugin.WebHostPort }.Uri);
+                await HttpServiceProxy.ReverseProxyRequestAsync(ctx, new UriBuilder(ctx.Request.Url) { Host = "127.0.0.1", Port = plugin.WebHostPort }.Uri, false);
             }
             catch (Exception exc)
             {
@@ -233,7 +233,7 @@ namespace ZaldeVio.Framework.Microkernel.Network
             proxyResponse.Close();
         }
         
-        private static async Task ReverseProxyRequestAsync(HttpListenerContext ctx, Uri uri)
+        private static async Task ReverseProxyRequestAsync(HttpListenerContext ctx, Uri uri, bool toService)
         {
             var request = ctx.Request;
 
@@ -249,9 +249,9 @@ namespace ZaldeVio.Framework.Microkernel.Network
             {
                 proxy.ContentLength = request.ContentLength64;
             }
-            // A bodiless POST (an operation without parameters, e.g. 100's Initialize or KeepAlive on "Pos") goes as raw:
-            // Mono's WCF reads an empty JSON body as a message, fails outside any handler and ends the process.
-            proxy.ContentType = request.ContentLength64 == 0 && request.HttpMethod == "POST" ? "application/octet-stream" : request.ContentType;
+            // A bodiless POST to a service (an operation without parameters, e.g. 100's Initialize or KeepAlive on "Pos") goes
+            // as raw: Mono's WCF reads an empty JSON body as a message, fails outside any handler and ends the process.
+            proxy.ContentType = toService && request.ContentLength64 == 0 && request.HttpMethod == "POST" ? "application/octet-stream" : request.ContentType;
             proxy.Date = DateTime.Now;
             proxy.UserAgent = request.UserAgent;
             proxy.KeepAlive = true;
@@ -346,7 +346,7 @@ namespace ZaldeVio.Framework.Microkernel.Network
             uriBuilder.Path = uriBuilder.Path + "/" + String.Join("/", segments.Skip(3));
 
             var uri = uriBuilder.Uri;
-            await HttpServiceProxy.ReverseProxyRequestAsync(ctx, uri);
+            await HttpServiceProxy.ReverseProxyRequestAsync(ctx, uri, true);
         }
         
         private async Task ProcessReverseProxyRequestAsync(HttpListenerContext ctx)
