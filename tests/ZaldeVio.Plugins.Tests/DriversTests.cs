@@ -1,38 +1,31 @@
 using System;
 using System.Collections.Concurrent;
-using System.ComponentModel.Composition.Hosting;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
-using System.Threading;
 using Xunit;
 using ZaldeVio.Contracts.BumpBar.Messages;
-using ZaldeVio.Contracts.CardReader;
-using ZaldeVio.Contracts.LineDisplay;
-using ZaldeVio.Contracts.LineDisplay.Models;
-using ZaldeVio.Contracts.PosContracts.CashDrawer;
-using ZaldeVio.Contracts.Scanner;
 using ZaldeVio.Framework.InternalServices.PubSub;
-using ZaldeVio.Framework.Microkernel.Plugins;
 using ZaldeVio.Framework.Microkernel.PubSub;
 
 namespace ZaldeVio.Plugins.Tests
 {
     /// <summary>
     /// 095's message-hub drivers, found by the kernel's DriverFinder from the topology's peripherals under drivers/ and
-    /// created by its DriverResolver for the plugins that import them (158 Printer, 138 BumpBar) and the device agent
-    /// stand-in of the node answering on the &lt;Type&gt;Device topics.
+    /// created by its DriverResolver for the plugins that import them (158 Printer, 138 BumpBar, and the CashDrawer,
+    /// LineDisplay, CardReader and Scanner plugins, see NativeHostDriversTests) and the device agent stand-in of the node
+    /// answering on the &lt;Type&gt;Device topics.
     /// </summary>
     public class DriversTests
     {
         private const string Device = "Device1";
 
         /// <summary>The plugins run as service Device1 of Node1; the instance has one peripheral of each type, driven by 095.</summary>
-        private static PluginKernel Kernel(string plugin)
+        internal static PluginKernel Kernel(params string[] plugins)
         {
-            var k = new PluginKernel(plugin);
+            var k = new PluginKernel(plugins);
             var peripherals = string.Concat(new[] { "Printer", "BumpBar", "CashDrawer", "LineDisplay", "CardReader", "Scanner" }
                 .Select(type => "<Peripheral type=\"" + type + "\" logicalName=\"" + Device + "\" driver=\"ZaldeVio.Driver.HttpDrivers.dll\" />"));
             var topology = Path.Combine(k.DataFolder, "topology.xml");
@@ -46,7 +39,7 @@ namespace ZaldeVio.Plugins.Tests
             return k.Start();
         }
 
-        private static DeviceAgent.DeviceAgent Agent(PluginKernel k)
+        internal static DeviceAgent.DeviceAgent Agent(PluginKernel k)
         {
             var hub = k.Microkernel.CompositionContainer.GetExportedValue<IMessageHubService>();
             return new DeviceAgent.DeviceAgent(new PluginRequestResponseMessageHub(hub, Guid.NewGuid()), new PluginMessageHub(hub, Guid.NewGuid()), "Node1", Device);
@@ -77,56 +70,6 @@ namespace ZaldeVio.Plugins.Tests
                 Assert.True(published.TryTake(out var message, 20000), k.Log);
                 Assert.Equal(new object[] { "Node1", Device, 3 }, new object[] { message.NodeName, message.LogicalName, message.Status.LastKeyPressed });
             }
-        }
-
-        /// <summary>
-        /// No consumer plugin of the drawer, display, card reader or scanner is in the tree: the drivers are asked, as a
-        /// plugin importing I&lt;Type&gt;Driver gets them, of the running printer plugin's own container (DriverResolver
-        /// first) in its AppDomain, for the same service and peripherals.
-        /// </summary>
-        [Fact]
-        public void The_drawer_opens_a_line_is_displayed_a_card_is_read_and_a_scan_is_captured_through_the_device()
-        {
-            using (var k = Kernel("Printer"))
-            {
-                var agent = Agent(k).Start();
-                agent.CardTrack2 = "4111111111111111=2912";
-                var plugin = k.Microkernel.CompositionContainer.GetExportedValue<IPluginsManager>().PluginInstances.Single();
-                var probe = (DeviceProbe)plugin.Domain.CreateInstance(typeof(DeviceProbe).Assembly.FullName, typeof(DeviceProbe).FullName);
-
-                Assert.True(probe.OpenDrawer(), k.Log);
-                Assert.True(agent.DrawerOpened);
-                Assert.True(probe.Display("Total 4.50"));
-                Assert.Equal("\\Total 4.50", agent.Displayed.Single());
-                Assert.Equal("4111111111111111=2912", probe.ReadCard());
-                Assert.True(probe.StartCapture());
-                agent.Scan("7891234567895");
-                Assert.Equal("7891234567895", probe.Scanned());
-            }
-        }
-
-        public sealed class DeviceProbe : MarshalByRefObject
-        {
-            private readonly BlockingCollection<string> _scanned = new BlockingCollection<string>();
-
-            private static T Driver<T>() => PluginStaticData.Get<CompositionContainer>(PluginStaticData.PluginCompositionContainer).GetExportedValue<T>();
-
-            public bool OpenDrawer() => Driver<ICashDrawerDriver>().OpenAsync().Result.Opened;
-
-            public bool Display(string line) => Driver<ILineDisplayDriver>().DisplayAsync(new[] { Encoding.ASCII.GetBytes(line) }, MarqueeType.None).Result.OperationSuccess;
-
-            public string ReadCard() => Encoding.ASCII.GetString(Convert.FromBase64String(Driver<ICardReaderDriver>().ReadCardDataAsync().Result.Track2Base64));
-
-            /// <summary>The scanner opened as PluginLoader.Load opens a plugin's drivers, then capture started.</summary>
-            public bool StartCapture()
-            {
-                var scanner = Driver<IScannerDriver>();
-                scanner.OpenDevice();
-                scanner.ScannerStatusChanged += (sender, e) => _scanned.Add(e.Status.DeviceData);
-                return scanner.StartCaptureAsync().Result.OperationSuccess;
-            }
-
-            public string Scanned() => _scanned.TryTake(out var code, 20000) ? code : null;
         }
 
         [Fact]
