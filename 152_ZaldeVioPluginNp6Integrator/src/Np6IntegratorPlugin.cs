@@ -628,8 +628,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
             }
             else
             {
-                var type = new string(serviceIdentifier.TakeWhile(char.IsLetter).ToArray());
-                var name = int.Parse(serviceIdentifier.Substring(type.Length));
+                var (type, name) = SplitServiceIdentifier(serviceIdentifier);
 
                 predicate = c => c.Value.Descendants("Service").Any(service => service.HasAttribute(AttributeType) && service.HasAttribute(AttributeName) &&
                             service.Attribute(AttributeType).Value == type && int.Parse(service.Attribute(AttributeName).Value) == name);
@@ -703,10 +702,16 @@ namespace ZaldeVio.Plugin.Np6Integrator
             return defaultConfigurationParameters;
         }
 
-        public KeyValuePair<string, XElement> GetService(string serviceIdentifier)
+        /// <summary>A service identifier ("ALRIDEX0021", "POS0001") is its type's letters, then its number.</summary>
+        private static (string type, int name) SplitServiceIdentifier(string serviceIdentifier)
         {
             var type = new string(serviceIdentifier.TakeWhile(char.IsLetter).ToArray());
-            var name = int.Parse(serviceIdentifier.Substring(type.Length));
+            return (type, int.Parse(serviceIdentifier.Substring(type.Length)));
+        }
+
+        public KeyValuePair<string, XElement> GetService(string serviceIdentifier)
+        {
+            var (type, name) = SplitServiceIdentifier(serviceIdentifier);
 
             return PosDbXmls.Select(kvp => new KeyValuePair<string, XElement>(kvp.Key, kvp.Value
                 .Descendants("Service")
@@ -933,8 +938,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
         {
             if (!string.IsNullOrEmpty(serviceIdentifier))
             {
-                var type = new string(serviceIdentifier.TakeWhile(char.IsLetter).ToArray());
-                var name = int.Parse(serviceIdentifier.Substring(type.Length));
+                var (type, name) = SplitServiceIdentifier(serviceIdentifier);
 
                 foreach (KeyValuePair<string, XElement> service in GetServices(type, name))
                 {
