@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
-using System.ComponentModel.Composition.ReflectionModel;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -15,7 +14,6 @@ using Xunit;
 using ZaldeVio.Framework;
 using ZaldeVio.Framework.InternalServices.PubSub;
 using ZaldeVio.Framework.Microkernel;
-using ZaldeVio.Framework.Microkernel.Drivers;
 using ZaldeVio.Framework.Microkernel.Network.ServiceMgr;
 using ZaldeVio.Framework.Microkernel.Plugins;
 using ZaldeVio.Framework.Microkernel.PubSub;
@@ -105,19 +103,12 @@ namespace ZaldeVio.Plugins.Tests
                 CopyFolder(Path.Combine(Checkout, "018_ZaldeVioApp", "bin", "Debug", "plugins", plugin), Path.Combine(plugins, plugin));
             Environment.CurrentDirectory = Bin;
 
-            // 018's catalog (the ZaldeVio.*.dll beside its exe), without the PluginsFinder part.
+            // 018's catalog (the ZaldeVio.*.dll beside its exe), composed behind the licence check as KernelComposition does.
             var kernelAssemblies = Directory.GetFiles(Path.Combine(Checkout, "018_ZaldeVioApp", "bin", "Debug"), "ZaldeVio.*.dll")
                 .Select(Path.GetFileName).Where(name => File.Exists(Path.Combine(Bin, name)))
                 .Select(name => new AssemblyCatalog(Assembly.Load(Path.GetFileNameWithoutExtension(name))));
-            var catalog = new FilteredCatalog(new AggregateCatalog(kernelAssemblies),
-                part => ReflectionModelServices.GetPartType(part).Value != typeof(PluginsFinder));
-            var container = new CompositionContainer(catalog, true);
-            container.ComposeExportedValue<IPluginsFinder>(new RetryingPluginsFinder());
-
             var started = false;
-            Microkernel = ZaldeVioMicrokernel.CreateNew(container);
-            // The kernel's DriverFinder, like the PluginsFinder, keeps its own default keychain (AlwaysAuthorizedKeychain).
-            ((DriverFinder)container.GetExportedValue<IDriverFinder>()).Keychain = AlwaysAuthorizedKeychain.Instance;
+            Microkernel = KernelComposition.CreateKernel(new AggregateCatalog(kernelAssemblies));
             Microkernel.Started += () => started = true;
             Microkernel.Start(Arguments());
             if (!started)
@@ -136,7 +127,7 @@ namespace ZaldeVio.Plugins.Tests
         /// <summary>
         /// The kernel of 018's start with the sample topology as it ships (018_ZaldeVioApp/PosData/topology.xml, its instance
         /// named as this kernel's), in a process of its own run from a copy of 018's output, so that each plugin and its
-        /// contract copies are found under plugins/&lt;Name&gt;/ only. tests/PluginHost composes it as Start does. The process
+        /// contract copies are found under plugins/&lt;Name&gt;/ only. tests/PluginHost composes it as Start does (KernelComposition). The process
         /// is killed at Dispose. Waits up to seconds for every plugin of the topology to start.
         /// </summary>
         public static PluginKernel StartSample(int seconds)
