@@ -87,6 +87,8 @@ namespace ZaldeVio.Plugin.Pos
     public class PosPlugin : PosBase
     {
         private const string ScreenFile = "screen.xml";
+        /// <summary>How the UI messages carry a time.</summary>
+        private const string UiTimeFormat = "yyyy-MM-ddTHH:mm:ss.fff";
 
         private readonly object _sync = new object();
         private Dictionary<int, Screen> _screens = new Dictionary<int, Screen>();
@@ -464,7 +466,7 @@ namespace ZaldeVio.Plugin.Pos
         public override void ClearQuantity() => Indicator(i => i.Quantity = null);
 
         public override void StartOrderTime(DateTime startTime, int alertThreshold) =>
-            Indicator(i => i.OrderTime = new UiOrderTimerIndicator { StartTime = startTime.ToString("yyyy-MM-ddTHH:mm:ss.fff"), AlertThreshold = alertThreshold });
+            Indicator(i => i.OrderTime = new UiOrderTimerIndicator { StartTime = startTime.ToString(UiTimeFormat), AlertThreshold = alertThreshold });
 
         public override void StopOrderTime() => Indicator(i => i.OrderTime = null);
 
@@ -688,7 +690,7 @@ namespace ZaldeVio.Plugin.Pos
             Publish(new UiSalesPanelMessage(Node, PosId)
             {
                 OrderNumber = s.OrderNumber, EatInTakeOut = s.EatInTakeOut, ProductionSide = s.ProductionSide, Quantity = s.Quantity, Position = s.Position,
-                OrderStartTime = s.OrderStartTime?.ToString("yyyy-MM-ddTHH:mm:ss.fff"), Order = new UiSalesPanelOrder { Items = ToUi(s.Order).Items }
+                OrderStartTime = s.OrderStartTime?.ToString(UiTimeFormat), Order = new UiSalesPanelOrder { Items = ToUi(s.Order).Items }
             });
         }
 
@@ -764,7 +766,7 @@ namespace ZaldeVio.Plugin.Pos
             Publish(new UiDoubleCrewMessage(Node, PosId)
             {
                 Mode = d.Mode, OrderKey = d.OrderKey, Order = ToUi(d.Order), ProductionSide = d.ProductionSide, SaleType = d.SaleType, OrderId = d.OrderId,
-                LastAddedItemTime = d.LastAddedItemTime?.ToString("yyyy-MM-ddTHH:mm:ss.fff"), OrderSelected = d.OrderSelected, OrdersQuantity = d.OrdersQuantity
+                LastAddedItemTime = d.LastAddedItemTime?.ToString(UiTimeFormat), OrderSelected = d.OrderSelected, OrdersQuantity = d.OrdersQuantity
             });
         }
 
