@@ -130,8 +130,7 @@ namespace ZaldeVio.Plugins.Tests
                 Assert.Equal(HttpStatusCode.OK, kernel.Send("POST", "ALRIDEX/Node1/api/AlridexPerformance", performance).Key);
                 Assert.StartsWith("0000002<", Read(stream));
                 Assert.Equal(HttpStatusCode.OK, kernel.Send("POST", "ALRIDEX/Node1/api/Log", "{\"ErrorLevel\":\"ERROR\",\"ErrorMessage\":\"screen froze\"}").Key);
-                for (var i = 0; i < 150 && !kernel.Log.Contains("ERROR screen froze"); i++) Thread.Sleep(200);
-                Assert.Contains("ERROR screen froze", kernel.Log);
+                kernel.AssertLogged("ERROR screen froze");
             });
         }
     }

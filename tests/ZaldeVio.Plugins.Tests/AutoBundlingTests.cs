@@ -31,7 +31,7 @@ namespace ZaldeVio.Plugins.Tests
         private static PluginKernel Start()
         {
             var kernel = PluginKernel.Start("ProductsDb", "AutoBundling");
-            for (var i = 0; i < 100 && !kernel.Log.Contains("Plugin ZaldeVio.Plugin.AutoBundling.dll started!"); i++) Thread.Sleep(200);
+            kernel.WaitForLog("Plugin ZaldeVio.Plugin.AutoBundling.dll started!");
             return kernel;
         }
 
@@ -82,7 +82,7 @@ namespace ZaldeVio.Plugins.Tests
             using (var kernel = PluginKernel.Start("AutoBundling"))
             {
                 Assert.Throws<ServiceNotFoundException>(() => Bundle(kernel, Sale(Item(100, 1))));
-                Assert.Contains("Could not start plugin ZaldeVio.Plugin.AutoBundling.dll. ---> " + typeof(ServiceNotFoundException).FullName + ": No instance of service " + typeof(IProductsDb).FullName, kernel.Log);
+                kernel.AssertLogged("Could not start plugin ZaldeVio.Plugin.AutoBundling.dll. ---> " + typeof(ServiceNotFoundException).FullName + ": No instance of service " + typeof(IProductsDb).FullName);
             }
         }
     }

@@ -47,11 +47,11 @@ namespace ZaldeVio.Plugins.Tests
                 {
                     PointAt(kernel, np6.Port.ToString());
                     Assert.ThrowsAny<Exception>(() => kernel.Channel<IBusinessComponents>().GetCurrentView());
-                    Assert.Contains("Error processing request for Queue Element 'helper'. Name: [getCurrentView].", kernel.Log);
+                    kernel.AssertLogged("Error processing request for Queue Element 'helper'. Name: [getCurrentView].");
                 }
                 PointAt(kernel, PluginKernel.FreePort().ToString());
                 Assert.ThrowsAny<Exception>(() => kernel.Channel<IBusinessComponents>().GetQuantity());
-                Assert.Contains("Error processing request for Queue Element 'helper'. Name: [getQuantity].", kernel.Log);
+                kernel.AssertLogged("Error processing request for Queue Element 'helper'. Name: [getQuantity].");
             }
         }
     }

@@ -51,7 +51,7 @@ namespace ZaldeVio.Plugins.Tests
             using (var kernel = Start("<Configuration><Section name=\"Sample\">"))
             {
                 Assert.Equal("hello", Value(kernel, "Sample", "Greeting"));
-                Assert.Contains("has failed while being imported", kernel.Log);
+                kernel.AssertLogged("has failed while being imported");
             }
         }
     }

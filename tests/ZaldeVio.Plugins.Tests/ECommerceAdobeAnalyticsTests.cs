@@ -37,8 +37,7 @@ namespace ZaldeVio.Plugins.Tests
             using (var kernel = Kernel(adobe))
             {
                 kernel.Hub.PublishAsync(Hit()).Wait();
-                for (var i = 0; i < 700 && !kernel.Log.Contains("not posted:"); i++) Thread.Sleep(100);
-                Assert.Contains("not posted: InternalServerError", kernel.Log);
+                kernel.AssertLogged("not posted: InternalServerError", 70);
 
                 adobe.Listen();
                 for (var i = 0; i < 700 && adobe.Posts.Count == 0; i++) Thread.Sleep(100);

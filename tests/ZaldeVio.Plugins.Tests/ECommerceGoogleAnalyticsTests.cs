@@ -22,7 +22,7 @@ namespace ZaldeVio.Plugins.Tests
                 .Configure("ECommerceGoogleAnalytics", "customMetrics", "price=3").Start())
             {
                 // Its durable subscription is made when it starts, which may end after the kernel's start.
-                for (var i = 0; i < 150 && !kernel.Log.Contains("Plugin ZaldeVio.Plugin.ECommerceGoogleAnalytics.dll started!"); i++) Thread.Sleep(200);
+                kernel.WaitForLog("Plugin ZaldeVio.Plugin.ECommerceGoogleAnalytics.dll started!");
                 kernel.Hub.PublishAsync(new ECommerceEventMessage { ClientId = "c-1", EventCategory = "kiosk", EventAction = "order",
                     CustomMetric = new List<CustomMetric> { new CustomMetric { Index = "price", Value = "2.5" },
                                                             new CustomMetric { Index = "size", Value = "L" } } }).Wait();

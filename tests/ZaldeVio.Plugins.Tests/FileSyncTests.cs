@@ -73,7 +73,7 @@ namespace ZaldeVio.Plugins.Tests
 
                 Assert.False(File.Exists(inside), kernel.Log);
                 Assert.True(File.Exists(outside));
-                Assert.Contains("Ignoring ../kept.txt, it is outside of the data folder.", kernel.Log);
+                kernel.AssertLogged("Ignoring ../kept.txt, it is outside of the data folder.");
             }
         }
     }

@@ -48,7 +48,7 @@ namespace ZaldeVio.Plugins.Tests
             {
                 AddChannel(kernel, offers.Url);
                 var multichannel = kernel.Channel<IMultichannel>();
-                for (var i = 0; i < 100 && !kernel.Log.Contains("channel providers were created"); i++) Thread.Sleep(100);
+                kernel.WaitForLog("channel providers were created");
 
                 multichannel.RedeemOffers(Offer11());
                 Assert.ThrowsAny<Exception>(() => multichannel.RedeemOffers(Offer11()));

@@ -59,9 +59,7 @@ namespace ZaldeVio.Plugins.Tests
 
         private static bool Started(PluginKernel kernel, string plugin)
         {
-            for (var i = 0; i < 150 && !kernel.Log.Contains("Plugin ZaldeVio.Plugin." + plugin + ".dll started!"); i++)
-                Thread.Sleep(200);
-            return kernel.Log.Contains("Plugin ZaldeVio.Plugin." + plugin + ".dll started!");
+            return kernel.WaitForLog("Plugin ZaldeVio.Plugin." + plugin + ".dll started!");
         }
 
         [Fact]
@@ -72,8 +70,8 @@ namespace ZaldeVio.Plugins.Tests
                 Assert.True(Started(kernel, "ProductOutage"), kernel.Log);
                 Assert.Equal(new[] { 1001 }, kernel.Channel<IProductOutage>().GetOutageProducts());
                 Assert.True(Started(kernel, "USUtilities"), kernel.Log);
-                Assert.Contains("Extension BiometricsPOSExtension will not be started because it depends on the following plug-ins to be installed: [BiometricsPOS]", kernel.Log);
-                Assert.Contains("Could not find any service of type 'PST' configured to be started.Station Mapper will not start.", kernel.Log);
+                kernel.AssertLogged("Extension BiometricsPOSExtension will not be started because it depends on the following plug-ins to be installed: [BiometricsPOS]");
+                kernel.AssertLogged("Could not find any service of type 'PST' configured to be started.Station Mapper will not start.");
             }
         }
 
@@ -92,8 +90,8 @@ namespace ZaldeVio.Plugins.Tests
                 Assert.Equal("POS0001", workflows.Get("WorkflowHttpPrefix").ValueString);
                 Assert.DoesNotContain("POS0002", kernel.Log);
                 // Added on the topology (166 itself did not start here: it was unloaded after "prepared", cause left to 166).
-                Assert.Contains("Found service named as 'PST0001' configured to be started.Adding Station Mapper on topology.", kernel.Log);
-                Assert.Contains("Creating plugin: ZaldeVio.Plugin.StationMapper.dll", kernel.Log);
+                kernel.AssertLogged("Found service named as 'PST0001' configured to be started.Adding Station Mapper on topology.");
+                kernel.AssertLogged("Creating plugin: ZaldeVio.Plugin.StationMapper.dll");
             }
         }
 

@@ -25,7 +25,7 @@ namespace ZaldeVio.Plugins.Tests
             kernel.Properties["Np6BinPath"] = Path.Combine(kernel.Folder, "NoNP6");
             using (Started(kernel))
             {
-                Assert.Contains("NP6 UpdtMainCore.dll was not found. Np6Integrator plugin will not be functional.", kernel.Log);
+                kernel.AssertLogged("NP6 UpdtMainCore.dll was not found. Np6Integrator plugin will not be functional.");
                 Assert.DoesNotContain("Starting Np6Integrator extension", kernel.Log);
             }
         }
@@ -35,9 +35,8 @@ namespace ZaldeVio.Plugins.Tests
         {
             using (var kernel = Np6("<Section name=\"CustomerPreferenceBarcode\"><Parameter name=\"enable\" value=\"true\" /></Section>", "CustomerPreferenceBarcode"))
             {
-                Assert.Contains("Finished starting Np6Integrator extension 'CustomerPreferenceBarcodeExtension'", kernel.Log);
-                for (var i = 0; i < 100 && !kernel.Log.Contains("Plugin ZaldeVio.Plugin.CustomerPreferenceBarcode.dll started!"); i++) Thread.Sleep(200);
-                Assert.Contains("Plugin ZaldeVio.Plugin.CustomerPreferenceBarcode.dll started!", kernel.Log);
+                kernel.AssertLogged("Finished starting Np6Integrator extension 'CustomerPreferenceBarcodeExtension'");
+                kernel.AssertLogged("Plugin ZaldeVio.Plugin.CustomerPreferenceBarcode.dll started!");
             }
         }
 
@@ -46,6 +45,7 @@ namespace ZaldeVio.Plugins.Tests
         {
             using (var kernel = Np6("", "ProductsDb"))   // 115 adds ProductsDb, with no NP6 service or setting
             {
+                kernel.AssertLogged("Plugin ZaldeVio.Plugin.ProductsDb.dll started!");
                 Assert.Equal("Sandwich Meal", kernel.Channel<IProductsDb>().LoadProductByCode(1000).LongName);
             }
         }
@@ -56,7 +56,7 @@ namespace ZaldeVio.Plugins.Tests
             // 107 reads Store.wide/CustomerPreferenceBarcode/enable with the fallback "false": no value, no plugin.
             using (var kernel = Np6("<Section name=\"CustomerPreferenceBarcode\"><Parameter name=\"enable\" /></Section>", "CustomerPreferenceBarcode"))
             {
-                Assert.Contains("[CustomerPreferenceBarcode] feature is disabled.", kernel.Log);
+                kernel.AssertLogged("[CustomerPreferenceBarcode] feature is disabled.");
                 Assert.DoesNotContain("Creating plugin: ZaldeVio.Plugin.CustomerPreferenceBarcode.dll", kernel.Log);
             }
         }
@@ -70,11 +70,11 @@ namespace ZaldeVio.Plugins.Tests
                 var reload = kernel.Send("POST", "services/INp6Integrator/ExecuteZaldeVioCommand", "{\"commandXml\":\"<Message><Command>ReloadConfiguration</Command></Message>\"}");
                 Assert.Equal(HttpStatusCode.OK, reload.Key);
                 Assert.Equal("\"NoError\"", reload.Value);
-                Assert.Contains("Calling reloading for each extension", kernel.Log);
+                kernel.AssertLogged("Calling reloading for each extension");
 
                 var unknown = kernel.Send("POST", "services/INp6Integrator/ExecuteZaldeVioCommand", "{\"commandXml\":\"<Message><Command>Nope</Command></Message>\"}");
                 Assert.Equal("\"\"", unknown.Value);
-                Assert.Contains("Unknown ZaldeVio command: [Nope]", kernel.Log);
+                kernel.AssertLogged("Unknown ZaldeVio command: [Nope]");
             }
         }
 
@@ -86,7 +86,7 @@ namespace ZaldeVio.Plugins.Tests
                 "<PosDB><Services><Service type=\"WAY\" name=\"0001\" startonload=\"true\" /></Services></PosDB>");
             using (Started(kernel))
             {
-                for (var i = 0; i < 100 && !kernel.Log.Contains("Plugin ZaldeVio.Plugin.OperatorStatistics.dll started!"); i++) Thread.Sleep(200);
+                kernel.WaitForLog("Plugin ZaldeVio.Plugin.OperatorStatistics.dll started!");
                 string Command(string name, string parameters) => JsonConvert.DeserializeObject<string>(kernel.Send("POST", "services/INp6Integrator/ExecuteZaldeVioCommand",
                     JsonConvert.SerializeObject(new { commandXml = "<Message><Command>" + name + "</Command><Parameters>" + parameters + "</Parameters></Message>" })).Value);
                 const string op1 = "<Parameter name='BusinessDay' value='20261213' /><Parameter name='OperatorId' value='op1' />";
@@ -104,7 +104,7 @@ namespace ZaldeVio.Plugins.Tests
             using (var kernel = Np6(""))
             using (var pos = new Np6MessagingController())
             {
-                Assert.Contains("Plugin ZaldeVio.Plugin.Np6Integrator.dll started!", kernel.Log);
+                kernel.AssertLogged("Plugin ZaldeVio.Plugin.Np6Integrator.dll started!");
                 // The POS side, as NP6 holds it: a resource with a handler for the command on the messaging library stand-in.
                 pos.Initialize();
                 pos.AddResource("POS0001");
@@ -146,7 +146,7 @@ namespace ZaldeVio.Plugins.Tests
         private static PluginKernel Started(PluginKernel kernel)
         {
             kernel.Start();
-            for (var i = 0; i < 100 && !kernel.Log.Contains("Plugin ZaldeVio.Plugin.Np6Integrator.dll started!"); i++) Thread.Sleep(200);
+            kernel.WaitForLog("Plugin ZaldeVio.Plugin.Np6Integrator.dll started!");
             return kernel;
         }
 

@@ -73,7 +73,7 @@ namespace ZaldeVio.Plugins.Tests
                 Assert.Throws<InvalidOperationException>(() => adapter.StoreXml(View("POS0001:2", status: "paid")));
                 Assert.Throws<XmlException>(() => adapter.StoreXml("<View orderKey=\"POS0001:3\">"));
                 Assert.Null(ordersDb.QuerySaleByOrderKey("POS0001:2"));
-                Assert.Contains("Error trying to parse view xml to sale object", kernel.Log);
+                kernel.AssertLogged("Error trying to parse view xml to sale object");
             }
         }
     }

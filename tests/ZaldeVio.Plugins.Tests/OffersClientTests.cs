@@ -20,7 +20,7 @@ namespace ZaldeVio.Plugins.Tests
         // (the first kernel of a run compiles the service proxies: the plugin's service may open some seconds after Start)
         private static PluginKernel Wait(PluginKernel kernel, string logged)
         {
-            for (var i = 0; i < 300 && !kernel.Log.Contains(logged); i++) Thread.Sleep(100);
+            kernel.WaitForLog(logged);
             return kernel;
         }
 

@@ -119,7 +119,7 @@ namespace ZaldeVio.Plugins.Tests
             }
             // The plugins start after the kernel's own start: wait a while for each (one that cannot start is the test's to see);
             // the DLL may hold more than the folder's name (plugins/Cashless30/ZaldeVio.Plugin.US.Cashless30.dll).
-            for (var i = 0; i < 100 && NotStarted.Any(); i++)
+            for (var i = 0; i < 300 && NotStarted.Any(); i++)
                 System.Threading.Thread.Sleep(200);
             return this;
         }
@@ -153,6 +153,23 @@ namespace ZaldeVio.Plugins.Tests
 
         /// <summary>The plugins of the topology that have not started (the DLL may hold more than the folder's name).</summary>
         public IEnumerable<string> NotStarted => _plugins.Where(p => !Log.Contains("." + p + ".dll started!"));
+
+        /// <summary>
+        /// Waits up to seconds for Log to hold text, and tells whether it does: the kernel and each plugin write their log
+        /// on a thread of their own, after the call that logs has returned.
+        /// </summary>
+        public bool WaitForLog(string text, int seconds = 30)
+        {
+            for (var i = 0; i < seconds * 5 && !Log.Contains(text); i++)
+                System.Threading.Thread.Sleep(200);
+            return Log.Contains(text);
+        }
+
+        public void AssertLogged(string text, int seconds = 30)
+        {
+            WaitForLog(text, seconds);
+            Assert.Contains(text, Log);
+        }
 
         /// <summary>README's arguments, with this kernel's folders and ports and the RavenDB stand-in in memory (started here).</summary>
         private string[] Arguments()

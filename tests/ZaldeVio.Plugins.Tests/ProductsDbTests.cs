@@ -60,7 +60,7 @@ namespace ZaldeVio.Plugins.Tests
                 var product = kernel.Channel<IProductsDb>().LoadProductByCode(7);
                 Assert.Equal(ProductDbClass.Choice, product.ProductClass);
                 Assert.Null(product.LongName);
-                Assert.Contains("Failed to load store-db.xml", kernel.Log);
+                kernel.AssertLogged("Failed to load store-db.xml");
             }
         }
     }

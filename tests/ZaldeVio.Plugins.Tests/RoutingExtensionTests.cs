@@ -28,7 +28,7 @@ namespace ZaldeVio.Plugins.Tests
             storeDb.Save(Path.Combine(k.DataFolder, "store-db.xml"));
             using (k.Start())
             {
-                for (var i = 0; i < 100 && !k.Log.Contains("Plugin ZaldeVio.Plugin.TableLocatorRouting.dll started!"); i++) Thread.Sleep(200);
+                k.WaitForLog("Plugin ZaldeVio.Plugin.TableLocatorRouting.dll started!");
                 string Command(string name, string payload) => JsonConvert.DeserializeObject<string>(k.Send("POST", "services/INp6Integrator/ExecuteZaldeVioCommand",
                     JsonConvert.SerializeObject(new { commandXml = new XElement("Message", new XElement("Command", name), new XElement("Payload", payload)).ToString() })).Value);
                 string Route(string destinationType) => Command("TalvoNoHook_BeforeRoute", "<BeforeRouteHookRequest destination=\"2\" destinationType=\"" + destinationType +

@@ -79,7 +79,7 @@ namespace ZaldeVio.Plugins.Tests
                 File.Delete(Path.Combine(folder, "20240130.xml"));
                 Day(folder, DateTime.Today.ToString("yyyyMMdd"), 2, 3);
                 WaitStored(kernel, DateTime.Today.ToString("yyyyMMdd"), "2", "3");
-                Assert.Contains("empty response for business day 20240130 and checkpoint 2. The consumer will ignore this date", kernel.Log);
+                kernel.AssertLogged("empty response for business day 20240130 and checkpoint 2. The consumer will ignore this date");
             });
         }
 

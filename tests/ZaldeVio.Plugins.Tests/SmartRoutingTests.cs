@@ -34,7 +34,7 @@ namespace ZaldeVio.Plugins.Tests
             for (var i = 0; ; i++)
                 try { k.Channel<IProductsDb>().Reload(); break; }
                 catch (ServiceNotFoundException) when (i < 100) { Thread.Sleep(200); }
-            for (var i = 0; i < 150 && !k.Log.Contains("Products successfully loaded."); i++) Thread.Sleep(200);
+            k.WaitForLog("Products successfully loaded.");
             return k;
         }
 
@@ -76,8 +76,7 @@ namespace ZaldeVio.Plugins.Tests
                 var routing = kernel.Channel<ISmartRouting>();
                 StoreRequest(routing, "POS0003:1", SaleStatus.Paid, 500);
                 Assert.Equal(NotificationResponseCodeEnum.Success, routing.ProcessNotification().ResponseCode);
-                for (var i = 0; i < 50 && !kernel.Log.Contains("orders from the database: POS0003:1"); i++) Thread.Sleep(200);
-                Assert.Contains("Automatically purging 1 orders from the database: POS0003:1", kernel.Log);
+                kernel.AssertLogged("Automatically purging 1 orders from the database: POS0003:1");
             }
         }
 

@@ -86,7 +86,7 @@ namespace ZaldeVio.Plugins.Tests
                 var tld = XElement.Parse(stldDb.Query(Day()));
                 Assert.Empty(RegIds(tld.ToString()));
                 Assert.Equal("0", (string)tld.Attribute("storeId"));
-                Assert.Contains("Error trying to parse STLD xml", kernel.Log);
+                kernel.AssertLogged("Error trying to parse STLD xml");
             }
         }
 

@@ -24,7 +24,7 @@ namespace ZaldeVio.Plugins.Tests
                 { "ServerEndpoint", server.Url + "ROI/Customer" }, { "OffersServerEndpoint", server.Url + "offers" },
                 { "OffersServerUser", "pos@store" }, { "OffersServerPassword", "secret" }, { "StoreId", "42" }
             });
-            for (var i = 0; i < 100 && !kernel.Log.Contains("channel providers were created"); i++) Thread.Sleep(100);
+            kernel.WaitForLog("channel providers were created");
             return kernel.Channel<IMultichannel>();
         }
 

@@ -20,7 +20,7 @@ namespace ZaldeVio.Plugins.Tests
                 var url = "Loading Url: http://localhost:" + kernel.Port + "/zaldevio/servicedetails/WebBrowser/Node1/menu";
                 var watch = Stopwatch.StartNew();
                 while (!kernel.Log.Contains(url) && watch.ElapsedMilliseconds < 10000) Thread.Sleep(200);
-                Assert.Contains(url, kernel.Log);
+                kernel.AssertLogged(url);
             }
         }
 

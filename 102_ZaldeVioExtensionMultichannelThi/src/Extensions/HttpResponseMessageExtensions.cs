@@ -35,9 +35,13 @@ namespace ZaldeVio.Extension.Multichannel.ThirdPartyOffersProvider.Extensions
             throw new RequestException(error.ErrorMessage ?? response.ReasonPhrase, error.ErrorCode);
         }
 
-        public static async Task<T> DeserializeContentJsonAsAsync<T>(this HttpResponseMessage response)
+        /// <summary>
+        /// Reads the content as EnsureSuccess does, without a generic state machine: Mono fails to load one that two
+        /// threads first use at once ("Recursive type definition detected").
+        /// </summary>
+        public static Task<T> DeserializeContentJsonAsAsync<T>(this HttpResponseMessage response)
         {
-            return (await response.Content.ReadAsJsonObjectAsync()).ToObject<T>();
+            return TaskEx.FromResult(response.Content.ReadAsJsonObjectAsync().Result.ToObject<T>());
         }
 
         public static JToken GetValue(this JToken token, string propertyName)
