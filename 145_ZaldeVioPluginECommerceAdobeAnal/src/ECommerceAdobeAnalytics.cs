@@ -143,7 +143,7 @@ namespace ZaldeVio.Plugin.ECommerceAdobeAnalytics
                 string url = AdobeAnalyticsUrlService.GetUrl(message, Config);
                 using (var session = Persistence.OpenSession())
                 {
-                    var postUrl = messageTranslator.Translate<T>(message, Config.StoreId.Value, Config.CountryId.Value);
+                    var postUrl = messageTranslator.Translate(message, Config.StoreId.Value, Config.CountryId.Value);
 
                     var ravenMessage = new RavenMessage()
                     {

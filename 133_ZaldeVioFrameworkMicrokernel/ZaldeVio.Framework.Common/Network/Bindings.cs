@@ -7,17 +7,23 @@ namespace ZaldeVio.Framework.Common.Network
     /// <summary>The WCF bindings that the services and their clients share.</summary>
     public static class Bindings
     {
+        private static readonly object ConfigurationLock = new object();
+
         /// <summary>A new WebHttpBinding without size limits on messages.</summary>
         public static WebHttpBinding WebHttpBinding
         {
             get
             {
-                var binding = new WebHttpBinding
-                {
-                    MaxReceivedMessageSize = int.MaxValue,
-                    MaxBufferSize = int.MaxValue,
-                    MaxBufferPoolSize = int.MaxValue
-                };
+                // One at a time: a new binding reads the bindings section, and Mono's System.Configuration fails
+                // ("Collection was modified") when two threads read it at once, as two plugins opening their hosts do.
+                WebHttpBinding binding;
+                lock (ConfigurationLock)
+                    binding = new WebHttpBinding
+                    {
+                        MaxReceivedMessageSize = int.MaxValue,
+                        MaxBufferSize = int.MaxValue,
+                        MaxBufferPoolSize = int.MaxValue
+                    };
                 binding.ReaderQuotas.MaxStringContentLength = int.MaxValue;
                 binding.ReaderQuotas.MaxArrayLength = int.MaxValue;
                 binding.ReaderQuotas.MaxDepth = 256;

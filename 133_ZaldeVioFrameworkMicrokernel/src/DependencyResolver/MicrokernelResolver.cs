@@ -72,7 +72,14 @@ namespace ZaldeVio.Framework.Microkernel.DependencyResolver
         /// </summary>
         public T TryResolveInternal<T>(Guid pluginId, string key) where T : class
         {
-            return _providers.Select(provider => provider.Resolve<T>(pluginId, key)).FirstOrDefault(result => result != null);
+            // A loop, not lambdas: Mono fails to load the lambdas' types (Func<T, bool>) when two plugins resolve a new T
+            // at once, and the failed type then stays failed in the process.
+            foreach (var provider in _providers)
+            {
+                var result = provider.Resolve<T>(pluginId, key);
+                if (result != null) return result;
+            }
+            return null;
         }
     }
 }

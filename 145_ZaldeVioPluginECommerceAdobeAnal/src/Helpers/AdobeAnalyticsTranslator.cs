@@ -21,9 +21,10 @@ namespace ZaldeVio.Plugin.ECommerceAdobeAnalytics.Helpers
 
         /// <summary>
         /// Empty fields are left out; events and products collected from the custom metrics go as one
-        /// comma-separated "events" and "products" pair each.
+        /// comma-separated "events" and "products" pair each. Not generic: Mono failed to find the cached lambdas of a
+        /// generic Translate&lt;T&gt; (Field not found: &lt;&gt;c__2`1.&lt;&gt;9__2_0) under load, and the message was dropped.
         /// </summary>
-        public string Translate<T>(T message, string storeId, string countryId) where T : ECommerceMessage
+        public string Translate(ECommerceMessage message, string storeId, string countryId)
         {
             var pairs = new List<KeyValuePair<string, string>>
             {
