@@ -39,9 +39,10 @@ namespace ZaldeVio.Plugins.Tests
             return k.Start();
         }
 
+        /// <summary>The agent on the kernel's hub: in this process, or over its HTTP hub for a kernel in a process of its own.</summary>
         internal static DeviceAgent.DeviceAgent Agent(PluginKernel k)
         {
-            var hub = k.Microkernel.CompositionContainer.GetExportedValue<IMessageHubService>();
+            var hub = k.Microkernel?.CompositionContainer.GetExportedValue<IMessageHubService>() ?? new HttpMessageHubService(k.Port);
             return new DeviceAgent.DeviceAgent(new PluginRequestResponseMessageHub(hub, Guid.NewGuid()), new PluginMessageHub(hub, Guid.NewGuid()), "Node1", Device);
         }
 

@@ -128,13 +128,14 @@ namespace ZaldeVio.Plugins.Tests
         /// The kernel of 018's start with the sample topology as it ships (018_ZaldeVioApp/PosData/topology.xml, its instance
         /// named as this kernel's), in a process of its own run from a copy of 018's output, so that each plugin and its
         /// contract copies are found under plugins/&lt;Name&gt;/ only. tests/PluginHost composes it as Start does (KernelComposition). The process
-        /// is killed at Dispose. Waits up to seconds for every plugin of the topology to start.
+        /// is killed at Dispose. Waits up to seconds for every plugin of the topology to start. A topology given (its instance
+        /// named dev1) runs in place of the sample's.
         /// </summary>
-        public static PluginKernel StartSample(int seconds)
+        public static PluginKernel StartSample(int seconds, string topology = null)
         {
-            var sample = Path.Combine(Checkout, "018_ZaldeVioApp", "PosData", "topology.xml");
-            var kernel = new PluginKernel(XDocument.Load(sample).Descendants("PluginSet").SelectMany(set => ((string)set.Attribute("ids")).Split(',')).ToArray());
-            File.WriteAllText(Path.Combine(kernel.DataFolder, "topology.xml"), File.ReadAllText(sample).Replace("\"dev1\"", "\"" + kernel.InstanceName + "\""));
+            var sample = topology ?? File.ReadAllText(Path.Combine(Checkout, "018_ZaldeVioApp", "PosData", "topology.xml"));
+            var kernel = new PluginKernel(XDocument.Parse(sample).Descendants("PluginSet").SelectMany(set => ((string)set.Attribute("ids")).Split(',')).ToArray());
+            File.WriteAllText(Path.Combine(kernel.DataFolder, "topology.xml"), sample.Replace("\"dev1\"", "\"" + kernel.InstanceName + "\""));
             var app = kernel._app = Path.Combine(kernel.Folder, "app");
             CopyFolder(Path.Combine(Checkout, "018_ZaldeVioApp", "bin", "Debug"), app, true);
             File.Copy(Path.Combine(Bin, "PluginHost.exe"), Path.Combine(app, "PluginHost.exe"));
