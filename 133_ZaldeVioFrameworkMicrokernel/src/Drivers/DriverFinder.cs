@@ -61,7 +61,16 @@ namespace ZaldeVio.Framework.Microkernel.Drivers
 			// Validate the driver install location based on product specification (be it strict or not)
 			ProductSpecificationManager.IsValidItemPath(new FileInfo(driverPath));
 
-			var driverAssembly = Assembly.LoadFrom(driverPath);
+			// Loaded from its bytes, the driver is a new image in each plugin's domain and takes the plugin's copy of its
+			// contract: Mono shares an image loaded from a file, and the copies its references took, among all domains.
+			// The contracts that the plugin has not loaded come from the driver's folder.
+			var driverFolder = Path.GetDirectoryName(driverPath);
+			AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
+			{
+				var file = Path.Combine(driverFolder, new AssemblyName(e.Name).Name + ".dll");
+				return File.Exists(file) ? Assembly.LoadFrom(file) : null;
+			};
+			var driverAssembly = Assembly.Load(File.ReadAllBytes(driverPath));
 			if (!Keychain.IsAuthorized(driverAssembly))
 			{
 				var errorMessage = "Driver assembly {0} does not have a valid signature.\nDrivers must be signed with a valid public key.\nCheck .keys files on ZaldeVioBin folder to see the list of valid public key tokens.\nThis driver will NOT be executed.".Fmt(driverPath).SurroundWith('*');
