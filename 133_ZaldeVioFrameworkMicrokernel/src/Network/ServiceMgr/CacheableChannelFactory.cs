@@ -72,9 +72,17 @@ namespace ZaldeVio.Framework.Microkernel.Network.ServiceMgr
             var address = new EndpointAddress(uri);
             var binding = Bindings.WebHttpBinding;
 
-            var factory = GetChannelFactory<T>(binding, address);
-
-            return factory.CreateChannel(address);
+            try
+            {
+                return GetChannelFactory<T>(binding, address, false).CreateChannel(address);
+            }
+            catch (ObjectDisposedException)
+            {
+                // Under Mono a channel's Abort (also its Close before it was opened) disposes the inner channel
+                // factory that every channel of its ChannelFactory shares, while the factory still reads Opened:
+                // the dead factory is replaced in the cache.
+                return GetChannelFactory<T>(binding, address, true).CreateChannel(address);
+            }
         }
 
         private static MemoryCache CreateChannelFactoryCache()
@@ -111,12 +119,12 @@ namespace ZaldeVio.Framework.Microkernel.Network.ServiceMgr
             return channelFactory;
         }
 
-        private ChannelFactory<T> GetChannelFactory<T>(Binding binding, EndpointAddress address)
+        private ChannelFactory<T> GetChannelFactory<T>(Binding binding, EndpointAddress address, bool replace)
         {
             // The address is part of the key, so each distinct URI gets its own factory and cache
             // entry.
             var cacheKey = "ChannelFactory/{0}/{1}/{2}".Fmt(typeof (T).FullName, binding.GetType().FullName, address);
-            var factory = ChannelFactoryCache.Get(cacheKey) as ChannelFactory<T>;
+            var factory = replace ? null : ChannelFactoryCache.Get(cacheKey) as ChannelFactory<T>;
 
             // Get followed by Set is not atomic, so two callers can both build a factory for the
             // same key; the later Set wins.
