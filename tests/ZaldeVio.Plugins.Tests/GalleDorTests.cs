@@ -17,7 +17,7 @@ namespace ZaldeVio.Plugins.Tests
         [Fact]
         public void A_protein_of_a_new_order_is_placed_started_and_served_on_the_platen_the_grill_panel_shows()
         {
-            using (var k = PluginKernel.Start("SmartRouting", "GalleDor"))
+            using (var k = PluginKernel.Start("SmartRouting", "ProductsDb", "GalleDor"))
             {
                 var ui = new BlockingCollection<JObject>();
                 k.Hub.Subscribe<string>("GalleDorUiMessages", m => ui.Add(JObject.Parse(m)));

@@ -83,7 +83,7 @@ namespace ZaldeVio.Plugins.Tests
         [Fact]
         public void A_grill_monitor_written_to_the_SmartRouting_section_gives_its_platens_by_side()
         {
-            using (var kernel = PluginKernel.Start("SmartRouting"))
+            using (var kernel = PluginKernel.Start("SmartRouting", "ProductsDb"))
             {
                 // As 117 does before it starts the plugin: a DraviDexConfig monitor with one platen (SmartRouting reads them on start).
                 var container = kernel.Microkernel.CompositionContainer;
@@ -110,7 +110,7 @@ namespace ZaldeVio.Plugins.Tests
         [Fact]
         public void A_routed_sale_is_dumped_and_130_serves_the_dump_file()
         {
-            var kernel = new PluginKernel("SmartRouting");
+            var kernel = new PluginKernel("SmartRouting", "ProductsDb");
             kernel.Properties["SmartRouting.EnableDump"] = "true";
             kernel.Properties["SmartRouting.EnableDumpUi"] = "true";
             using (kernel.Start())
