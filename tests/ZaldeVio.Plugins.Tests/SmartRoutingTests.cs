@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 using ZaldeVio.Contracts.PosContracts.OrdersDb.Objects;
 using ZaldeVio.Contracts.PosContracts.ProductsDb;
@@ -65,6 +66,24 @@ namespace ZaldeVio.Plugins.Tests
 
                 Assert.True(StoreRequest(routing, "POS0001:3", SaleStatus.InProgress, 500).Abort);
                 Assert.True(StoreRequest(routing, "POS0001:4", SaleStatus.Totalized, 500, 4242).Abort);
+            }
+        }
+
+        [Fact]
+        public void SmartRouting_gets_the_products_of_a_ProductsDb_that_answers_only_after_its_first_try()
+        {
+            var k = new PluginKernel("SmartRouting");
+            k.Installed.Add("ProductsDb");
+            var start = Task.Run(() => k.Start());
+            using (k)
+            {
+                // SmartRouting's first try, at its start, finds no ProductsDb; then ProductsDb is added on the topology, as 115 adds it, and started.
+                k.AssertLogged("Failed to load products from ProductsDb Plugin - 0 of 5");
+                k.Microkernel.AddPluginOnTopology("ZaldeVio.Plugin.ProductsDb.dll", null, true, true);
+                k.Microkernel.CompositionContainer.GetExportedValue<IPluginsManager>().StartAll();
+                start.Wait();
+                k.AssertLogged("Products successfully loaded.", 60);
+                Assert.False(StoreRequest(k.Channel<ISmartRouting>(), "POS0001:1", SaleStatus.Paid, 100).Abort, k.Log);
             }
         }
 
