@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 using ZaldeVio.Contracts.PosContracts.OrdersDb.Objects;
 using ZaldeVio.Contracts.PosContracts.ProductsDb;
@@ -69,6 +70,24 @@ namespace ZaldeVio.Plugins.Tests
         }
 
         [Fact]
+        public void SmartRouting_gets_the_products_of_a_ProductsDb_that_answers_only_after_its_first_try()
+        {
+            var k = new PluginKernel("SmartRouting");
+            k.Installed.Add("ProductsDb");
+            var start = Task.Run(() => k.Start());
+            using (k)
+            {
+                // SmartRouting's first try, at its start, finds no ProductsDb; then ProductsDb is added on the topology, as 115 adds it, and started.
+                k.AssertLogged("Failed to load products from ProductsDb Plugin - 0 of 5");
+                k.Microkernel.AddPluginOnTopology("ZaldeVio.Plugin.ProductsDb.dll", null, true, true);
+                k.Microkernel.CompositionContainer.GetExportedValue<IPluginsManager>().StartAll();
+                start.Wait();
+                k.AssertLogged("Products successfully loaded.", 60);
+                Assert.False(StoreRequest(k.Channel<ISmartRouting>(), "POS0001:1", SaleStatus.Paid, 100).Abort, k.Log);
+            }
+        }
+
+        [Fact]
         public void ProcessNotification_purges_the_orders_older_than_TimeToKeepOrders()
         {
             using (var kernel = Start("TimeToKeepOrders", "00:00:00"))
@@ -83,7 +102,7 @@ namespace ZaldeVio.Plugins.Tests
         [Fact]
         public void A_grill_monitor_written_to_the_SmartRouting_section_gives_its_platens_by_side()
         {
-            using (var kernel = PluginKernel.Start("SmartRouting"))
+            using (var kernel = PluginKernel.Start("SmartRouting", "ProductsDb"))
             {
                 // As 117 does before it starts the plugin: a DraviDexConfig monitor with one platen (SmartRouting reads them on start).
                 var container = kernel.Microkernel.CompositionContainer;
@@ -110,7 +129,7 @@ namespace ZaldeVio.Plugins.Tests
         [Fact]
         public void A_routed_sale_is_dumped_and_130_serves_the_dump_file()
         {
-            var kernel = new PluginKernel("SmartRouting");
+            var kernel = new PluginKernel("SmartRouting", "ProductsDb");
             kernel.Properties["SmartRouting.EnableDump"] = "true";
             kernel.Properties["SmartRouting.EnableDumpUi"] = "true";
             using (kernel.Start())
