@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using ZaldeVio.Contracts.PosContracts.ProductsDb;
 using ZaldeVio.Framework;
@@ -79,8 +80,9 @@ namespace ZaldeVio.Plugin.SmartRouting.Wrappers
     }
 
     /// <summary>
-    /// Tries up to six times in all (the first try plus five retries); after that it logs an error
-    /// and returns an empty dictionary, so callers see no products rather than an exception.
+    /// Tries up to six times in all (the first try plus five retries), 10 seconds apart, so that a
+    /// ProductsDb that starts after SmartRouting is waited for; after that it logs an error and
+    /// returns an empty dictionary, so callers see no products rather than an exception.
     /// </summary>
     internal IDictionary<int, Product> LoadProducts()
     {
@@ -118,6 +120,7 @@ namespace ZaldeVio.Plugin.SmartRouting.Wrappers
             maxRetries,
             ex.Message,
             ex.InnerException);
+          Thread.Sleep(TimeSpan.FromSeconds(10));
         }
         retries++;
       }
