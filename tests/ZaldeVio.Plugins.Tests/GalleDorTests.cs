@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading;
@@ -17,7 +18,7 @@ namespace ZaldeVio.Plugins.Tests
         [Fact]
         public void A_protein_of_a_new_order_is_placed_started_and_served_on_the_platen_the_grill_panel_shows()
         {
-            using (var k = PluginKernel.Start("SmartRouting", "GalleDor"))
+            using (var k = PluginKernel.Start("SmartRouting", "GalleDor", "ProductsDb"))   // SmartRouting waits for ProductsDb's products at its start
             {
                 var ui = new BlockingCollection<JObject>();
                 k.Hub.Subscribe<string>("GalleDorUiMessages", m => ui.Add(JObject.Parse(m)));
@@ -56,6 +57,55 @@ namespace ZaldeVio.Plugins.Tests
                 GrillPanel("ServeProtein", "{\"ProteinKey\":\"POS0001:1_1\",\"PlatenKey\":1}", p => !Cell(p).HasValues);
 
                 Assert.Equal(HttpStatusCode.BadRequest, k.Send("POST", "GalleDor/Node1/api/ServeProtein").Key);   // no protein named
+            }
+        }
+
+        [Fact]
+        public void The_shipped_grill_places_an_order_on_SmartRoutings_platens_and_takes_only_a_protein_the_platen_is_assigned()
+        {
+            // As README's start: the sample data (PosData/SharpConfig/store.sharp.config, applied by Configurator, and product-db.xml).
+            var kernel = new PluginKernel("GalleDor", "SmartRouting", "ProductsDb");
+            kernel.Installed.Add("Configurator");
+            var sharpConfig = Directory.CreateDirectory(Path.Combine(kernel.DataFolder, "SharpConfig")).FullName;
+            File.Copy(Path.Combine(PluginKernel.Checkout, "018_ZaldeVioApp", "PosData", "SharpConfig", "store.sharp.config"), Path.Combine(sharpConfig, "store.sharp.config"));
+            using (var k = kernel.Start())
+            {
+                var ui = new BlockingCollection<JObject>();
+                k.Hub.Subscribe<string>("GalleDorUiMessages", m => ui.Add(JObject.Parse(m)));
+                JObject GrillPanel(string route, string body, Func<JObject, bool> expected)
+                {
+                    JObject last = null;
+                    for (var end = DateTime.Now.AddSeconds(30); DateTime.Now < end;)
+                    {
+                        Assert.Equal(HttpStatusCode.OK, k.Send("POST", "GalleDor/Node1/api/" + route, body).Key);
+                        route = "RefreshGrillPanel"; body = null;
+                        while (ui.TryTake(out var message, 1000))
+                            if ((string)message["SubTopic"] == "GrillPanel" && expected(last = message)) return message;
+                    }
+                    throw new Exception("the grill panel shows: " + last + "\n" + k.Log);
+                }
+                IEnumerable<JToken> Proteins(JObject panel, int platen) =>
+                    panel["Platens"].Single(p => (int)p["Key"] == platen)["Cells"].Select(c => c["Protein"]).Where(p => p.HasValues);
+
+                // SmartRouting's two platens of side node1, not GalleDor's one default platen.
+                GrillPanel("RefreshGrillPanel", null, p => p["Platens"].Select(x => (int)x["Key"]).SequenceEqual(new[] { 1, 2 }));
+
+                // An order of two beef patties (400) for this side, as SmartRouting sends it: both are placed on the beef platen.
+                k.Hub.PublishAsync(new NewOrderSummaryMessage
+                {
+                    Orderkey = "POS0001:7", MonitorSide = "node1", ProductionOrderStart = DateTime.Now,
+                    ProteinList = new[] { "POS0001:7_1", "POS0001:7_2" }.Select(key => new ProteinInfo { ScheduledOrderKey = key, Code = 400, MonitorSide = "node1", ProteinType = "BEEF", BaseCookTime = 90 }).ToList()
+                }).Wait();
+                GrillPanel("RefreshGrillPanel", null, p => Proteins(p, 1).Count(x => (string)x["Status"] == "Placed") == 2);
+                var beef = Proteins(GrillPanel("StartProtein", "{\"ProteinKey\":\"POS0001:7_1\",\"PlatenKey\":1}", p => Proteins(p, 1).Any(x => (string)x["Status"] == "Started")), 1).First(x => (string)x["Key"] == "POS0001:7_1");
+                Assert.True((string)beef["Status"] == "Started" && (int)beef["CookingTime"] == 90, beef.ToString());
+
+                // A chicken fillet (410) goes on the chicken platen with its cook time from ProductsDb, and is refused on the beef platen.
+                var chicken = Proteins(GrillPanel("AddManualProteinToPlaten", "{\"ProteinCode\":410,\"PlatenKey\":2}", p => Proteins(p, 2).Count() == 1), 2).Single();
+                Assert.Equal(120, (int)chicken["CookingTime"]);
+                GrillPanel("AddManualProteinToPlaten", "{\"ProteinCode\":410,\"PlatenKey\":1}", p => true);
+                k.AssertLogged("The manual protein '410' cannot be placed on the selected platen 1");
+                Assert.Equal(2, Proteins(GrillPanel("RefreshGrillPanel", null, p => true), 1).Count());
             }
         }
     }
