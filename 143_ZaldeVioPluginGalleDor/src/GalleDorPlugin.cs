@@ -11,6 +11,7 @@ using ZaldeVio.Contracts.TalvoNo.Messages;
 using ZaldeVio.Contracts.PosContracts.Messages;
 using ZaldeVio.Framework;
 using ZaldeVio.Framework.Configuration;
+using ZaldeVio.Framework.Exceptions;
 using ZaldeVio.Framework.InternalServices;
 using ZaldeVio.Framework.InternalServices.I18N;
 using ZaldeVio.Framework.InternalServices.MediaDb;
@@ -291,11 +292,12 @@ namespace ZaldeVio.Plugin.GalleDor
 		{
 			try
 			{
-				// If smart routing cannot give the platen setup, a default is built: three
-				// clamshell platens in CLAMSHELL mode, otherwise one plain platen.
+				// If smart routing has no platen setup for this side, a default is built: three
+				// clamshell platens in CLAMSHELL mode, otherwise one plain platen. While smart
+				// routing is not yet serving, the start fails and the kernel starts the plugin again.
 				return SmartRouting.GetLanrarelMonitorPlatenConfig(_nodeName).ToList();
 			}
-			catch (Exception ex)
+			catch (Exception ex) when (!(ex is ServiceNotFoundException))
 			{
 				Logger.WriteDebug("An error has occurred when trying to get platen level segment of this monitor{0}".Fmt(_nodeName), ex);
 			}
