@@ -26,6 +26,10 @@ namespace ActionLib.ActionImp.Fiscal
                 if ((existsOpenDocument = hasOpenDoc(getState(), out sstate)))
                 {
                     result = FiscalPrinterManager.Instance.FiscalPrinter.fcuCancelDoc();
+                    // A failed cancel stops here, except once payment is done (Cancel state),
+                    // where the close below ends the document, as dorlaVia does in that state.
+                    if (result != SUCCESS && sstate != (int)SwitchState.Cancel)
+                        return result;
                     // All three document types are closed because the open type is not known.
                     // Types that are not open may fail here, which is why the results are combined
                     // below.
