@@ -83,17 +83,16 @@ namespace ActionLib.ActionImp.Fiscal
                 w.RunWorkerCompleted += new RunWorkerCompletedEventHandler(
                     delegate(object o, RunWorkerCompletedEventArgs a)
                     {
-                        // Runs on the UI thread. Throwing here skips hideWait.
+                        // Runs on the UI thread. The wait view is hidden before any early return.
+                        ProgressView.hideWait();
                         if (mResult != SUCCESS)
-                            throw new Exception("Cannot read recipt header from printer");
+                            return;
 
                         IParamHeaderSetter param = parameters[0] as IParamHeaderSetter;
                         if (param == null) return;
                         param.HEADER_LINE_COUNT = MAX_HEADER_LINES;
                         
                         param.setData(list);
-
-                        ProgressView.hideWait();
                     }
                 );
 
