@@ -118,15 +118,16 @@ namespace ActionLib.ActionImp.Reports {
                 } else {
                     // The day's file is deleted once read; only its daily sales and VAT are kept.
                     fullPath = System.IO.Path.Combine(directory, DateTime.Now.ToString("yyyyMMddhhmmss") + "_" + no + "_z.rpt");
+                    zrd_currentDay = null;
                     result = TalvaBex.FiscalPrinter.Instance.fcuZFile(no, fullPath);
-                    if (System.IO.File.Exists(fullPath)) {
+                    if (result == 0 && System.IO.File.Exists(fullPath)) {
                         zrd_currentDay = ZReportData.deserialize(fullPath);
                         System.IO.File.Delete(fullPath);
                     }
 
                     // Example: ZNumber 42 takes day totals from 42 and the other fields from 41.
                     no = _fcuState.ZNumber - 1;
-                    CurrentDayInfoExists = true;
+                    CurrentDayInfoExists = zrd_currentDay != null;
                 }
 
                 // The "hh" gives a 12-hour clock, so morning and evening times can produce the
