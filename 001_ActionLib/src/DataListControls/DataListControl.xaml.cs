@@ -242,8 +242,7 @@ namespace ActionLib.DataListControls
             {
                 try
                 {
-                    ItemCollection rows = getRows();
-                    exportXML(rows);
+                    Dispatcher.Invoke(new Action(() => exportXML(getRows())));
                     success = true;
                 }
                 catch (Exception ex)
