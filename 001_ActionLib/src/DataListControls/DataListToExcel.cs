@@ -38,9 +38,15 @@ namespace ActionLib.DataListControls
         public void export()
         {
             initializeExcel();
-            fillRows();
-            save();
-            close();
+            try
+            {
+                fillRows();
+                save();
+            }
+            finally
+            {
+                close();
+            }
         }
 
         /// <summary>
