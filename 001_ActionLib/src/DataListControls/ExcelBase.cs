@@ -21,6 +21,7 @@ namespace ActionLib.DataListControls
         private string folderPath;
         private string fileName;
         private string fullPath;
+        private CultureInfo currentCulture;
 
         public ExcelBase(string folderPath, string fileName)
         {
@@ -76,9 +77,10 @@ namespace ActionLib.DataListControls
         private void initilize()
         {
             //culture info for excel
-            CultureInfo currentCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
-            // The calling thread stays on en-US after this returns, because the saved culture is
-            // not assigned back.
+            // The calling thread stays on en-US while Excel works; close assigns the saved culture
+            // back.
+            if (currentCulture == null)
+                currentCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
             System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
             //Create a new Workbook.
             excelApp = new Excel.Application();
@@ -161,6 +163,9 @@ namespace ActionLib.DataListControls
             releaseObject(xlWorkSheet);
             releaseObject(xlWorkBook);
             releaseObject(excelApp);
+            if (currentCulture != null)
+                System.Threading.Thread.CurrentThread.CurrentCulture = currentCulture;
+            currentCulture = null;
         }
 
         private void releaseObject(object obj)
