@@ -14,8 +14,7 @@ namespace ActionLib.Restaurant
     class OpenOrders : DisplayableCommand
     {
         /// <summary>
-        /// Entries are never removed, so a second _run returning the same orders makes
-        /// Dictionary.Add throw ArgumentException.
+        /// Cleared and refilled each time _run fetches the open orders.
         /// </summary>
         private Dictionary<string, TalvaBex.ItemList> itemListDict =
             new Dictionary<string, ItemList>();
@@ -42,6 +41,7 @@ namespace ActionLib.Restaurant
             {
                 TalvaBex.OrderList orderList;
                 ret = FiscalPrinterManager.Instance.FiscalPrinter.fcuGetOpenOrders(out orderList);
+                itemListDict.Clear();
                 if (orderList.orders.Length > 0)
                 {
                     for (int index = orderList.orders.Length, j = 0; j < index; j++)
