@@ -230,7 +230,8 @@ namespace EftPosGui
             if (AppWindow == null)
             {
                 EftLogWrapper.LoggerInstance.logMsg(LOG_LEVEL.LOG_LEVEL_WARN, "AppWindow is null. First bank will be selected automatically. Selected bank id: " + availableBanks[0].ToString());
-                return availableBanks[0];
+                nselectedBankID = availableBanks[0];
+                return 0;
             }
 
             SelectBankAction action = AppWindow.Application.getAction(ACTION_ID_SELECT_BANK) as SelectBankAction;
@@ -249,7 +250,8 @@ namespace EftPosGui
             if (AppWindow == null)
             {
                 EftLogWrapper.LoggerInstance.logMsg(LOG_LEVEL.LOG_LEVEL_WARN, "AppWindow is null. First meal voucher will be selected automatically. Selected meal voucher id: " + availableMealVoucher[0].ToString());
-                return availableMealVoucher[0];
+                nselectedMealVoucherID = availableMealVoucher[0];
+                return 0;
             }
 
             SelectMealVoucherAction action = AppWindow.Application.getAction(ACTION_ID_SELECT_MEAL_VOUCHER) as SelectMealVoucherAction;
@@ -408,6 +410,7 @@ namespace EftPosGui
                 if (AppWindow == null)
                 {
                     EftLogWrapper.LoggerInstance.logMsg(LOG_LEVEL.LOG_LEVEL_WARN, "AppWindow is null. mealVocuherRefundVoid will not be used.");
+                    return DEFAULT_INT_VALUE;
                 }
 
                 SelectMealVoucherAction meal_voucher_action = AppWindow.Application.getAction(ACTION_ID_SELECT_MEAL_VOUCHER) as SelectMealVoucherAction;
@@ -475,6 +478,7 @@ namespace EftPosGui
                 if (AppWindow == null)
                 {
                     EftLogWrapper.LoggerInstance.logMsg(LOG_LEVEL.LOG_LEVEL_WARN, "AppWindow is null. showBalance will not be used.");
+                    return DEFAULT_INT_VALUE;
                 }
 
                 ShowBalance action = AppWindow.Application.getAction(ACTION_ID_SHOW_BALANCE) as ShowBalance;
@@ -499,6 +503,7 @@ namespace EftPosGui
             if (AppWindow == null)
             {
                 EftLogWrapper.LoggerInstance.logMsg(LOG_LEVEL.LOG_LEVEL_WARN, "AppWindow is null. Point will not be used.");
+                return DEFAULT_INT_VALUE;
             }
 
             InstallmentAction action = AppWindow.Application.getAction(ACTION_ID_INSTALLMENT) as InstallmentAction;
@@ -540,6 +545,7 @@ namespace EftPosGui
             if (AppWindow == null)
             {
                 EftLogWrapper.LoggerInstance.logMsg(LOG_LEVEL.LOG_LEVEL_WARN, "AppWindow is null. Point will not be used.");
+                return DEFAULT_INT_VALUE;
             }
 
             ContactlessUseAction action = AppWindow.Application.getAction(ACTION_ID_CONTACTLESS) as ContactlessUseAction;
