@@ -29,9 +29,9 @@ namespace EftPosGui.actions
 
       public override int _run(List<ParameterInfo> actionParams)
       {
-         // Int32.Parse throws on empty or non-digit text and on values beyond int range, even
-         // though the property is a long.
-         UsedPoints = Int32.Parse(ActionBase.GetValueByID(0, actionParams));
+         // The decimal comma is dropped so the value is read in hundredths; Int64.Parse still
+         // throws on empty or other non-digit text.
+         UsedPoints = Int64.Parse(ActionBase.GetValueByID(0, actionParams).Replace(",", ""));
          return 0;
       }
 
