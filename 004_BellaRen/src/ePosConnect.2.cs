@@ -82,7 +82,7 @@ namespace BellaRen
 
                 // Data Recieved
 
-                if (BuffArr.Length >= 2)
+                if (BuffArr.Length >= 2 && !data.StartsWith("01 00 0E") && !BuffArr[0].Contains("01 0A 4A") && !BuffArr[0].Contains("01 0A 4C"))
                 {
                     // Fields are read in the order they arrive. A later field with the same tag
                     // overwrites an earlier one, and state from earlier calls stays until a tag
@@ -695,12 +695,12 @@ namespace BellaRen
                             {
                                 if (hexValuesSplit[j] != "")
                                 {
-                                    // Each token is parsed as a decimal int and not as hex, so
-                                    // leading zeros are lost: "05" adds "5" and "12" adds "12". A
+                                    // Each token is parsed as a decimal int and not as hex, then
+                                    // written back as two digits: "05" adds "05" and "12" adds "12". A
                                     // token that contains A to F throws and ends the call through
                                     // the outer catch.
                                     int returnValue = int.Parse(hexValuesSplit[j]);
-                                    string chracter = returnValue.ToString();
+                                    string chracter = returnValue.ToString("00");
                                     AdditinalAmount += chracter;
                                 }
                             }
@@ -1796,8 +1796,8 @@ namespace BellaRen
                 }
                 else
                 {
-                    // This branch covers replies with no DF field to decode, such as status
-                    // frames, settings replies, merchant info, or something unknown.
+                    // This branch covers merchant info replies and replies with no DF field to
+                    // decode, such as status frames, settings replies, or something unknown.
                     if (data.Contains("DF 85"))
                     {
                         return "3005|Terminal Available";
