@@ -699,12 +699,12 @@ namespace BellaRen
                                 if (BuffArr2[i] != "")
                                 {
                                     
-                                     // Each byte's hex text is parsed as a decimal number, which
-                                     // drops leading zeros per byte. For example, "00 01 50" gives
-                                     // "0" + "1" + "50" = "0150". A byte with a hex letter, such
+                                     // Each byte's hex text is parsed as a decimal number and
+                                     // written back as two digits. For example, "00 01 50" gives
+                                     // "00" + "01" + "50" = "000150". A byte with a hex letter, such
                                      // as "0A", throws and ends the call with "".
                                      int Int32value = int.Parse(BuffArr2[i]);
-                                    string StringValue = Convert.ToString(Int32value);
+                                    string StringValue = Int32value.ToString("D2");
                                     AdditinalAmount = AdditinalAmount + StringValue;
                                 }
 
