@@ -559,7 +559,7 @@ namespace BellaRen
                     }
                     // Clears the buffer when the leading bytes cannot begin a frame, so the next
                     // 01 can start a fresh one.
-                    if ((((strArray2.Length > 2) && (strArray2[0] != "01")) && ((strArray2[1] != "00") && (strArray2[1] != "02"))) && (strArray2[1] != "03"))
+                    if ((strArray2.Length > 2) && ((strArray2[0] != "01") || ((((strArray2[1] != "00") && (strArray2[1] != "01")) && (strArray2[1] != "02")) && (strArray2[1] != "03"))))
                     {
                         this.tempData = "";
                     }
