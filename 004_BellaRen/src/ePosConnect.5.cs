@@ -388,7 +388,7 @@ namespace BellaRen
         }
 
         /// <summary>
-        /// Its frame has no 01 after FF, unlike the other fixed commands. It is also used as the
+        /// Same frame layout as the other fixed commands, with command byte 41. It is also used as the
         /// probe in getSerialPort.
         /// </summary>
         public string magneticData()
@@ -407,7 +407,7 @@ namespace BellaRen
             try
             {
                 byte[] req_data = new byte[1000];
-                x = "010003FF41BC";
+                x = "010003FF0141BC";
                 int k = 0;
 
                 for (int i = 0; i < x.Length; i++)
