@@ -194,6 +194,7 @@ namespace BellaRen
                     LogsMaker("Connection Status", TerminalConnectionStatus.ToString());
                     // The handler is attached only after Open succeeds, so a failed open adds no
                     // subscription.
+                    ComPort.DataReceived -= new SerialDataReceivedEventHandler(port_OnReceiveDatazz);
                     ComPort.DataReceived += new SerialDataReceivedEventHandler(port_OnReceiveDatazz);
                   
                 }
@@ -212,9 +213,10 @@ namespace BellaRen
 
                             ComPort.Open();
                             LogsMaker("Connection  Status 2", TerminalConnectionStatus.ToString());
-                            // Each successful connect adds another DataReceived subscription;
-                            // calling connect again on the same object makes port_OnReceiveDatazz
-                            // run once per subscription for every incoming chunk.
+                            // Any earlier DataReceived subscription is removed first, so calling
+                            // connect again on the same object still makes port_OnReceiveDatazz
+                            // run once for every incoming chunk.
+                            ComPort.DataReceived -= new SerialDataReceivedEventHandler(port_OnReceiveDatazz);
                             ComPort.DataReceived += new SerialDataReceivedEventHandler(port_OnReceiveDatazz);
                            
                        
@@ -252,6 +254,7 @@ namespace BellaRen
                     ComPort.DataBits = 8;
 
                     ComPort.Open();
+                    ComPort.DataReceived -= new SerialDataReceivedEventHandler(port_OnReceiveDatazz);
                     ComPort.DataReceived += new SerialDataReceivedEventHandler(port_OnReceiveDatazz);
                   
                 }
@@ -267,6 +270,7 @@ namespace BellaRen
                             ComPort.DataBits = 8;
 
                             ComPort.Open();
+                            ComPort.DataReceived -= new SerialDataReceivedEventHandler(port_OnReceiveDatazz);
                             ComPort.DataReceived += new SerialDataReceivedEventHandler(port_OnReceiveDatazz);
                           
 
@@ -304,6 +308,7 @@ namespace BellaRen
                     // Logs the real port state, unlike the fixed-rate connect which logs a flag
                     // that is always true.
                     LogsMaker("Connection Status", ComPort.IsOpen.ToString());
+                    ComPort.DataReceived -= new SerialDataReceivedEventHandler(port_OnReceiveDatazz);
                     ComPort.DataReceived += new SerialDataReceivedEventHandler(port_OnReceiveDatazz);
                   
 
@@ -321,6 +326,7 @@ namespace BellaRen
 
                             ComPort.Open();
                             LogsMaker("Connection Status", ComPort.IsOpen.ToString());
+                            ComPort.DataReceived -= new SerialDataReceivedEventHandler(port_OnReceiveDatazz);
                             ComPort.DataReceived += new SerialDataReceivedEventHandler(port_OnReceiveDatazz);
                           
 
