@@ -107,8 +107,7 @@ namespace BellaRen
                 // digits into one byte, so the string must have an even length.
                 command = "010003FF0104F9";
 
-                // The whole 1000-byte array is written to the port, so the 7 command bytes are
-                // followed by 993 zero bytes.
+                // Only the filled bytes of the 1000-byte array are written to the port.
                 byte[] sendDatafertest = new byte[1000];
                 int count = 0;
                 for (int i = 0; i < command.Length; i++)
@@ -122,12 +121,14 @@ namespace BellaRen
                     sendDatafertest[count] = Convert.ToByte(step1);
                     count++;
                 }
-                // Any port exception, such as the port not being open, is swallowed. The caller
-                // still gets the command string back either way.
-                ComPort.Write(sendDatafertest, 0, sendDatafertest.Length);
+                // Any port exception, such as the port not being open, is stored in errorrmsg and
+                // an empty string is returned.
+                ComPort.Write(sendDatafertest, 0, count);
             }
             catch (Exception ex)
             {
+                errorrmsg = ex.Message;
+                command = "";
 
 
             }
@@ -182,10 +183,12 @@ namespace BellaRen
                     sendDatafertest[count] = Convert.ToByte(step1);
                     count++;
                 }
-                ComPort.Write(sendDatafertest, 0, sendDatafertest.Length);
+                ComPort.Write(sendDatafertest, 0, count);
             }
             catch (Exception ex)
             {
+                errorrmsg = ex.Message;
+                command = "";
 
 
             }
