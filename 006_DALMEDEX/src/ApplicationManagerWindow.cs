@@ -137,15 +137,15 @@ namespace DALMEDEX {
         }
 
         /// <summary>
-        /// Any exception from loading is caught here. Application then keeps its previous value,
-        /// and no content manager or navigation is set.
+        /// Any exception from loading is passed on to the caller, so no content manager or
+        /// navigation is set and start is not reached.
         /// </summary>
         private void initAppEngine() {
             try {
                 Application = ApplicationFactory.createFromXml(this.AppXmlFile, this.RootPath);
                 this.setApplication();
             } catch (Exception ) {
-                
+                throw;
             }
         }
 
