@@ -325,12 +325,12 @@ namespace LorbeTec
                                                     {
                                                         // A zero quantity means a money-only discount on the
                                                         // matched item. It adds to the VAT-inclusive line
-                                                        // discount, and the net figure adds the running
-                                                        // total with the rate taken off (100 with rate 8
+                                                        // discount, and the net figure adds the same
+                                                        // amount with the rate taken off (100 with rate 8
                                                         // adds 92). The matched item is not copied to the
                                                         // new list in this case.
                                                         CINDIRIMI = CINDIRIMI+Convert.ToDecimal(Line.Substring(101, 9));
-                                                        CINDIRIMIKDVSIZ = CINDIRIMIKDVSIZ + Convert.ToDecimal(CINDIRIMI * (100 - CONCESIKDV) / 100);
+                                                        CINDIRIMIKDVSIZ = CINDIRIMIKDVSIZ + Convert.ToDecimal(Convert.ToDecimal(Line.Substring(101, 9)) * (100 - CONCESIKDV) / 100);
                                                     }
                                                 }
                                                 else if (URUNLISTESI[i].ToString().Substring(63, 19) != Line.Substring(63, 19))
@@ -373,7 +373,6 @@ namespace LorbeTec
                                                         {
                                                             if (Line.Substring(84, 6) != "000000")
                                                             {
-                                                                if (URUNLISTESI[j].ToString().Substring(84, 6) != Line.Substring(84, 6))
                                                                 {
                                                                     string currentState = URUNLISTESI[j].ToString().Substring(84, 6);
                                                                     // If the stored quantity contains a minus sign, only
@@ -399,6 +398,10 @@ namespace LorbeTec
                                                                     URUNLISTESI[j] = URUNLIST;
                                                                     Temp.Add(URUNLIST);
                                                                 }
+                                                            }
+                                                            else
+                                                            {
+                                                                Temp.Add(URUNLISTESI[j].ToString());
                                                             }
                                                         }
                                                         else if (URUNLISTESI[j].ToString().Substring(63, 19) != Line.Substring(63, 19))
@@ -691,7 +694,7 @@ namespace LorbeTec
                                             Baslik.TOT_GROSS_VALUE_VAT = Convert.ToDecimal(URUNFIYATTOPLAMI);
                                             Baslik.TOT_NET_VALUE = Convert.ToDecimal(URUNFIYATTOPLAMI - DINDIRIMI - CINDIRIMI - TOPLAMKDV);
                                             Baslik.DOC_DISCOUNT_VAT = Convert.ToDecimal(Convert.ToInt32(DINDIRIMI));
-                                            Baslik.DOC_DISCOUNT_VAT = Baslik.DOC_DISCOUNT_VAT * 92 / 100;
+                                            Baslik.DOC_DISCOUNT = Baslik.DOC_DISCOUNT_VAT * 92 / 100;
                                             Baslik.LINE_DISCOUNTS_VAT = Convert.ToDecimal(Convert.ToInt32(CINDIRIMI));
                                             Baslik.LINE_DISCOUNTS = Convert.ToDecimal(Convert.ToInt32(CINDIRIMIKDVSIZ));
                                             Baslik.TOTAL_VAT = Convert.ToDecimal(Convert.ToInt32(TOPLAMKDV));
@@ -950,10 +953,10 @@ namespace LorbeTec
                                             StartFileReadBUSINESSDATECONTROL = 0;
                                             csZRaporu zraporu = new csZRaporu();
                                             zraporu.ZRaporuSendServer(ZR);
-                                            // Z records do not reset OkunanSatırSayısı or Flag, so
-                                            // the receipt-record count is still non-zero after a Z
-                                            // report. This total includes it.
+                                            // Z records do not reset Flag. The Z report's record
+                                            // count is added to this total and then set back to 0.
                                             OkunanSatirSayisiToplamı = OkunanSatirSayisiToplamı + OkunanSatırSayısı;
+                                            OkunanSatırSayısı = 0;
 
                                             File.Delete("E:\\LorbeTec\\RALMETECConfigFile.dat");
                                             FileStream fs2 = File.Open("E:\\LorbeTec\\RALMETECConfigFile.dat", FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
@@ -968,14 +971,14 @@ namespace LorbeTec
                                     else
                                     {
                                         // An accepted record of unknown type saves the position as
-                                        // one past the last saved total. The in-memory total does
-                                        // not change, so a later save in the same pass overwrites
-                                        // this value.
+                                        // one past the last saved total, and the in-memory total
+                                        // moves past it as well.
                                         int GecmisteKalansatir = 1;
                                         File.Delete("E:\\LorbeTec\\RALMETECConfigFile.dat");
                                         FileStream fs2 = File.Open("E:\\LorbeTec\\RALMETECConfigFile.dat", FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
                                         StreamWriter configFileWrite = new StreamWriter(fs2);
                                         configFileWrite.WriteLine("StartIndex = " + (GecmisteKalansatir + OkunanSatirSayisiToplamı).ToString() + "\r\nSonGunSonu = " + GunSonuDegeri.ToString());
+                                        OkunanSatirSayisiToplamı = OkunanSatirSayisiToplamı + GecmisteKalansatir;
                                         configFileWrite.Close();
                                         fs2.Close();
                                     }
@@ -989,6 +992,7 @@ namespace LorbeTec
                                     FileStream fs2 = File.Open("E:\\LorbeTec\\RALMETECConfigFile.dat", FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
                                     StreamWriter configFileWrite = new StreamWriter(fs2);
                                     configFileWrite.WriteLine("StartIndex = " + (GecmisteKalansatir + OkunanSatirSayisiToplamı).ToString() + "\r\nSonGunSonu = " + GunSonuDegeri.ToString());
+                                    OkunanSatirSayisiToplamı = OkunanSatirSayisiToplamı + GecmisteKalansatir;
                                     configFileWrite.Close();
                                     fs2.Close();
                                 }
@@ -1020,6 +1024,7 @@ namespace LorbeTec
                                     URUNLISTESI.Clear();
                                     ClearVariable();
                                     Logger.ErrorLog("<UnauthorizedAccessException> Dosya erisimindeki sorun giderildi.");
+                                    break;
                                 }
 
 
@@ -1049,6 +1054,7 @@ namespace LorbeTec
                                     URUNLISTESI.Clear();
                                     ClearVariable();
                                     Logger.ErrorLog("<Ex> Bağlantı Koptu. Dosya okuma esnasında hata giderildi.");
+                                    break;
                                 }
 
 
@@ -1074,8 +1080,14 @@ namespace LorbeTec
                     // closed first so the delete is not blocked by this process's own handle.
                     if(File.Exists("E:\\LorbeTec\\RALMETECConfigFile.dat"))
                     {                        
-                        readerConfigFile.Close();
-                        streamConfigFile.Close();
+                        if (readerConfigFile != null)
+                        {
+                            readerConfigFile.Close();
+                        }
+                        if (streamConfigFile != null)
+                        {
+                            streamConfigFile.Close();
+                        }
                         File.Delete("E:\\LorbeTec\\RALMETECConfigFile.dat");
                     }
                     CONFIG.ConfigFileCreater();

@@ -317,10 +317,6 @@ namespace LorbeTec
                                                     if (URUNLISTESI[asd].ToString().Substring(63, 19) == Line.Substring(63, 19) && Line.Substring(84, 6) != "000000")
                                                     {
 
-                                                        if (URUNLISTESI[asd].ToString().Substring(84, 6) == Line.Substring(84, 6))
-                                                        {
-                                                        }
-                                                        else if (URUNLISTESI[asd].ToString().Substring(84, 6) != Line.Substring(84, 6))
                                                         {
                                                             String urunv2 = URUNLISTESI[asd].ToString().Substring(84, 6);
                                                             // A quantity field holding a minus sign is cut from
@@ -340,7 +336,7 @@ namespace LorbeTec
                                                             URUNLISTESI1.Add(yeniEleman1);
                                                         }
                                                    }
-                                                    else if (URUNLISTESI[asd].ToString().Substring(63, 19) != Line.Substring(63, 19))
+                                                    else
                                                     {
                                                         URUNLISTESI1.Add(URUNLISTESI[asd].ToString());
                                                     }
@@ -863,8 +859,9 @@ namespace LorbeTec
 
                                         // Z lines move the saved position only here, after the
                                         // report is sent, so a partly read Z block is read again
-                                        // in full.
+                                        // in full. The Z report's record count is then set back to 0.
                                         OkunanSatirSayisiToplamı += OkunanSatırSayısı;
+                                        OkunanSatırSayısı = 0;
                                         File.Delete("E:\\LorbeTec\\RALMETECConfigFile.dat");
                                         FileStream fs32 = File.Open("E:\\LorbeTec\\RALMETECConfigFile.dat", FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
                                         StreamWriter sw47 = new StreamWriter(fs32);
@@ -905,8 +902,8 @@ namespace LorbeTec
                             Logger.ErrorLog("<UnauthorizedAccessException> Dosya erisiminde sorun olustu.");
                             Logger.ErrorLog("<UnauthorizedAccessException> Client.cs : Failed_Start_FileRead() : " + k_2.ToString());
                             // Only when a receipt is open, the position is reset to the last
-                            // completed receipt and the partial state is dropped, so reading
-                            // continues with the next line.
+                            // completed receipt and the partial state is dropped, and reading
+                            // stops until the next pass reads the receipt again.
                             if (Flag == 0)
                             {
                                 if (File.Exists("E:\\LorbeTec\\RALMETECConfigFile.dat") == true)
@@ -926,6 +923,7 @@ namespace LorbeTec
                                 URUNLISTESI.Clear();
                                 ClearVariable();
                                 Logger.ErrorLog("<UnauthorizedAccessException> Dosya erisimindeki sorun giderildi");
+                                break;
                             }
                         }
                         catch (Exception h)
@@ -949,6 +947,7 @@ namespace LorbeTec
                                 URUNLISTESI.Clear();
                                 ClearVariable();
                                 Logger.ErrorLog("<Ex> Bağlantı Koptu... Dosya okuma esnasındaki hata giderildi.  >> ");
+                                break;
                             }
                         }
                     }
@@ -966,8 +965,14 @@ namespace LorbeTec
                     // If the exception came before the config reader was opened, these fields may
                     // still hold earlier streams or be null. The settings file is then deleted and
                     // created again.
-                    readerConfigFile.Close();
-                    streamConfigFile.Close();
+                    if (readerConfigFile != null)
+                    {
+                        readerConfigFile.Close();
+                    }
+                    if (streamConfigFile != null)
+                    {
+                        streamConfigFile.Close();
+                    }
                     File.Delete("E:\\LorbeTec\\RALMETECConfigFile.dat");
                 }
                 CONFIG.ConfigFileCreater();

@@ -367,11 +367,6 @@ namespace LorbeTec
                                                     {
                                                         if (URUNLISTESI[t].ToString().Substring(63, 19) == Line.Substring(63, 19) && Line.Substring(84, 6) != "000000") //miktarı olanlarsa
                                                         {
-                                                            if (URUNLISTESI[t].ToString().Substring(84, 6) == Line.Substring(84, 6))
-                                                            {
-                                                                //fiyat dusumleri güncellenmiyor
-                                                            }
-                                                            else if (URUNLISTESI[t].ToString().Substring(84, 6) != Line.Substring(84, 6))
                                                             {
                                                                 string acc2 = URUNLISTESI[t].ToString().Substring(84, 6);
                                                                 if (acc2.Contains("-"))
@@ -393,7 +388,7 @@ namespace LorbeTec
                                                                 tempUrun.Add(fileAc);
                                                             }
                                                         }
-                                                        else if (URUNLISTESI[t].ToString().Substring(63, 19) != Line.Substring(63, 19))
+                                                        else
                                                         {
                                                             tempUrun.Add(URUNLISTESI[t].ToString());
                                                         }
@@ -948,10 +943,8 @@ namespace LorbeTec
                                     #endregion
                                     else
                                     {
-                                        // Any other valid-length line moves the saved index to the
-                                        // running total plus one. The running total itself is not
-                                        // increased, so several such lines in a row all write the
-                                        // same value.
+                                        // Any other valid-length line moves the saved index and the
+                                        // running total one past it.
                                         int temp = 1;
                                         File.Delete("E:\\LorbeTec\\RALMETECConfigFile.dat");
 
@@ -962,6 +955,7 @@ namespace LorbeTec
 
                                         swss.WriteLine("StartIndex = " + RALMETECStartIndex + "\r\nSonGunSonu = " + GunSonuDegeri);
                                         Logger.ErrorLog("Z SONRASI : StartIndex = " + RALMETECStartIndex + "\r\nSonGunSonu = " + GunSonuDegeri);
+                                        OkunanSatirSayisiToplamı = RALMETECStartIndex;
                                         swss.Close();
                                         fss.Close();
                                     }
