@@ -768,10 +768,9 @@ namespace LorbeTec
                                             Baslik.KEYING_DURATION = ZamanFarki("000000", "000000");
                                             Baslik.PAY_DURATION = ZamanFarki("000000", "000000");
                                             Baslik.CUSTOMER_CODE = "0";
-                                            // A refund cancel sends a positive gross total but a
-                                            // negated net total.
+                                            // A refund cancel sends positive gross and net totals.
                                             Baslik.TOT_GROSS_VALUE_VAT = Convert.ToDecimal(MUSTERIDENALINAN);
-                                            Baslik.TOT_NET_VALUE = Convert.ToDecimal(-(MUSTERIDENALINAN - TOPLAMKDV));
+                                            Baslik.TOT_NET_VALUE = Convert.ToDecimal(MUSTERIDENALINAN - TOPLAMKDV);
                                             Baslik.DOC_DISCOUNT_VAT = Convert.ToDecimal(Convert.ToInt32(DINDIRIMI));
                                             Baslik.DOC_DISCOUNT = Baslik.DOC_DISCOUNT_VAT * 92 / 100;
                                             Baslik.LINE_DISCOUNTS_VAT = Convert.ToDecimal(Convert.ToInt32(CINDIRIMI));

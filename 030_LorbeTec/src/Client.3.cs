@@ -277,10 +277,9 @@ namespace LorbeTec
                                             else if (URUNLISTESI[i].ToString().Substring(63, 19) == Line.Substring(63, 19) && Line.Substring(84, 6) == "000000")
                                             {
                                                 CINDIRIMI += Convert.ToDecimal(Line.Substring(101, 9));
-                                                // CINDIRIMI is the running total here, so each call
-                                                // adds the VAT-free share of the whole total so far,
-                                                // not just of this line.
-                                                CINDIRIMIKDVSIZ += Convert.ToDecimal(CINDIRIMI * (100 - CONCESIKDV) / 100);
+                                                // Each call adds the VAT-free share of this line's
+                                                // discount only.
+                                                CINDIRIMIKDVSIZ += Convert.ToDecimal(Convert.ToDecimal(Line.Substring(101, 9)) * (100 - CONCESIKDV) / 100);
                                             }
                                             else if (URUNLISTESI[i].ToString().Substring(63, 19) != Line.Substring(63, 19))
                                             {
@@ -462,7 +461,7 @@ namespace LorbeTec
                                         {
                                             Pay9 -= Convert.ToInt32(tempPay);
                                         }
-                                        else { Pay3 += Convert.ToInt32(tempPay); }
+                                        else { Pay3 -= Convert.ToInt32(tempPay); }
                                     }
 
                                 }
@@ -584,9 +583,9 @@ namespace LorbeTec
                                         Baslik.TOT_NET_VALUE = Convert.ToDecimal(URUNFIYATTOPLAMI - DINDIRIMI - CINDIRIMI - TOPLAMKDV);
 
                                         Baslik.DOC_DISCOUNT_VAT = Convert.ToDecimal(Convert.ToInt32(DINDIRIMI));
-                                        // In this branch DOC_DISCOUNT_VAT itself is scaled to 92%,
-                                        // and DOC_DISCOUNT is left as the previous receipt set it.
-                                        Baslik.DOC_DISCOUNT_VAT = Baslik.DOC_DISCOUNT_VAT * 92 / 100;
+                                        // The document discount without VAT is taken as 92% of the
+                                        // discount with VAT.
+                                        Baslik.DOC_DISCOUNT = Baslik.DOC_DISCOUNT_VAT * 92 / 100;
                                         
                                         Baslik.LINE_DISCOUNTS_VAT = Convert.ToDecimal(Convert.ToInt32(CINDIRIMI));
                                         Baslik.LINE_DISCOUNTS = Convert.ToDecimal(Convert.ToInt32(CINDIRIMIKDVSIZ));
@@ -674,10 +673,9 @@ namespace LorbeTec
                                         Baslik.PAY_DURATION = ZamanFarki("000000", "000000");//0
                                         Baslik.CUSTOMER_CODE = "0";
 
-                                        // The gross value keeps its sign here while the net value
-                                        // is negated.
+                                        // The gross and net values both keep their sign here.
                                         Baslik.TOT_GROSS_VALUE_VAT = Convert.ToDecimal((MUSTERIDENALINAN));
-                                        Baslik.TOT_NET_VALUE = Convert.ToDecimal(-(MUSTERIDENALINAN - TOPLAMKDV));
+                                        Baslik.TOT_NET_VALUE = Convert.ToDecimal(MUSTERIDENALINAN - TOPLAMKDV);
 
                                         Baslik.DOC_DISCOUNT_VAT = Convert.ToDecimal(Convert.ToInt32(DINDIRIMI));
                                         Baslik.DOC_DISCOUNT = Baslik.DOC_DISCOUNT_VAT * 92 / 100;
