@@ -332,12 +332,10 @@ namespace LorbeTec
                                                 else if (URUNLISTESI[t].ToString().Substring(63, 19) == Line.Substring(63, 19) && Line.Substring(84, 6) == "000000") //miktarı 0 olanlarsa
                                                 {
                                                     CINDIRIMI = CINDIRIMI + Convert.ToDecimal(Line.Substring(101, 9));
-                                                    // CINDIRIMI here is the running total, not just this
-                                                    // line, so the ex-VAT figure adds up the earlier
-                                                    // discounts again. Example: with two 10.00 discounts
-                                                    // at rate 8, the first adds 9.20 and the second adds
-                                                    // 20.00*0.92 = 18.40.
-                                                    CINDIRIMIKDVSIZ = CINDIRIMIKDVSIZ + (CINDIRIMI * (100 - CONCESIKDV) / 100);
+                                                    // The ex-VAT figure adds only this line's discount.
+                                                    // Example: with two 10.00 discounts at rate 8, each
+                                                    // adds 9.20.
+                                                    CINDIRIMIKDVSIZ = CINDIRIMIKDVSIZ + (Convert.ToDecimal(Line.Substring(101, 9)) * (100 - CONCESIKDV) / 100);
                                                 }
                                                 else if (URUNLISTESI[t].ToString().Substring(63, 19) != Line.Substring(63, 19))
                                                 {
@@ -606,9 +604,7 @@ namespace LorbeTec
                                             Baslik.TOT_NET_VALUE = Convert.ToDecimal(MUSTERIDENALINAN - TOPLAMKDV);
                                             Baslik.DOC_DISCOUNT_VAT = Convert.ToDecimal(DINDIRIMI);
                                             // The discount without VAT is the VAT amount * 92 /
-                                            // 100, a fixed 8% share, for types 1, 4 and 5. In type
-                                            // 2, line 562 scales DOC_DISCOUNT_VAT itself and
-                                            // DOC_DISCOUNT is not set.
+                                            // 100, a fixed 8% share, for types 1, 2, 4 and 5.
                                             Baslik.DOC_DISCOUNT = Baslik.DOC_DISCOUNT_VAT * 92 / 100;
                                             Baslik.LINE_DISCOUNTS_VAT = Convert.ToDecimal(CINDIRIMI);
                                             Baslik.LINE_DISCOUNTS = Convert.ToDecimal(CINDIRIMIKDVSIZ);
@@ -652,7 +648,7 @@ namespace LorbeTec
                                             // before the VAT step, unlike the sale branch, which
                                             // keeps decimals.
                                             Baslik.DOC_DISCOUNT_VAT = Convert.ToDecimal(Convert.ToInt32(DINDIRIMI));
-                                            Baslik.DOC_DISCOUNT_VAT = Baslik.DOC_DISCOUNT_VAT * 92 / 100;
+                                            Baslik.DOC_DISCOUNT = Baslik.DOC_DISCOUNT_VAT * 92 / 100;
                                             Baslik.LINE_DISCOUNTS_VAT = Convert.ToDecimal(Convert.ToInt32(CINDIRIMI));
                                             Baslik.LINE_DISCOUNTS = Convert.ToDecimal(Convert.ToInt32(CINDIRIMIKDVSIZ));
                                             Baslik.TOTAL_VAT = Convert.ToDecimal(Convert.ToInt32(TOPLAMKDV));
@@ -729,9 +725,9 @@ namespace LorbeTec
                                             Baslik.PAY_DURATION = ZamanFarki("000000", "000000");
                                             Baslik.CUSTOMER_CODE = "0";
                                             Baslik.TOT_GROSS_VALUE_VAT = Convert.ToDecimal(MUSTERIDENALINAN);
-                                            // For type 5 the gross and cash are positive but the
-                                            // net value is negated.
-                                            Baslik.TOT_NET_VALUE = Convert.ToDecimal(-(MUSTERIDENALINAN - TOPLAMKDV));
+                                            // For type 5 the gross, net value and cash are all
+                                            // positive.
+                                            Baslik.TOT_NET_VALUE = Convert.ToDecimal(MUSTERIDENALINAN - TOPLAMKDV);
                                             Baslik.DOC_DISCOUNT_VAT = Convert.ToDecimal(Convert.ToInt32(DINDIRIMI));
                                             Baslik.DOC_DISCOUNT = Baslik.DOC_DISCOUNT_VAT * 92 / 100;
                                             Baslik.LINE_DISCOUNTS_VAT = Convert.ToDecimal(Convert.ToInt32(CINDIRIMI));
