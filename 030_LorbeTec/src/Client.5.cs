@@ -479,10 +479,9 @@ namespace LorbeTec
                         if (URUNLER[j].ToString().Substring(63, 19) == satir[i].ToString().Substring(63, 19) && satir[i].ToString().Substring(84, 6) == "000000")
                         {
                             CINDIRIMI = CINDIRIMI + Convert.ToDecimal(satir[i].ToString().Substring(101, 9));
-                            // The pre-tax amount is worked out from the running total CINDIRIMI,
-                            // not from this line alone, so it adds up across lines. For example, a
-                            // total of 1000 with CONCESIKDV 8 adds 920.
-                            CINDIRIMIKDVSIZ = CINDIRIMIKDVSIZ + Convert.ToDecimal(CINDIRIMI * (100 - CONCESIKDV) / 100);
+                            // The pre-tax amount is worked out from this line alone. For example,
+                            // a line of 1000 with CONCESIKDV 8 adds 920.
+                            CINDIRIMIKDVSIZ = CINDIRIMIKDVSIZ + Convert.ToDecimal(Convert.ToDecimal(satir[i].ToString().Substring(101, 9)) * (100 - CONCESIKDV) / 100);
 
                         }
                     }
@@ -500,7 +499,7 @@ namespace LorbeTec
                             if (PROMOSYON[j].ToString().Substring(63, 19) == satir[i].ToString().Substring(63, 19) && satir[i].ToString().Substring(84, 6) == "000000")
                             {
                                 CINDIRIMI = CINDIRIMI - Convert.ToDecimal(satir[i].ToString().Substring(101, 9));
-                                CINDIRIMIKDVSIZ = CINDIRIMIKDVSIZ - Convert.ToDecimal(CINDIRIMI * (100 - CONCESIKDV) / 100);
+                                CINDIRIMIKDVSIZ = CINDIRIMIKDVSIZ - Convert.ToDecimal(Convert.ToDecimal(satir[i].ToString().Substring(101, 9)) * (100 - CONCESIKDV) / 100);
 
                             }
                         }
