@@ -100,6 +100,7 @@ namespace LorbeTec
                                         OkunanSatırSayısı++;
                                         Flag = 0;
                                         URUNLISTESI.Clear();
+                                        SILINEN.Clear();
                                         SatirSayisi = 0;
 
                                         // Column 50 holds the receipt type digit that later picks

@@ -84,6 +84,7 @@ namespace LorbeTec
                                     OkunanSatırSayısı++;
                                     Flag = 0;
                                     URUNLISTESI.Clear();
+                                    SILINEN.Clear();
                                     SatirSayisi = 0;
 
                                     FISTIPI = Line.Substring(50, 1);

@@ -115,6 +115,7 @@ namespace LorbeTec
                                         OkunanSatırSayısı++;
                                         Flag = 0;
                                         URUNLISTESI.Clear();
+                                        SILINEN.Clear();
                                         SatirSayisi = 0;
                                         #region CheckNumberIsZero
                                         FISTIPI = Line.Substring(50, 1);

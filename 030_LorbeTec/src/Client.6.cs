@@ -18,8 +18,8 @@ namespace LorbeTec
         {
 
             // New lists are made on every call, so entries from an earlier receipt never reach
-            // this one. SILINEN and URUNLISTESI are not recreated here. They are emptied only at
-            // the end of a run that completes.
+            // this one. SILINEN and URUNLISTESI are not recreated here; the next receipt's B
+            // record empties them.
             URUNLER = new ArrayList();
             INDIRIMLER = new ArrayList();
             PROMOSYON = new ArrayList();
@@ -418,6 +418,7 @@ namespace LorbeTec
                     EIDCLine2.NAME1 = Baslik.NAME1;
 
                     csLine postPrmotion = new csLine();
+                    postPrmotion.LinesSendServer(EIDCLine2, "Sale");
                     pd = 0;
                     cmpRef = 0;
                     ClearVariable();
@@ -425,8 +426,8 @@ namespace LorbeTec
                 }
 
                 // These lists are emptied only when every loop finishes. After an exception they
-                // keep this receipt's entries until the next call. New lists are made on the next
-                // call, but SILINEN and URUNLISTESI are not.
+                // keep this receipt's entries until the next receipt's B record empties SILINEN
+                // and URUNLISTESI; the other lists are made new on the next call.
                 SILINEN.Clear();
                 URUNEKSI.Clear();
                 URUNLISTESI.Clear();
@@ -556,19 +557,17 @@ namespace LorbeTec
                     URUNINDIRIMLI_FIYAT = 0;
                     URUNINDIRIMLI_FIYAT = System.Convert.ToInt32(System.Convert.ToInt32(URUNLER[i].ToString().Substring(84, 6)) * System.Convert.ToInt32(URUNLER[i].ToString().Substring(91, 9)));
                     INDIRIM_YOZLASTIRMA = 0;
-                    // Convert.ToInt16 limits this share to -32768..32767. A larger value throws,
-                    // and the catch ends the whole receipt.
-                    INDIRIM_YOZLASTIRMA = System.Convert.ToInt16(URUNINDIRIMLI_FIYAT * BINDIRIMI / TOPLAMURUNFIYATI);
+                    // The share is computed as Int32, the same as in the sale path.
+                    INDIRIM_YOZLASTIRMA = System.Convert.ToInt32(URUNINDIRIMLI_FIYAT * BINDIRIMI / TOPLAMURUNFIYATI);
 
 
-                    // The value and discounts are narrowed to Int16. Any amount outside
-                    // -32768..32767 throws OverflowException. They are sent in integer units, not
-                    // divided by 100.
-                    EIDCLine.TRANSACTION_VALUE = (decimal)Convert.ToInt16(URUNINDIRIMLI_FIYAT - INDIRIM - INDIRIM_YOZLASTIRMA);
+                    // The value and discounts are converted as Int32. They are sent in integer
+                    // units, not divided by 100.
+                    EIDCLine.TRANSACTION_VALUE = (decimal)Convert.ToInt32(URUNINDIRIMLI_FIYAT - INDIRIM - INDIRIM_YOZLASTIRMA);
 
                     EIDCLine.VAT_PERCENT = System.Convert.ToDecimal(URUNLER[i].ToString().Substring(54, 2));
-                    EIDCLine.TOTAL_DISCOUNT = (decimal)Convert.ToInt16(INDIRIM + INDIRIM_YOZLASTIRMA);
-                    EIDCLine.LINE_DISCOUNT = (decimal)Convert.ToInt16(INDIRIM);
+                    EIDCLine.TOTAL_DISCOUNT = (decimal)Convert.ToInt32(INDIRIM + INDIRIM_YOZLASTIRMA);
+                    EIDCLine.LINE_DISCOUNT = (decimal)Convert.ToInt32(INDIRIM);
                     EIDCLine.STATUS = System.Convert.ToByte(0);
                     EIDCLine.DRINK = "0";//"0"==Value
                     EIDCLine.DRINK_VALUE = (decimal)System.Convert.ToInt16(0);
@@ -690,9 +689,8 @@ namespace LorbeTec
 
                 for (int i = 0; i < PROMOSYON.Count; i++)
                 {
-                    // pd is narrowed to Int16, so an amount field above 32767 throws before any
-                    // record for this promotion is built.
-                    int pd = Convert.ToInt16(PROMOSYON[i].ToString().Substring(101, 9));
+                    // pd is read as Int32 from the amount field at offset 101.
+                    int pd = Convert.ToInt32(PROMOSYON[i].ToString().Substring(101, 9));
                     csLine EIDCLine = new csLine();
                     EIDCLine.POS_ID = Baslik.POS_ID;
                     EIDCLine.DATETIMESECOND = Baslik.DATETIMESECOND;
@@ -784,8 +782,8 @@ namespace LorbeTec
                     EIDCLine2.VAT_PERCENT = System.Convert.ToDecimal(PROMOSYON[i].ToString().Substring(54, 2));
                     // Discounts are the negated pd without scaling. For example, pd=1250 gives
                     // -1250.
-                    EIDCLine2.TOTAL_DISCOUNT = Convert.ToDecimal(-Convert.ToInt16(pd));
-                    EIDCLine2.LINE_DISCOUNT = Convert.ToDecimal(-Convert.ToInt16(pd));
+                    EIDCLine2.TOTAL_DISCOUNT = Convert.ToDecimal(-Convert.ToInt32(pd));
+                    EIDCLine2.LINE_DISCOUNT = Convert.ToDecimal(-Convert.ToInt32(pd));
                     EIDCLine2.STATUS = System.Convert.ToByte("0");
                     EIDCLine2.DRINK = "0"; //"0"==Value
                     EIDCLine2.DRINK_VALUE = (decimal)System.Convert.ToInt16(0);
@@ -810,6 +808,7 @@ namespace LorbeTec
                     EIDCLine2.NAME1 = "99"; //"99"== No Drink --> For Sale Cancel
 
                     csLine postPromotion = new csLine();
+                    postPromotion.LinesSendServer(EIDCLine2, "SaleCancel");
                     pd = 0;
 
                     ClearVariable();
