@@ -22,7 +22,7 @@ namespace LorbeTec
         {
             // Each call starts from fresh lists and zeroed totals, so nothing sold, discounted or
             // promoted on an earlier receipt is carried into this one. SILINEN and URUNLISTESI are
-            // not recreated here; they are emptied only by the clears at the end of the try block.
+            // not recreated here; the next receipt's B record empties them.
             URUNLER = new ArrayList();
             INDIRIMLER = new ArrayList();
             PROMOSYON = new ArrayList();
@@ -284,7 +284,7 @@ namespace LorbeTec
                     //Promosyon Ürünün İndirimi 
                     csLine PromoIndirimLineValue = new csLine();
                     PromoIndirimLineValue.POS_ID = Baslik.POS_ID;
-                    PromoLineValue.DATETIMESECOND = Baslik.DATETIMESECOND;
+                    PromoIndirimLineValue.DATETIMESECOND = Baslik.DATETIMESECOND;
                     PromoIndirimLineValue.TRANSACTION_DATE = Baslik.TRANSACTION_DATE;
                     PromoIndirimLineValue.DOC_PTR = Baslik.DOC_PTR;
                     PromoIndirimLineValue.LINE_NUMBER = Convert.ToInt16(SatirNumarasi + i * 2 + 2);
@@ -321,6 +321,7 @@ namespace LorbeTec
                     PromoIndirimLineValue.VOID_FLAG = Baslik.VOID_FLAG;
                     PromoIndirimLineValue.NAME1 = "99";
                     csLine PromoValuesLV = new csLine();
+                    PromoValuesLV.LinesSendServer(PromoIndirimLineValue, "Mgr_Crew");
 
                     
                     GRP = 0;
