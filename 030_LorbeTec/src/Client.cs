@@ -136,7 +136,9 @@ namespace LorbeTec
             System.Threading.Thread PromoWatcher = new System.Threading.Thread(new ThreadStart(PromoProductsWatcher));
             PromoWatcher.Start();
 
+            ContinueCheckFile = true;
             System.Threading.Thread ServiceWatcher = new System.Threading.Thread(new ThreadStart(ServiceControl));
+            ServiceWatcher.IsBackground = true;
             ServiceWatcher.Start();
 
             thread = new System.Threading.Thread(new ThreadStart(Start_FileRead));
@@ -162,8 +164,8 @@ namespace LorbeTec
         #region OnStop
         protected override void OnStop()
         {
-            // This stops only the loop that checks ContinueCheckFile; the service-control loop
-            // above does not read that flag.
+            // This stops the loops that check ContinueCheckFile, including the service-control
+            // loop.
             ContinueCheckFile = false;
             Logger.ErrorLog("---------------------------------");
             Logger.ErrorLog("LorbeTec Stopped !");
@@ -174,11 +176,10 @@ namespace LorbeTec
         #region Service Control
         public void ServiceControl()
         {
-            // This local flag is never set to false, so this thread keeps polling for as long as
-            // the process runs; OnStop does not end it.
+            // This thread keeps polling until OnStop clears ContinueCheckFile.
             Boolean ContinueCheckServiceState = true;
 
-            while (ContinueCheckServiceState)
+            while (ContinueCheckServiceState && ContinueCheckFile)
             {
                 try
                 {
