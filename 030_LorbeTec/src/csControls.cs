@@ -82,8 +82,8 @@ namespace LorbeTec
                             Client Client = new Client();
                             Client.AfterEOD_ReadHistoryRALMETECFile();
                             if (File.Exists("E:\\RALMETECTransfer\\HistoryConfigFile.dat")) { File.Delete("E:\\RALMETECTransfer\\HistoryConfigFile.dat"); }
-                            File.Copy("E:\\LorbeTec\\RALMETECConfigFile.dat", "E:\\RALMETECTransfer\\HistoryConfigFile.dat");
-                            fs = System.IO.File.Open("E:\\LorbeTec\\RALMETECConfigFile.dat", FileMode.Open, FileAccess.Write, FileShare.ReadWrite);
+                            if (File.Exists("E:\\LorbeTec\\RALMETECConfigFile.dat")) { File.Copy("E:\\LorbeTec\\RALMETECConfigFile.dat", "E:\\RALMETECTransfer\\HistoryConfigFile.dat"); }
+                            fs = System.IO.File.Open("E:\\LorbeTec\\RALMETECConfigFile.dat", FileMode.OpenOrCreate, FileAccess.Write, FileShare.ReadWrite);
                             StreamWriter Satir = new StreamWriter(fs);
                             Satir.WriteLine("StartIndex = 0" + "\r\n" + "SonGunSonu = " + kontrol.ToString());
                             Satir.Close();
