@@ -49,9 +49,13 @@ namespace LorbeTec
                 Control = 1;
                 file = new System.IO.StreamReader(fs);
                 Control = 2;
-                // Reading stops at end of file or at the first line of 25 characters or fewer.
-                while ((line = file.ReadLine()) != null && line.Length > 25)
+                // Reading stops at end of file; lines of 25 characters or fewer are skipped.
+                while ((line = file.ReadLine()) != null)
                 {
+                    if (line.Length <= 25)
+                    {
+                        continue;
+                    }
                     try
                     {
                         Client send = new Client();
@@ -213,7 +217,7 @@ namespace LorbeTec
                 if (rData == "okundu")
                 {
                     //RETURN YAZILDI
-                    if (returnData.Substring(0, returnData.IndexOf("$#$")) != "yazildi")
+                    if (returnData.IndexOf("$#$") < 0 || returnData.Substring(0, returnData.IndexOf("$#$")) != "yazildi")
                     {
                         FailedList.Add(Failed);
                     }
@@ -297,7 +301,7 @@ namespace LorbeTec
                 if (rData == "okundu")
                 {
                     //RETURN YAZILDI
-                    if (returnData.Substring(0, returnData.IndexOf("$#$")) != "yazildi")
+                    if (returnData.IndexOf("$#$") < 0 || returnData.Substring(0, returnData.IndexOf("$#$")) != "yazildi")
                     {
                         FailedList.Add(Failed);
                     }
@@ -374,7 +378,7 @@ namespace LorbeTec
                 if (rData == "okundu")
                 {
                     //RETURN YAZILDI
-                    if (returnData.Substring(0, returnData.IndexOf("$#$")) != "yazildi")
+                    if (returnData.IndexOf("$#$") < 0 || returnData.Substring(0, returnData.IndexOf("$#$")) != "yazildi")
                     {
                         FailedList.Add(Failed);
                     }
