@@ -233,6 +233,7 @@ namespace LorbeTec
                     // No reply within the wait: the line is kept for retry.
                     FailedList.Add(Failed);
                 }
+                client.Close();
             }
             catch (SocketException)
             {
@@ -316,6 +317,7 @@ namespace LorbeTec
                 {
                     FailedList.Add(Failed);
                 }
+                client.Close();
             }
             catch (SocketException)
             {
@@ -393,6 +395,7 @@ namespace LorbeTec
                 {
                     FailedList.Add(Failed);
                 }
+                client.Close();
             }
             catch (SocketException)
             {

@@ -277,6 +277,10 @@ namespace LorbeTec
 
                 }
             }
+            finally
+            {
+                clientSocket.Close();
+            }
         }
 
     }

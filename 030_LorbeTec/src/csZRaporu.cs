@@ -184,6 +184,10 @@ namespace LorbeTec
                     Logger.ErrorLog("<Ex> csZRaporu.cs : ZRaporuSendServer() : " + ex.ToString());
                 }
             }
+            finally
+            {
+                clientSocket.Close();
+            }
         }
     }
 }
