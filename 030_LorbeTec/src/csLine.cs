@@ -207,6 +207,10 @@ namespace LorbeTec
                     Logger.ErrorLog("<Ex> <L> :" + line.TRANSACTION_DATE.ToString().Substring(0, 10) + " (Pos:" + line.POS_ID.ToString() + " ZNo:" + line.Z_NO + " Doc:" + line.DOC_PTR.ToString() + " CheckNo:" + line.CHECK_NUM.ToString() + ") Servera gonderilemedi. FD'ye yazildi.");
                 }
             }
+            finally
+            {
+                clientSocket.Close();
+            }
         }
     }
 }
