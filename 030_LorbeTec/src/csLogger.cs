@@ -11,6 +11,7 @@ namespace LorbeTec
    public class csLogger
     {
        int file;
+       bool controlFailing;
 
        /// <summary>
        /// Every failure is swallowed, so a logging error never stops a send.
@@ -19,7 +20,10 @@ namespace LorbeTec
        {
            try
            {
-               DirectoryFileControl();
+               if (!controlFailing)
+               {
+                   DirectoryFileControl();
+               }
 
                LogMessage = "\n" + DateTime.Now.ToString() + " || " + Mesaj;
                // FileShare.ReadWrite lets the log be read or appended by others while it is open.
@@ -117,10 +121,18 @@ namespace LorbeTec
            }
            catch (Exception Ex)
            {
-               // ErrorLog calls this method again; a lasting failure would recurse, held back only
-               // by ErrorLog's catch.
-               this.ErrorLog("<Exception> LOG File Kontrol ediliyorken hata olustu. ");
-               this.ErrorLog("<Exception> csLoger.cs : DirectoryFileControl() : " + Ex.ToString());
+               // ErrorLog skips this method while these messages are written, so a lasting
+               // failure does not recurse.
+               controlFailing = true;
+               try
+               {
+                   this.ErrorLog("<Exception> LOG File Kontrol ediliyorken hata olustu. ");
+                   this.ErrorLog("<Exception> csLoger.cs : DirectoryFileControl() : " + Ex.ToString());
+               }
+               finally
+               {
+                   controlFailing = false;
+               }
 
 
            }
