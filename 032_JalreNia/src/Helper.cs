@@ -32,7 +32,7 @@ namespace JalreNia
                 }
                 catch (System.Exception e)
                 {
-                    debug(msg + "\r\n" + e.Message + "\r\n");
+                    POS.lastMsg = msg + "\r\n" + e.Message + "\r\n";
                 }
             }
         }
@@ -58,7 +58,7 @@ namespace JalreNia
             }
             catch (System.Exception e)
             {
-                error(msg +"\n\n" + e.Message);
+                debug(msg +"\n\n" + e.Message);
             }
         }
         public static byte[] SubArray(byte[] data, int index, int length)
