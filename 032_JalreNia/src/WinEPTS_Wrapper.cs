@@ -85,6 +85,7 @@ namespace JalreNia
             catch (SocketException)
             {
                 Helper.error("WinEPTS Client Service is not started!");
+                POSClient.receipt = null;
             }
         }
         
@@ -108,6 +109,7 @@ namespace JalreNia
             catch (SocketException)
             {
                 Helper.error("WinEPTS Client Service is not started!");
+                POSClient.receipt = null;
             }
         }
 
@@ -131,6 +133,7 @@ namespace JalreNia
             catch (SocketException)
             {
                 Helper.error("WinEPTS Client Service is not started!");
+                POSClient.receipt = null;
             }
         }
 
