@@ -211,6 +211,7 @@ namespace Alridex.ORB.View.Column
             if(animatedListAnimation==null)
             {
                 translateTransform.Y = GetCurrentYPosition();
+                item.Visibility = Visibility.Visible;
                 if(foregroundOrderListItem!=null)
                 {
                     foregroundOrderListItem.UpdateHeightAnimation(ORBSettings.Current.Columns[ColumnIndex].BackgroundItemHeight, animationCompletedHandler);
