@@ -141,7 +141,14 @@ namespace Alridex.ORB.View.Column
             _sbAnimation = sb.Clone();
             _sbAnimation.Name = "HeightChanged";
             // animation length needs to be same as title change length, so the Marquee keeps moving
-            _sbAnimation.Completed += new EventHandler( _sbAnimation_Completed );
+            Storyboard started = _sbAnimation;
+            EventHandler onCompleted = null;
+            onCompleted = delegate( object s, EventArgs args )
+            {
+                started.Completed -= onCompleted;
+                _sbAnimation_Completed( s, args );
+            };
+            started.Completed += onCompleted;
 
             if ( animationCompletedHandler != null )
             {
@@ -155,12 +162,11 @@ namespace Alridex.ORB.View.Column
         }
 
         /// <summary>
-        /// Raises HeightChanged once, then unsubscribes; the next UpdateHeightAnimation call
-        /// attaches a fresh handler to its own clone.
+        /// Raises HeightChanged once; the wrapper that calls it has already unsubscribed from its
+        /// own clone, and the next UpdateHeightAnimation call attaches a fresh one to its clone.
         /// </summary>
         private void _sbAnimation_Completed( object sender, EventArgs e )
         {
-            _sbAnimation.Completed -= new EventHandler( _sbAnimation_Completed );
             if ( HeightChanged != null )
             {
                 HeightChanged( this, EventArgs.Empty );
