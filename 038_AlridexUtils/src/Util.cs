@@ -89,7 +89,8 @@ namespace Alridex.Utils
             BitmapImage bi = new BitmapImage();
             try
             {
-                ZipFile zipImageFile = new ZipFile(Util.zipImageFileName);
+                using (ZipFile zipImageFile = new ZipFile(Util.zipImageFileName))
+                {
                 ZipEntry zipEntryImage = zipImageFile[source];
                 if (zipEntryImage != null)
                 {
@@ -110,6 +111,7 @@ namespace Alridex.Utils
                 else
                 {
                     log.Error(String.Format("Fail to load image {0} from file {1}", source, zipImageFileName));
+                }
                 }
 
             }
