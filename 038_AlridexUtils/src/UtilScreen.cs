@@ -58,15 +58,25 @@ namespace Alridex.Utils
                 currentScreenRectangle = orderedScreens[GetCurrentScreen(currentWindow)].WorkingArea;
             }
 
+            // Screen values are in physical pixels; WPF window properties use device-independent units
+            double scaleX = SystemParameters.PrimaryScreenWidth / Screen.PrimaryScreen.Bounds.Width;
+            double scaleY = SystemParameters.PrimaryScreenHeight / Screen.PrimaryScreen.Bounds.Height;
+            PresentationSource source = PresentationSource.FromVisual(currentWindow);
+            if (source != null && source.CompositionTarget != null)
+            {
+                scaleX = source.CompositionTarget.TransformFromDevice.M11;
+                scaleY = source.CompositionTarget.TransformFromDevice.M22;
+            }
+
             // Move window to that desired screen
-            currentWindow.Left = currentScreenRectangle.Left;
-            currentWindow.Top = currentScreenRectangle.Top;
+            currentWindow.Left = currentScreenRectangle.Left * scaleX;
+            currentWindow.Top = currentScreenRectangle.Top * scaleY;
 
             // Set the size
             currentWindow.WindowStyle = WindowStyle.None;
            
-            currentWindow.Width = currentScreenRectangle.Width;
-            currentWindow.Height = currentScreenRectangle.Height;
+            currentWindow.Width = currentScreenRectangle.Width * scaleX;
+            currentWindow.Height = currentScreenRectangle.Height * scaleY;
         }
 
         /// <summary>
