@@ -21,9 +21,8 @@ namespace ManuelRALMETECFileCopy
                        DateTime bas=new DateTime(2012,10,1,0,0,0);
                        if (file.LastWriteTime >= bas)
                        {
-                           // File.Copy throws if the name already exists on the drive, and the
-                           // outer catch then ends the run before any file is moved.
-                           File.Copy(file.FullName, usbPath + "\\" + file.Name);
+                           // File.Copy replaces a file of the same name already on the drive.
+                           File.Copy(file.FullName, usbPath + "\\" + file.Name, true);
                        }
                     }
                     DirectoryInfo di = new DirectoryInfo(@"E:\FisManTR\HISTORY\ManuelRALMETECCopyHistory");
@@ -60,6 +59,8 @@ namespace ManuelRALMETECFileCopy
             }
             catch (Exception ex)
             {
+                Console.Error.WriteLine(ex);
+                Environment.ExitCode = 1;
             }
         }
     }
