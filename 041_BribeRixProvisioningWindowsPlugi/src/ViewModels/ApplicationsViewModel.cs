@@ -316,7 +316,7 @@ namespace BribeRix.Provisioning.Windows.Plugins.Applications.ViewModels
         /// </summary>
         public static NetworkCredential GetCredentials(Portable.Core.Xml.Credentials credentials)
         {
-            var password = credentials.IsPasswordEncrypted
+            var password = credentials.IsPasswordEncrypted && !string.IsNullOrEmpty(credentials.Password)
                                ? EncryptionUtility.Decrypt(credentials.Password)
                                : credentials.Password;
             return new NetworkCredential(credentials.UserName, password);
