@@ -199,7 +199,7 @@ namespace BribeRix.Provisioning.Windows.Plugins.BackUp.ViewModels
             set
             {
                 _backUp.BackUpTarget = value;
-                if (VolumeName.ToUpper() == BackupTarget) { BackUpTargetError = true; }
+                if ((VolumeName ?? string.Empty).ToUpper() == BackupTarget) { BackUpTargetError = true; }
                 else BackUpTargetError = false;
                 OnPropertyChanged(() => BackupTarget);
                 OnPropertyChanged(() => BackUpTargetError);
@@ -276,6 +276,9 @@ namespace BribeRix.Provisioning.Windows.Plugins.BackUp.ViewModels
         /// <param name="sharedData">The sharedData.</param>
         public BackUpViewModel(Xml.BackUp backUp, BribeRix.Provisioning.Portable.Core.Xml.Shared sharedData)
         {
+            // The drive list is queried before the try block, so it is filled before the checks
+            // below read the backup target.
+            _backupTargetList = GetBackupTargetList();
             try
             {
 
@@ -297,9 +300,6 @@ namespace BribeRix.Provisioning.Windows.Plugins.BackUp.ViewModels
             {
                 _log.ErrorFormat("Exception loading basic view model: {0}", _e);
             }
-            // The drive list is queried after the try block, so it is filled even when the checks
-            // above fail and are only logged.
-            _backupTargetList = GetBackupTargetList();
         }
 
         #endregion
@@ -368,7 +368,7 @@ namespace BribeRix.Provisioning.Windows.Plugins.BackUp.ViewModels
 
                     case "BackupTarget":
                         // The volume and backup target must not name the same drive.
-                        if (VolumeName.ToUpper() == BackupTarget)
+                        if ((VolumeName ?? string.Empty).ToUpper() == BackupTarget)
                         {
                             BackUpTargetError = true;
                             errorMessage = "Volume name and Target should not be same..";
