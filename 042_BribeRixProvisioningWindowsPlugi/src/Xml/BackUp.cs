@@ -39,9 +39,8 @@ namespace BribeRix.Provisioning.Windows.Plugins.BackUp.Xml
         /// <returns>DeepClone.</returns>
         public BackUp DeepClone()
         {
-            // Copies the three string settings. ServerBackupFeature and the inherited fields keep
-            // their defaults in the copy.
-            BackUp backUp = new BackUp();
+            // Copies all settings, including ServerBackupFeature and the inherited fields.
+            BackUp backUp = (BackUp)MemberwiseClone();
 
             backUp.VolumeName = VolumeName;
             backUp.BackUpTarget = BackUpTarget;
