@@ -15,8 +15,8 @@ namespace BribeRix.Provisioning.Windows.Plugins.Applications.Xml
 	public class Applications : ActivePlugin, IDeepCloneable<Applications>
 	{
 		/// <summary>
-		/// Only Apps is copied item by item. Directories and both Credentials objects are shared
-		/// with the original, so edits to them through the clone show in both.
+		/// Apps and both Credentials objects are copied. Directories is shared with the original,
+		/// so edits to it through the clone show in both.
 		/// </summary>
 		public Applications DeepClone()
 		{
@@ -27,9 +27,14 @@ namespace BribeRix.Provisioning.Windows.Plugins.Applications.Xml
 				Critical = Critical,
 				Directories = Directories,
 				Apps = Apps.Select(app => app.DeepClone()).ToList(),
-				PrimaryCredentials = PrimaryCredentials,
-				BackupCredentials = BackupCredentials
+				PrimaryCredentials = CloneCredentials(PrimaryCredentials),
+				BackupCredentials = CloneCredentials(BackupCredentials)
 			};
+		}
+
+		private static Credentials CloneCredentials(Credentials source)
+		{
+			return source == null ? null : new Credentials { UserName = source.UserName, Password = source.Password, IsPasswordEncrypted = source.IsPasswordEncrypted };
 		}
 
 	    #region Properties
