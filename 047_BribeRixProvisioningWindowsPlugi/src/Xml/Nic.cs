@@ -34,6 +34,7 @@ namespace BribeRix.Provisioning.Windows.Plugins.Networking.Xml
                 DnsSuffix = this.DnsSuffix,
                 UseDhcp = this.UseDhcp,
                 NicName = this.NicName,
+                NicNameOverride = this.NicNameOverride,
                 HasIpChanged = this.HasIpChanged
             };
         }
