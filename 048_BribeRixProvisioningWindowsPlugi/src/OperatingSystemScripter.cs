@@ -113,10 +113,10 @@ namespace BribeRix.Provisioning.Windows.Plugins.OperatingSystem
                     // If there is only one monitor, the display cannot be duplicated.
                     applyEnabled = "$false";
                 }
-                // ScreenName must contain ':', and only the part before the last one is sent, so
+                // If ScreenName contains ':', only the part before the last one is sent, so
                 // "A:B:C" gives "A:B". A primary screen always gets position 0,0 whatever its
                 // offsets are.
-                retStr.AppendLine(string.Format("Set-ScreenConfig -HorizontalResolution {0} -VerticalResolution {1} -PositionX {6} -PositionY {7} -Orientation {2} -ColorDepth {3} -Frequency {4} -MonitorName \"{5}\" -IsPrimary \"{8}\" -ExtendDisplay {9} -MakePrimary {10} -DuplicateDisplay {11}", screen.HorizontalResolution, screen.VerticalResolution, screen.Orientation, screen.ColorDepth, screen.Frequency, EscapeForPowerShell(screen.ScreenName.Substring(0, screen.ScreenName.LastIndexOf(":"))), screen.IsPrimary ? 0 : screen.OffsetX, screen.IsPrimary ? 0 : screen.OffsetY, screen.IsPrimary ? "-Primary" : string.Empty, screen.ExtendDisplay ? "$true" : "$false", screen.MakePrimary ? "$true" : "$false", applyEnabled));
+                retStr.AppendLine(string.Format("Set-ScreenConfig -HorizontalResolution {0} -VerticalResolution {1} -PositionX {6} -PositionY {7} -Orientation {2} -ColorDepth {3} -Frequency {4} -MonitorName \"{5}\" -IsPrimary \"{8}\" -ExtendDisplay {9} -MakePrimary {10} -DuplicateDisplay {11}", screen.HorizontalResolution, screen.VerticalResolution, screen.Orientation, screen.ColorDepth, screen.Frequency, EscapeForPowerShell(screen.ScreenName.Contains(":") ? screen.ScreenName.Substring(0, screen.ScreenName.LastIndexOf(":")) : screen.ScreenName), screen.IsPrimary ? 0 : screen.OffsetX, screen.IsPrimary ? 0 : screen.OffsetY, screen.IsPrimary ? "-Primary" : string.Empty, screen.ExtendDisplay ? "$true" : "$false", screen.MakePrimary ? "$true" : "$false", applyEnabled));
             }
 
             // Apply all new settings at once
