@@ -164,10 +164,10 @@ namespace BribeRix.Provisioning.Windows.Plugins.OperatingSystem.ViewModels
 
         public bool AutomaticallyAdjustForDaylightSavings
         {
-            get => _operatingSystem.TimeZone.DisableDaylightSavings;
+            get => !_operatingSystem.TimeZone.DisableDaylightSavings;
             set
             {
-                _operatingSystem.TimeZone.DisableDaylightSavings = value;
+                _operatingSystem.TimeZone.DisableDaylightSavings = !value;
                 OnPropertyChanged(() => AutomaticallyAdjustForDaylightSavings);
             }
         }
