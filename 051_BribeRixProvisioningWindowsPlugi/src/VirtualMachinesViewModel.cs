@@ -231,9 +231,10 @@ namespace BribeRix.Provisioning.Windows.Plugins.VirtualMachines.ViewModels
 
         if (userVm != null)
         {
-          // The serialized entry is found by Name, so with duplicate names the first match is
-          // removed. If none matches, the view model also stays in the list.
-          var xmlVm = _vms.VirtualMachines.FirstOrDefault(v => v.Name == userVm.Name);
+          // The serialized entry is found by its position, which matches the view model's index.
+          // If none matches, the view model also stays in the list.
+          var index = VirtualMachines.IndexOf(userVm);
+          var xmlVm = index >= 0 && index < _vms.VirtualMachines.Count ? _vms.VirtualMachines[index] : null;
 
           if (xmlVm != null)
           {
@@ -293,9 +294,9 @@ namespace BribeRix.Provisioning.Windows.Plugins.VirtualMachines.ViewModels
       // refresh from being listed twice.
       myList.Clear();
       var existingVirtualMachines = GetExistingVMs();
-      // The assigned list is the same instance, and the setter raises the change notification so
+      // The assigned list is a new instance, and the setter raises the change notification so
       // bindings re-read its new contents.
-      myList = existingVirtualMachines;
+      myList = new List<ExistingVirtualMachines>(existingVirtualMachines);
       OnPropertyChanged(() => myList);
 
 
