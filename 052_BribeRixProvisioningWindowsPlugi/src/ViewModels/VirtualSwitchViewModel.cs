@@ -40,7 +40,11 @@ namespace BribeRix.Provisioning.Windows.Plugins.VirtualSwitches.ViewModels
                 // Get network adapter names
                 string command = "Get-NetAdapter -physical | Select Name," +
                                  "InterfaceDescription";
-                var ps1 = PowerShell.Create().AddScript(command);
+                List<PSObject> results;
+                using (var ps1 = PowerShell.Create().AddScript(command))
+                {
+                    results = ps1.Invoke().ToList();
+                }
 
                 // Numbering starts at 1 because the "(none)" entry comes first. For example, the
                 // third adapter shows as "3:" plus its description.
@@ -50,7 +54,7 @@ namespace BribeRix.Provisioning.Windows.Plugins.VirtualSwitches.ViewModels
                 list.Add(new NetworkAdapterViewModel { Name = string.Empty, DisplayName = "(none)" });
 
 
-                foreach (dynamic item in ps1.Invoke().ToList())
+                foreach (dynamic item in results)
                 {
                     //Create list item
                     list.Add(new NetworkAdapterViewModel
