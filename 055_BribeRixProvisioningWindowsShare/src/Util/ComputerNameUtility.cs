@@ -70,11 +70,11 @@ namespace BribeRix.Provisioning.Windows.Shared.Util
             if (!match.Success)
                 return false;
 
-            // All is true on an empty list, so an empty market list also returns false.
-            if (marketDataResult.Data.Markets.All(market => market.CountryCode == match.Groups[0].ToString()))
+            // Any is false on an empty list, so an empty market list also returns false.
+            if (!marketDataResult.Data.Markets.Any(market => market.CountryCode == match.Groups[1].ToString()))
                 return false;
 
-            if (marketDataResult.Data.DeviceTypes.All(device => device.Code == match.Groups[2].ToString()))
+            if (!marketDataResult.Data.DeviceTypes.Any(device => device.Code == match.Groups[3].ToString()))
                 return false;
 
             // All seems to conform to the naming scheme.
