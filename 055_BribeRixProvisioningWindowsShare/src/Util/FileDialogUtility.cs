@@ -249,8 +249,8 @@ namespace BribeRix.Provisioning.Windows.Shared.Util
         }
 
         /// <summary>
-        /// Same as SaveFile but for opening. Cancel is detected through the last Win32 error
-        /// instead of CommDlgExtendedError alone.
+        /// Same as SaveFile but for opening. Cancel is detected through CommDlgExtendedError; the
+        /// last Win32 error is only reported alongside it.
         /// </summary>
         public static string OpenFile(string filter, string initialPath, string defaultExtension)
         {
@@ -285,9 +285,9 @@ namespace BribeRix.Provisioning.Windows.Shared.Util
                     return ofn.File;
                 }
                 var iError = Marshal.GetLastWin32Error();
-                if (iError != 0)
+                var iError2 = CommDlgExtendedError();
+                if (iError2 != 0)
                 {
-                    var iError2 = CommDlgExtendedError();
                     // raise an error only in case of an error
                     throw new Exception(string.Format("Failed to launch 'open file' dialog (error {0}, extended error {1})", iError, iError2));
                 }
@@ -318,7 +318,7 @@ namespace BribeRix.Provisioning.Windows.Shared.Util
             // url=/library/en-us/shellcc/platform/shell/reference/structures/browseinfo.asp
             var bi = new BrowseInfo {Owner = hWnd, Root = IntPtr.Zero, Title = title, Flags = BIF_NEWDIALOGSTYLE | BIF_SHAREABLE, Callback = OnBrowseEvent, Param = IntPtr.Zero, Image = 0};
             // initializes a pointer to invoke the folder browser window...
-            var pidlRoot = Marshal.AllocHGlobal(256);
+            var pidlRoot = Marshal.AllocHGlobal(260 * sizeof(char));
             var pidl = IntPtr.Zero;
             // a string-builder stores the path name after dialog-box is closed...
             var path = new StringBuilder(256);
