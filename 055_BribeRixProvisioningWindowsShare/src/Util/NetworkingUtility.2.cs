@@ -41,9 +41,18 @@ namespace BribeRix.Provisioning.Windows.Shared.Util
                     using (var inParams = config.GetMethodParameters("EnableDHCP"))
                     {
                         var outParams = config.InvokeMethod("EnableDHCP", inParams, null);
-                        // The WMI return code is logged but never checked, so a nonzero code still
-                        // yields Success = true.
-                        _log.InfoFormat("EnableDHCP() result: {0}", outParams["ReturnValue"]);
+                        // A WMI return code of 0 or 1 (reboot required) means success; any other
+                        // code is reported as a failure.
+                        var dhcpReturnValue = Convert.ToUInt32(outParams["ReturnValue"]);
+                        _log.InfoFormat("EnableDHCP() result: {0}", dhcpReturnValue);
+                        if (dhcpReturnValue > 1)
+                        {
+                            return new Result
+                            {
+                                Success = false,
+                                ErrorMessage = string.Format("Error enabling DHCP on adapter '{0}' (code {1}).", adapterName, dhcpReturnValue)
+                            };
+                        }
                     }
                     return new Result
                     {
@@ -144,10 +153,18 @@ namespace BribeRix.Provisioning.Windows.Shared.Util
                         enableInputs["IPAddress"] = new string[] { ipAddress };
                         enableInputs["SubnetMask"] = new string[] { subnetMask };
                         var enableOutputs = config.InvokeMethod("EnableStatic", enableInputs, null);
-                        // As with DHCP, return codes from EnableStatic and SetGateways are only
-                        // logged, so success means the calls completed, not that Windows accepted
-                        // the values.
-                        _log.InfoFormat("EnableStatic() result: {0}", enableOutputs["ReturnValue"]);
+                        // As with DHCP, return codes from EnableStatic and SetGateways other than
+                        // 0 or 1 (reboot required) are reported as failures.
+                        var enableReturnValue = Convert.ToUInt32(enableOutputs["ReturnValue"]);
+                        _log.InfoFormat("EnableStatic() result: {0}", enableReturnValue);
+                        if (enableReturnValue > 1)
+                        {
+                            return new Result
+                            {
+                                Success = false,
+                                ErrorMessage = string.Format("Error setting IP '{0}', subnet '{1}' on adapter '{2}' (code {3}).", ipAddress, subnetMask, adapterName, enableReturnValue)
+                            };
+                        }
                     }
 
                     _log.InfoFormat("Calling SetGateways on adapter config...");
@@ -157,7 +174,16 @@ namespace BribeRix.Provisioning.Windows.Shared.Util
                         // One metric per gateway entry; the two arrays must stay the same length.
                         gatewayInputs["GatewayCostMetric"] = new int[] { 1 };
                         var setGatewaysOutputs = config.InvokeMethod("SetGateways", gatewayInputs, null);
-                        _log.InfoFormat("SetGateways() result: {0}", setGatewaysOutputs["ReturnValue"]);
+                        var gatewayReturnValue = Convert.ToUInt32(setGatewaysOutputs["ReturnValue"]);
+                        _log.InfoFormat("SetGateways() result: {0}", gatewayReturnValue);
+                        if (gatewayReturnValue > 1)
+                        {
+                            return new Result
+                            {
+                                Success = false,
+                                ErrorMessage = string.Format("Error setting gateway '{0}' on adapter '{1}' (code {2}).", defaultGateway, adapterName, gatewayReturnValue)
+                            };
+                        }
                     }
 
                     return new Result
