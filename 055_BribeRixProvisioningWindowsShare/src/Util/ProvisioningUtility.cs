@@ -149,7 +149,7 @@ namespace BribeRix.Provisioning.Windows.Shared.Util
                                                 {
                                                     SetAdminAutoLogon(plugin.SharedData, silent);
                                                 }
-                                                else
+                                                else if (!silent)
                                                 {
                                                     // pop-up message for disabled autologon
                                                     System.Windows.MessageBox.Show("Autologon is disabled, so the system cannot log back in automatically." + Environment.NewLine + Environment.NewLine + "You can Enable Autologon  on the Basic tab.",
