@@ -29,7 +29,7 @@ namespace BribeRix.Provisioning.Windows.Shared.Util
                 // "." is the directory that ConnectAndExecuteAction has already changed into.
                 var filenames = client.ListDirectory(".")
                     .Where(f => f.IsRegularFile)
-                    .Select(f => string.Format("{0}{1}:{2}{3}", "sftp://", path.Host, path.Port, f.FullName))
+                    .Select(f => string.Format("{0}{1}:{2}/{3}", "sftp://", path.Host, path.Port, (path.Directory.TrimEnd('/') + "/" + f.Name).TrimStart('/')))
                     .Where(filename => MatchesExtension(filename, extensions))
                     .ToArray();
                 return new Result<string[]> { Success = true, ErrorMessage = string.Empty, Data = filenames };
@@ -48,9 +48,9 @@ namespace BribeRix.Provisioning.Windows.Shared.Util
         {
             //Split Url for foldername and filename
             var uri = new Uri(filePath);
-            // Uri.Segments keeps any percent-escapes, so a file name with spaces stays escaped.
-            var filename = uri.Segments.Last();
-            var ftpPath = filePath.Remove(filePath.LastIndexOf('/'));
+            // Uri.Segments keeps any percent-escapes, so the file name is unescaped here.
+            var filename = Uri.UnescapeDataString(uri.Segments.Last());
+            var ftpPath = filePath.Remove(filePath.LastIndexOf('/') + 1);
             var result = ConnectAndExecuteAction(ftpPath, 
                 new NetworkCredential(username, password),
                 (client, path) => {
@@ -146,9 +146,9 @@ namespace BribeRix.Provisioning.Windows.Shared.Util
                 connection.Connect();
                 try
                     {
-                        // The directory is walked one segment at a time. An empty segment from a
-                        // trailing or doubled slash is checked with Exists("").
-                        var currentDir = p.Directory.Split('/');
+                        // The directory is walked one segment at a time; empty segments from a
+                        // trailing or doubled slash are skipped.
+                        var currentDir = p.Directory.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
                         for (int i = 0; i < currentDir.Length; i++)
                         {
                             var dir = currentDir[i];
