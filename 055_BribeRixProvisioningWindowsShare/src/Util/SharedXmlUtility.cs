@@ -111,8 +111,9 @@ namespace BribeRix.Provisioning.Windows.Shared.Util
                 }
 
                 var element = XElement.Parse(sharedSection.Data);
-                // The new section is added and any existing "shared" element is kept, so calling
-                // this twice leaves duplicates, and the loader reads the first one.
+                // Any existing "shared" element is removed and the new section is added in its
+                // place, so the profile holds a single "shared" element for the loader to read.
+                profile.Root.Elements().Where(e => e.Name == "shared").Remove();
                 profile.Root.Add(element);
 
                 return new Result { Success = true, ErrorMessage = string.Empty };
