@@ -21,6 +21,8 @@ namespace BribeRix.Provisioning.Windows.UI.Common
             switch (args[0].ToLower())
             {
                 case "/restage":
+                    if (args.Length < 2)
+                        return new Result<CommandLineResult> { Success = false, ErrorMessage = "/restage requires an argument.", Data = null };
                     return new Result<CommandLineResult> { Success = true, ErrorMessage = string.Empty, Data = CommandLineResult.CreateRestage(args[1]) };
                 case "/auto":
                     if (args.Length > 2 && args[2] == "/resume")
