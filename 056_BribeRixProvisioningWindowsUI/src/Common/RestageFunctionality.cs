@@ -116,6 +116,10 @@ namespace BribeRix.Provisioning.Windows.UI.Common
         public void ChangeprofiletoAutomatic()
         {
             ProfileName();
+            if (content == null)
+            {
+                return;
+            }
             path = Path.Combine(BribeRix.Provisioning.Windows.Shared.Util.CurrentWorkingDirectoryUtility.GetWorkingDirectory(), "Profiles");
             filename = Path.Combine(path, content.Trim() + ".xml");
         }
@@ -134,8 +138,8 @@ namespace BribeRix.Provisioning.Windows.UI.Common
             {
                 using (RegistryKey winlogon = hkLM.OpenSubKey("SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion\\Winlogon", RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.FullControl))
                 {
-                    winlogon.SetValue("AutoAdminLogon", 1);
-                    winlogon.SetValue("ForceAutoLogon", 1);
+                    winlogon.SetValue("AutoAdminLogon", "1");
+                    winlogon.SetValue("ForceAutoLogon", "1");
                     winlogon.SetValue("DefaultUserName", _userName);
                     winlogon.SetValue("DefaultPassword", _password);
                     winlogon.Close();
