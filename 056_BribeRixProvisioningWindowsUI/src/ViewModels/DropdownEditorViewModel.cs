@@ -85,9 +85,10 @@ namespace BribeRix.Provisioning.Windows.UI.ViewModels
                     _selectedDropdown = null;
                     PopulateDropdownList(_selectedPlugin.PluginAssembly);
                     // Assigns the field directly, skipping the SelectedDropdown setter. The grid
-                    // is not reloaded here; the first entry is always the placeholder, so only the
-                    // name changes.
+                    // is emptied here; the first entry is always the placeholder, which has no
+                    // items.
                     _selectedDropdown = DropdownList.FirstOrDefault();
+                    _dropdownItemList.Clear();
                     OnPropertyChanged(() => SelectedDropdown);
                     ToggleDropdownList();
                 }
@@ -341,6 +342,7 @@ namespace BribeRix.Provisioning.Windows.UI.ViewModels
             catch (Exception ex)
             {
                 _log.ErrorFormat("Exception saving the dropdown list: {0}", ex);
+                ShowError("Exception saving the dropdown list.", ex.Message);
             }
         }
 
