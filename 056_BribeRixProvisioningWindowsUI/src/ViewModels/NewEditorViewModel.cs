@@ -88,6 +88,9 @@ namespace BribeRix.Provisioning.Windows.UI.ViewModels
 
 					OnPropertyChanged( () => CanScript );
 					OnPropertyChanged( () => CanProvision );
+					OnPropertyChanged( () => CanProvisionTab );
+					OnPropertyChanged( () => CanSaveTab );
+					OnPropertyChanged( () => CanProvisionSinglePlugin );
 				} )} );
 			}
 
@@ -291,7 +294,9 @@ namespace BribeRix.Provisioning.Windows.UI.ViewModels
 							}
 							else
 							{
+								_shared.IsBaseProfile = true;
 								ShowError( "Could not save", result.ErrorMessage );
+								return;
 							}
 							ProfileToExecute(filename);
 							Commands.Provision.Execute( new ProvisioningViewModel( filename, 0, new List<PluginViewModel>() { plugin }, _shared ) );
@@ -303,7 +308,12 @@ namespace BribeRix.Provisioning.Windows.UI.ViewModels
 						if (!String.IsNullOrWhiteSpace(filename))
 						{
 							_shared.Filename = filename;
-							Profiles.SaveProfile(filename, _plugins, _shared);
+							Result result = Profiles.SaveProfile(filename, _plugins, _shared);
+							if (!result.Success)
+							{
+								ShowError("Could not save", result.ErrorMessage);
+								return;
+							}
 							ProfileToExecute(filename);
 							Commands.Provision.Execute(new ProvisioningViewModel(filename, 0, new List<PluginViewModel>() { plugin }, _shared));
 						}
@@ -321,6 +331,11 @@ namespace BribeRix.Provisioning.Windows.UI.ViewModels
 						{
 							_shared.Filename = filename;
 							Portable.Core.Result result = Profiles.SaveProfile(filename, _plugins, _shared);
+							if (!result.Success)
+							{
+								ShowError("Could not save", result.ErrorMessage);
+								return;
+							}
 							Task.Run(() =>
 							{
 								BribeRix.Provisioning.Windows.UI.Common.RecentProfilesList recentProfilesList = new BribeRix.Provisioning.Windows.UI.Common.RecentProfilesList();
