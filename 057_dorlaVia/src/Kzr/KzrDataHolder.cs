@@ -146,7 +146,8 @@ namespace dorlaVia.Kzr
             int[] arrKdv = {0, 1, 8, 18};
             for (int i = 0; i < arrKdv.Length; i++)
             {
-                VatDataHolder item = _list.Find(o => o.percent == arrKdv[i]);
+                List<VatDataHolder> items = _list.FindAll(o => o.percent == arrKdv[i]);
+                VatDataHolder item = items.Count == 0 ? null : new VatDataHolder() { percent = arrKdv[i], vatInclusiveTotal = items.Sum(o => o.vatInclusiveTotal), vatOnlyTotal = items.Sum(o => o.vatOnlyTotal) };
                 if (item == null)
                 {
                     returnList.Add(new VatDataHolder() { percent = arrKdv[i], vatInclusiveTotal = 0, vatOnlyTotal = 0 });
