@@ -150,11 +150,12 @@ namespace dorlaVia
                 do
                 {
                     status = fPrinter.fcuCloseDoc(0);
-                    SetErrorIfExist(status);
+                    if (status != nret)
+                        SetErrorIfExist(status);
                     // The document is closed again and again until a call succeeds or the device's
-                    // transaction state moves away from the cached fcuState. Every failed close is
-                    // passed back through this method, so a repeat of the same error re-enters
-                    // this branch.
+                    // transaction state moves away from the cached fcuState. A failed close with a
+                    // different error is passed back through this method, and a repeat of the same
+                    // error is not, so this branch is not re-entered.
                     status = isStateChanged() ? 0 : status;
                 } while (status != (int)LANNELIXDefinitions.FcuInformationErrors.ERROR_SUCCESS);
             }
@@ -355,7 +356,6 @@ namespace dorlaVia
         {
 
 
-            DateTime = "";
             Int32 nret = Definitions.EC_Success;
             try
             {
@@ -1741,6 +1741,7 @@ namespace dorlaVia
 
             Definitions.dh.INDIRIM_TUTARI = (int)Definitions.getNonFiscalReceiptInst().INDIRIM_TUTARI;
 
+            Definitions.dh.SATIS_FIS_SAYISI = (int)Definitions.getNonFiscalReceiptInst().SATIS_FIS_SAYISI;
             Definitions.dh.IPTAL_FIS_SAYISI = Definitions.getNonFiscalReceiptInst().IPTAL_FIS_SAYISI;
             Definitions.dh.IPTAL_FIS_TUTARI = (int)Definitions.getNonFiscalReceiptInst().IPTAL_FIS_TUTARI;
             Definitions.dh.IPTAL_MAL_TUTARI = (int)Definitions.getNonFiscalReceiptInst().IPTAL_MAL_TUTARI;
@@ -2988,7 +2989,7 @@ namespace dorlaVia
 
                         Definitions.getNonFiscalReceiptInst().INDIRIM_TUTARI += DiscountValue;
 
-                        setDiscountToTotalAndVatTotal((int)(DiscountValue / Value));
+                        setDiscountToTotalAndVatTotal(DiscountValue, Value);
 
                     }
                     else
@@ -3104,12 +3105,18 @@ namespace dorlaVia
             return nret;
         }
 
-        public void setDiscountToTotalAndVatTotal(int discountValuePercentage)
+        /// <summary>
+        /// KdvData holds the day's totals, so only this receipt's part of each row (its growth since
+        /// the receipt began) is reduced, by discountValue / saleValue.
+        /// </summary>
+        public void setDiscountToTotalAndVatTotal(long discountValue, long saleValue)
         {
-            foreach (var item in Definitions.getNonFiscalReceiptInst().KdvData)
+            List<KDV> kdvData = Definitions.getNonFiscalReceiptInst().KdvData;
+            for (int i = 0; i < kdvData.Count; i++)
             {
-                item.KDVMATRAHI -= item.KDVMATRAHI * discountValuePercentage;
-                item.KDVTUTAR -= item.KDVTUTAR * discountValuePercentage;
+                KDV start = i < kdvDataAtReceiptStart.Count ? kdvDataAtReceiptStart[i] : new KDV();
+                kdvData[i].KDVMATRAHI -= (int)((kdvData[i].KDVMATRAHI - start.KDVMATRAHI) * discountValue / saleValue);
+                kdvData[i].KDVTUTAR -= (kdvData[i].KDVTUTAR - start.KDVTUTAR) * discountValue / saleValue;
             }
         }
 
@@ -3616,7 +3623,7 @@ namespace dorlaVia
                             {
                                 ralmetec.VatRate = 1;
 
-                                ralmetec.VatIndex = (int)TenderTypes.Cash;
+                                ralmetec.VatIndex = (int)TenderTypes.CreditCard;
                                 listPromotedPluNumbers = new List<PromotedProduct>();
                                 ralmetec.Sign = '+';
                                 ralmetec.TotalPrice = Convert.ToInt32(Param1.Trim());
@@ -4609,8 +4616,11 @@ namespace dorlaVia
             }
         }
 
+        private List<KDV> kdvDataAtReceiptStart = new List<KDV>();
+
         /// <summary>
-        /// Resets only the current-receipt totals, and the day counters stay.
+        /// Resets only the current-receipt totals, and the day counters stay. The KDV rows are
+        /// copied as the receipt starts.
         /// </summary>
         public void clearNonFiscalReceiptValues()
         {
@@ -4624,6 +4634,7 @@ namespace dorlaVia
 
                 readNonFiscalReceiptInfo(false, false);
             }
+            kdvDataAtReceiptStart = Definitions.getNonFiscalReceiptInst().KdvData.Select(k => new KDV { KDVORAN = k.KDVORAN, KDVTUTAR = k.KDVTUTAR, KDVMATRAHI = k.KDVMATRAHI }).ToList();
         }
 
         public void readPromoDat()
@@ -5199,6 +5210,8 @@ namespace dorlaVia
                         }
 
 
+                        long balanceDueBeforeTender = ECFGetInfo((int)LANNELIXDefinitions.Flags.FLAG_BALANCEDUE);
+
                         if (Definitions.ExistFiscalPrinter)
                         {
                             Int32 calculatedChange = 0;
@@ -5254,9 +5267,9 @@ namespace dorlaVia
                         {
 
                             // Cash and "other" tenders count at most the balance due. That balance
-                            // is read after the tender went to the device and before
+                            // is read before the tender went to the device and before
                             // CurrentReceiptTenderTotal is raised below.
-                            Definitions.getNonFiscalReceiptInst().NAKIT += Math.Min(item.Value, ECFGetInfo((int)LANNELIXDefinitions.Flags.FLAG_BALANCEDUE));
+                            Definitions.getNonFiscalReceiptInst().NAKIT += Math.Min(item.Value, balanceDueBeforeTender);
 
                         }
                         else if (item.Type == TenderTypes.CreditCard)
@@ -5273,7 +5286,7 @@ namespace dorlaVia
                         }
                         else
                         {
-                            Definitions.getNonFiscalReceiptInst().DIGER_ODEMELER += Math.Min(item.Value, ECFGetInfo((int)LANNELIXDefinitions.Flags.FLAG_BALANCEDUE));
+                            Definitions.getNonFiscalReceiptInst().DIGER_ODEMELER += Math.Min(item.Value, balanceDueBeforeTender);
                         }
 
                         // Counts the full tendered amount, not the capped value.
