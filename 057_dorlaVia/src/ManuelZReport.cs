@@ -40,7 +40,7 @@ namespace dorlaVia
         }
         public StoreDB getStoreDBInst()
         {
-            string filePath = "/NewPos61/POSData/store-db.xml";
+            string filePath = "/Newpos61/POSData/store-db.xml";
             if (!File.Exists(filePath))
             {
                 return null;
