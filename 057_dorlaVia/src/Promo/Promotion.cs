@@ -385,9 +385,8 @@ namespace dorlaVia.Promo
         {
             DateTime validDateStart = DateTime.ParseExact(dates[0], "yyyyMMdd", CultureInfo.InvariantCulture);
             DateTime validDateEnd = DateTime.ParseExact(dates[1], "yyyyMMdd", CultureInfo.InvariantCulture);
-            // DateTime.Now includes the time of day while the end date is midnight, so the last
-            // listed day is not valid after 00:00.
-            return DateTime.Now.CompareTo(validDateStart) >= 0 && DateTime.Now.CompareTo(validDateEnd) <= 0;
+            // Only the calendar date is compared, so the whole of the last listed day is valid.
+            return DateTime.Today.CompareTo(validDateStart) >= 0 && DateTime.Today.CompareTo(validDateEnd) <= 0;
         }
     }
 
