@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using BribeRix.Hydra.COD.Messages.v1000;
@@ -19,9 +20,9 @@ namespace BribeRix.Hydra.COD.Messages.v1000
             this.Code = int.Parse(grill.Attribute("code").Value);
             this.Class = (ProductClass)int.Parse(grill.Attribute("class").Value);
             this.Family = (ProductFamily)int.Parse(grill.Attribute("family").Value);
-            this.UnitPrice = decimal.Parse(grill.Attribute("unitPrice").Value);
-            this.TotalPrice = decimal.Parse(grill.Attribute("totalPrice").Value);
-            this.TotalTax = decimal.Parse(grill.Attribute("totalTax").Value);
+            this.UnitPrice = decimal.Parse(grill.Attribute("unitPrice").Value, CultureInfo.InvariantCulture);
+            this.TotalPrice = decimal.Parse(grill.Attribute("totalPrice").Value, CultureInfo.InvariantCulture);
+            this.TotalTax = decimal.Parse(grill.Attribute("totalTax").Value, CultureInfo.InvariantCulture);
             this.Name = grill.Attribute("name").Value;
 
             // Only the first AlternateName is used; without one, the alternate fields stay null.
