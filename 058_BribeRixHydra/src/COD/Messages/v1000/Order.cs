@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using BribeRix.Hydra.COD.Messages.v1000;
@@ -19,8 +20,8 @@ namespace BribeRix.Hydra.COD.Messages.v1000
             // The cast is unchecked, so status combinations or unknown numbers pass through as
             // they are.
             this.Status = (OrderStatuses)int.Parse(order.Attribute("status").Value);
-            this.TotalAmount = decimal.Parse(order.Attribute("totalAmount").Value);
-            this.TotalTax = decimal.Parse(order.Attribute("totalTax").Value);
+            this.TotalAmount = decimal.Parse(order.Attribute("totalAmount").Value, CultureInfo.InvariantCulture);
+            this.TotalTax = decimal.Parse(order.Attribute("totalTax").Value, CultureInfo.InvariantCulture);
             // An order without Item elements gets an empty list.
             this.Items = order.Elements("Item").Select(item => new Item(item) as IItem).ToList();
         }
