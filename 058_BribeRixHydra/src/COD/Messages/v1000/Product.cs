@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using BribeRix.Hydra.COD.Messages.v1000;
@@ -16,9 +17,9 @@ namespace BribeRix.Hydra.COD.Messages.v1000
             this.Code = int.Parse(product.Attribute("code").Value);
             this.Class = (ProductClass)int.Parse(product.Attribute("class").Value);
             this.Family = (ProductFamily)int.Parse(product.Attribute("family").Value);
-            this.UnitPrice = decimal.Parse(product.Attribute("unitPrice").Value);
-            this.TotalPrice = decimal.Parse(product.Attribute("totalPrice").Value);
-            this.TotalTax = decimal.Parse(product.Attribute("totalTax").Value);
+            this.UnitPrice = decimal.Parse(product.Attribute("unitPrice").Value, CultureInfo.InvariantCulture);
+            this.TotalPrice = decimal.Parse(product.Attribute("totalPrice").Value, CultureInfo.InvariantCulture);
+            this.TotalTax = decimal.Parse(product.Attribute("totalTax").Value, CultureInfo.InvariantCulture);
             this.Name = product.Attribute("name").Value;
 
             // Only the first AlternateName counts; later ones are ignored. Without one, both
@@ -36,7 +37,7 @@ namespace BribeRix.Hydra.COD.Messages.v1000
             List<XElement> references = product.Elements("ReferencePrice").Select(p => p).ToList();
             if (references.Count() > 0)
             {
-                this.ReferencePrice = decimal.Parse(references.First().Value);
+                this.ReferencePrice = decimal.Parse(references.First().Value, CultureInfo.InvariantCulture);
             }
 
             // Nested Product elements recurse, so each level of nesting adds one constructor call.

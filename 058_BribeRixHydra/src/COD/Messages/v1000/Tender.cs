@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml.Linq;
 using BribeRix.Hydra.COD.Messages.v1000;
 
@@ -14,10 +15,8 @@ namespace BribeRix.Hydra.COD.Messages.v1000
             this.Code = tender.Attribute("code").Value;
             this.Kind = tender.Attribute("kind").Value;
             this.Name = tender.Attribute("name").Value;
-            // Parsing uses the current culture, so decimal separators must match the host's
-            // settings.
             this.Quantity = int.Parse(tender.Attribute("qty").Value);
-            this.Value = decimal.Parse(tender.Attribute("value").Value);
+            this.Value = decimal.Parse(tender.Attribute("value").Value, CultureInfo.InvariantCulture);
         }
 
         public string Code { get; set; }
