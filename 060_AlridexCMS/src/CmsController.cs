@@ -46,8 +46,8 @@ namespace Alridex.CMS
             try
             {
                 // The image path from construction is replaced on every INIT. When "imagesSource"
-                // is absent, it falls back to the relative path without the data directory prefix.
-                Util.zipImageFileName = GetPropertyValueString("imagesSource", @"./images/repository.1024x768.zip");
+                // is absent, it falls back to the default path under the data directory.
+                Util.zipImageFileName = GetPropertyValueString("imagesSource", _DataDir + @"./images/repository.1024x768.zip");
 
                 CmsSettings cmsSettings = CmsSettings.Current;
                 cmsSettings.ShowTitleBar = GetPropertyValue<bool>("ShowTitleBar", "false");
