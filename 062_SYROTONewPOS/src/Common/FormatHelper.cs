@@ -61,9 +61,10 @@ namespace SYROTO.NewPOS.Common
                 string currentLanguage = Global.Session["CurrentLanguage"] as string;
                 string userLanguage = currentLanguage.Split('_')[0];
 
-                // Needs a language in "xx_YY" form; a value without an underscore throws on index
-                // 1 and the catch returns the key unchanged. Example: "pt_BR" gives "ptBR".
-                string languageCountry = currentLanguage.Split('_')[0] + currentLanguage.Split('_')[1];
+                // A language in "xx_YY" form is joined without the underscore; a value without an
+                // underscore uses the language alone. Example: "pt_BR" gives "ptBR".
+                string[] languageParts = currentLanguage.Split('_');
+                string languageCountry = languageParts.Length > 1 ? languageParts[0] + languageParts[1] : userLanguage;
 
                 return Translate_I18N(msgKey, languageCountry, userLanguage, defaultLanguage);
             }
@@ -315,9 +316,8 @@ namespace SYROTO.NewPOS.Common
             {
                 if (value != null)
                 {
-                    // A zero value returns an empty string even when hideZeroValue is false; only
-                    // null or unparsable input respects the flag.
-                    if (decimal.Parse(value, FormatHelper.NFI_DEFAULT) == 0)
+                    // A zero value returns an empty string only when hideZeroValue is true.
+                    if (decimal.Parse(value, FormatHelper.NFI_DEFAULT) == 0 && hideZeroValue)
                     {
                         return "";
                     }
