@@ -57,9 +57,8 @@ namespace SYROTO.NewPOS.Communication
             switch (eventQueryType)
             {
                 case EventQueryType.DialogResponse:
-                    // id and value are inserted as they are, so any quotes or angle brackets in
-                    // them end up in the XML unescaped.
-                    _eventQueryHeader = string.Format(DLG_RESPONSE, id, value);
+                    // id and value are XML-escaped, so quotes or angle brackets in them stay text.
+                    _eventQueryHeader = string.Format(DLG_RESPONSE, System.Security.SecurityElement.Escape(id), System.Security.SecurityElement.Escape(value));
                     break;
 
                 default:

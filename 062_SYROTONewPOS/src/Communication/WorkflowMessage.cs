@@ -81,7 +81,7 @@ namespace SYROTO.NewPOS.Communication
             message.Append(mutatedWorkflowHeader);
             for (int i = 0; i < Parameters.Count; i++)
             {
-                message.Append(this._tab + string.Format("<Parameter name=\"{0}\" value=\"{1}\"/>", Parameters.GetKey(i), Parameters.Get(i)) + _lineFeed);
+                message.Append(this._tab + string.Format("<Parameter name=\"{0}\" value=\"{1}\"/>", Parameters.GetKey(i), System.Security.SecurityElement.Escape(Parameters.Get(i))) + _lineFeed);
             }
             // The closing tag is added only when no slash remains, so it matches an opened tag.
             if (!mutatedWorkflowHeader.Contains("/"))
