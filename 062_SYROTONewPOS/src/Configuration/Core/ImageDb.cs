@@ -87,13 +87,16 @@ namespace SYROTO.NewPOS.Configuration.Core
                         {
                             LogHelper.Log.Debug("No change was detected in the image repository.");
                             var tempDir = new DirectoryInfo(_tempDirPath);
-                            // Only top-level files are indexed. Entries that were extracted into
-                            // subfolders are not added to the name set on this path.
-                            foreach (FileInfo file in tempDir.GetFiles())
+                            // Files in subfolders are indexed by their relative path with '/'
+                            // separators, matching the zip entry names used at extraction.
+                            foreach (FileInfo file in tempDir.GetFiles("*", SearchOption.AllDirectories))
                             {
                                 // files names have already been changed to lowercase at this point
 
-                                _imagesNames.Add(file.Name.ToLowerInvariant());
+                                _imagesNames.Add(file.FullName.Substring(tempDir.FullName.Length)
+                                    .TrimStart(Path.DirectorySeparatorChar)
+                                    .Replace(Path.DirectorySeparatorChar, '/')
+                                    .ToLowerInvariant());
                             }
                         }
                     }
@@ -201,6 +204,11 @@ namespace SYROTO.NewPOS.Configuration.Core
                 }
 
                 e.Extract(_tempDirPath);
+
+                if (e.IsDirectory)
+                {
+                    continue;
+                }
 
                 string filePath = _tempDirPath + Path.DirectorySeparatorChar + e.FileName;
 
