@@ -144,9 +144,8 @@ namespace SYROTO.NewPOS.Configuration.Core
         public bool GetBoolUIOption(string key)
         {
             string result = GetUIOption(key);
-            // The default is read before anything else, so a key without a default entry throws
-            // even when a configured value exists.
-            string defaultValue = Constants.CSOUserInterfaceDefaultValues[key];
+            // The default is read before anything else; a key without a default entry gives null.
+            string defaultValue = Constants.CSOUserInterfaceDefaultValues.ContainsKey(key) ? Constants.CSOUserInterfaceDefaultValues[key] : null;
 
             if (string.IsNullOrWhiteSpace(result))
             {
@@ -313,9 +312,8 @@ namespace SYROTO.NewPOS.Configuration.Core
 
         bool IStoreDb.ContainsUIOption(string key)
         {
-            // The key is not lower-cased, but stored keys are, so a mixed-case key reports false
-            // even when the setting exists.
-            return CSOUserInterface.ContainsKey(key);
+            // Stored keys are lower-case, so the key is lower-cased before the lookup.
+            return CSOUserInterface.ContainsKey(key.ToLowerInvariant());
         }
 
         /// <summary>
