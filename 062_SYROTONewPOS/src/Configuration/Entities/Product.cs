@@ -180,8 +180,7 @@ namespace SYROTO.NewPOS.Configuration.Entities
         }
 
         /// <summary>
-        /// Deep copy. Distribution, Prices and every list must be non-null or this throws.
-        /// CustomParameters and Tags are left null, and LanrarelSmartRouting is shared, not cloned.
+        /// Deep copy; members that are null stay null. LanrarelSmartRouting is shared, not cloned.
         /// </summary>
         public object Clone()
         {
@@ -194,14 +193,16 @@ namespace SYROTO.NewPOS.Configuration.Entities
                                 IsMutuallyExclusive = IsMutuallyExclusive,
                                 LimitedTimeDiscount = LimitedTimeDiscount,
                                 Barcode = Barcode,
-                                Distribution = (DistribuitionPoints)Distribution.Clone(),
-                                Prices = (PriceList)Prices.Clone(),
+                                CustomParameters = CustomParameters == null ? null : new List<Parameter>( from p in CustomParameters select ( Parameter )( p.Clone() ) ),
+                                Tags = Tags == null ? null : new List<Tag>( from t in Tags select new Tag { tag = t.tag } ),
+                                Distribution = Distribution == null ? null : (DistribuitionPoints)Distribution.Clone(),
+                                Prices = Prices == null ? null : (PriceList)Prices.Clone(),
                                 AvailabilityBySaleType = AvailabilityBySaleType == null ? null : (SalesType)AvailabilityBySaleType.Clone(),
-                                Composition = new List<Component>( from p in Composition  select  (Component)( p.Clone() ) ),
-                                Choices = new List<Component>( from p in Choices select ( Component )( p.Clone() ) ),
-                                CanAdds = new List<Component>( from p in CanAdds select ( Component )( p.Clone() ) ),
-                                Comments = new List<Component>( from p in Comments select ( Component )( p.Clone() ) ),
-                                SizeSelection = new List<Size>( from p in SizeSelection select ( Size )( p.Clone() ) ),
+                                Composition = Composition == null ? null : new List<Component>( from p in Composition  select  (Component)( p.Clone() ) ),
+                                Choices = Choices == null ? null : new List<Component>( from p in Choices select ( Component )( p.Clone() ) ),
+                                CanAdds = CanAdds == null ? null : new List<Component>( from p in CanAdds select ( Component )( p.Clone() ) ),
+                                Comments = Comments == null ? null : new List<Component>( from p in Comments select ( Component )( p.Clone() ) ),
+                                SizeSelection = SizeSelection == null ? null : new List<Size>( from p in SizeSelection select ( Size )( p.Clone() ) ),
                                 Images = Images == null ? null : (Presentation)Images.Clone(),
                                 LanrarelSmartRouting = LanrarelSmartRouting
                            };
@@ -340,12 +341,12 @@ namespace SYROTO.NewPOS.Configuration.Entities
             public List<Pricing> PriceTag{ get; set; }
             
             /// <summary>
-            /// PricingMethod is not copied, so a clone with a reduction method reads as regular;
-            /// both lists must be non-null.
+            /// Both lists must be non-null.
             /// </summary>
             public object Clone()
             {
                 return new PriceList{
+                                     PricingMethod = PricingMethod,
                                      PriceTag = new List<Pricing>(from p in PriceTag select (Pricing)p.Clone()),
                                      EscalatingPriceReductions = new List<Reduction>(from e in EscalatingPriceReductions select (Reduction)e.Clone())
                                     };
@@ -410,7 +411,7 @@ namespace SYROTO.NewPOS.Configuration.Entities
             public bool Anchor { get; set; }
 
             /// <summary>
-            /// Anchor is not copied, so clones are always non-anchor components.
+            /// Copies every field, Anchor included.
             /// </summary>
             public object Clone()
             {
@@ -422,7 +423,8 @@ namespace SYROTO.NewPOS.Configuration.Entities
                                MaxQuantity = MaxQuantity,
                                RefundThreshold = RefundThreshold,
                                ChargeThreshold = ChargeThreshold,
-                               CostInclusive = CostInclusive
+                               CostInclusive = CostInclusive,
+                               Anchor = Anchor
                            };
             }
         }
