@@ -581,8 +581,8 @@ namespace SYROTO.NewPOS.Configuration.Entities
             set
             {
                 deliOfTheDayText = FormatHelper.Translate_I18N(value);
-                // The event names "DeliOfTheDay", not this property.
-                RaisePropertyChanged("DeliOfTheDay");
+                // The event names this property.
+                RaisePropertyChanged("DeliOfTheDayText");
             }
         }
 
