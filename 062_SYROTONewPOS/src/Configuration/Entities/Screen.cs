@@ -98,7 +98,7 @@ namespace SYROTO.NewPOS.Configuration.Entities
 
 			// render others buttons
 			OtherButtons = grpButtons
-							.Where(g => g.Key != ButtonDecoder.ButtonType.Unknown && g.Key != ButtonDecoder.ButtonType.Footer && g.Key != ButtonDecoder.ButtonType.Product)
+							.Where(g => g.Key != ButtonDecoder.ButtonType.Unknown && g.Key != ButtonDecoder.ButtonType.Footer && g.Key != ButtonDecoder.ButtonType.Product && g.Key != ButtonDecoder.ButtonType.Carousel)
 							.SelectMany(g => g.Select(xel => new Button(xel, this, originalXDoc))).ToList();
 		}
 
@@ -146,9 +146,12 @@ namespace SYROTO.NewPOS.Configuration.Entities
 				CarouselButtons = this.CarouselButtons.Select(cb => cb.Clone() as CarouselButton).ToList(),
 				ProductButtons = this.ProductButtons.Select(cb => cb.Clone() as ProductButton).ToList(),
 				FooterButtons = this.FooterButtons.Select(cb => cb.Clone() as FooterButton).ToList(),
+				OtherButtons = this.OtherButtons.Select(cb => cb.Clone() as Button).ToList(),
 				Number = this.Number,
 				Title = this.Title,
-				ScreenType = this.ScreenType
+				ScreenType = this.ScreenType,
+				BackgroundImage = this.BackgroundImage,
+				DayPart = this.DayPart
 			};
 		}
 
