@@ -38,10 +38,9 @@ namespace SYROTO.NewPOS.Configuration.Entities
                 this.Type = (ActionType)Enum.Parse(typeof(ActionType), DbUtils.RetrieveAttribute(action, "type", ActionType.None.ToString()), true);
                 this.Workflow = DbUtils.RetrieveAttribute(action, "workflow", string.Empty);
                 this.WorkflowParameters = new SerializableDictionary<string, string>();
-                // Any action whose workflow name is a prefix of the shared show-price workflow key
-                // is forced to OnLoad. An empty workflow is a prefix of every string, so it also
-                // matches.
-                if (Global.SharedContext.Get("KEY_WF_CSO_SHOWPRICE") != null && Global.SharedContext.Get("KEY_WF_CSO_SHOWPRICE").StartsWith(this.Workflow, StringComparison.InvariantCultureIgnoreCase))
+                // Any action whose workflow name equals the workflow of the shared show-price key
+                // (the part before its "$"-joined parameter names) is forced to OnLoad. Case is ignored.
+                if (Global.SharedContext.Get("KEY_WF_CSO_SHOWPRICE") != null && Global.SharedContext.Get("KEY_WF_CSO_SHOWPRICE").Split('$')[0].Trim().Equals(this.Workflow, StringComparison.InvariantCultureIgnoreCase))
                 {
                     this.Type = ActionType.OnLoad;
                 }
