@@ -728,7 +728,7 @@ namespace SYROTO.NewPOS.Entities.BYB
                 if (this.Categories != null)
                 {
                     childProducts = childProducts.Concat(
-                            this.Categories.SelectMany(c => c.Products));
+                            this.Categories.Where(c => c != null).SelectMany(c => c.Products));
                 }
                 return childProducts.Concat(childProducts.SelectMany((p) => p.GetAllChildProducts() ));
             }
