@@ -169,6 +169,22 @@ namespace SYROTO.NewPOS.Entities
         }
 
         /// <summary>
+        /// Hashes a subset of the fields compared in CheckAttributes, so equal items hash alike.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + Index;
+                hash = hash * 31 + (Code != null ? Code.GetHashCode() : 0);
+                hash = hash * 31 + (Name != null ? Name.GetHashCode() : 0);
+                hash = hash * 31 + (int)Type;
+                return hash;
+            }
+        }
+
+        /// <summary>
         /// ReferenceEquals covers both the same instance and two nulls. After that, a single null
         /// operand means unequal.
         /// </summary>
