@@ -178,10 +178,10 @@ namespace SYROTO.NewPOS.Entities {
 			if (this.Products[0].Products.Count == item.Products[0].Products.Count) {
 				var productsOrigin = item.Products[0].Products.GetEnumerator();
 				productsOrigin.MoveNext();
-				// Sub-products with zero quantity are skipped on this side only, while the other
-				// side advances one per matched entry.
-				foreach (var product in this.Products[0].Products.Where(oi => oi.Quantity != 0)) {
-					if (!(product.DiscountAmount.Equals(productsOrigin.Current.DiscountAmount))) {
+				// Sub-products with zero quantity on this side are not compared, while both
+				// sides advance together one entry at a time.
+				foreach (var product in this.Products[0].Products) {
+					if (product.Quantity != 0 && !(product.DiscountAmount.Equals(productsOrigin.Current.DiscountAmount))) {
 						discountsAreEqual = false;
 						break;
 					} else productsOrigin.MoveNext();
