@@ -142,8 +142,7 @@ namespace SYROTO.NewPOS.Entities
 
         public object Clone()
         {
-            // DefaultQuantity and DiscountAmount are not copied, so the clone has 0 and null for
-            // them.
+            // Every property is copied, so the clone carries the same values as this instance.
             var cloned = new OrderProductGrill
                              {
                                  Code = this.Code,
@@ -158,6 +157,8 @@ namespace SYROTO.NewPOS.Entities
                                  TotalTax = this.TotalTax,
                                  BPTotalPrice = this.BPTotalPrice,
                                  BPTotalTax = this.BPTotalTax,
+                                 DefaultQuantity = this.DefaultQuantity,
+                                 DiscountAmount = this.DiscountAmount,
                                  Energy = this.Energy,
                                  IsLANRAREL = IsLANRAREL
                              };
