@@ -59,6 +59,9 @@ namespace SYROTO.NewPOS.Entities.Orders
             Selected = false;
             OrderItems = g.OrderItems;
             Quantity = g.Quantity;
+            Type = g.Type;
+            PromotionId = g.PromotionId;
+            PromotionCounter = g.PromotionCounter;
         }
 
         /// <summary>
