@@ -90,7 +90,14 @@ namespace SYROTO.NewPOS.Events
                     {
                         var currentItem = steps.FirstOrDefault(x => x.StepNumber == item.CodesStep);
 
-                        CreateElementActiveMode(item, currentItem);
+                        try
+                        {
+                            CreateElementActiveMode(item, currentItem);
+                        }
+                        catch
+                        {
+                            LogHelper.Log.Error("Error to Parse the json promotion data", LogEventID.EventID.KioskMode_UE);
+                        }
                     }
 
                 }
