@@ -64,8 +64,8 @@ namespace SYROTO.NewPOS.Listeners
 
         private void worker_DoWork(object sender, DoWorkEventArgs e)
         {
-            // Declared outside the loop, so after a failed query the previous response is still
-            // set and gets processed again.
+            // Declared outside the loop and cleared before each query, so a failed query leaves
+            // no response to process.
             EventResponseMessage response = null;
             try
             {
@@ -73,6 +73,7 @@ namespace SYROTO.NewPOS.Listeners
 
                 while (Running)
                 {
+                    response = null;
                     try
                     {
                         response = _socketCommunication.QueryEvent(new EventQueryMessage(EventQueryType.Query));
@@ -219,9 +220,10 @@ namespace SYROTO.NewPOS.Listeners
                 }
                 else
                 {
-                    // Drains anything still queued before the current event, so queued events are
-                    // always processed before newer ones.
-                    this.ProcessQueue();
+                    // Once the screen has initialized, drains anything still queued before the
+                    // current event, so queued events are processed before newer ones.
+                    if (_isUIInitialized)
+                        this.ProcessQueue();
                     switch (type.Value.ToLowerInvariant())
                     {
                         case "async":
