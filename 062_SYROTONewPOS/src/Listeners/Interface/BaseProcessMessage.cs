@@ -31,8 +31,8 @@ namespace SYROTO.NewPOS.Listeners.Interface
         {
             string[] screenSpecialChars = DefaultValues.SpecialScreenChars;
 
-            int screenSpecialCharsMinLength = screenSpecialChars.Min().Length;
-            int screenSpecialCharsMaxLength = screenSpecialChars.Max().Length;
+            int screenSpecialCharsMinLength = screenSpecialChars.Min(s => s.Length);
+            int screenSpecialCharsMaxLength = screenSpecialChars.Max(s => s.Length);
 
             string processedString = xmlString.Trim();
             if (0 == processedString.Length)
