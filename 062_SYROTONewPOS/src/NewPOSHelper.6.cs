@@ -19,14 +19,14 @@ namespace SYROTO.NewPOS
         #region Events
 
         /// <summary>
-        /// Each Raise method invokes its event directly, so raising an event that has no subscriber
+        /// Most Raise methods invoke their event directly, so raising such an event that has no subscriber
         /// throws NullReferenceException.
         /// </summary>
         public static event Action<bool> BruteForceFinished;
 
         internal static void RaiseBruteForceFinished(bool sucessifulScan)
         {
-            BruteForceFinished(sucessifulScan);
+            BruteForceFinished?.Invoke(sucessifulScan);
         }
 
         public static event Action<XElement> IsMobileCheckin;
@@ -61,7 +61,7 @@ namespace SYROTO.NewPOS
 
         internal static void RaiseShowProcessMonopoly()
         {
-            ShowProcessMonopoly();
+            ShowProcessMonopoly?.Invoke();
         }
         public static event Action CloseProcessMonopoly;
 
@@ -81,7 +81,7 @@ namespace SYROTO.NewPOS
 
         internal static void RaiseTrackAnalyticsIfScanError(string barcode)
         {
-            TrackAnalyticsIfScanError(barcode);
+            TrackAnalyticsIfScanError?.Invoke(barcode);
         }
         public static event Action<string> ShowOverchargeError;
 
