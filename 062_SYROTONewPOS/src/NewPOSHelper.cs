@@ -266,10 +266,9 @@ namespace SYROTO.NewPOS
                 deliveryList.AddRange(deliveryLaterCodes.Select(p => p.ToString()));
             }
 
-            // Delivery-later codes are matched against whole entries, so the base entry (which
-            // holds ";" and grill codes) or a choice with a ",qty" suffix will not match a bare
-            // product code.
-            return string.Join("|", list.Select(s => deliveryList.Contains(s) ? string.Format("{0};DELIVERY_LATER", s) : s));
+            // Delivery-later codes are matched against whole entries, ignoring the ",qty" suffix,
+            // so the base entry (which holds ";" and grill codes) will not match a bare product code.
+            return string.Join("|", list.Select(s => (deliveryList.Contains(s) || (qtyStr.Length > 0 && s.EndsWith(qtyStr.ToString()) && deliveryList.Contains(s.Substring(0, s.Length - qtyStr.Length)))) ? string.Format("{0};DELIVERY_LATER", s) : s));
         }
 
         public static void DoValueMealSale(string baseProductCode, IEnumerable<string> choiceProductCodes, IEnumerable<string> deliveryLaterProductCodes)
