@@ -112,7 +112,7 @@ namespace SYROTO.Services.Promotions.Events
                 // ToDictionary.
                 ReplacementImageByLanguage = button.Elements("Language").ToDictionary(k => k.Attribute("code").Value,
                                                                                       v =>
-                                                                                      v.Element("bitmap").Value);
+                                                                                      (string)v.Attribute("bitmap") ?? v.Element("bitmap").Value);
             }
 
             #endregion Constructors
