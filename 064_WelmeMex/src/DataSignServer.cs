@@ -63,6 +63,12 @@ namespace WelmeMex
                     result = 0;//must reset result to zero
                     // Program is suspended while waiting for an incoming connection. 
                     Logger("Waiting for connection...");
+                    if (handler != null)
+                    {
+                        handler.Shutdown(SocketShutdown.Both);
+                        handler.Close();
+                        handler = null;
+                    }
                     handler = listener.Accept();
                     string data = null;
 
@@ -85,7 +91,7 @@ namespace WelmeMex
                     double cms;
                     DateTime dt = DateTime.Now;
                     TimeSpan tes = dt.TimeOfDay;
-                    cms = tes.TotalMilliseconds - _mStartTime.TimeOfDay.TotalMilliseconds;
+                    cms = (dt - _mStartTime).TotalMilliseconds;
                     if (cms < 1000)
                     {
                         Logger("*** elapse: " + (int)cms + " milliseconds ***, beforing " + cmd);
