@@ -243,11 +243,11 @@ namespace BribeRix.Hydra.NewPOS6Publisher
                     return null;
                 }
                 size -= HeaderSize;
-                if (networkStream.DataAvailable)
+                if (size > 0)
                 {
                     using (MemoryStream payload = new MemoryStream())
                     {
-                        while (payload.Length < size && networkStream.DataAvailable)
+                        while (payload.Length < size)
                         {
                             int toRead = (int)Math.Min((long)mBuffer.Length, (long)size - payload.Length);
                             int read = networkStream.Read(mBuffer, 0, toRead);
@@ -256,6 +256,12 @@ namespace BribeRix.Hydra.NewPOS6Publisher
                                 break;
                             }
                             payload.Write(mBuffer, 0, read);
+                        }
+                        if (payload.Length < size)
+                        {
+                            LoggerUtil.LogMessage(5521,
+                                                  "Could not read payload");
+                            return null;
                         }
                         byte[] payloadBuffer = payload.GetBuffer();
                         int count = (int)payload.Length;
