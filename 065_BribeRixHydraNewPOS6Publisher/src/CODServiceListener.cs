@@ -72,11 +72,10 @@ namespace BribeRix.Hydra.NewPOS6Publisher
                     { // Keep restarting the entire listener in case of exceptions
                         
                         TcpListener tcpListener = new TcpListener(mIPAddress, mPort);
-            
-                        tcpListener.Start();
                         
                         try
                         {
+                            tcpListener.Start();
                             while (!mStopping)
                             { // Accept incoming connetions
                                 if (tcpListener.Pending())
@@ -158,6 +157,7 @@ namespace BribeRix.Hydra.NewPOS6Publisher
                                                   string.Format("An exception occurred in the listener loop",
                                                                 ToString()),
                                                   ex);
+                            Thread.Sleep(100);
                         }
 
                         tcpListener.Stop();
@@ -193,7 +193,13 @@ namespace BribeRix.Hydra.NewPOS6Publisher
             try
             {
                 // Receive the header first
-                int bytesRead = networkStream.Read(mBuffer, 0, HeaderSize);
+                int bytesRead = 0;
+                int chunk;
+                while (bytesRead < HeaderSize &&
+                       (chunk = networkStream.Read(mBuffer, bytesRead, HeaderSize - bytesRead)) > 0)
+                {
+                    bytesRead += chunk;
+                }
 
                 if (bytesRead != HeaderSize)
                 {

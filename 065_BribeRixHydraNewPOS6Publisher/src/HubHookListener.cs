@@ -70,7 +70,8 @@ namespace BribeRix.Hydra.NewPOS6Publisher
                     while (!mStopping)
                     { // Keep restarting the entire listener in case of exceptions
                         TcpListener tcpListener = new TcpListener(mIPAddress, mPort);
-
+                        try
+                        {
                         tcpListener.Start();
 
                         while (!mStopping)
@@ -119,6 +120,16 @@ namespace BribeRix.Hydra.NewPOS6Publisher
                         }
 
                         tcpListener.Stop();
+                        }
+                        catch (Exception ex)
+                        {
+                            LoggerUtil.LogMessage(5500,
+                                                  string.Format("An exception occurred in the main listener loop",
+                                                                ToString()),
+                                                  ex);
+                            tcpListener.Stop();
+                            Thread.Sleep(100);
+                        }
                     }
                 }
             }
@@ -149,7 +160,13 @@ namespace BribeRix.Hydra.NewPOS6Publisher
             try
             {
                 // Receive the header first
-                int bytesRead = networkStream.Read(mBuffer, 0, HeaderSize);
+                int bytesRead = 0;
+                int chunk;
+                while (bytesRead < HeaderSize &&
+                       (chunk = networkStream.Read(mBuffer, bytesRead, HeaderSize - bytesRead)) > 0)
+                {
+                    bytesRead += chunk;
+                }
 
                 if (bytesRead != HeaderSize)
                 {
