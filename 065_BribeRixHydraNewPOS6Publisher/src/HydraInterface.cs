@@ -186,7 +186,7 @@ namespace BribeRix.Hydra.NewPOS6Publisher
             MessageQueue mqc = new MessageQueue(iq);
             try
             {
-                mqc.SetPermissions("Everyone", MessageQueueAccessRights.FullControl, AccessControlEntryType.Set);
+                mqc.SetPermissions("Everyone", MessageQueueAccessRights.GenericWrite, AccessControlEntryType.Set);
             }
             catch (NotImplementedException)
             {
