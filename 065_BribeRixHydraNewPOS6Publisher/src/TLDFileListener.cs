@@ -39,6 +39,7 @@ namespace BribeRix.Hydra.NewPOS6Publisher
 			{
 				if (mMessageQueue != null)
 				{
+					StringBuilder messageBuffer = new StringBuilder();
 					while (!mStopping)
 					{
 						try
@@ -49,7 +50,7 @@ namespace BribeRix.Hydra.NewPOS6Publisher
 							File.Copy(mPath, tmpPath, true);
 							FileInfo fileInfo = new FileInfo(tmpPath);
 							FileStream mStream = fileInfo.OpenRead();
-							StringBuilder messageBuffer = new StringBuilder();
+							mStream.Position = mPosition;
 							while (!mStopping)
 							{
 								try
@@ -71,17 +72,30 @@ namespace BribeRix.Hydra.NewPOS6Publisher
 										while (messageBuffer.ToString().Contains("</Event>"))
 										{
 											int indexBegin = messageBuffer.ToString().IndexOf("<Event");
+											int indexClose = messageBuffer.ToString().IndexOf("</Event>");
+											if (indexBegin < 0 || indexBegin > indexClose)
+											{
+												messageBuffer.Remove(0, indexClose + 8);
+												continue;
+											}
 											// Adding 8, the length of "</Event>", keeps the
 											// closing tag in the extracted message.
 											int indexEnd = messageBuffer.ToString().IndexOf("</Event>", indexBegin) + 8;
 											string message = messageBuffer.ToString().Substring(indexBegin, indexEnd - indexBegin);
 
 											// check if message is valid XML
-											XElement root = XElement.Parse(message);
+											try
+											{
+												XElement root = XElement.Parse(message);
 
-											TLDMessage tldMessage = new TLDMessage(mName, message);
+												TLDMessage tldMessage = new TLDMessage(mName, message);
 
-											EnqueueMessage(tldMessage);
+												EnqueueMessage(tldMessage);
+											}
+											catch (System.Xml.XmlException xe)
+											{
+												LoggerUtil.LogMessage(0, string.Format("An invalid message was skipped", ToString()), xe);
+											}
 
 											// Only the extracted span is removed, so text before
 											// the first "<Event" stays in the buffer.
@@ -91,6 +105,7 @@ namespace BribeRix.Hydra.NewPOS6Publisher
 									else if (fileInfo.Length < mStream.Position)
 									{
 										LoggerUtil.LogMessage(0, "The file size decreased");
+										mPosition = 0;
 										// A shrunk file is read again from the start.
 										mStream.Position = 0;
 									}
@@ -100,6 +115,7 @@ namespace BribeRix.Hydra.NewPOS6Publisher
 									LoggerUtil.LogMessage(0, string.Format("An exception occurred in the listener loop", ToString()), x);
 									mStream.Position = 0;
 								}
+								break;
 							}
 							mStream.Close();
 						}
