@@ -627,7 +627,7 @@ namespace BribeRix.Hydra.NewPOS6Publisher
                 // crew ID that really is 0.
                 message.crewId = eventXml.XPathSelectElement("./TRX_OperLogin/CrewID") != null ? (Int32)eventXml.XPathSelectElement("./TRX_OperLogin/CrewID") : 0;
                 message.crewName = (String)eventXml.XPathSelectElement("./TRX_OperLogin/CrewName");
-                message.crewSecurityLevel = eventXml.XPathSelectElement("./TRX_OperLogin/CrewID") != null ? (Int32)eventXml.XPathSelectElement("././TRX_OperLogin/CrewID") : 0;
+                message.crewSecurityLevel = eventXml.XPathSelectElement("./TRX_OperLogin/CrewSecurityLevel") != null ? (Int32)eventXml.XPathSelectElement("./TRX_OperLogin/CrewSecurityLevel") : 0;
                 message.pod = (String)eventXml.XPathSelectElement("./TRX_OperLogin/POD");
                 message.remotePOD = (String)eventXml.XPathSelectElement("./TRX_OperLogin/RemotePOD");
                 // AutoLogin defaults to false when absent.
@@ -1321,7 +1321,7 @@ namespace BribeRix.Hydra.NewPOS6Publisher
                 message.regId = (String)eventXml.Attribute("RegId");
                 message.time = (String)eventXml.Attribute("Time");
                 message.tabNumber = (String)eventXml.Element("TRX_TabSaleRemWave").Attribute("tabNumber");
-                message.waveOrderKey = (String)eventXml.Element("TRX_TabSaleRemWave").Attribute("wayveOrderKey");
+                message.waveOrderKey = (String)eventXml.Element("TRX_TabSaleRemWave").Attribute("waveOrderKey");
 
                 return this.mHydraInterface.PublishMessage(message);
             }
