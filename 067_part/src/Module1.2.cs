@@ -75,9 +75,9 @@ internal partial class Module1
             _unique_ptr2 = (sbyte*)utf8_text;
         }
         _utf8_buf = _unique_ptr2;
-        // The output limit is _w_length - 1, so the converted null is not written and the string's
-        // own terminator stays in place.
-        MultiByteToWideChar(CP_UTF8, 0u, _utf8_buf, -1, _w_buf, _w_length - 1);
+        // The output limit is _w_length, so the converted null is written into the string's own
+        // terminator slot after the last character.
+        MultiByteToWideChar(CP_UTF8, 0u, _utf8_buf, -1, _w_buf, _w_length);
     }
     /// <summary>
     /// Maps native calculator format codes to numpad formats; codes 0 and 2 to 6 map one to one.
