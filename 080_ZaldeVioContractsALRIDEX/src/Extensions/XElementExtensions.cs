@@ -24,7 +24,10 @@ namespace ZaldeVio.Contracts.ALRIDEX.Extensions
       // ASCII encoding turns non-ASCII characters into '?', so distinct strings can hash the same.
       // A null text throws.
       var data = Encoding.ASCII.GetBytes(text);
-      return ToHexadecimal(Md5.ComputeHash(data));
+      lock (Md5)
+      {
+        return ToHexadecimal(Md5.ComputeHash(data));
+      }
     }
 
     public static string ToMd5(this XElement element)
@@ -36,7 +39,10 @@ namespace ZaldeVio.Contracts.ALRIDEX.Extensions
         element.Save(stream);
         // The stream must be rewound to the start, or ComputeHash would read nothing after Save.
         stream.Seek(0, SeekOrigin.Begin);
-        return ToHexadecimal(Md5.ComputeHash(stream));
+        lock (Md5)
+        {
+          return ToHexadecimal(Md5.ComputeHash(stream));
+        }
       }
     }
 
