@@ -101,8 +101,8 @@ namespace ZaldeVio.Contracts.ALRIDEX.Model.Orders
                     return _md5;
                 }
 
-                // The hash is computed once, on first read, from the state at that moment, and
-                // every later read returns the cached value.
+                // The hash is computed on first read from the state at that moment, and later
+                // reads return the cached value until Parse or AddItems runs again.
                 _md5 = string.Empty;
                 // _md5 is set to empty before serializing because JObject.FromObject reads every
                 // public property, including Md5 itself. Without this, that read would come back
@@ -126,6 +126,7 @@ namespace ZaldeVio.Contracts.ALRIDEX.Model.Orders
             // missing attribute resets a field to its default, while a missing Time element keeps
             // the earlier times.
             _items.Clear();
+            _md5 = null;
             ParseOrder(orderElement);
             ParseOrderStatus(orderElement);
             ParseOrderTimes(orderElement);
@@ -143,6 +144,7 @@ namespace ZaldeVio.Contracts.ALRIDEX.Model.Orders
         public void AddItems(IEnumerable<OrderItem> items)
         {
             _items.AddRange(items);
+            _md5 = null;
             // The flag is recomputed over every item added since the last Parse, not only this
             // batch, so it is true if any accumulated item is a skip-car.
             Status.IsSkipCar = _items.Any(i => i.IsSkipCar);
@@ -261,10 +263,10 @@ namespace ZaldeVio.Contracts.ALRIDEX.Model.Orders
             if (timeToChangeColorMillis > 0)
             {
                 // Converts milliseconds counted from the Unix epoch into a UTC DateTime. The span
-                // is first placed after year 1, then shifted forward 1969 years. For example,
-                // 86,400,000 ms is one day, giving the second day of year 1, which becomes the
+                // is added to the start of 1970. For example,
+                // 86,400,000 ms is one day, giving the
                 // second day of 1970. Zero or negative values leave TimeToChangeColor unchanged.
-                LanrarelDetails.TimeToChangeColor = new DateTime(TimeSpan.FromMilliseconds(timeToChangeColorMillis).Ticks, DateTimeKind.Utc).AddYears(1969);
+                LanrarelDetails.TimeToChangeColor = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(timeToChangeColorMillis);
             }
         }
 
