@@ -75,6 +75,7 @@ namespace ZaldeVio.Contracts.ALRIDEX.Model.Orders
             ShortName = itemElement.GetAttribute(ShortMonitorNameTag);
             Quantity = itemElement.GetAttribute(QuantityTag, 0);
             _type = itemElement.GetAttribute(TypeTag);
+            GrillType = itemElement.GetAttribute(GrillTypeTag);
             // The icon path is imagesSource followed by the icon name, for example "img/" +
             // "a.png" gives "img/a.png"; a blank icon gives an empty string rather than a bare
             // source path.
