@@ -73,6 +73,7 @@ namespace ZaldeVio.Contracts.TalvoNo.BeforeRoute
         /// <value>
         /// The children.
         /// </value>
+        [DataMember]
         public IList<Item> Children { get; set; }
 
         /// <summary>
@@ -97,8 +98,7 @@ namespace ZaldeVio.Contracts.TalvoNo.BeforeRoute
         public Item()
         {
             // A fixed-size empty array: calling Add on Children throws NotSupportedException, so
-            // assign a new list instead. Children has no DataMember, so it is never sent on the
-            // wire and arrives empty or null after deserialization.
+            // assign a new list instead. Children is a DataMember, so it is sent on the wire.
             Children = new Item[]{};
         }
     }
