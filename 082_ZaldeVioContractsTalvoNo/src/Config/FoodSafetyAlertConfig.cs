@@ -20,6 +20,7 @@ namespace ZaldeVio.Contracts.TalvoNo.Config
 	public int CurrentTime
 	{
 	  get { return Time + Adjustment; }
+	  private set { }
 	}
   }
 }
