@@ -49,9 +49,10 @@ namespace ZaldeVio.Contracts.TalvoNo.Config
         public int CurrentCookingTime
         {
             // Derived on every read, never stored; e.g. CookingTime 90 and Adjustment -5 give 85.
-            // The sum is unchecked, so values near int limits wrap. With no setter, a value
-            // arriving over the wire cannot be assigned back.
+            // The sum is unchecked, so values near int limits wrap. With an empty setter, a value
+            // arriving over the wire is discarded and cannot be assigned back.
             get { return CookingTime + Adjustment; }
+            private set { }
         }
     }
 }
