@@ -32,13 +32,16 @@ namespace ZaldeVio.Contracts.Pos.Models.Dialogs.TabView
         public TabWaveDialogCommand Command { get; set; }
 
         /// <summary>
-        /// Lacks DataMember, so under the data contract serializer this and the next two values are
-        /// not sent.
+        /// Marked DataMember, so under the data contract serializer this and the next two values are
+        /// sent.
         /// </summary>
+        [DataMember]
         public string OrderKey { get; set;  }
 
+        [DataMember]
         public string Amount { get; set; }
 
+        [DataMember]
         public string SelectedTabWavePath { get; set; }
     }
 }
