@@ -13,10 +13,7 @@ namespace ZaldeVio.Contracts.Pos.Models.Screens.DraviDex
             LanrarelGroupButtons = new List<LanrarelGroupButtons>();
         }
 
-        /// <summary>
-        /// Without DataMember, DataContractSerializer leaves this list out; binary serialization
-        /// under [Serializable] still includes it.
-        /// </summary>
+        [DataMember]
         public List<LanrarelGroupButtons> LanrarelGroupButtons { get; set; }
     }
 }
