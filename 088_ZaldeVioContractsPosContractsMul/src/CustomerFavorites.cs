@@ -61,7 +61,7 @@ namespace ZaldeVio.Contracts.PosContracts.Multichannel
 				result.Add(new XElement(
                 "Favorite",
                 new XAttribute("id", favorite.Id),
-                new XAttribute("name", favorite.Name),
+                favorite.Name != null ? new XAttribute("name", favorite.Name) : null,
                 GetFavProducts(favorite.Products)));
             }
                 

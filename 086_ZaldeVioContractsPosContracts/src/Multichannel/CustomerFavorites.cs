@@ -48,7 +48,7 @@ namespace ZaldeVio.Contracts.PosContracts.Multichannel
                 // A null Name omits the name attribute rather than writing an empty one.
                 items.Add(new XElement("Favorite",
                     new XAttribute("id", favorite.Id),
-                    new XAttribute("name", favorite.Name),
+                    favorite.Name != null ? new XAttribute("name", favorite.Name) : null,
                     GetFavProducts(favorite.Products)));
             }
             return items.ToArray();
