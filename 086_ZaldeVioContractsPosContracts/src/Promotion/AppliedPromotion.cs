@@ -17,6 +17,7 @@ namespace ZaldeVio.Contracts.PosContracts.Promotion
 		{
 			this.ActionSet = new List<ActionSetItem>();
 			this.Languages = new List<Language>();
+			this.CountTowardsPromotionLimit = true;
 		}
 
 		[DataMember(Name = "Language")]
@@ -52,8 +53,8 @@ namespace ZaldeVio.Contracts.PosContracts.Promotion
 		public bool DependsOnOtherProducts { get; set; }
 
 		/// <summary>
-		/// DefaultValue only affects XML output, where a true value is left out. It does not
-		/// initialise the property, which still starts false.
+		/// DefaultValue only affects XML output, where a true value is left out. The constructor
+		/// initialises the property to true to match.
 		/// </summary>
 		[DataMember(Name = "countTowardsPromotionLimit", IsRequired = false)]
 		[DefaultValue(true)]
