@@ -100,7 +100,7 @@ namespace ZaldeVio.Contracts.PosContracts.Promotion
 			// sum and the multiples wrap on overflow in an unchecked context.
 			return
 				(this.StepNumber.GetHashCode() +
-				2 * (this.ProductCodes == null ? 0 : this.ProductCodes.Sum(code => code.GetHashCode())) +
+				2 * (this.ProductCodes == null ? 0 : this.ProductCodes.Aggregate(0, (sum, code) => unchecked(sum + code.GetHashCode()))) +
 				3 * this.Quantity.GetHashCode() +
 				4 * this.MinUnitPrice.GetHashCode() +
 				5 * this.MinUnitPriceStep.GetHashCode() +

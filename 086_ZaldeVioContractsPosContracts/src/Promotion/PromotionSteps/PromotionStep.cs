@@ -170,7 +170,7 @@ namespace ZaldeVio.Contracts.PosContracts.Promotion.PromotionSteps
 
         public override int GetHashCode() =>
                     this.StepNumber.GetHashCode() +
-                    (2 * (this.ProductCodes?.Sum(code => code.GetHashCode()) ?? 0)) +
+                    (2 * (this.ProductCodes?.Aggregate(0, (sum, code) => unchecked(sum + code.GetHashCode())) ?? 0)) +
                     (3 * this.Quantity.GetHashCode()) +
                     (4 * this.MinUnitPrice.GetHashCode()) +
                     (5 * this.MinUnitPriceStep?.GetHashCode()) ??
