@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 namespace PromotionEngine.Core
@@ -137,8 +138,8 @@ namespace PromotionEngine.Core
 
 
         /// <summary>
-        /// Convert.ToDecimal and ToString use the current culture, so a value such as "1.5" may not
-        /// round-trip on machines that use a comma as the decimal separator.
+        /// Convert.ToDecimal and ToString use the invariant culture, so a value such as "1.5"
+        /// round-trips on machines that use a comma as the decimal separator.
         /// </summary>
         [IgnoreDataMember, XmlIgnore]
         public decimal? ReferencePriceDecimal
@@ -150,12 +151,12 @@ namespace PromotionEngine.Core
                 {
                     return null;
                 }
-                return Convert.ToDecimal(val);
+                return Convert.ToDecimal(val, CultureInfo.InvariantCulture);
             }
 
             set
             {
-                ReferencePrice = value != null ? value.Value.ToString() : null;
+                ReferencePrice = value != null ? value.Value.ToString(CultureInfo.InvariantCulture) : null;
             }
         }
 

@@ -3,6 +3,7 @@ namespace ZaldeVio.Contracts.PosContracts.Promotion{
     using System.Xml;
     using System.Xml.Serialization;
     using System;
+    using System.Globalization;
 
 	/// <summary>
 	/// One line of the sale. All values are XML attributes; nested items point to their parent
@@ -155,13 +156,13 @@ namespace ZaldeVio.Contracts.PosContracts.Promotion{
             get
             {
                 var value = ReferencePrice;
-                // Converts using the current culture, so "1.50" may parse differently on a machine
-                // whose decimal separator is a comma; non-numeric text throws.
-                return string.IsNullOrEmpty(value) ? (decimal?)null : Convert.ToDecimal(value);
+                // Converts using the invariant culture, so "1.50" parses the same on every machine;
+                // non-numeric text throws.
+                return string.IsNullOrEmpty(value) ? (decimal?)null : Convert.ToDecimal(value, CultureInfo.InvariantCulture);
             }
-            // Writes with the current culture, so the value reads back only under the same culture
+            // Writes with the invariant culture, so the value reads back under any culture
             // settings.
-            set { ReferencePrice = value.HasValue ? value.ToString() : null; }
+            set { ReferencePrice = value.HasValue ? value.Value.ToString(CultureInfo.InvariantCulture) : null; }
         }
 
         #endregion
