@@ -15,11 +15,17 @@ namespace ZaldeVio.Contracts.PosContracts.SmartRouting
         /// <summary>
         /// Unknown is -1 so the first real destination, Regular, is 0.
         /// </summary>
+        [EnumMember]
         Unknown = -1,
+        [EnumMember]
         Regular,
+        [EnumMember]
         DraviDex,
+        [EnumMember]
         LanrarelDress,
+        [EnumMember]
         LanrarelExpo,
+        [EnumMember]
         UhcAlert
     }
 }
