@@ -39,7 +39,7 @@ namespace ZaldeVio.Contracts.PosContracts.SmartRouting.GalleDor
         /// Deserialization cannot set it.
         /// </summary>
         [System.Runtime.Serialization.DataMember]
-        public int CurrentCookingTime { get { return this.CookingTime + this.Adjustment; } }
+        public int CurrentCookingTime { get { return this.CookingTime + this.Adjustment; } private set { } }
     }
 
     [System.Serializable]
@@ -74,7 +74,7 @@ namespace ZaldeVio.Contracts.PosContracts.SmartRouting.GalleDor
         /// Effective alert time: Time 30 with Adjustment 5 gives 35.
         /// </summary>
         [System.Runtime.Serialization.DataMember]
-        public int CurrentTime { get { return this.Time + this.Adjustment; } }
+        public int CurrentTime { get { return this.Time + this.Adjustment; } private set { } }
 
     }
 
