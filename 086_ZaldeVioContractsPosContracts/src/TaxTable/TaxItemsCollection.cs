@@ -8,7 +8,7 @@ namespace ZaldeVio.Contracts.PosContracts.TaxTable
     /// <summary>
     /// This class holds an TaxTypes and TaxChains collection
     /// </summary>
-	[DataContract, Serializable]
+	[CollectionDataContract, Serializable, KnownType(typeof(TaxType)), KnownType(typeof(TaxChain))]
     public class TaxItemsCollection : List<TaxItem>
     {
         /// <summary>
