@@ -2,6 +2,7 @@ using System;
 using ZaldeVio.Contracts.PosContracts.ProductsDb;
 using System.Xml.Linq;
 using System.Runtime.Serialization;
+using System.Globalization;
 
 namespace ZaldeVio.Contracts.PosContracts.TaxTable
 {
@@ -48,9 +49,9 @@ namespace ZaldeVio.Contracts.PosContracts.TaxTable
                 var taxRateElement = taxTypeXml.Element("TaxRate");
                 if (taxRateElement == null || string.IsNullOrEmpty(taxRateElement.Value)) return null;
                 double taxRate = 0.0;
-                // double.TryParse uses the current culture here. For example, "8.25" may be
-                // rejected or misread on a machine whose decimal separator is a comma.
-                if (double.TryParse(taxRateElement.Value, out taxRate) == false) return null;
+                // double.TryParse uses the invariant culture here. For example, "8.25" is
+                // read the same way on a machine whose decimal separator is a comma.
+                if (double.TryParse(taxRateElement.Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out taxRate) == false) return null;
                 taxType.TaxRate = taxRate;
 
                 var taxBasisElement = taxTypeXml.Element("TaxBasis");
