@@ -33,7 +33,7 @@ namespace ZaldeVio.Contracts.PosContracts.Multichannel
 		public void WriteXml(XmlWriter writer)
 		{
 			// Writes the element built by ToXml to the writer.
-			ToXml().Save(writer);
+			ToXml().WriteTo(writer);
 		}
 	}
 }
