@@ -103,9 +103,9 @@ namespace ZaldeVio.Contracts.ProductionPrioritization
         {
             // Summing element hashes ignores order, which stays consistent with the
             // order-sensitive Equals: equal requests still hash equally.
-            return (this.Orders == null ? 0 : this.Orders.Sum(o => o.GetHashCode()))
-                + (2 * (this.OrderAreas == null ? 0 : this.OrderAreas.Sum(o => o.GetHashCode())))
-                + (3 * (this.RoutedAreas == null ? 0 : this.RoutedAreas.Sum(r => r.GetHashCode())));
+            return unchecked((this.Orders == null ? 0 : this.Orders.Aggregate(0, (h, o) => h + o.GetHashCode()))
+                + (2 * (this.OrderAreas == null ? 0 : this.OrderAreas.Aggregate(0, (h, o) => h + o.GetHashCode())))
+                + (3 * (this.RoutedAreas == null ? 0 : this.RoutedAreas.Aggregate(0, (h, r) => h + r.GetHashCode()))));
         }
     }
 }
