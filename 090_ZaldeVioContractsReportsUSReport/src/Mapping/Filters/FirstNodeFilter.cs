@@ -22,10 +22,8 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Filters
 
 				public override IEnumerable<XElement> GetElements()
 		{
-			// Always yields exactly one item; with no source elements that item is null, so
-			// consumers must handle null.
-			return new[] { _mapper.GetElements()
-				   .FirstOrDefault() };
+			// Yields the first item, or none when the source has none.
+			return _mapper.GetElements().Take(1);
 		}
 	}
 }

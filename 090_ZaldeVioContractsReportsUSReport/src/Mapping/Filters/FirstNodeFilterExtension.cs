@@ -1,3 +1,7 @@
+using System;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+
 namespace ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Filters
 {
     /// <sumary>
@@ -13,9 +17,25 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Filters
         public static T GetFirst<T>(this T mapper)
             where T : IMapper
         {
-            // The cast through object lets the wrapped mapper come back as the caller's own T. A
-            // mismatch fails only at run time with an invalid cast.
-            return (T)(object)new FirstNodeFilter<T>(mapper).Mapper;
+            // The map interfaces add nothing to IMapper, so a proxy of the caller's T that answers
+            // from the filter stands in for the mapper.
+            return (T)new FirstNodeProxy(typeof(T), new FirstNodeFilter<T>(mapper)).GetTransparentProxy();
+        }
+
+        private sealed class FirstNodeProxy : RealProxy
+        {
+            private readonly IMapper _filter;
+
+            public FirstNodeProxy(Type type, IMapper filter) : base(type)
+            {
+                _filter = filter;
+            }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                return new ReturnMessage(call.MethodBase.Invoke(_filter, call.Args), null, 0, call.LogicalCallContext, call);
+            }
         }
     }
 }
