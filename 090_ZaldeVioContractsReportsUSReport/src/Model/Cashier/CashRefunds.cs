@@ -16,8 +16,8 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier
             // Cashless refunds are taken out and cash outs and transfers added. For example, 10 -
             // 3 + 2 + 1 = 10.
             Quantity = totalRefunds.Quantity - cashlessRefunds.Quantity + cashOut.Quantity + transferOutRefund.Quantity;
-            // Transfers are subtracted here even though their count is added above.
-            Amount = totalRefunds.Amount + cashOut.Amount- transferOutRefund.Amount - cashlessRefunds.Amount;
+            // Transfers are added here, as their count is added above.
+            Amount = totalRefunds.Amount + cashOut.Amount + transferOutRefund.Amount - cashlessRefunds.Amount;
         }
 
         public int Quantity { get; }
