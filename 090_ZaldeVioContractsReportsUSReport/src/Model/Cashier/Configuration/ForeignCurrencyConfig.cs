@@ -24,7 +24,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Configur
         /// </summary>
         public static string GetSelectedForeignCurrencyName(this ReportsNodeConfig nodeConfig)
         {
-            if (!ForeignCurrencies.Keys.Any(key => key.Contains(nodeConfig.SelectedCurrency.Value)))
+            if (!ForeignCurrencies.Keys.Any(key => key == nodeConfig.SelectedCurrency.Value))
             {
                 return nodeConfig.SelectedCurrency.Value;
             }
