@@ -19,16 +19,16 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Reduce
 
         protected override EatInTakeOut Reduce(IEnumerable<XElement> elements)
         {
-            // Net and tax are clamped at zero after each addition, so a negative running total
-            // resets. With inputs -5 then 3, the result is 3, not -2; the order of elements
-            // therefore matters.
+            // Net and tax are summed over all elements, so a negative amount carries through.
+            // With inputs -5 then 3, the result is -2; the order of elements
+            // therefore does not matter.
             var result =
                 elements.Select(c => new EatInTakeOut(c.GetAttribute("tc", 0) - c.GetAttribute("duplicatedTC", 0),
                     c.GetAttribute("netAmount", 0m), c.GetAttribute("taxAmount", 0m))).Aggregate(
                     default(EatInTakeOut), (accumulated, current) =>
                         new EatInTakeOut(accumulated.Quantity + current.Quantity,
-                            Math.Max(accumulated.NetAmount + current.NetAmount, 0),
-                            Math.Max(accumulated.TaxAmount + current.TaxAmount, 0)));
+                            accumulated.NetAmount + current.NetAmount,
+                            accumulated.TaxAmount + current.TaxAmount));
 
             return new EatInTakeOut(result.Quantity, result.NetAmount, result.TaxAmount);
         }
