@@ -31,7 +31,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model
 
         public override string GetTableTagId ()
         {
-            return string.Empty;
+            return _tableTagId;
         }
 
         public override bool ShowTableTagInformation ()
