@@ -149,9 +149,9 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.GrillSlip
                         }
                         return string.Empty;
                     }
-                    // Default and grilled quantity summing to zero means the component was
-                    // removed; with non-negative inputs this needs both to be zero.
-                    if ((ComponentDefaultQtd + GrilledQuantity) == 0)
+                    // A grilled quantity of zero on a component that has a default quantity
+                    // means the component was removed.
+                    if (GrilledQuantity == 0)
                     {
                         return "LMSG_SL_NO";
                     }
