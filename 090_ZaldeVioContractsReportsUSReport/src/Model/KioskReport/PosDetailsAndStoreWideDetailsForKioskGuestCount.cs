@@ -24,11 +24,11 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.KioskReport
             var objectElements = elements as XElement[] ?? elements.ToArray();
 
             // A node is kept if any TRX_SetPOD below it has PODId "FC" or "CSO". A node with
-            // several matching TRX_SetPOD elements is yielded once per match, so it turns into
-            // several PosDetailInfo entries.
+            // several matching TRX_SetPOD elements is still yielded only once, so it turns into
+            // a single PosDetailInfo entry.
             IEnumerable<XElement> objEvents = objectElements.SelectMany(nodeElements => nodeElements.Descendants("TRX_SetPOD"), (nodeElements, podElement) => new {nodeElements, podElement})
                 .Where(c => !string.IsNullOrEmpty(c.podElement.Attribute("PODId")?.Value) && (c.podElement.Attribute("PODId")?.Value == "FC" || c.podElement.Attribute("PODId")?.Value == "CSO"))
-                .Select(c => c.nodeElements);
+                .Select(c => c.nodeElements).Distinct();
 
             // These are the paid TRX_Sale events from every node, not only the current one. Every
             // PosDetailInfo gets this same store-wide set, and FillModel relies on that when it
@@ -48,10 +48,10 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.KioskReport
                     PosId = varNode.Attribute("id")?.Value,
 
                 };
-                var posTypeObj = varNode.Descendants("TRX_SetPOD").Select(podNode => podNode.Attribute("PODId")?.Value);
+                var posTypeObj = varNode.Descendants("TRX_SetPOD").Select(podNode => podNode.Attribute("PODId")?.Value).Where(podId => podId == "FC" || podId == "CSO");
 
-                // PosType is the PODId of the first TRX_SetPOD in the node, even if a later one is
-                // the FC or CSO match. The filter above means at least one exists, so indexing [0]
+                // PosType is the PODId of the first TRX_SetPOD in the node that is FC or CSO.
+                // The filter above means at least one exists, so indexing [0]
                 // does not throw here.
                 posNodeModel.PosType = posTypeObj.ToList()[0];
 
@@ -274,13 +274,12 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.KioskReport
                             FC = posInfosForKioskGuestCounts.Sum(i => i.PercentageTotalSale.FC),
                             Kiosk = posInfosForKioskGuestCounts.Sum(i => i.PercentageTotalSale.Kiosk),
                         };
-                        // This is an unweighted mean of the per-kiosk averages, not total sales
-                        // over total count. For example, kiosk averages of 40 (1 sale) and 60 (9
-                        // sales) give 50, not 58.
+                        // This is total sales over total count. For example, kiosk averages of
+                        // 40 (1 sale) and 60 (9 sales) give 58.
                         storeWideAverageCheck = new AverageCheck()
                         {
-                            FC = posInfosForKioskGuestCounts.Any() ? posInfosForKioskGuestCounts.Average(i => i.AverageCheck.FC) : 0,
-                            Kiosk = posInfosForKioskGuestCounts.Any() ? posInfosForKioskGuestCounts.Average(i => i.AverageCheck.Kiosk) : 0
+                            FC = storeWideTransactionCount.FC > 0 ? storeWideNetSales.FC / storeWideTransactionCount.FC : 0,
+                            Kiosk = storeWideTransactionCount.Kiosk > 0 ? storeWideNetSales.Kiosk / storeWideTransactionCount.Kiosk : 0
                         };
                     }
                     else
@@ -309,9 +308,9 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.KioskReport
                     posInfos.TotalTransactionCount = storeWideTransactionCount.FC + storeWideTransactionCount.Kiosk;
                     posInfos.TotalNetSales = storeWideNetSales.FC + storeWideNetSales.Kiosk;
                     posInfos.TotalPercentageTotalSale = storeWidePercentageTotalSale.FC + storeWidePercentageTotalSale.Kiosk;
-                    // This is the plain mean of the FC and kiosk averages. For example, 40 and 60
-                    // give 50 regardless of how many transactions each side had.
-                    posInfos.TotalAverageCheck = (storeWideAverageCheck.FC + storeWideAverageCheck.Kiosk) / 2;
+                    // This is total net sales over total transaction count, so each side is
+                    // weighted by how many transactions it had.
+                    posInfos.TotalAverageCheck = posInfos.TotalTransactionCount > 0 ? posInfos.TotalNetSales / posInfos.TotalTransactionCount : 0;
 
                 }
 
