@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -10,34 +11,39 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.OpenClose
     public abstract class OpenCloseError
     {
         /// <summary>
-        /// Shared by every instance. Message() reads whichever status was stored last, by Create or
-        /// by any constructor.
+        /// Shared by every instance and holds the status stored last, by Create or by any constructor.
+        /// Message() reads the instance's own status instead.
         /// </summary>
         private static OpeningCloseStatusItem _OpeningCloseStatus;
+
+        private readonly OpeningCloseStatusItem _instanceStatus;
 
         public abstract int Id { get; }
 
         protected OpenCloseError(OpeningCloseStatusItem openingCloseStatus)
         {
             _OpeningCloseStatus = openingCloseStatus;
+            _instanceStatus = openingCloseStatus;
         }
 
         /// <summary>
-        /// Stores the status for Message(), then returns the instance whose Id matches. Any id not
-        /// listed gives a new Unknow.
+        /// Stores the status, then returns a new instance, holding that status, of the type whose Id
+        /// matches. Any id not listed gives a new Unknow.
         /// </summary>
         public static OpenCloseError Create(int id, OpeningCloseStatusItem openingCloseStatus)
         {
             _OpeningCloseStatus = openingCloseStatus;
 
-            return _openCloseErrorTypes.FirstOrDefault(x => x.Id == id) ?? new Unknow(openingCloseStatus);
+            var match = _openCloseErrorTypes.FirstOrDefault(x => x.Id == id);
+            return match != null ? (OpenCloseError)Activator.CreateInstance(match.GetType(), openingCloseStatus) : new Unknow(openingCloseStatus);
         }
 
         public virtual string Message()
         {
-            // Builds the text from the stored status. IsOpenDay picks "open" or "close", and
+            // Builds the text from the instance's status. IsOpenDay picks "open" or "close", and
             // IsForced adds " (forced)".
-            return "Failed to " + (_OpeningCloseStatus.IsOpenDay ? "open" : "close") + (_OpeningCloseStatus.IsForced ? " (forced)" : "") + " a day";
+            var status = _instanceStatus;
+            return "Failed to " + (status.IsOpenDay ? "open" : "close") + (status.IsForced ? " (forced)" : "") + " a day";
         }
 
         /// <summary>

@@ -19,8 +19,8 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.OpenClose
             IsOpenDay = openingCloseStatus.IsOpenDay;
             IsForced = openingCloseStatus.IsForced;
             CanOpenClose = openingCloseStatus.CanOpenClose;
-            // Reading Error calls OpenCloseError.Create, which also replaces the shared status
-            // used by Message().
+            // Reading Error calls OpenCloseError.Create, which gives an error holding this status
+            // for Message().
             ErrorCode = openingCloseStatus.Error;
             NumberOfPos = openingCloseStatus.NumberOfPos;
         }
