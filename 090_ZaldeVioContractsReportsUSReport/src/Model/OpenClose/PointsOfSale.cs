@@ -38,7 +38,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.OpenClose
                     if (item.CanOpenClose == false) IsAllOpenClose = false;
                     // Any till whose Reason is not UNDETERMINED, including a null Reason, clears
                     // IsAllOpened.
-                    if (item.State.Equals("Opened") && item.State.Equals("Detached") && item.State.Equals("Logged") || !Equals(item.Reason, Reason.UNDETERMINED)) IsAllOpened = false;
+                    if (!item.State.Equals("Opened") && !item.State.Equals("Detached") && !item.State.Equals("Logged") || !Equals(item.Reason, Reason.UNDETERMINED)) IsAllOpened = false;
                 }
             }
 
