@@ -17,8 +17,9 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.OpenOrders.Reduc
         {
             return elements.Select(c =>
             {
-                // A missing "pod" attribute falls back to 0 before the PodType conversion.
-                var podId = ((PodType)c.GetAttribute("pod", 0)).Name;
+                // A missing "pod" attribute falls back to 0; like PodType.Create, 0 and unlisted
+                // numbers are a front counter.
+                var podId = ((PodType)c.GetAttribute("pod", 0) ?? PodType.FRONT_COUNTER).Name;
                 string operatorName = c.GetAttribute("operatorName", string.Empty);
                 var orderId = c.GetAttribute("orderId", 0);
                 var grossAmount = c.GetAttribute("grossAmount", default(decimal));
