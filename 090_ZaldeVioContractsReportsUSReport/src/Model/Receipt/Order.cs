@@ -625,9 +625,9 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Receipt
             {
                 orderNumber = Convert.ToInt16(this._view.OrderKey.Substring(3, 4) + this._view.OrderId).ToString();
 
-                // Here TableTagId is parsed from the raw view value. A null value converts to 0,
-                // but non-numeric text throws.
-                if (Convert.ToInt16(this._view.TableTagId) > 0)
+                // Here TableTagId is parsed from the raw view value. A null or empty value counts as
+                // 0, but non-numeric text throws.
+                if (!string.IsNullOrEmpty(this._view.TableTagId) && Convert.ToInt16(this._view.TableTagId) > 0)
                 {
                     orderNumber = Convert.ToInt16(this._view.TableTagId).ToString();
                 }
@@ -650,7 +650,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Receipt
             {
                 orderNumber = this.PosNumber + Number;
 
-                if (Convert.ToInt16(this._view.TableTagId) > 0)
+                if (!string.IsNullOrEmpty(this._view.TableTagId) && Convert.ToInt16(this._view.TableTagId) > 0)
                 {
                     orderNumber = Convert.ToInt16(this._view.TableTagId).ToString();
                 }
