@@ -198,9 +198,8 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Receipt
                 for (var itemIndex = 0; itemIndex < items.Count(); itemIndex++)
                 {
                     var detail = items[itemIndex];
-                    // && binds tighter than ||, and no type equals both ExtraGrill and AddedGrill,
-                    // so only IsGrillLine can bypass the multiplication.
-                    var bypassQuantitySum = detail.ItemType == OrderItemTypes.ExtraGrill & detail.ItemType == OrderItemTypes.AddedGrill || detail.IsGrillLine;
+                    // ExtraGrill and AddedGrill details, and grill lines, bypass the multiplication.
+                    var bypassQuantitySum = detail.ItemType == OrderItemTypes.ExtraGrill || detail.ItemType == OrderItemTypes.AddedGrill || detail.IsGrillLine;
 
                     // Detail quantities are per parent unit: a parent of 3 with a detail of 2
                     // makes the detail 6.
