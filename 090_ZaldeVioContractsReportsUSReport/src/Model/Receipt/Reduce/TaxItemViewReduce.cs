@@ -130,9 +130,8 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Receipt.Reduce
             {
                 var fields = item.Split('|');
 
-                // More than two fields passes this check, yet indexes up to 12 are read, so
-                // shorter records throw.
-                if (fields.Length > 2)
+                // Indexes up to 12 are read, so records with fewer than 13 fields are skipped.
+                if (fields.Length > 12)
                 {
                     var fee = fields[7];
                     var blank = fields[0];
@@ -159,8 +158,8 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Receipt.Reduce
 
                     if (chipEms)
                     {
-                        rawTags = fields[19];
-                        tags = fields[17];
+                        rawTags = fields.Length > 19 ? fields[19] : string.Empty;
+                        tags = fields.Length > 17 ? fields[17] : string.Empty;
                     }
 
                     cashlessItems.Add(new CashlessItem(
@@ -188,7 +187,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Receipt.Reduce
 
         /// <summary>
         /// EMV data counts as present when there are more than 16 fields and any of fields 16 to 18
-        /// is non-empty; that can pass with only 17 or 18 fields while 17 and 19 are read.
+        /// is non-empty; fields missing from the record count as empty.
         /// </summary>
         private bool CheckEMV(string[] fields)
         {
@@ -196,7 +195,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Receipt.Reduce
             if (fields.Length <= 16)
                 chipEms = false;
             else
-                if (fields[16] == "" && fields[17] == "" && fields[18] == "")
+                if (fields[16] == "" && (fields.Length <= 17 || fields[17] == "") && (fields.Length <= 18 || fields[18] == ""))
                     chipEms = false;
             return chipEms;
         }
