@@ -39,10 +39,10 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Receipt
                 // Empty pieces are dropped.
                 itm.Messages = itm.Message.Split(separator, StringSplitOptions.RemoveEmptyEntries);
 
-                // When there is one line containing "1", the text is split again on " 1" and the
+                // When there is one line containing " 1", the text is split again on " 1" and the
                 // leading "1" is put back on the last piece. For example, "PAID 1234" becomes
                 // ["PAID", "1234"].
-                if (itm.Messages.Length == 1 && itm.Messages[0].Contains("1"))
+                if (itm.Messages.Length == 1 && itm.Messages[0].Contains(" 1"))
                 {
                     separator = new string[] { " 1" };
                     itm.Messages = itm.Message.Split(separator, StringSplitOptions.RemoveEmptyEntries);
@@ -110,7 +110,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Receipt
             var separator = new string[] { "\n", "\\n" };
             Messages = message.Split(separator, StringSplitOptions.RemoveEmptyEntries);
 
-            if (Messages.Length == 1 && Messages[0].Contains("1"))
+            if (Messages.Length == 1 && Messages[0].Contains(" 1"))
             {
                 separator = new string[] { " 1" };
                 Messages = message.Split(separator, StringSplitOptions.RemoveEmptyEntries);
