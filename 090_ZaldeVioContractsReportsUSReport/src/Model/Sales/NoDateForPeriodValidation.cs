@@ -22,7 +22,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Sales
 
 				elements.Select(c => c.GetAttribute("errflag", string.Empty))).FirstOrDefault();
 
-			IsValid = !errorFlag.Equals("NODATA", System.StringComparison.InvariantCultureIgnoreCase);
+			IsValid = !string.Equals(errorFlag, "NODATA", System.StringComparison.InvariantCultureIgnoreCase);
 		}
 	}
 }
