@@ -35,8 +35,8 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.SkimSlip
             PrintDate = new PrintDate(cashRoot);
             DateTimeFormats = new DateTimeFormats(context.CommomConfig.DateFormat.Value, context.CommomConfig.TimeFormat.Value);
 
-            // The first session with an empty logout attribute is taken as the current operator.
-            XElement operatorSession = context.GetData(RequestDataType.CASH).Element("POS").Elements("OperatorSession").FirstOrDefault(itemPosNodes => string.IsNullOrEmpty(itemPosNodes.Attribute("logout").Value));
+            // The first session with an empty or missing logout attribute is taken as the current operator.
+            XElement operatorSession = context.GetData(RequestDataType.CASH).Element("POS").Elements("OperatorSession").FirstOrDefault(itemPosNodes => string.IsNullOrEmpty((string)itemPosNodes.Attribute("logout")));
 
             OperatorName = operatorSession.Attribute("name").Value;
             OperatorId = Convert.ToInt32(operatorSession.Attribute("id").Value);
