@@ -133,6 +133,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Sos.DriveThruHou
             UntilStore = total.UntilStore;
             UntilRecall = total.UntilRecall;
             UntilCloseDrawer = total.UntilCloseDrawer;
+            UntilServe = total.UntilServe;
             TotalTime = total.TotalTime;
             Cars = total.Cars;
             TotalOepeA = total.TotalOepeA;
