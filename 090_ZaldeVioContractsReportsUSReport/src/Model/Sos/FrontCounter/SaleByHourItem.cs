@@ -48,18 +48,18 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Sos.FrontCounter
         public int TotalServiceA { get; set; }
 
         /// <summary>
-        /// Rounded to 2 places; zero when the deliver total does not exceed the serve total. The TC
-        /// &gt; 0 guard is absent here, so a positive gap with TC of 0 divides by zero.
+        /// Rounded to 2 places; zero when TC is 0 or the deliver total does not exceed the serve
+        /// total.
         /// </summary>
-        public decimal Orb => ((UntilDeliver > UntilServe) ? ((UntilDeliver - UntilServe) / TC) : 0.00m).Round(2);
+        public decimal Orb => ((TC > 0 && UntilDeliver > UntilServe) ? ((UntilDeliver - UntilServe) / TC) : 0.00m).Round(2);
         public decimal AccumulatedSalesAverage => (TC > 0 ? ProductSale / TC : 0.00m).Round(2);
         public decimal OrderTakingTimeAverage => (TC > 0 ? UntilTotal / TC : 0.00m).Round(2);
         public decimal CashieringTimeAverage => (TC > 0 ? (UntilCloseDrawer - UntilTotal) / TC : 0.00m).Round(2);
         /// <summary>
-        /// Like Orb, this relies on the serve/close-drawer comparison rather than TC; equal or
-        /// reversed totals yield 0.
+        /// Like Orb, this relies on the serve/close-drawer comparison as well as TC; equal or
+        /// reversed totals, or TC of 0, yield 0.
         /// </summary>
-        public decimal PresentTimeAverage => ((UntilServe > UntilCloseDrawer) ? (UntilServe - UntilCloseDrawer)/TC : 0.00m).Round(2);
+        public decimal PresentTimeAverage => ((TC > 0 && UntilServe > UntilCloseDrawer) ? (UntilServe - UntilCloseDrawer)/TC : 0.00m).Round(2);
         public decimal TotalTimeAverage => (TC > 0 ? TotalTime / TC : 0.00m).Round(2);
 
         /// <summary>
