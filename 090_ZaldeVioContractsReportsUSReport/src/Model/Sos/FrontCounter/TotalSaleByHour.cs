@@ -53,9 +53,9 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Sos.FrontCounter
 				CashieringTimeAverage = (result.UntilCloseDrawer - result.UntilTotal) / result.TC;
 				PresentTimeAverage = (result.UntilServe - result.UntilCloseDrawer) / result.TC;
 				
-				// result.Orb is already a per-TC average over the summed totals, and it is divided
-				// by TC again here.
-				Orb = result.Orb / result.TC;
+				// result.Orb is already a per-TC average over the summed totals, and it is used
+				// as it is here.
+				Orb = result.Orb;
 				// Integer arithmetic, so the percentage is truncated, e.g. 7 of 9 gives 77.
 				ServiceA = result.TotalServiceA*100/result.TC;
 			}
