@@ -25,7 +25,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Sos
                 .FirstOrDefault();
 
             // The flag is compared without regard to case.
-            IsValid = !errorFlag.Equals("NODATABYDATE", StringComparison.InvariantCultureIgnoreCase);
+            IsValid = !string.Equals(errorFlag, "NODATABYDATE", StringComparison.InvariantCultureIgnoreCase);
         }
     }
 }
