@@ -26,7 +26,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Sos
                 .FirstOrDefault();
 
             // The match is exact apart from case, so "NODATABYDATE" does not trip this check.
-            IsValid = !errorFlag.Equals("NODATA", StringComparison.InvariantCultureIgnoreCase);
+            IsValid = !string.Equals(errorFlag, "NODATA", StringComparison.InvariantCultureIgnoreCase);
         }
     }
 }
