@@ -92,6 +92,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations
             {
                 dataResult = e.Message;
                 Logger.WriteDebug(dataResult);
+                throw;
             }
             return dataResult;
         }
