@@ -23,11 +23,11 @@ namespace ZaldeVio.Contracts.SystemMonitor.Model.Domain
         [DataMember]
         public IEnumerable<string> Running
         {
-            // Returns a new list on every read, so callers cannot change the stored sequence, and
+            // Returns a new list on every read of a set value, so callers cannot change the stored sequence, and
             // a lazy source is evaluated again each time.
             get
             {
-                return _running.ToList();
+                return _running == null ? null : _running.ToList();
             }
             set
             {
