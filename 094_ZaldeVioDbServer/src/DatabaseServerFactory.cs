@@ -15,9 +15,9 @@ namespace ZaldeVio.DbServer
             var ravenPluginsDirInfo = new DirectoryInfo(ravenPluginsDirectory);
 
             var takeNewestPluginLocation = typeof (TakeNewestConflictResolver).Assembly.Location;
-            // Only the folder's Name is used, so the target path resolves against the current
-            // working directory rather than the full given path.
-            var targetName = Path.Combine(ravenPluginsDirInfo.Name, Path.GetFileName(takeNewestPluginLocation));
+            // The folder's full path is used, so the target path does not depend on the current
+            // working directory.
+            var targetName = Path.Combine(ravenPluginsDirInfo.FullName, Path.GetFileName(takeNewestPluginLocation));
             ravenPluginsDirInfo.Create();
             // Overwrites any existing copy so the bundled resolver is the one loaded.
             File.Copy(takeNewestPluginLocation, targetName, true);
@@ -37,7 +37,7 @@ namespace ZaldeVio.DbServer
             }
 
             documentStore.Configuration.Port = port;
-            documentStore.Configuration.PluginsDirectory = ravenPluginsDirInfo.Name;
+            documentStore.Configuration.PluginsDirectory = ravenPluginsDirInfo.FullName;
             documentStore.Configuration.Settings["Raven/License"] = Resources.raven_license;
 
             return documentStore;
