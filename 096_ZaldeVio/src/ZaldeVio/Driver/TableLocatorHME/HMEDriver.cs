@@ -148,9 +148,21 @@ namespace ZaldeVio.Driver.TableLocatorHME
             }
             finally
             {
-                // Channel is closed before its factory; Close can itself throw if the channel is
-                // faulted.
-                if (factory is ICommunicationObject) ((ICommunicationObject)factory).Close();
+                // Channel is closed before its factory; a faulted channel, or one whose Close
+                // throws, is aborted instead.
+                var channel = factory as ICommunicationObject;
+                if (channel != null)
+                {
+                    try
+                    {
+                        if (channel.State == CommunicationState.Faulted) channel.Abort();
+                        else channel.Close();
+                    }
+                    catch (Exception)
+                    {
+                        channel.Abort();
+                    }
+                }
                 if (cf != null) cf.Close();
             }
         }
