@@ -182,7 +182,25 @@ namespace ZaldeVio.Driver.TableLocatorUniversal
                 var communicationObject = proxy as IClientChannel;
                 if (communicationObject != null)
                 {
-                    communicationObject.Close();
+                    if (communicationObject.State == CommunicationState.Faulted)
+                    {
+                        communicationObject.Abort();
+                    }
+                    else
+                    {
+                        try
+                        {
+                            communicationObject.Close();
+                        }
+                        catch (CommunicationException)
+                        {
+                            communicationObject.Abort();
+                        }
+                        catch (TimeoutException)
+                        {
+                            communicationObject.Abort();
+                        }
+                    }
                 }
 
                 if (clientProvider != null)
