@@ -267,7 +267,7 @@ namespace ZaldeVio.Drivers
             }
           }
         }
-      }).Start();
+      }) { IsBackground = true }.Start();
     }
 
     /// <summary>
