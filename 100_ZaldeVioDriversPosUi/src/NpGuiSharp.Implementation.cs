@@ -682,8 +682,8 @@ namespace ZaldeVio.Drivers.Pos.Ui
 				else if (singleProperty[0] == "v")
 				{
 					hasProperties = true;
-					// The span is parsed only when IsNotNull() returns false for the value.
-					if (!singleProperty[1].IsNotNull())
+					// The span is parsed only when IsNotNull() returns true for the value.
+					if (singleProperty[1].IsNotNull())
 					{
 						property.ColSpan = int.Parse(singleProperty[1]);
 					}
@@ -691,7 +691,7 @@ namespace ZaldeVio.Drivers.Pos.Ui
 				else if (singleProperty[0] == "h")
 				{
 					hasProperties = true;
-					if (!singleProperty[1].IsNotNull())
+					if (singleProperty[1].IsNotNull())
 					{
 						property.RowSpan = int.Parse(singleProperty[1]);
 					}
@@ -1385,11 +1385,11 @@ namespace ZaldeVio.Drivers.Pos.Ui
 		public void ShowSaleMessageArea(string message, bool isQuestion)
 		{
 			var messages = new List<string>();
-			// An empty message hides the area, but execution continues and still shows an area
-			// with an empty title.
+			// An empty message hides the area and nothing is shown.
 			if (!message.Any())
 			{
 				HideSaleMessageArea();
+				return;
 			}
 
 			if (!isQuestion)
