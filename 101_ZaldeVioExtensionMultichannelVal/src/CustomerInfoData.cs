@@ -71,9 +71,9 @@ namespace ZaldeVio.Extension.Multichannel.Vallero
                     innerChannel.Abort();
                 }
 
-                // Aborting the factory also ends every channel it has produced, including any that
-                // other classes opened from it.
-                if (_factory != null)
+                // Only a faulted factory is aborted; a healthy one stays open because other
+                // classes create channels from it.
+                if (_factory != null && _factory.State == CommunicationState.Faulted)
                 {
                     _factory.Abort();
                 }
