@@ -6,6 +6,7 @@ namespace ZaldeVio.Extension.Multichannel.Vallero.OffersService.Data
     /// <summary>
     /// Represents a customer's complete profile and her offers.
     /// </summary>
+    [DataContract]
     public class CustomerInfoWithOffers : CustomerInfo
     {
         /// <summary>
