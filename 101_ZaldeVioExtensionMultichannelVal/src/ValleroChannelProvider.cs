@@ -229,7 +229,11 @@ namespace ZaldeVio.Extension.Multichannel.Vallero
             {
                 // The error handler gets the response headers and the sent JSON. If it does not
                 // throw, null is returned, and callers that read Success on the result will fail.
-                ValleroErrorHandler.ProcessHttpHeader(ex.Response.Headers, json);
+                if (ex.Response == null) throw;
+                using (ex.Response)
+                {
+                    ValleroErrorHandler.ProcessHttpHeader(ex.Response.Headers, json);
+                }
                 return null;
             }
 
