@@ -240,9 +240,9 @@ namespace ZaldeVio.Extension.Multichannel.ThirdPartyOffersProvider
                 }.UrlEncode()
             };
 
-            // Only path and query are kept so the request resolves against the client's
-            // BaseAddress, which Initialize sets to the same endpoint.
-            var requestUri = uriBuilder.Uri.PathAndQuery;
+            // Only the query is kept, after the relative path, so the request resolves against the
+            // client's BaseAddress, which Initialize sets to the same endpoint.
+            var requestUri = Coupons + uriBuilder.Uri.Query;
             var response = await HttpClient.GetAsync(requestUri);
 
             await LogAndTraceResponseContentAsync(requestUri, response);
