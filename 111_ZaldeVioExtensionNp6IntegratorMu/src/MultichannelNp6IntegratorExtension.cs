@@ -132,9 +132,9 @@ namespace ZaldeVio.Extension.Np6Integrator.Multichannel
 
 			if (genericResponse.Parameters != null && genericResponse.Parameters.Any())
 			{
-				// The "Parameters" element is added empty and the Parameter elements are its
-				// siblings under GenericResponse, not its children.
-				responseXmlContents.Add(new XElement("Parameters"), genericResponse.Parameters.Select(parameter => new XElement(Parameter, new XAttribute(Name, parameter.Key), new XAttribute(Value, parameter.Value))));
+				// The Parameter elements are added as children of the "Parameters" element under
+				// GenericResponse.
+				responseXmlContents.Add(new XElement("Parameters", genericResponse.Parameters.Select(parameter => new XElement(Parameter, new XAttribute(Name, parameter.Key), new XAttribute(Value, parameter.Value)))));
 			}
 
 			if (!string.IsNullOrWhiteSpace(genericResponse.Payload))
