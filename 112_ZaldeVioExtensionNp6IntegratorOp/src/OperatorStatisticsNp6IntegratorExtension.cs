@@ -130,8 +130,9 @@ namespace ZaldeVio.Extension.Np6Integrator.OperatorStatistics
             // there is nothing to unregister.
             if (boundCommands.Any())
             {
-                // The dictionary is not cleared afterwards, so it still holds both entries.
+                // The dictionary is cleared afterwards, so a later start can register again.
                 boundCommands.Each((kvp) => instance.UnregisterZaldeVioCommand(kvp.Key, kvp.Value));
+                boundCommands.Clear();
             }
             this.Logger.WriteDebug("Unregistered OperatorStatistics commands.");
         }
