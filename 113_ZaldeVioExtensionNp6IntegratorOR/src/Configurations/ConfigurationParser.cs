@@ -781,7 +781,7 @@ namespace ZaldeVio.Extension.Np6Integrator.ORB.Configurations
             // DefaultScheduleConfig.PromoSectionMessage is used.
             var messages = I18N.GetTranslation("RES_ORB_PROMO_MESSAGES_{0}", DefaultScheduleConfig.PromoSectionMessage, countSchedule)
                                 .Split('|')
-                                .Select(item => new PromoMessage());
+                                .Select(item => new PromoMessage { Text = { ValueString = item } });
 
             foreach (var item in messages)
             {
