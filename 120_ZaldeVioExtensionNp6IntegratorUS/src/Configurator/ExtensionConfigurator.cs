@@ -184,17 +184,16 @@ namespace ZaldeVio.Extension.Np6Integrator.USReports.Operations.Configurator
 						 (sectionBuilder, s) =>
 							 sectionBuilder.SetParameter("TaxChainId", s.GetElement("TaxChainId"))
 										   .SetParameter("Rule", s.GetElement("Rule"))
-											.ForListSubSection("TaxTypeIds", this.FillTaxTypeId));
+											.ForListSubSection("TaxTypeIds", taxTypeIdsBuilder => this.FillTaxTypeId(taxTypeIdsBuilder, s)));
 		}
 
 		/// <summary>
-		/// Every TaxTypeId in the store database is listed, not only those under the current
-		/// TaxChain, so each chain receives the same list.
+		/// Lists only the TaxTypeId elements under the given TaxChain.
 		/// </summary>
-		private void FillTaxTypeId(IConfigurationListSectionBuilder builder)
+		private void FillTaxTypeId(IConfigurationListSectionBuilder builder, XElement taxChain)
 		{
 			builder.FromCustomEntity(
-				() => this.Integrator.StoreDbXml.Descendants("TaxTypeId"),
+				() => taxChain.Descendants("TaxTypeId"),
 				(sectionBuilder, s) => sectionBuilder.SetParameter("taxId", s.GetAttribute("taxId")));
 		}
 
