@@ -124,11 +124,11 @@ namespace ZaldeVio.Extension.Np6Integrator.Reports {
 
             string[] startWithNodes = { "POS", "WAY", "ALRIDEX", "RPS" };
 
-            // Accepts exactly three prefix letters plus four digits, e.g. "POS0001"; "POS001" or
+            // Accepts a prefix plus exactly four digits, e.g. "POS0001" or "ALRIDEX0012"; "POS001" or
             // "pos0001" are rejected because the length and the case-sensitive prefix must match.
-            if (node.Length == 7
-                && node.Substring(3, 4).All(char.IsDigit)
-                && startWithNodes.Any(node.StartsWith))
+            if (startWithNodes.Any(p => node.Length == p.Length + 4
+                && node.StartsWith(p)
+                && node.Substring(p.Length).All(char.IsDigit)))
             {
                 return true;
             }

@@ -35,7 +35,7 @@ namespace ZaldeVio.Extension.Np6Integrator.USReports.Operations.Extensions
 
 			// A valid node is one of the four prefixes plus exactly four digits, e.g. "ALRIDEX0012";
 			// "POS12" or "POS00012" fail the length check.
-			if (node.Length == 7 && node.Substring(3, 4).All(char.IsDigit) && prefixes.Any(node.StartsWith))
+			if (prefixes.Any(p => node.Length == p.Length + 4 && node.StartsWith(p) && node.Substring(p.Length).All(char.IsDigit)))
 			{
 				return true;
 			}
