@@ -55,6 +55,16 @@ namespace ZaldeVio.Plugins.Tests
         }
 
         [Fact]
+        public void Open_orders_name_the_pod_of_a_front_counter_order()
+        {
+            var report = Run("ReportOpenOrders", "USRestaurantOpsReports",
+                "<Response requestDataType=\"OpenOrders\" creationDate=\"20261213 10:30:00\"><Orders>" +
+                "<View pod=\"0\" operatorName=\"Alice\" orderId=\"5\" grossAmount=\"5.00\" saleTime=\"101500\"><ViewTimes totalTime=\"60\"/></View>" +
+                "</Orders></Response>");
+            Assert.Contains("PodName: FRONT_COUNTER  Operator: Alice  OrderId: 5", report);
+        }
+
+        [Fact]
         public void Hourly_sales_by_date_sums_the_sales_of_each_hour_segment()
         {
             var report = Run("ReportSaleHourByDate", "USHourlySalesReports", Cash,
