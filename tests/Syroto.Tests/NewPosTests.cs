@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using System.Xml.Linq;
+using SYROTO.NewPOS;
+using SYROTO.NewPOS.Common;
 using SYROTO.NewPOS.Communication;
 using SYROTO.NewPOS.Configuration.Core;
 using Xunit;
@@ -43,6 +46,31 @@ namespace Syroto.Tests
                 + "\t<Parameter name=\"lang\" value=\"fr\u00e9\"/>\n</Action>\n", body);
             Assert.Equal("<Action type=\"CONFIGURATION\" name=\"X\"/>\n",
                 Check(new WorkflowMessage("X", WorkflowType.CONFIGURATION).GetBytes()).Substring(WorkflowMessage.XML_DECLARATION.Length + 1));
+        }
+
+        [Fact]
+        public void ValuesWithXmlCharactersStayTextInTheMessages()
+        {
+            var message = new WorkflowMessage("WF_X");
+            message.Parameters.Add("name", "Tom & \"Jerry\" <3");
+            var action = XElement.Parse(Check(message.GetBytes()).Substring(WorkflowMessage.XML_DECLARATION.Length + 1));
+            Assert.Equal("Tom & \"Jerry\" <3", action.Element("Parameter").Attribute("value").Value);
+
+            var response = XElement.Parse(Check(new EventQueryMessage(EventQueryType.DialogResponse, "7", "a<b").GetBytes()));
+            Assert.Equal("a<b", response.Attribute("value").Value);
+        }
+
+        [Fact]
+        public void ZeroPriceIsShownAndALanguageWithoutCountryIsTranslated()
+        {
+            Global.Session.Add("NumberFormatInfo", NumberFormatInfo.InvariantInfo);
+            Global.Session.Add("CurrentLanguage", "pt");
+            Global.Session.Add("DefaultLanguage", "en_US");
+            Global.Session.Add("PosMessages_pt", new Dictionary<string, string> { { "WELCOME", "Bem-vindo" } });
+
+            Assert.Equal(0m.ToString("C", NumberFormatInfo.InvariantInfo), FormatHelper.FormatCurrency("0"));
+            Assert.Equal("", FormatHelper.FormatCurrency("0", true));
+            Assert.Equal("Bem-vindo", FormatHelper.Translate_I18N("WELCOME"));
         }
 
         [Fact]
