@@ -83,6 +83,23 @@ namespace Syroto.Tests
         }
 
         [Fact]
+        public void ReceivedImagesMayGiveTheLanguageBitmapAsAnAttribute()
+        {
+            ReplaceImagesEventArgs received = null;
+            Action<ReplaceImagesEventArgs> handler = e => received = e;
+            LocalPromotions.LocalPromotionImagesUpdated += handler;
+            try
+            {
+                new ReceiveFileService().ReceiveLocalPromotionsImages(Text("<Screens timestamp=\"6\"><Screen number=\"12\">"
+                    + "<Button number=\"3\" bitmap=\"default.png\"><Language code=\"en\" bitmap=\"promo_en.png\"/></Button></Screen></Screens>"));
+
+                Assert.NotNull(received);
+                Assert.Equal("promo_en.png", Assert.Single(received.ImageReplacements).ReplacementImageByLanguage["en"]);
+            }
+            finally { LocalPromotions.LocalPromotionImagesUpdated -= handler; }
+        }
+
+        [Fact]
         public void FilePublisherAppendsOneJsonLinePerMessage()
         {
             var path = Path.Combine(_root, "analytics.log");
