@@ -26,6 +26,11 @@ namespace Tools.Tests
                 Assert.Equal("STORE0000001234", receipt.storeCode);
                 Assert.Equal("1234", receipt.pan);
                 Assert.Equal("SALE 000001250 CASHIER 00000007 RECEIPT 00000042 APPROVED", receipt.receiptData);
+
+                // With the agent gone, the next payment leaves no receipt, not the approved one before it.
+                agent.Dispose();
+                Assert.True(Task.Run(() => wrapper.Payment(990, "7", "43")).Wait(10000));
+                Assert.Null(wrapper.getReceipt());
             }
         }
     }
