@@ -87,6 +87,43 @@ namespace StoreTools.Tests
             }
         }
 
+        private static int Count(string file, string prefix)
+        {
+            return TestDir.ReadShared(file).Split('\n').Count(r => r.StartsWith(prefix));
+        }
+
+        [Fact]
+        public void SendsEveryReceiptAfterAZReportAndBothRecordsOfAPromotion()
+        {
+            string dir = TestDir.Create("lorbetec-after-z");
+            string received = Path.Combine(dir, "received.dat");
+            var server = new ReceivingServer(0, received);
+            server.Start();
+
+            string journal = Path.Combine(dir, @"E:\FisManTR\DATA\RALMETEC001.dat");
+            List<string> sale = Sale(1, "20261213101500").ToList();
+            sale.Insert(2, Record("C", "001", "08", "12345", '-', amount1: 100, amount2: 100, time: "20261213101500"));
+            Append(journal, sale.Concat(ZReport("20261213220000")));
+
+            var service = StartService(dir, server);
+            try
+            {
+                Assert.True(TestDir.WaitFor(() => TestDir.ReadShared(received).Contains("Z|"), 60000));
+                // The promotion goes as its line and its negated discount line.
+                Assert.Equal(3, Count(received, "L|Sale|"));
+
+                Append(journal, Sale(2, "20261214101500"));
+                Assert.True(TestDir.WaitFor(() => Count(received, "H|") == 2, 60000));
+                Append(journal, Sale(3, "20261214111500"));
+                Assert.True(TestDir.WaitFor(() => Count(received, "H|") == 3, 30000));
+            }
+            finally
+            {
+                TestDir.Stop(service);
+                server.Stop();
+            }
+        }
+
         [Fact]
         public void MarksAPromotedProductWithTheReceiptsPromoCode()
         {
