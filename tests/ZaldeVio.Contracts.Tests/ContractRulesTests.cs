@@ -1,7 +1,10 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Runtime.Serialization;
 using System.Xml.Linq;
 using Newtonsoft.Json;
@@ -10,11 +13,20 @@ using ZaldeVio.Contracts.ALRIDEX.Model.Orders;
 using ZaldeVio.Contracts.CardReader.Models;
 using ZaldeVio.Contracts.ORB.Configurations;
 using ZaldeVio.Contracts.ORB.Extensions;
+using ZaldeVio.Contracts.Pos.Enumerations;
+using ZaldeVio.Contracts.Pos.Models.Dialogs;
+using ZaldeVio.Contracts.Pos.Models.Dialogs.TabView;
+using ZaldeVio.Contracts.Pos.Models.Screens.DraviDex;
 using ZaldeVio.Contracts.PosContracts.OrdersDb.Objects;
+using ZaldeVio.Contracts.PosContracts.ProductsDb.Lanrarel;
+using ZaldeVio.Contracts.PosContracts.TaxTable;
 using ZaldeVio.Contracts.PosContracts.Stld;
 using ZaldeVio.Contracts.Scanner.Messages;
+using ZaldeVio.Contracts.TalvoNo.Config;
 using ZaldeVio.Contracts.TalvoNo.Legacy;
 using ZaldeVio.Plugin.StldDataProvider;
+using PromotionSaleItem = ZaldeVio.Contracts.PosContracts.Promotion.SaleItem;
+using RouteItem = ZaldeVio.Contracts.TalvoNo.BeforeRoute.Item;
 
 namespace ZaldeVio.Contracts.Tests
 {
@@ -100,6 +112,60 @@ namespace ZaldeVio.Contracts.Tests
 
             Assert.Equal(side1, order.IsSide1);
             Assert.Equal(side2, order.IsSide2);
+        }
+
+        // The display gets an order's colour-change time (epoch milliseconds), a fresh hash once the
+        // order is parsed again, and each summary item's grill type.
+        [Fact]
+        public void AlridexOrderAndSummaryItemFollowTheirXml()
+        {
+            var order = new Order();
+            order.Parse(new XElement("Order", new XAttribute("key", "K1"), new XAttribute("LANRARELTimeToChangeColor", "1736467200000")));
+            Assert.Equal(new DateTime(2025, 1, 10, 0, 0, 0, DateTimeKind.Utc), order.LanrarelDetails.TimeToChangeColor);
+
+            var md5 = order.Md5;
+            order.Parse(new XElement("Order", new XAttribute("key", "K2")));
+            Assert.NotEqual(md5, order.Md5);
+
+            var summaryItem = new SummaryItem();
+            summaryItem.Parse(new XElement("Item", new XAttribute("name", "Patty"), new XAttribute("grillType", "Beef")), "img/");
+            Assert.Equal("Beef", summaryItem.GrillType);
+        }
+
+        // Configs, before-route items, enums, dialog replies, screens and tax tables cross WCF as data contracts.
+        [Fact]
+        public void ServiceDataContractsCrossTheWire()
+        {
+            Assert.Equal(85, RoundTrip(new FoodSafetyProteinConfig { CookingTime = 90, Adjustment = -5 }).CurrentCookingTime);
+            Assert.Equal(105, RoundTrip(new FoodSafetyAlertConfig { Time = 120, Adjustment = -15 }).CurrentTime);
+            Assert.Equal(2, RoundTrip(new RouteItem { Code = 1, Children = new[] { new RouteItem { Code = 2 } } }).Children.Single().Code);
+            Assert.Equal(ProductionQueueType.ExpeditionArea, RoundTrip(ProductionQueueType.ExpeditionArea));
+            Assert.Equal(AlridexDestination.Regular, RoundTrip(AlridexDestination.Regular));
+            Assert.Equal(DialogResponseTrigger.ResolveDialog, RoundTrip(new DialogResponse { Trigger = DialogResponseTrigger.ResolveDialog }).Trigger);
+            Assert.Equal("K1", RoundTrip(new TabWaveDialogResponse { OrderKey = "K1" }).OrderKey);
+            var screen = new LanrarelScreen();
+            screen.LanrarelGroupButtons.Add(new LanrarelGroupButtons { Category = "Drinks" });
+            Assert.Equal("Drinks", RoundTrip(screen).LanrarelGroupButtons.Single().Category);
+            Assert.Equal(8.25, ((TaxType)RoundTrip(new TaxItemsCollection { new TaxType { Id = 1, TaxRate = 8.25 } }).Single()).TaxRate);
+        }
+
+        // Reference prices and tax rates are written with a point; a machine with a comma culture reads them the same.
+        [Fact]
+        public void PricesAndTaxRatesIgnoreTheMachineCulture()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(1.5m, new PromotionSaleItem { ReferencePrice = "1.50" }.ReferencePriceDecimal);
+                var taxType = TaxType.Parse(XElement.Parse("<TaxType statusCode='Active'><TaxId>1</TaxId><TaxRate>8.25</TaxRate>"
+                    + "<TaxBasis>GrossAmount</TaxBasis><TaxCalcType>FromHundred</TaxCalcType><Rounding>RoundUp</Rounding><Precision>2</Precision></TaxType>"));
+                Assert.Equal(8.25, taxType.TaxRate);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         // Sale, product and pod types are uploaded and looked up by their names (e.g. the price list
