@@ -22,6 +22,7 @@ namespace Provisioning.Tests
         }
 
         [Theory]
+        [InlineData("/restage")]
         [InlineData("/auto")]
         [InlineData("/open", "p.xml", "/resume")]
         [InlineData("/unknown")]
