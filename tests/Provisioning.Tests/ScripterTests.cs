@@ -5,11 +5,13 @@ using BribeRix.Provisioning.Windows.Plugins.ActiveDirectory.Xml;
 using BribeRix.Provisioning.Windows.Plugins.Applications;
 using BribeRix.Provisioning.Windows.Plugins.Networking;
 using BribeRix.Provisioning.Windows.Plugins.Networking.Xml;
+using BribeRix.Provisioning.Windows.Plugins.OperatingSystem;
 using BribeRix.Provisioning.Windows.Plugins.User;
 using BribeRix.Provisioning.Windows.Plugins.WindowsUpdate;
 using BribeRix.Provisioning.Windows.Plugins.Wireless;
 using Xunit;
 using AppXml = BribeRix.Provisioning.Windows.Plugins.Applications.Xml;
+using OsXml = BribeRix.Provisioning.Windows.Plugins.OperatingSystem.Xml;
 using UserXml = BribeRix.Provisioning.Windows.Plugins.User.Xml;
 
 namespace Provisioning.Tests
@@ -85,6 +87,15 @@ namespace Provisioning.Tests
 
             Assert.Contains("Set-IP -ipAddress \"10.0.0.5\" -defaultGateway \"10.0.0.1\" -dnsAddresses \"10.0.0.2,10.0.0.3\" -networkSubnet \"255.255.255.0\" -dnsSuffix \"store.local\" -nicName \"Ethernet\" -enableDHCP 0 -isCritical $false -storeIP \"127.0.0.1\"",
                 Script(new NetworkingScripter(), profile));
+        }
+
+        [Fact]
+        public void OperatingSystem_ConfiguresAScreenWhoseNameHasNoColon()
+        {
+            var profile = new OsXml.OperatingSystem();
+            profile.Screens.Add(new OsXml.Screen { ScreenName = "Front display", HorizontalResolution = 1024, VerticalResolution = 768 });
+
+            Assert.Contains("-MonitorName \"Front display\"", Script(new OperatingSystemScripter(), profile));
         }
 
         [Fact]
