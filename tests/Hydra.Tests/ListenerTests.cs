@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using BribeRix.Hydra.NewPOS6Publisher;
 using Xunit;
 
@@ -80,6 +81,41 @@ namespace Hydra.Tests
 
             Assert.Equal(6, SendOrderFrame(OrbPort1, "__NEWPOS", Order("77"))[9]);
             Assert.Equal("77", (string)Queues.Take("Test.ORB", 1)[0].Element("OrderIdentifier"));
+        }
+
+        /// <summary>Writes the frame in pieces cut at the given offsets, pausing between them as a slow network would.</summary>
+        static void WriteInPieces(NetworkStream stream, byte[] frame, params int[] cuts)
+        {
+            int start = 0;
+            foreach (int cut in cuts)
+            {
+                stream.Write(frame, start, cut - start);
+                Thread.Sleep(300);
+                start = cut;
+            }
+            stream.Write(frame, start, frame.Length - start);
+        }
+
+        [Fact]
+        public void Frames_split_across_segments_are_published()
+        {
+            string order = Order("88");
+            byte[] frame = Encoding.ASCII.GetBytes("__NEWPOS\u00020" + order.Length.ToString("X8") + order);
+            using (TcpClient client = new TcpClient("127.0.0.1", OrbPort1) { NoDelay = true, ReceiveTimeout = 10000 })
+            {
+                WriteInPieces(client.GetStream(), frame, 10);
+                Assert.Equal(6, Read(client.GetStream(), 19)[9]);
+            }
+            Assert.Equal("88", (string)Queues.Take("Test.ORB", 1)[0].Element("OrderIdentifier"));
+
+            string init = "<Message name=\"INIT\" id=\"4\" version=\"1.0\"><Section name=\"Display\"><Parameter name=\"Language\" value=\"fr_FR\"/></Section></Message>";
+            frame = Encoding.ASCII.GetBytes("284F2C0" + (15 + init.Length + 8).ToString("X8") + init + "00000000");
+            using (TcpClient client = new TcpClient("127.0.0.1", CodPort) { NoDelay = true, ReceiveTimeout = 10000 })
+            {
+                WriteInPieces(client.GetStream(), frame, 5, 15);
+                Assert.Equal("284F2C0", Encoding.ASCII.GetString(Read(client.GetStream(), 23), 0, 7));
+            }
+            Assert.Equal("fr_FR", (string)Queues.Take("Test.COD", 1)[0].Descendants("Value").Single());
         }
 
         [Fact]
