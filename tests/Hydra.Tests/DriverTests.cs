@@ -24,6 +24,29 @@ namespace Hydra.Tests
         const string Order = "<eCOCsaleInfo OrderState=\"Paid\" WorkStation_Id=\"2\" PODType=\"FC\" OrderSeqNo=\"1207\" ProductionSide=\"0\"><Item Qty=\"1\" QtyVoided=\"0\"/></eCOCsaleInfo>";
 
         [Fact]
+        public void Operator_login_is_published_with_the_crew_security_level()
+        {
+            Queues.Subscribe("BribeRix.Hydra.STLD.Messages.v1000.ITRX_OperLogin", "Example.Login");
+            npDrvHydra driver = new npDrvHydra();
+            Assert.True(driver.Start("Hydra.NP6Publisher.Input", "Hydra.NP6Publisher.Error", 1, 5, "Hydra.NP6Publisher.Subscriptions", "", 0, 0));
+            try
+            {
+                Assert.True(driver.TLDPublish(
+                    "<TLD logVersion=\"1.0\" storeId=\"42\" businessDate=\"20261213\" swVersion=\"6.1\" productionStatus=\"ON\">" +
+                    "<Node id=\"POS0001\" nodeStatus=\"Open\"><Event Type=\"TRX_OperLogin\" RegId=\"1\" Time=\"20261213090000\">" +
+                    "<TRX_OperLogin><CrewID>1234</CrewID><CrewName>Ann</CrewName><CrewSecurityLevel>3</CrewSecurityLevel></TRX_OperLogin></Event></Node></TLD>"));
+
+                var login = Queues.Take("Example.Login", 1)[0];
+                Assert.Equal("1234", (string)login.Element("crewId"));
+                Assert.Equal("3", (string)login.Element("crewSecurityLevel"));
+            }
+            finally
+            {
+                Assert.True(driver.Stop());
+            }
+        }
+
+        [Fact]
         public void Driver_publishes_orders_and_stld_events_to_the_subscribed_queues()
         {
             Queues.Subscribe("BribeRix.Hydra.STLD.Messages.v1000.ITRX_Sale", "Example.Sales");
