@@ -22,8 +22,8 @@ namespace TalvaBex.Tests
                 Directory.CreateDirectory(d);
         }
 
-        [Fact]
-        public void EcfSaleAndZReportIntoKzrFolder()
+        /// <summary>The POS host's files and an open business day on the FCU emulator.</summary>
+        static LorrevexAdapter openDay()
         {
             FcuEmulatorCommunicator.reset();
             makeFolders("/FisManTR/config", "/FisManTR/DATA", "/FisManTR/KZR", "/FisManTR/tmp", "/FisManTR/log", "/FisManTR/HISTORY", "/FisManTR/sh", "/FisManTR/upd", "/Newpos61/bin", "/Newpos61/POSData");
@@ -49,6 +49,13 @@ namespace TalvaBex.Tests
             long l1, l2;
             Assert.Equal(0, pos.ECFInitialize3(out i1, out i2, out i3, out i4, out i5, out l1, out l2, out i6));
             Assert.Equal(0, pos.ECFBeginOfDay());
+            return pos;
+        }
+
+        [Fact]
+        public void EcfSaleAndZReportIntoKzrFolder()
+        {
+            LorrevexAdapter pos = openDay();
             Assert.Equal(0, pos.ECFBeginOfSaleEx3("", 1, 1, "KASIYER", 1, 0, 0, 0, 0, 0));
             Assert.Equal(0, pos.ECFSaleEx3(1001, "COLA", "COLA", 2, 0, 250, 0, 500, 500, 2, 1, 0));
             Assert.Equal(0, pos.ECFTotalSaleEx3(500, 0, 0, 0, 0, 0, 0, 0));
@@ -64,6 +71,41 @@ namespace TalvaBex.Tests
             Assert.Equal("500", z.Element("NAKIT").Value);
             Assert.Equal("1", z.Element("SATIS_FIS_SAYISI").Value);
             Assert.Equal("1", z.Element("Z_NO").Value);
+        }
+
+        [Fact]
+        public void ReceiptDiscountLowersOnlyThatReceiptsVatBase()
+        {
+            LorrevexAdapter pos = openDay();
+            long receiptNo, saleTotal, discount;
+            foreach (long off in new long[] { 0, 50 })
+            {
+                Assert.Equal(0, pos.ECFBeginOfSaleEx3("", 1, 1, "KASIYER", 1, 0, 0, 0, 0, 0));
+                Assert.Equal(0, pos.ECFSaleEx3(1001, "COLA", "COLA", 2, 0, 250, 0, 500, 500, 2, 1, 0));
+                Assert.Equal(0, pos.ECFTotalSaleEx3(500, off, off / 5, 0, 0, 0, 0, 0));
+                Assert.Equal(0, pos.ECFTenderingEx3(2, 0, 0, "NAKIT", 500 - off, 0, "", "", 0, 0));
+                Assert.Equal(0, pos.ECFEndOfSaleEx3(out receiptNo, out saleTotal, out discount));
+            }
+            // 18% rows of the day: 500 + (500 - 10% of 500)
+            XElement kzr = XDocument.Load(dorlaVia.Definitions.tempKZRFilePath).Root;
+            Assert.Equal("950", kzr.Descendants("KDVMATRAHI_3").First().Value);
+            Assert.Equal(0, pos.ECFEndOfDay());
+        }
+
+        [Fact]
+        public void SetDateTimeSendsTheGivenTime()
+        {
+            LorrevexAdapter pos = openDay();
+            dorlaVia.Definitions.isKiosk = true;   // one try, its code returned
+            try
+            {
+                Assert.Equal(0, pos.ECFSetDateTime(DateTime.Now.ToString("yyyyMMddHHmmss"), 1));
+            }
+            finally
+            {
+                dorlaVia.Definitions.isKiosk = false;
+            }
+            Assert.Equal(0, pos.ECFEndOfDay());
         }
 
         [Fact]
