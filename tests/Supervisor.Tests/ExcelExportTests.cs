@@ -41,4 +41,24 @@ public class ExcelExportTests
             if (Directory.Exists(dir)) Directory.Delete(dir, true);
         }
     }
+
+    [Fact]
+    public void ExportGivesTheCallersCultureBack()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "excel-" + Guid.NewGuid().ToString("N"));
+        var before = System.Threading.Thread.CurrentThread.CurrentCulture;
+        System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+        try
+        {
+            var eb = new ExcelBase(dir, "report");
+            Assert.True(eb.createFile());
+            eb.close();
+            Assert.Equal("tr-TR", System.Threading.Thread.CurrentThread.CurrentCulture.Name);
+        }
+        finally
+        {
+            System.Threading.Thread.CurrentThread.CurrentCulture = before;
+            if (Directory.Exists(dir)) Directory.Delete(dir, true);
+        }
+    }
 }
