@@ -35,6 +35,15 @@ namespace StoreTools.Tests
         }
 
         [Fact]
+        public void TerminalIdReplyIsDecoded()
+        {
+            ePosConnect epos = NewConnection(TestDir.Create("bellaren"));
+            // 01, length 00 0E, FF 01, command, DF 83 with 8 characters, check byte
+            epos.data = "01 00 0E FF 01 0E DF 83 08 54 45 52 4D 30 30 30 31 7A ";
+            Assert.Equal("3006|TERM0001", epos.getData());
+        }
+
+        [Fact]
         public void RefundWithRrnBuildsAFrameTheTerminalAccepts()
         {
             // Refunds go out only on the serial port; with none open the built frame is returned.
