@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xunit;
 using ZaldeVio.Contracts.Pos.Enumerations;
+using ZaldeVio.Contracts.Pos.Models.Screens;
 using ZaldeVio.Drivers.Pos.Ui;
 using ZaldeVio.Drivers.Pos.Ui.Communicator;
 using Db = ZaldeVio.Contracts.ScreenDb.Model;
@@ -52,6 +53,17 @@ namespace ZaldeVio.Contracts.Tests
             Assert.Equal(new[] { "SetStatus", "SetStatus" }, pos.Commands.Select(c => c.Key));
             Assert.Equal(new object[] { Status.OperatorLogged, Status.OperatorTimeBlocked },
                 pos.Commands.Select(c => c.Value.GetType().GetProperty("Status").GetValue(c.Value)));
+        }
+
+        // NP6's button property string "v|2,h|3" sets the button's column and row span.
+        [Fact]
+        public void NpGuiSharpAppliesTheButtonSpansOfThePropertyString()
+        {
+            var pos = new Recorder();
+            new NpGuiSharp(pos).ChangeScreenButton(5, "100", "v|2,h|3");
+
+            var button = (ScreenButtonProperties)pos.Commands.Single().Value.GetType().GetProperty("Button").GetValue(pos.Commands.Single().Value);
+            Assert.Equal(new[] { 2, 3 }, new[] { button.ColSpan, button.RowSpan });
         }
     }
 }
