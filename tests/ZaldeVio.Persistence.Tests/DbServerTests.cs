@@ -52,5 +52,14 @@ namespace ZaldeVio.Persistence.Tests
             using (var session = new DocumentStore { Url = url, DefaultDatabase = "pos1.Microkernel" }.Initialize().OpenSession())
                 Assert.Equal("kept", session.Load<Note>("notes/1").Text);
         }
+
+        [Fact]
+        public void The_conflict_resolver_is_copied_into_a_plugins_folder_given_by_its_full_path()
+        {
+            var plugins = Path.Combine(_folder, "RavenPlugins" + Guid.NewGuid().ToString("N"));
+            new DatabaseServerFactory().Create(Ports.Free(), _folder, true, plugins);
+
+            Assert.True(File.Exists(Path.Combine(plugins, "ZaldeVio.RavenDb.TakeNewestConflictResolver.dll")));
+        }
     }
 }
