@@ -96,6 +96,27 @@ namespace ZaldeVio.Plugins.Tests
         }
 
         [Fact]
+        public void With_a_PST_service_USReports_operations_list_the_server_listed_ALRIDEX_node_and_each_tax_chains_own_tax_types()
+        {
+            var kernel = WithPosDb(Np6Integrator("Reports"), "<PosDB><Services>" +
+                "<Service type=\"POS\" name=\"0001\" startonload=\"true\" /><Service type=\"PST\" name=\"0001\" startonload=\"true\" /></Services></PosDB>");
+            var storeDb = XElement.Load(Path.Combine(kernel.DataFolder, "store-db.xml"));
+            storeDb.Element("StoreDB").Add(XElement.Parse("<TaxTable><TaxChain statusCode=\"ACTIVE\"><TaxChainId>1</TaxChainId><TaxTypeId taxId=\"11\" /></TaxChain>" +
+                "<TaxChain statusCode=\"ACTIVE\"><TaxChainId>2</TaxChainId><TaxTypeId taxId=\"12\" /></TaxChain></TaxTable>"), XElement.Parse("<Configurations>" +
+                "<Configuration type=\"Store.wide\"><Section name=\"OperationMode\"><Parameter name=\"LoadReportNodesOnServer\" value=\"ALRIDEX0007\" /></Section></Configuration></Configurations>"));
+            storeDb.Save(Path.Combine(kernel.DataFolder, "store-db.xml"));
+            using (kernel.Start())
+            {
+                Assert.True(Started(kernel, "Reports"), kernel.Log);
+                var section = kernel.Microkernel.CompositionContainer.GetExportedValue<IConfigurationManager>().ReadSection("USReportsOperations");
+                Assert.Equal(new[] { "POS0001", "ALRIDEX0007" }, section.ListSubSections.Single(l => l.Name == "ReportsNodes").Elements.Select(n => n.Get("NodeName").ValueString));
+                var chains = section.SubSections.Single(s => s.Name == "Common").SubSections.Single(s => s.Name == "TaxTable").ListSubSections.Single(l => l.Name == "TaxChains").Elements;
+                Assert.Equal(new[] { "11", "12" }, chains.Select(c => c.ListSubSections.Single(l => l.Name == "TaxTypeIds").Elements.Single().Get("taxId").ValueString));
+                kernel.AssertLogged("[Reports] Adding plugin on topology on node 'ALRIDEX0007'");   // 116, on the same list
+            }
+        }
+
+        [Fact]
         public void With_ALRIDEX_services_with_an_HTML_UI_ALRIDEX_is_added_for_a_kitchen_screen_and_ORB_for_an_order_board()
         {
             // 110 takes an ALRIDEX service without an ORB monitor type (its UI port from the service's AlridexUI adaptor), 113 one with it.
