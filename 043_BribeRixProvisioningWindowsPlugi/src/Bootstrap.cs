@@ -69,16 +69,11 @@ namespace BribeRix.Provisioning.Windows.Plugins.Bootstrap.Xml
                 DeviceIp = DeviceIp,
                 DeviceSubnet = DeviceSubnet,
                 DeviceGateway = DeviceGateway,
-                Credentials = CloneCredentials(Credentials),
+                Credentials = Credentials?.DeepClone(),
                 UseStoreControllerCredentials = UseStoreControllerCredentials,
                 UseDHCP = UseDHCP,
                 IsAutoProfile = IsAutoProfile
             };
-        }
-
-        private static Credentials CloneCredentials(Credentials source)
-        {
-            return source == null ? null : new Credentials { UserName = source.UserName, Password = source.Password, IsPasswordEncrypted = source.IsPasswordEncrypted };
         }
     }
 }

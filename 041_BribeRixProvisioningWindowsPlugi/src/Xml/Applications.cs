@@ -27,14 +27,9 @@ namespace BribeRix.Provisioning.Windows.Plugins.Applications.Xml
 				Critical = Critical,
 				Directories = Directories,
 				Apps = Apps.Select(app => app.DeepClone()).ToList(),
-				PrimaryCredentials = CloneCredentials(PrimaryCredentials),
-				BackupCredentials = CloneCredentials(BackupCredentials)
+				PrimaryCredentials = PrimaryCredentials?.DeepClone(),
+				BackupCredentials = BackupCredentials?.DeepClone()
 			};
-		}
-
-		private static Credentials CloneCredentials(Credentials source)
-		{
-			return source == null ? null : new Credentials { UserName = source.UserName, Password = source.Password, IsPasswordEncrypted = source.IsPasswordEncrypted };
 		}
 
 	    #region Properties
