@@ -40,13 +40,7 @@ namespace BribeRix.Provisioning.Windows.Plugins.BackUp.Xml
         public BackUp DeepClone()
         {
             // Copies all settings, including ServerBackupFeature and the inherited fields.
-            BackUp backUp = (BackUp)MemberwiseClone();
-
-            backUp.VolumeName = VolumeName;
-            backUp.BackUpTarget = BackUpTarget;
-            backUp.BackUpSchedule = BackUpSchedule;
-
-            return backUp;
+            return (BackUp)MemberwiseClone();
         }
     }
 }
