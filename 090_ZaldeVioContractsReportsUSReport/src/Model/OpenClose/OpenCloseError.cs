@@ -11,8 +11,8 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.OpenClose
     public abstract class OpenCloseError
     {
         /// <summary>
-        /// Shared by every instance and holds the status stored last, by Create or by any constructor.
-        /// Message() reads the instance's own status instead.
+        /// The default status that the public static instances below are made with; Create gives
+        /// each error its own status, which Message() reads.
         /// </summary>
         private static OpeningCloseStatusItem _OpeningCloseStatus;
 
@@ -22,18 +22,15 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.OpenClose
 
         protected OpenCloseError(OpeningCloseStatusItem openingCloseStatus)
         {
-            _OpeningCloseStatus = openingCloseStatus;
             _instanceStatus = openingCloseStatus;
         }
 
         /// <summary>
-        /// Stores the status, then returns a new instance, holding that status, of the type whose Id
-        /// matches. Any id not listed gives a new Unknow.
+        /// Returns a new instance, holding the status, of the type whose Id matches. Any id not
+        /// listed gives a new Unknow.
         /// </summary>
         public static OpenCloseError Create(int id, OpeningCloseStatusItem openingCloseStatus)
         {
-            _OpeningCloseStatus = openingCloseStatus;
-
             var match = _openCloseErrorTypes.FirstOrDefault(x => x.Id == id);
             return match != null ? (OpenCloseError)Activator.CreateInstance(match.GetType(), openingCloseStatus) : new Unknow(openingCloseStatus);
         }
@@ -42,8 +39,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.OpenClose
         {
             // Builds the text from the instance's status. IsOpenDay picks "open" or "close", and
             // IsForced adds " (forced)".
-            var status = _instanceStatus;
-            return "Failed to " + (status.IsOpenDay ? "open" : "close") + (status.IsForced ? " (forced)" : "") + " a day";
+            return "Failed to " + (_instanceStatus.IsOpenDay ? "open" : "close") + (_instanceStatus.IsForced ? " (forced)" : "") + " a day";
         }
 
         /// <summary>
