@@ -142,20 +142,12 @@ namespace dorlaVia.Kzr
            
             List<VatDataHolder> returnList = new List<VatDataHolder>();
             // Output always holds exactly these four rates in this order; rates not listed are
-            // dropped and a missing rate is written as zeros.
+            // dropped, the rows of one rate are summed and a missing rate sums to zeros.
             int[] arrKdv = {0, 1, 8, 18};
             for (int i = 0; i < arrKdv.Length; i++)
             {
                 List<VatDataHolder> items = _list.FindAll(o => o.percent == arrKdv[i]);
-                VatDataHolder item = items.Count == 0 ? null : new VatDataHolder() { percent = arrKdv[i], vatInclusiveTotal = items.Sum(o => o.vatInclusiveTotal), vatOnlyTotal = items.Sum(o => o.vatOnlyTotal) };
-                if (item == null)
-                {
-                    returnList.Add(new VatDataHolder() { percent = arrKdv[i], vatInclusiveTotal = 0, vatOnlyTotal = 0 });
-                }
-                else
-                {
-                    returnList.Add(item);
-                }
+                returnList.Add(new VatDataHolder() { percent = arrKdv[i], vatInclusiveTotal = items.Sum(o => o.vatInclusiveTotal), vatOnlyTotal = items.Sum(o => o.vatOnlyTotal) });
             }
             return returnList;
         }
