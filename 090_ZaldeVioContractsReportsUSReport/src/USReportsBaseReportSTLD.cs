@@ -90,8 +90,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations
             }
             catch (Exception e)
             {
-                dataResult = e.Message;
-                Logger.WriteDebug(dataResult);
+                Logger.WriteDebug(e.Message);
                 throw;
             }
             return dataResult;
