@@ -82,7 +82,7 @@ namespace BellaRen
 
                 // Data Recieved
 
-                if (BuffArr.Length >= 2 && !data.StartsWith("01 00 0E") && !BuffArr[0].Contains("01 0A 4A") && !BuffArr[0].Contains("01 0A 4C"))
+                if (BuffArr.Length >= 2 && !IsTerminalIdOrMerchantReply(data, BuffArr[0]))
                 {
                     // Fields are read in the order they arrive. A later field with the same tag
                     // overwrites an earlier one, and state from earlier calls stays until a tag
@@ -2609,6 +2609,15 @@ namespace BellaRen
             // Reached after a full field pass that ended in the repeat branch, or after a 01 00 0E
             // reply whose first field does not start with 83.
             return "";
+        }
+
+        /// <summary>
+        /// Terminal ID replies (01 00 0E) and merchant info replies (01 0A 4A, 01 0A 4C) are
+        /// decoded by their own branches, not as tagged fields.
+        /// </summary>
+        private static bool IsTerminalIdOrMerchantReply(string data, string firstPart)
+        {
+            return data.StartsWith("01 00 0E") || firstPart.Contains("01 0A 4A") || firstPart.Contains("01 0A 4C");
         }
 
         /// <summary>

@@ -90,7 +90,7 @@ namespace BellaRen
 
                 // True only when at least one "DF" occurs, that is, when there is at least one
                 // tagged field, and the reply is not a terminal ID or merchant info reply.
-                if (BuffArr.Length >= 2 && !data.StartsWith("01 00 0E") && !BuffArr[0].Contains("01 0A 4A") && !BuffArr[0].Contains("01 0A 4C"))
+                if (BuffArr.Length >= 2 && !IsTerminalIdOrMerchantReply(data, BuffArr[0]))
                 {
 
                     // Index 0 is whatever came before the first "DF", so field parsing starts at
