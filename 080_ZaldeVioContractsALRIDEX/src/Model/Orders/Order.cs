@@ -263,8 +263,7 @@ namespace ZaldeVio.Contracts.ALRIDEX.Model.Orders
             if (timeToChangeColorMillis > 0)
             {
                 // Converts milliseconds counted from the Unix epoch into a UTC DateTime. The span
-                // is added to the start of 1970. For example,
-                // 86,400,000 ms is one day, giving the
+                // is added to the start of 1970. For example, 86,400,000 ms is one day, giving the
                 // second day of 1970. Zero or negative values leave TimeToChangeColor unchanged.
                 LanrarelDetails.TimeToChangeColor = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(timeToChangeColorMillis);
             }
