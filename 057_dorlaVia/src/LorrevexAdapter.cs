@@ -4861,6 +4861,7 @@ namespace dorlaVia
                 XmlSerializer serializer = new XmlSerializer(typeof(Info), new XmlRootAttribute() { ElementName = rootName });
                 XmlReader xmlReader = XmlReader.Create("/Newpos61/POSData/TRInfo.xml");
                 Info inst = (Info)serializer.Deserialize(xmlReader);
+                xmlReader.Close();
                 StoreNo = Convert.ToInt32(characterCountControl(inst.StoreInfo[0].StoreIdNumber, 4));
 
 

@@ -115,6 +115,7 @@ namespace dorlaVia
 
                 XmlReader reader = XmlReader.Create("/Newpos61/POSData/TRInfo.xml");
                 Info infoInst = ((Info)info_serializer.Deserialize(reader));
+                reader.Close();
 
                 lorrevexAdapter.ralmetec.RegNo = Convert.ToInt32(infoInst.PosInfo[0].PosNumber);
                 lorrevexAdapter.ralmetec.StoreNo = Convert.ToInt32(infoInst.StoreInfo[0].StoreIdNumber);
