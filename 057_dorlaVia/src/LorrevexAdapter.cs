@@ -1414,8 +1414,9 @@ namespace dorlaVia
                 }
                 string rootName = "GeneralSettings";
                 XmlSerializer serializer = new XmlSerializer(typeof(GeneralSettings), new XmlRootAttribute() { ElementName = rootName });
-                XmlReader xmlReader = XmlReader.Create("/FisManTR/config/GeneralSettings.xml");
-                GeneralSettings GenSet = (GeneralSettings)serializer.Deserialize(xmlReader);
+                GeneralSettings GenSet;
+                using (XmlReader xmlReader = XmlReader.Create("/FisManTR/config/GeneralSettings.xml"))
+                    GenSet = (GeneralSettings)serializer.Deserialize(xmlReader);
 
                 GeneralSettingsStruct.DepartmentFlag = int.Parse(GenSet.MealVoucherVatInfo[0].DepartmentFlag);
                 GeneralSettingsStruct.Vat = int.Parse(GenSet.MealVoucherVatInfo[0].Vat);
@@ -4859,9 +4860,9 @@ namespace dorlaVia
             {
                 string rootName = "Info";
                 XmlSerializer serializer = new XmlSerializer(typeof(Info), new XmlRootAttribute() { ElementName = rootName });
-                XmlReader xmlReader = XmlReader.Create("/Newpos61/POSData/TRInfo.xml");
-                Info inst = (Info)serializer.Deserialize(xmlReader);
-                xmlReader.Close();
+                Info inst;
+                using (XmlReader xmlReader = XmlReader.Create("/Newpos61/POSData/TRInfo.xml"))
+                    inst = (Info)serializer.Deserialize(xmlReader);
                 StoreNo = Convert.ToInt32(characterCountControl(inst.StoreInfo[0].StoreIdNumber, 4));
 
 

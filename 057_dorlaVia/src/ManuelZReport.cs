@@ -53,8 +53,8 @@ namespace dorlaVia
                 var elementName = "Document";
                 XmlSerializer serializer = new XmlSerializer(typeof(Document), new XmlRootAttribute { ElementName = elementName });
 
-                XmlReader reader = XmlReader.Create(filePath);
-                inst = ((Document)serializer.Deserialize(reader)).StoreDB[0];
+                using (XmlReader reader = XmlReader.Create(filePath))
+                    inst = ((Document)serializer.Deserialize(reader)).StoreDB[0];
             }
             catch (Exception Ex)
             {
@@ -113,9 +113,9 @@ namespace dorlaVia
                 var elementName = "Info";
                 XmlSerializer info_serializer = new XmlSerializer(typeof(Info), new XmlRootAttribute { ElementName = elementName });
 
-                XmlReader reader = XmlReader.Create("/Newpos61/POSData/TRInfo.xml");
-                Info infoInst = ((Info)info_serializer.Deserialize(reader));
-                reader.Close();
+                Info infoInst;
+                using (XmlReader reader = XmlReader.Create("/Newpos61/POSData/TRInfo.xml"))
+                    infoInst = ((Info)info_serializer.Deserialize(reader));
 
                 lorrevexAdapter.ralmetec.RegNo = Convert.ToInt32(infoInst.PosInfo[0].PosNumber);
                 lorrevexAdapter.ralmetec.StoreNo = Convert.ToInt32(infoInst.StoreInfo[0].StoreIdNumber);
