@@ -13,6 +13,7 @@ using System.Collections.Generic;
 using EatInProductCard = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Product.EatInProductCard;
 using EatInProductCardRefund = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Product.EatInProductCardRefund;
 using EatInProductCertificate = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Product.EatInProductCertificate;
+using EatInProductCertificateRefund = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Product.EatInProductCertificateRefund;
 using TakeOutProductCard = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Product.TakeOutProductCard;
 using TakeOutProductCardRefund = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Product.TakeOutProductCardRefund;
 using TakeOutProductCertificate = ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Product.TakeOutProductCertificate;
@@ -137,11 +138,11 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
                 var eatInProdCard = new EatInProductCard(productMixPosMapper, operatorSession);
                 var eatInProdCardRefund = new EatInProductCardRefund(productMixPosMapper, operatorSession);
                 var eatInProdCert = new EatInProductCertificate(productMixPosMapper, operatorSession);
-                // The last input to EatInNetSales is a drive-thru certificate refund figure, built
-                // again here from the same arguments as driveThruProdCertRefund.
-                var driveThruProdCertRefunds = new DriveThruProductCertificateRefund(productMixPosMapper, operatorSession);
+                // The last input to EatInNetSales is the eat-in certificate refund figure, built
+                // from the same arguments as the other eat-in product figures.
+                var eatInProdCertRefund = new EatInProductCertificateRefund(productMixPosMapper, operatorSession);
 
-                this.EatInNetSales = new EatInNetSales(EatIn, eatInDiscard, Overrings.EatinTotalCount, eatInFee, eatInDeposit, eatInProdCard, eatInProdCardRefund, eatInProdCert, driveThruProdCertRefunds);
+                this.EatInNetSales = new EatInNetSales(EatIn, eatInDiscard, Overrings.EatinTotalCount, eatInFee, eatInDeposit, eatInProdCard, eatInProdCardRefund, eatInProdCert, eatInProdCertRefund);
                 
                 var takeoutTaxes = new TakeoutTaxes(cashOperatorSessionMapper);
                 var takeoutTaxesRefunds = new TakeoutTaxesRefunds(cashOperatorSessionMapper);
