@@ -86,8 +86,13 @@ namespace ZaldeVio.Extension.Reports.USKioskSaleGuestCountReports.ViewModel
                 // failed partway.
                 HasErrors = true;
 
-                // The caller receives the inner exception of whatever was caught, not the caught
-                // exception itself.
+                // The caller receives the inner exception of whatever was caught, or the caught
+                // exception itself when it has no inner exception.
+                if (ex.InnerException == null)
+                {
+                    throw;
+                }
+
                 throw ex.InnerException;
             }
         }
