@@ -80,12 +80,12 @@ namespace ZaldeVio.Extension.Reports.USSosReports.ViewModel.Sos
 				new NoDataByDateValidation( sosDTRootSource ).ThrowsIfIsNotValid();
 				new NoDataForRequestedValidation( sosDTRootSource.StoreTotals() ).ThrowsIfIsNotValid();
 				HourIncrement hourIncrement = new HourIncrement( xmlRootMapper.ConfigRoot().CustomData() );
-				// Day partitioning and store totals here come from the config root's custom data,
-				// not from the DT source that the validations checked.
-				HourSegment hourSegment = new HourSegment( xmlRootMapper.ConfigRoot().CustomData().DayPartitioning(),
+				// Day partitioning and store totals here come from the DT source that the
+				// validations checked.
+				HourSegment hourSegment = new HourSegment( sosDTRootSource.DayPartitioning(),
 				                                           hourIncrement );
 				PresetTable = new PresetTable( sosDTRootSource.PresetsTable(), context.NodeConfig );
-				Sales = new SalesByHour( xmlRootMapper.ConfigRoot().CustomData().StoreTotals(), PresetTable, hourSegment,
+				Sales = new SalesByHour( sosDTRootSource.StoreTotals(), PresetTable, hourSegment,
 				                         hourIncrement );
 				// Must follow Sales because the totals are built from it.
 				TotalSales = new TotalSaleByHour( Sales );
