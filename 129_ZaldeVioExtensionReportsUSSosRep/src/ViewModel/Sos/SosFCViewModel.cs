@@ -41,13 +41,13 @@ namespace ZaldeVio.Extension.Reports.USSosReports.ViewModel.Sos
                 Validation.ThrowsIfIsNotValid(new NoDataForRequestedValidation(sosRoot.StoreTotals()));
 
                 HourIncrement hourIncrement = new HourIncrement(mapper.ConfigRoot().CustomData());
-                HourSegment hourSegment = new HourSegment(mapper.ConfigRoot().CustomData().DayPartitioning(), hourIncrement);
+                HourSegment hourSegment = new HourSegment(sosRoot.DayPartitioning(), hourIncrement);
 
                 PresetTable = new PresetTable(sosRoot.PresetsTable(), context.NodeConfig);
 
-                  // Hourly sales here come from the config root's custom data, combined with the
-                  // preset table, rather than from sosRoot.
-                  Sales = new SalesByHour(mapper.ConfigRoot().CustomData().StoreTotals(), PresetTable, hourSegment, hourIncrement);
+                  // Hourly sales here come from sosRoot's store totals, combined with the
+                  // preset table.
+                  Sales = new SalesByHour(sosRoot.StoreTotals(), PresetTable, hourSegment, hourIncrement);
                 TotalSales = new TotalSaleByHour(Sales);
             }
             catch (NoDataForRequestedException e)
