@@ -27,14 +27,21 @@ namespace ZaldeVio.Framework.Configuration
         {
             get
             {
-                // Caches the parsed colour so the colour lookup runs once; SetConfigurationContext
-                // clears the cache when the lookup source changes.
+                // Caches the parsed colour so the colour lookup runs once; a new value or
+                // SetConfigurationContext (a new lookup source) clears the cache.
                 if (_cachedValue.HasValue) return _cachedValue.Value;
                 var value = base.Value;
                 _cachedValue = value;
                 return value;
             }
             set { base.Value = value; }
+        }
+
+        protected override void StringValueChanged(string oldValueString)
+        {
+            // Every set of the value, through Value or ValueString, drops the cached colour.
+            _cachedValue = null;
+            base.StringValueChanged(oldValueString);
         }
 
         protected override Color StringToValue(string str)
