@@ -9,12 +9,12 @@ namespace ZaldeVio.Framework.InternalServices.MediaDb
     public struct MediaAlias : IEquatable<MediaAlias>
     {
         [DataMember]
-        public string Alias { get; }
+        public string Alias { get; private set; }
 
         [DataMember]
-        public string Locale { get; }
+        public string Locale { get; private set; }
 
-        public MediaAlias(string locale, string alias)
+        public MediaAlias(string locale, string alias) : this()
         {
             Alias = alias;
             Locale = locale;
