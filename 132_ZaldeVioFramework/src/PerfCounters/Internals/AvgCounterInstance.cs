@@ -12,7 +12,7 @@ namespace ZaldeVio.Framework.PerfCounters.Internals
 
         public void SetAvg(long totalTime, int samples)
         {
-            // Sets the total and adds samples to the base counter; errors are only traced.
+            // Adds the total to the counter and the samples to its base; errors are only traced.
             PerfCounterWrapperSelector.PerformanceCounter.SetAvg(totalTime, samples, CounterName, Name);
         }
     }

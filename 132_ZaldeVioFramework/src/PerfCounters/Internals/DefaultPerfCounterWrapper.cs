@@ -81,15 +81,15 @@ namespace ZaldeVio.Framework.PerfCounters.Internals
             try
             {
                 var counterKey = counterName + "/" + instanceName;
-                // The base pair appends "base" to both names: "Latency"/"web1" uses counter
-                // "Latencybase" and instance "web1base".
-                var counterBaseKey = counterName + "base/" + instanceName + "base";
+                // The base counter appends "base" to the counter name: "Latency"/"web1" uses counter
+                // "Latencybase" and instance "web1".
+                var counterBaseKey = counterName + "base/" + instanceName;
 
                 var counter     = _counters.GetOrAdd(counterKey,     _ => new PerformanceCounter(_categoryName, counterName,            instanceName,         false));
-                var counterBase = _counters.GetOrAdd(counterBaseKey, _ => new PerformanceCounter(_categoryName, counterName + "base", instanceName + "base", false));
-                // The numerator is replaced with the total, while the base adds to its sample
+                var counterBase = _counters.GetOrAdd(counterBaseKey, _ => new PerformanceCounter(_categoryName, counterName + "base", instanceName, false));
+                // The numerator adds the total, while the base adds to its sample
                 // count.
-                counter.RawValue = totalTime;
+                counter.IncrementBy(totalTime);
                 counterBase.IncrementBy(samples);
             }
             catch
