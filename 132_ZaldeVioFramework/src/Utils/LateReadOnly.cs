@@ -23,20 +23,26 @@ namespace ZaldeVio.Framework.Utils
 
 		public bool TrySet(T value)
 		{
-			// A CompareExchange of 0 with 0 acts as an atomic read of the closed flag. The check
-			// and the following write are not a single atomic step.
-			if (Interlocked.CompareExchange(ref _closed, 0, 0) != 0) return false;
-			Value = value;
-			return true;
+			// A CompareExchange of 0 with 0 acts as an atomic read of the closed flag. The lock
+			// makes the check and the following write a single step.
+			lock (this)
+			{
+				if (Interlocked.CompareExchange(ref _closed, 0, 0) != 0) return false;
+				Value = value;
+				return true;
+			}
 		}
 
 		public bool TryCloseWith(T value)
 		{
 			// Only the first caller flips the flag from 0 to 1 and writes its value. Every later
 			// call returns false.
-			if (Interlocked.CompareExchange(ref _closed, 1, 0) == 1) return false;
-			Value = value;
-			return true;
+			lock (this)
+			{
+				if (Interlocked.CompareExchange(ref _closed, 1, 0) == 1) return false;
+				Value = value;
+				return true;
+			}
 		}
 	}
 }
