@@ -106,7 +106,7 @@ namespace ZaldeVio.Framework
 			// With ignoreNamespace, only the local name is matched and the first matching child in
 			// document order wins.
 			XElement node = ignoreNamespace
-								? element.Elements().FirstOrDefault(child => child.Name.LocalName == elementName)
+								? element.Elements().FirstOrDefault(child => child.Name.LocalName == elementName.LocalName)
 								: element.Element(elementName);
 
 			if (node != null) return node;
@@ -121,7 +121,7 @@ namespace ZaldeVio.Framework
 		public static IEnumerable<XElement> Elements(this XElement element, XName elementName, bool ignoreNamespace)
 		{
 			return ignoreNamespace
-					   ? element.Elements().Where(a => a.Name.LocalName == elementName)
+					   ? element.Elements().Where(a => a.Name.LocalName == elementName.LocalName)
 					   : element.Elements(elementName);
 		}
 
