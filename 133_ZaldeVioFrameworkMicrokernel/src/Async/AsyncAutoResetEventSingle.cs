@@ -124,7 +124,12 @@ namespace ZaldeVio.Framework.Microkernel.Async
 
 		private void OnTimeout(object state)
 		{
-			var toCancel = _currentWait;
+			TaskCompletionSource<bool> toCancel;
+			lock (_lock)
+			{
+				toCancel = _currentWait;
+				_currentWait = null;
+			}
 			if (toCancel != null)
 			{
 				toCancel.TrySetResult(false);
