@@ -84,6 +84,7 @@ namespace ZaldeVio.Framework.Microkernel.Async
 		{
 			ThrowIfDisposed();
 
+			var items = new List<T>();
 			lock (_queue)
 			{
 				if (quantity <= 0 || Count <= 0)
@@ -98,14 +99,20 @@ namespace ZaldeVio.Framework.Microkernel.Async
 
 				for (var i = 0; i < quantity; i++)
 				{
-					yield return _queue.Dequeue();
+					items.Add(_queue.Dequeue());
 				}
+			}
+
+			foreach (var item in items)
+			{
+				yield return item;
 			}
 		}
 
 		public void CompleteAdding()
 		{
 			IsAddingCompleted = true;
+			_event.Set();
 		}
 
 		public void Dispose()
