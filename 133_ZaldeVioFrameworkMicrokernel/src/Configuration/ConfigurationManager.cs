@@ -381,7 +381,7 @@ namespace ZaldeVio.Framework.Microkernel.Configuration
             // Reconfigure the plugins
             _sectionPlugins.GetOrAdd(section.Name, key => new ConcurrentDictionary<Guid, byte>()).
                 Keys.Select(_pluginsManager.GetPlugin).
-                Where(plugin => plugin.Context.NodeName == nodeName).
+                Where(plugin => nodeName == null || plugin.Context.NodeName == nodeName).
                 ForEach(plugin => ReconfigurePlugin(plugin));
         }
 
