@@ -971,7 +971,7 @@ namespace ZaldeVio.Framework.Microkernel.Failover
         {
             if (!HasRelationship(remoteInstance)) return;
 
-            UpdatePromotedInstance(remoteInstance.InstanceName, remoteInstance);
+            UpdatePromotedInstance(remoteInstance.InstanceName, remoteInstance.IsFailoverPromoted ? remoteInstance : null);
         }
     }
 }
