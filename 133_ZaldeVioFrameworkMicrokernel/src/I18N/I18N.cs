@@ -116,9 +116,14 @@ namespace ZaldeVio.Framework.Microkernel.I18N
         private void Set(string locale, Action<TranslationDictionary> action)
         {
             var norm = LocaleUtils.Normalize(locale);
-            var dictionary = GetTranslationDictionary(norm);
-            action(dictionary);
-            Store(dictionary);
+            DatabaseLock(norm, () =>
+            {
+                var current = GetTranslationDictionary(norm);
+                var dictionary = new TranslationDictionary(current.Locale) { Dictionary = current.Dictionary.ToDictionary(a => a.Key, a => a.Value) };
+                action(dictionary);
+                Store(dictionary);
+                CacheTranslationDictionary(dictionary);
+            });
             // Merged caches are dropped after the store, so the next read rebuilds them from the
             // updated raw dictionary.
             InvalidateMergedDictionariesCache(norm);
