@@ -153,9 +153,8 @@ namespace ZaldeVio.Framework.Microkernel.L10N
 
 		public string FormatDate(DateTime date, string format)
 		{
-			// The time of day is dropped. With no provider given, `ToString` uses the current
-			// thread culture.
-			return date.Date.ToString(format);
+			// The time of day is dropped. The invariant culture is used, matching `ParseDate`.
+			return date.Date.ToString(format, CultureInfo.InvariantCulture);
 		}
 
 		public DateTime ParseDate(string date)
@@ -178,7 +177,7 @@ namespace ZaldeVio.Framework.Microkernel.L10N
 			// The time is formatted through a `DateTime` on day zero, so only time specifiers are
 			// meaningful here.
 			DateTime t = default(DateTime) + time;
-			return t.ToString(format);
+			return t.ToString(format, CultureInfo.InvariantCulture);
 		}
 
 		public Time ParseTime(string time)
@@ -200,7 +199,7 @@ namespace ZaldeVio.Framework.Microkernel.L10N
 
 		public string FormatDateTime(DateTime dateTime, string format)
 		{
-			return dateTime.ToString(format);
+			return dateTime.ToString(format, CultureInfo.InvariantCulture);
 		}
 
 		public DateTime ParseDateTime(string dateTime)
@@ -273,7 +272,7 @@ namespace ZaldeVio.Framework.Microkernel.L10N
 
 			var format = isNegative ? CurrencyNegativeFormat : CurrencyPositiveFormat;
 
-			return format.Replace(CurrencySymbolToken, currencySymbol).Replace(CurrencyAmountToken, amount);
+			return Regex.Replace(format, @"[$N]", m => m.Value == CurrencySymbolToken ? currencySymbol : amount);
 		}
 
 		public decimal ParseCurrency(string currency)
@@ -382,8 +381,8 @@ namespace ZaldeVio.Framework.Microkernel.L10N
 			// "amount".
 			return new Regex(
 				pattern
-					.Replace(@"\{0}".Fmt(CurrencySymbolToken), quotedCurrencySymbol)
-					.Replace(CurrencyAmountToken, @"(?<amount>.+?)"),
+					.Replace(CurrencyAmountToken, @"(?<amount>.+?)")
+					.Replace(@"\{0}".Fmt(CurrencySymbolToken), quotedCurrencySymbol),
 				RegexOptions.IgnorePatternWhitespace | RegexOptions.Compiled);
 		}
 
