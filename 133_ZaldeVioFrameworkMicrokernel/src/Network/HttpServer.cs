@@ -86,6 +86,7 @@ namespace ZaldeVio.Framework.Microkernel.Network
                         // Handler errors are only logged, so one failing request never stops the
                         // server.
                         _log.WriteDebug("Error handling HTTP request", ex);
+                        Utils.IgnoreErrors(response => response.Abort(), context.Response);
                     }
                 }
             }
