@@ -143,7 +143,13 @@ namespace ZaldeVio.Framework.Microkernel.Network
         private static string[] GetRequestUrlSegments(HttpListenerContext context)
         {
             var request = context.Request;
-            var url = Uri.UnescapeDataString(request.RawUrl);
+            var rawUrl = request.RawUrl;
+            var queryStart = rawUrl.IndexOf('?');
+            if (queryStart >= 0)
+            {
+                rawUrl = rawUrl.Substring(0, queryStart);
+            }
+            var url = Uri.UnescapeDataString(rawUrl);
             var segments = url.Split(UrlSeparator, StringSplitOptions.RemoveEmptyEntries);
 
             return segments;
@@ -344,6 +350,11 @@ namespace ZaldeVio.Framework.Microkernel.Network
             // URL was unescaped and split on '/', encoded slashes and empty segments in the
             // incoming path are not preserved.
             uriBuilder.Path = uriBuilder.Path + "/" + String.Join("/", segments.Skip(3));
+            var requestQuery = ctx.Request.Url.Query;
+            if (!String.IsNullOrEmpty(requestQuery))
+            {
+                uriBuilder.Query = requestQuery.TrimStart('?');
+            }
 
             var uri = uriBuilder.Uri;
             await HttpServiceProxy.ReverseProxyRequestAsync(ctx, uri, true);
