@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -68,8 +70,9 @@ namespace ZaldeVio.Framework.Microkernel.Network
             Exception exception;
             try
             {
+                // The payload is supplied by the remote peer, so only exception types and what they carry are read back.
                 using (var stream = new MemoryStream(serializedException))
-                    exception = (Exception) new BinaryFormatter().Deserialize(stream);
+                    exception = (Exception) new BinaryFormatter { Binder = new ExceptionBinder() }.Deserialize(stream);
 
                 // This method internally loads the private field for preserving the stack trace.
                 // We can say thx to MS because the exception thrown by the service is ignored on the other side.
@@ -141,6 +144,33 @@ namespace ZaldeVio.Framework.Microkernel.Network
                     };
 
                 return Utf8.GetBytes(JsonConvert.SerializeObject(responseObject));
+            }
+        }
+
+        /// <summary>
+        /// Binds exception types and the values they carry: primitives, enums, strings, the framework's value types and
+        /// exception data, lists, arrays and the product's own types. Any other type is refused.
+        /// </summary>
+        private sealed class ExceptionBinder : SerializationBinder
+        {
+            public override Type BindToType(String assemblyName, String typeName)
+            {
+                var type = Type.GetType(typeName + ", " + assemblyName, false);
+                if (type != null && IsAllowed(type))
+                    return type;
+                throw new SerializationException(String.Format("The type '{0}' is not read back from a service's exception.", typeName));
+            }
+
+            private static Boolean IsAllowed(Type type)
+            {
+                if (type.HasElementType)
+                    return IsAllowed(type.GetElementType());
+                if (type.IsGenericType && !type.IsGenericTypeDefinition)
+                    return IsAllowed(type.GetGenericTypeDefinition()) && type.GetGenericArguments().All(IsAllowed);
+                return type.IsPrimitive || type.IsEnum || type == typeof(String) || type == typeof(List<>) ||
+                       typeof(Exception).IsAssignableFrom(type) ||
+                       type.Assembly == typeof(Exception).Assembly && (type.IsValueType || type.FullName.StartsWith("System.Collections.ListDictionaryInternal", StringComparison.Ordinal)) ||
+                       type.Assembly.GetName().Name.StartsWith("ZaldeVio.", StringComparison.Ordinal);
             }
         }
 
