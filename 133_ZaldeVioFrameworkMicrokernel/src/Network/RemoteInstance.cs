@@ -296,7 +296,7 @@ namespace ZaldeVio.Framework.Microkernel.Network {
 
       public int GetHashCode(IDictionary<string, IEnumerable<JObject>> obj) {
         int hash = TopicsEqualityComparer.GetHashCode(obj.Keys);
-        return obj.Values.Aggregate(hash, (current, entry) => (current * 397) ^ GetHashCode(entry));
+        return obj.Values.Aggregate(hash, (current, entry) => current ^ GetHashCode(entry));
       }
 
       // Order and repeats do not count, as in Equals.
@@ -329,8 +329,8 @@ namespace ZaldeVio.Framework.Microkernel.Network {
       }
 
       public int GetHashCode(IEnumerable<string> obj) {
-        var stringSet = new HashSet<string>(obj, StringComparer.InvariantCulture);
-        return stringSet.Aggregate(stringSet.Count, (current, entry) => (current * 397) ^ entry.GetHashCode());
+        var stringSet = new HashSet<string>(obj);
+        return stringSet.Aggregate(stringSet.Count, (current, entry) => current ^ entry.GetHashCode());
       }
 
       #endregion
