@@ -74,7 +74,7 @@ namespace ZaldeVio.Framework.Microkernel.Network {
           (NodeName != null ? NodeName.ToLowerInvariant().GetHashCode() : 0)) * 397) ^
           (ServiceLogicalName != null ? ServiceLogicalName.ToLowerInvariant().GetHashCode() : 0)) * 397) ^
           (ServiceContractFullName != null ? ServiceContractFullName.ToLowerInvariant().GetHashCode() : 0)) * 397) ^
-          (RemoteHttpUri != null ? RemoteHttpUri.GetHashCode() : 0)) * 397) ^
+          (RemoteHttpUri != null ? (RemoteHttpUri.IsAbsoluteUri ? RemoteHttpUri.GetComponents(UriComponents.Host | UriComponents.Path | UriComponents.Query, UriFormat.SafeUnescaped) : RemoteHttpUri.OriginalString).ToLowerInvariant().GetHashCode() : 0)) * 397) ^
           (State.HasValue ? State.GetHashCode() : 0)) * 397) ^
           (Alias != null ? Alias.ToLowerInvariant().GetHashCode() : 0);
       }
