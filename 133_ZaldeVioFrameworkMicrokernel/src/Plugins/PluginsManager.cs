@@ -690,7 +690,7 @@ namespace ZaldeVio.Framework.Microkernel.Plugins
 
         /// <summary>
         /// Once the crash count is above MaxCrashCount, the plugin is unloaded and left as a zombie
-        /// for good. Otherwise it is rebuilt through every step except Prepare. Start resets
+        /// for good. Otherwise it is rebuilt through every step. Start resets
         /// CrashCount to 0 when it succeeds.
         /// </summary>
         private void RestartFaulted(ZaldeVio.Framework.Microkernel.Plugins.PluginInstance pluginInstance)
@@ -710,6 +710,7 @@ namespace ZaldeVio.Framework.Microkernel.Plugins
             Unload(pluginInstance);
             Create(pluginInstance);
             Resolve(pluginInstance);
+            Prepare(pluginInstance);
             Load(pluginInstance);
             Start(pluginInstance);
         }
