@@ -58,7 +58,7 @@ namespace ZaldeVio.Framework.Microkernel.PubSub
         {
             return new HttpEvent()
             {
-                EventId = this.LastSentEventId++,
+                EventId = ++this.LastSentEventId,
                 EventName = message.Topic,
                 EventData = message.Message,
                 MessageId = message.MessageId,
