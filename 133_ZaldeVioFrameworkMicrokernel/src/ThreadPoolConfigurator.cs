@@ -26,11 +26,11 @@ namespace ZaldeVio.Framework.Microkernel
             ThreadPool.GetMaxThreads(out workerThreads, out completionPortThreads);
             // For example, a default worker max of 32767 stays as is, while a lower max is lifted
             // to 1000.
-            workerThreads = Math.Max(workerThreads, MaxThreads);
+            workerThreads = Math.Max(workerThreads, maximumWorkerThreads);
             completionPortThreads = Math.Max(completionPortThreads, MaxThreads);
             ThreadPool.SetMaxThreads(workerThreads, completionPortThreads);
             ThreadPool.GetMinThreads(out workerThreads, out completionPortThreads);
-            workerThreads = Math.Max(workerThreads, MinThreads);
+            workerThreads = Math.Max(workerThreads, minimumWorkerThreads);
             completionPortThreads = Math.Max(completionPortThreads, MinThreads);
             ThreadPool.SetMinThreads(workerThreads, completionPortThreads);
         }
