@@ -65,6 +65,7 @@ namespace ZaldeVio.Framework.Microkernel
         internal Mutex Mutex;
         private readonly AutoResetEvent _stopEvent = new AutoResetEvent(false);
         private readonly ManualResetEvent _stoppedEvent = new ManualResetEvent(true);
+        private int _stopping;
         private readonly MicrokernelPerfCountersHolder _counters = new MicrokernelPerfCountersHolder();
         private bool _disposed;
         private int _exitCode;
@@ -579,6 +580,7 @@ namespace ZaldeVio.Framework.Microkernel
             // The flag is set before stopping, so a repeated Dispose call during shutdown returns
             // at once.
             _disposed = true;
+            _stopEvent.Set();
             StopSynchronously();
             // Waits until a stop has fully completed. StopSynchronously sets this event itself, so
             // this only blocks while another stop is still running.
@@ -647,6 +649,12 @@ namespace ZaldeVio.Framework.Microkernel
         /// </summary>
         public void StopSynchronously()
         {
+            if (Interlocked.Exchange(ref _stopping, 1) == 1)
+            {
+                // Another stop runs or has run: returns once it has ended.
+                _stoppedEvent.WaitOne();
+                return;
+            }
             // Plugins are stopped and unloaded before extensions, since extensions may provide
             // services that plugins use while stopping.
             Log.WriteDebug("Stopping microkernel...");
@@ -690,6 +698,7 @@ namespace ZaldeVio.Framework.Microkernel
                 // The stopped event is reset first, so Dispose blocks until StopSynchronously has
                 // run again for this start.
                 _stoppedEvent.Reset();
+                Interlocked.Exchange(ref _stopping, 0);
 
                 _arguments = args;
 
@@ -1073,7 +1082,10 @@ namespace ZaldeVio.Framework.Microkernel
             descriptor.IsLiveReloadEnabled = SystemProperties.Get("DevLiveReload", false);
 
             Log.WriteDebug("Registering DEV plugin on topology: {0}".Fmt(descriptor.AssemblyLocation));
-            InstalledPlugins.Add(descriptor);
+            if (!InstalledPlugins.Contains(descriptor))
+            {
+                InstalledPlugins.Add(descriptor);
+            }
 
             // Names with a star and infrastructure plugins are made available but not started as
             // development plugins.
