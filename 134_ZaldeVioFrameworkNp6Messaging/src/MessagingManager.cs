@@ -36,7 +36,8 @@ namespace ZaldeVio.Framework.Np6Messaging
         /// <param name="systemProperties"><inheritdoc cref="ISystemProperties" /></param>
         public MessagingManager(ISystemProperties systemProperties)
         {
-            // Trace is left unset here, so it stays null until MEF imports it.
+            // Trace starts as EmptyTrace here until MEF imports it.
+            Trace = EmptyTrace.Instance;
             SystemProperties = systemProperties;
         }
 
