@@ -397,7 +397,14 @@ namespace ZaldeVio.Framework.Np6Messaging
         /// </summary>
         ~Np6MessagingController()
         {
-            CloseConnection(true);
+            try
+            {
+                CloseConnection(true);
+            }
+            catch (Exception)
+            {
+                // An exception must not escape the finalizer thread.
+            }
         }
 
         public void Spam(ushort command, byte[] spamMessage)
