@@ -119,8 +119,8 @@ namespace ZaldeVio.Framework.Persistence.Extensions
 
         public static IDocumentStore WithIndexesFrom(this IDocumentStore documentStore, Assembly assembly)
         {
-            // Every type assignable to PersistenceIndexDefinition is instantiated, including
-            // nonpublic ones; an abstract type here makes CreateInstance throw.
+            // Every concrete, closed type assignable to PersistenceIndexDefinition is instantiated,
+            // including nonpublic ones; abstract and open generic types are skipped.
             var creationTasks = assembly.GetTypes()
                                         .Where(IsPersistenceIndexDefinition)
                                         .Select(ToIndexDefinitionInstance)
@@ -214,7 +214,7 @@ namespace ZaldeVio.Framework.Persistence.Extensions
 
         private static bool IsPersistenceIndexDefinition(Type type)
         {
-            return typeof (PersistenceIndexDefinition).IsAssignableFrom(type);
+            return typeof (PersistenceIndexDefinition).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters;
         }
 
         private static bool IsDecoratedWithEntityAttribute(Type type)
