@@ -27,12 +27,12 @@ namespace ZaldeVio.Framework.Persistence
 		}
 
         /// <summary>
-        /// Not guarded by the lazy loader: before any session is opened, _client is still null
-        /// here.
+        /// Guarded by the lazy loader, so the stores are built on first access if no session has
+        /// been opened yet.
         /// </summary>
         public IPersistenceDbCommands DbCommands
         {
-            get { return new DatabaseCommandsWrapper(_client); }
+            get { return Get(() => new DatabaseCommandsWrapper(_client)); }
         }
 
         public IPersistenceSession OpenSession()
@@ -76,7 +76,7 @@ namespace ZaldeVio.Framework.Persistence
 	    }
 
         /// <summary>
-        /// Also returns null until a session has been opened, since initialization is deferred.
+        /// Returns null until a session has been opened, since initialization is deferred.
         /// </summary>
         public IDocumentStore DocumentStore
         {
