@@ -304,7 +304,7 @@ namespace ZaldeVio.Framework.Persistence
             // With a null plugin instance every plugin that asks for replication on failover is
             // included; otherwise only the plugin with the matching id is.
             PluginsManager.PluginInstances.ToList()
-                .Where(d => { return pluginInstance == null || pluginInstance.Id == d.Id ? (d.Context.FailoverBehavior != null) && d.Context.FailoverBehavior.ShouldReplicateWhenFailover : false; })
+                .Where(d => { return pluginInstance == null || pluginInstance.Id == d.Id ? (d.Context != null && d.Context.FailoverBehavior != null) && d.Context.FailoverBehavior.ShouldReplicateWhenFailover : false; })
                 .Select(
                     d =>
                         new
