@@ -42,6 +42,8 @@ namespace ZaldeVio.Framework.Persistence
         private readonly Lazy<EventWaitHandle> _lazyServerShutdownEvent;
         private readonly Lazy<EventWaitHandle> _lazyServerInitializedEvent;
 
+        private readonly object _serverProcessLock = new object();
+
         private IProcess _serverProcess;
 
         public ProcessDatabaseServer()
@@ -157,20 +159,23 @@ namespace ZaldeVio.Framework.Persistence
             // process was started in this instance.
             ServerShutdownEvent.Set();
 
-            // Waiting only happens on restart, so the next server is not started while the old
-            // process still holds the port and database files.
-            if (waitServerShutdown && _serverProcess != null)
+            lock (_serverProcessLock)
             {
-                // The handle is borrowed from the process object (ownsHandle false), so disposing
-                // this wait handle does not close it; the process object is disposed below.
-                using (var waitHandle = new ManualResetEvent(false) { SafeWaitHandle = new SafeWaitHandle(_serverProcess.Handle, false) })
+                // Waiting only happens on restart, so the next server is not started while the old
+                // process still holds the port and database files.
+                if (waitServerShutdown && _serverProcess != null)
                 {
-                    waitHandle.WaitOne();
+                    // The handle is borrowed from the process object (ownsHandle false), so disposing
+                    // this wait handle does not close it; the process object is disposed below.
+                    using (var waitHandle = new ManualResetEvent(false) { SafeWaitHandle = new SafeWaitHandle(_serverProcess.Handle, false) })
+                    {
+                        waitHandle.WaitOne();
+                    }
                 }
-            }
 
-            _serverProcess?.Dispose();
-            _serverProcess = null;
+                _serverProcess?.Dispose();
+                _serverProcess = null;
+            }
         }
 
         private bool GetCleanShutdownExists()
@@ -397,13 +402,21 @@ namespace ZaldeVio.Framework.Persistence
         /// </summary>
         private void OnServerProcessExited(object sender, EventArgs args)
         {
-            var exitCode = _serverProcess.ExitCode;
-            if (exitCode == 0)
+            lock (_serverProcessLock)
             {
-                return;
-            }
+                if (!ReferenceEquals(sender, _serverProcess))
+                {
+                    return;
+                }
 
-            RestartDatabaseServerProcess(exitCode);
+                var exitCode = _serverProcess.ExitCode;
+                if (exitCode == 0)
+                {
+                    return;
+                }
+
+                RestartDatabaseServerProcess(exitCode);
+            }
 
             // Runs after the restart returns, so the plugin databases are checked while the new
             // server is already running. The microkernel database is excluded because SanityCheck
@@ -525,7 +538,8 @@ namespace ZaldeVio.Framework.Persistence
                 throw new DatabaseCannotBeStartedException("Could not start Database Server Process.");
             }
 
-            _serverProcess.Exited += OnServerProcessExited;
+            var startedProcess = _serverProcess;
+            startedProcess.Exited += (s, a) => OnServerProcessExited(startedProcess, a);
             Logger.WriteDebug("Database server initialized!");
         }
     }
