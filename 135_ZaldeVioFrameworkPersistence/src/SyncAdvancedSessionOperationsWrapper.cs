@@ -41,13 +41,13 @@ namespace ZaldeVio.Framework.Persistence
 		/// </summary>
 		public IEnumerable<T> Stream<T>(IQueryable<T> query)
 		{
-			// The enumerator is disposed when this method returns, yet Select is lazy, so the
-			// sequence is only enumerated after that disposal.
+			// The enumerator is disposed once the returned sequence has been enumerated or abandoned.
 			using (var enumerator = _syncAdvancedSessionOperation.Stream(query))
 			{
 				// Keeps only the document part of each streamed result, dropping the rest of the
 				// stream item.
-				return enumerator.AsEnumerable().Select(d => d.Document);
+				foreach (var d in enumerator.AsEnumerable())
+					yield return d.Document;
 			}
 		}
 
