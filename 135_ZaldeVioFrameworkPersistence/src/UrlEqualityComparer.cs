@@ -48,9 +48,9 @@ namespace ZaldeVio.Framework.Persistence
 		/// </returns>
 		public int GetHashCode(ReplicationDestination obj)
 		{
-			// This hash is case-sensitive while Equals ignores case, so two destinations that
-			// Equals treats as equal can hash differently. A null URL hashes to 0.
-			return obj.Url == null ? 0 : obj.Url.GetHashCode();
+			// This hash ignores case as Equals does, so destinations that
+			// Equals treats as equal hash alike. A null URL hashes to 0.
+			return obj.Url == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(obj.Url);
 		}
 	}
 }
