@@ -131,6 +131,7 @@ namespace ZaldeVio.Plugin.Configurator
         /// </summary>
         private void SetDefaultValuesForSectionsFrom(string file, bool setDefault)
         {
+            lock (_locker)
             _processedSections.Where(pair => pair.Value == file)
                               .Select(e => e.Key)
                               .ToArray()
@@ -154,7 +155,21 @@ namespace ZaldeVio.Plugin.Configurator
         private void UpdateFileAndSection(string file)
         {
             var previouslyImportedFiles = GetPreviouslyImportedFiles();
-            var currentChecksum = ComputeMd5(file);
+            byte[] currentChecksum;
+            try
+            {
+                currentChecksum = ComputeMd5(file);
+            }
+            catch (IOException)
+            {
+                // A locked file is read again after RetryInterval; a file that is gone is left to
+                // the rescan of its Deleted event.
+                if (File.Exists(file))
+                    Scheduler.CreateTimer("Configurator({0})".Fmt(file), () => UpdateFileAndSection(file), RetryInterval);
+                else
+                    DoneImporting(file);
+                return;
+            }
             // Compares full paths so a relative and an absolute spelling of the same file match.
             var previouslyImportedFile = previouslyImportedFiles.SingleOrDefault(e => Path.GetFullPath(e.FileName) == Path.GetFullPath(file));
 
@@ -214,6 +229,7 @@ namespace ZaldeVio.Plugin.Configurator
 
                 // FileShare.None makes the open fail with IOException while another process still
                 // has the file, which routes to the retry path.
+                lock (_locker)
                 using (var fileStream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.None))
                 {
                     var confElement = XElement.Load(fileStream);
@@ -255,7 +271,11 @@ namespace ZaldeVio.Plugin.Configurator
                 // Locked or unreadable file: retry the whole import after RetryInterval, keeping
                 // the path pending so Changed events meanwhile are ignored.
                 Scheduler.CreateTimer("Configurator({0})".Fmt(file), () => ImportFile(file), RetryInterval);
-                _pendingImports.Add(file);
+                lock (_locker)
+                {
+                    if (!_pendingImports.Contains(file))
+                        _pendingImports.Add(file);
+                }
             }
             catch (Exception ex)
             {
@@ -424,8 +444,9 @@ namespace ZaldeVio.Plugin.Configurator
             using (IPersistenceSession persistenceSession = Persistence.OpenSession())
             {
                 // check sections as well
-                persistenceSession.Query<ImportedSection>().ToList().ForEach(
-                    section => _processedSections[section.SectionName] = section.FileName);
+                lock (_locker)
+                    persistenceSession.Query<ImportedSection>().ToList().ForEach(
+                        section => _processedSections[section.SectionName] = section.FileName);
 
                 return persistenceSession.Query<ImportedFile>().ToArray();
             }
