@@ -252,7 +252,7 @@ namespace ZaldeVio.Plugin.CustomerPreferenceBarcode
             var storeNumberAndOrderDateAndOrderTimeData = string.Format("{0:00000}{1:00}{2:00}{3:MMddyy}{4:HHmm}", storeId, posNumber, orderNumber, sale.CreatedAt, sale.CreatedAt);
             var checkDigit = GetLuhnCheckDigit(storeNumberAndOrderDateAndOrderTimeData);
             var storeNumberAndOrderDateAndOrderTimeDataWithCheckDigit = storeNumberAndOrderDateAndOrderTimeData + checkDigit;
-            var totalPriceData = string.Format("{0:0000.00}", sale.GrossAmount).Replace(".", "");
+            var totalPriceData = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0000.00}", sale.GrossAmount).Replace(".", "");
             return storeNumberAndOrderDateAndOrderTimeDataWithCheckDigit + totalPriceData;
         }
 
