@@ -317,6 +317,7 @@ namespace ZaldeVio.Plugin.GalleDor
 			try
 			{
 				var proteinConfigsByPlaten = SmartRouting.GetAllProteinConfigsByMonitor(_monitorSide);
+				State.GrillPanel.Platens.Each(a => a.Value.ClearConfigs());
 				foreach (var kvpProteinConfig in proteinConfigsByPlaten)
 				{
 					var platen = State.GrillPanel.GetPlaten(kvpProteinConfig.Key);
@@ -330,6 +331,7 @@ namespace ZaldeVio.Plugin.GalleDor
 				// Product information is loaded once per product code, even when several platens
 				// share a code.
 				var productCodes = proteinConfigsByPlaten.SelectMany(a => a.Value.Select(b => b.ProductCode)).Distinct();
+				State.ProteinProductInformationList.Clear();
 				foreach (var code in productCodes)
 				{
 					var product = ProductsDb.LoadProductByCode(code);
@@ -1216,8 +1218,11 @@ namespace ZaldeVio.Plugin.GalleDor
 					var delaySeconds = TimeSpan.FromSeconds(Config.DelaySingleProteinTime.Value);
 					_timer = Scheduler.CreateTimer("DelayFirstOrder", (Action) delegate
 					{
-						TriggerPlacing(newOrderMessage);
-						_timer = null;
+						lock (_mutex)
+						{
+							TriggerPlacing(newOrderMessage);
+							_timer = null;
+						}
 					}, delaySeconds);
 
 				}

@@ -690,6 +690,11 @@ namespace ZaldeVio.Plugin.GalleDor.Model
 			_proteinCookingTimeConfigurationList.Add(proteinCookingTimeConfiguration);
 		}
 
+		internal void ClearConfigs()
+		{
+			_proteinCookingTimeConfigurationList.Clear();
+		}
+
 		public void UpdateProteinConfigTime(int productCode, int adjustment)
 		{
 			var proteinConfig = ProteinCookingTimeConfigurationList.FirstOrDefault(a => a.ProductCode == productCode);
