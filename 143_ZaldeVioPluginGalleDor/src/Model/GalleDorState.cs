@@ -258,7 +258,7 @@ namespace ZaldeVio.Plugin.GalleDor.Model
             }
             // Outside clamshell mode, a manually placed protein starts cooking right away, even if
             // the fill failed.
-            if (!platen.IsInClamshellMode)
+            if (platen != null && !platen.IsInClamshellMode)
                 GrillPanel.StartProtein(protein.Key, platen.Key);
 
             RemoveExpiredOrders();
