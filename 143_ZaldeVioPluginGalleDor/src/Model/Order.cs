@@ -254,7 +254,7 @@ namespace ZaldeVio.Plugin.GalleDor.Model {
             // While any top cook-time item is pending or cancelled, only those types are offered;
             // if any of them is on another monitor, nothing is offered here.
             if (orderedProteinsByCookingTime.Any(p => p.IsPending || p.IsCanceled)) {
-                if (orderedProteinsByCookingTime.Any(p => p.MonitorSide != NodeName)) {
+                if (orderedProteinsByCookingTime.Any(p => !string.IsNullOrWhiteSpace(p.MonitorSide) && p.MonitorSide != NodeName)) {
                     return new List<string>();
                 }
                 return orderedProteinsByCookingTime.Select(p => p.ProteinType).Distinct().ToList();
