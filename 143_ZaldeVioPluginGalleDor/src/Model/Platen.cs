@@ -134,6 +134,7 @@ namespace ZaldeVio.Plugin.GalleDor.Model
 			if (newAssignment.Count == 0)
 			{
 				IsInClamshellMode = true;
+				SegmentationEnabled = false;
 				ProteinTypeModelDictionary.Each(a =>
 				{
 					a.Value.Assigned = false;
@@ -514,7 +515,7 @@ namespace ZaldeVio.Plugin.GalleDor.Model
 
 			// -1 means nothing has been placed yet, handled the same way so the search starts at
 			// slot 0.
-			if (lastCellIndexUsed == -1)
+			if (lastCellIndexUsed == -1 || lastCellIndexUsed > cells.Length - 1)
 			{
 				lastCellIndexUsed = cells.Length - 1;
 			}
