@@ -67,10 +67,10 @@ namespace ZaldeVio.Plugin.GalleDor.ProteinsRouters
 					return;
 				}
 
-				// A failed fill retries from the next order instead of stopping the loop.
+				// A failed fill stops the loop and leaves the rest for a later call.
 				if (!State.GrillPanel.GetPlaten(1).TryFillNextCellAutomatically(proteinToBePlaced))
 				{
-					continue;
+					return;
 				}
 
 				PersistenceService.StoreOrder(nextOrder);
@@ -86,7 +86,7 @@ namespace ZaldeVio.Plugin.GalleDor.ProteinsRouters
 				// Both counters drop together so later segment checks see what is still needed.
 				// They are not clamped and can go below zero.
 				nextOrder.RequiredCells--;
-				nextOrder.RequiredSegmentCells[proteinToBePlaced.Segment]--;
+				nextOrder.RequiredSegmentCells[proteinToBePlaced.Segment ?? NoSegmentKey]--;
 			}
 		}
 
@@ -116,7 +116,7 @@ namespace ZaldeVio.Plugin.GalleDor.ProteinsRouters
 			// A protein of the next segment is already placed, so the order has begun cooking in
 			// that segment.
 			var orderChanged = order.Proteins.Any(a => a.IsPlaced && a.Segment == nextProteinInOrder.Segment);
-			var cellsCountVsProteinsCount = GetCellsVsProteinsCount(order, nextProteinInOrder.Segment).Value;
+			var cellsCountVsProteinsCount = GetCellsVsProteinsCount(order, nextProteinInOrder.Segment ?? NoSegmentKey).Value;
 			// Stops routing when the segment's pending proteins outnumber its cells by an exact
 			// multiple. CellsCount of zero is excluded to avoid dividing by zero.
 			if (orderChanged && cellsCountVsProteinsCount.ProteinsCount > cellsCountVsProteinsCount.CellsCount && cellsCountVsProteinsCount.CellsCount != 0
@@ -148,7 +148,7 @@ namespace ZaldeVio.Plugin.GalleDor.ProteinsRouters
 
 		private bool GrillPanelSegmentHasEnoughCellsAvailable(string segment, Order order)
 		{
-			var requiredCells = State.GrillPanel.HasValidSegments ? order.RequiredSegmentCells[segment] : order.RequiredCells;
+			var requiredCells = State.GrillPanel.HasValidSegments ? order.RequiredSegmentCells[segment ?? NoSegmentKey] : order.RequiredCells;
 
 			// With segments, a blank or no-segment key counts every empty cell, otherwise only
 			// empty cells listing the segment.
