@@ -301,7 +301,7 @@ namespace ZaldeVio.Plugin.GalleDor.ProteinsRouters
         {
             // If any prioritized order still has this protein type pending in the same segment, no
             // later orders are pulled in, so priority is kept.
-            var candidateOrders = PrioritizedOrders.Where(o => o.PendingProteins.Any()).SelectMany(order => order.OrderedProteins).Where(p => proteinType.CompareIgnoreCase(p.ProteinType) && (!platen.SegmentationEnabled || segment == null || segment.CompareIgnoreCase(p.Segment))).Select(p => p.OrderKey).ToList();
+            var candidateOrders = PrioritizedOrders.Where(o => o.PendingProteins.Any()).SelectMany(order => order.PendingProteins).Where(p => proteinType.CompareIgnoreCase(p.ProteinType) && (!platen.SegmentationEnabled || segment == null || segment.CompareIgnoreCase(p.Segment))).Select(p => p.OrderKey).ToList();
             // Later orders are considered only up to MaxNumberOfOrdersToSkip + 1 of them,
             // excluding the current order and counting only waiting proteins of the same type and
             // segment.
