@@ -158,9 +158,9 @@ namespace ZaldeVio.Plugin.GalleDor.ProteinsRouters
                 return false;
 
             var fitsEvenRemainder = currentPlaten.IsInClamshellMode || proteins.All(p => p.IsHighestCookTime);
-            // Only the remainder must fit, e.g. 7 proteins on 4 cells gives 7 % 4 = 3, which needs
+            // Only the last batch must fit, e.g. 7 proteins on 4 cells gives 7 % 4 = 3, which needs
             // 3 empty cells.
-            return fitsEvenRemainder ? (numberOfProteins % clamshellCells <= emptyClamshellCells) : true;
+            return fitsEvenRemainder ? (PlacingProteinAmount(numberOfProteins, clamshellCells) <= emptyClamshellCells) : true;
         }
 
         /// <summary>
