@@ -125,8 +125,18 @@ namespace ZaldeVio.Plugin.DataRetention
 
         private void ResetDailyTimer(object sender, ParameterChangedEventArgs<Parameter<Time>, Time> e)
         {
-            // Recomputes the wait to the newly configured time of day. This expects the daily
-            // timer to have been created in OnStart.
+            // Recomputes the wait to the newly configured time of day. If no daily time was
+            // configured in OnStart, the daily timer is created here.
+            if (_daylyTimer == null)
+            {
+                _daylyTimer = Scheduler.CreateTimer(
+                    "DailyTimer",
+                    () => CleanupRoutine("Daily Timer"),
+                    GetDueTimeOfTheDayToPurge(Now, e.NewValue),
+                    TimeSpan.FromHours(24));
+                return;
+            }
+
             _daylyTimer.Change(
                 GetDueTimeOfTheDayToPurge(Now, e.NewValue),
                 TimeSpan.FromHours(24));
@@ -184,26 +194,28 @@ namespace ZaldeVio.Plugin.DataRetention
                     var pluginTerms = ResolvePluginPurge(plugin.Name);
 
                     // A term is processed only if the plugin declares at least one attribute for
-                    // it. The purge itself still covers all of the plugin's attributes, using that
-                    // term's periods.
+                    // it. The purge covers only that term's attributes, using that term's periods.
                     if (shortTermPurgeList.Any())
                     {
+                        var shortTermPlugin = new PluginPurgeMetadata { Name = plugin.Name, PurgeEntities = shortTermPurgeList };
                         // For each term, archive runs before delete, so data is archived before it
                         // can be removed.
-                        PurgePluginsData(plugin, pluginTerms.ShortTerm.Archive, DataPurge.Archive);
-                        PurgePluginsData(plugin, pluginTerms.ShortTerm.Delete, DataPurge.Delete);
+                        PurgePluginsData(shortTermPlugin, pluginTerms.ShortTerm.Archive, DataPurge.Archive);
+                        PurgePluginsData(shortTermPlugin, pluginTerms.ShortTerm.Delete, DataPurge.Delete);
                     }
 
                     if (midTermPurgeList.Any())
                     {
-                        PurgePluginsData(plugin, pluginTerms.MidTerm.Archive, DataPurge.Archive);
-                        PurgePluginsData(plugin, pluginTerms.MidTerm.Delete, DataPurge.Delete);
+                        var midTermPlugin = new PluginPurgeMetadata { Name = plugin.Name, PurgeEntities = midTermPurgeList };
+                        PurgePluginsData(midTermPlugin, pluginTerms.MidTerm.Archive, DataPurge.Archive);
+                        PurgePluginsData(midTermPlugin, pluginTerms.MidTerm.Delete, DataPurge.Delete);
                     }
 
                     if (longTermPurgeList.Any())
                     {
-                        PurgePluginsData(plugin, pluginTerms.LongTerm.Archive, DataPurge.Archive);
-                        PurgePluginsData(plugin, pluginTerms.LongTerm.Delete, DataPurge.Delete);
+                        var longTermPlugin = new PluginPurgeMetadata { Name = plugin.Name, PurgeEntities = longTermPurgeList };
+                        PurgePluginsData(longTermPlugin, pluginTerms.LongTerm.Archive, DataPurge.Archive);
+                        PurgePluginsData(longTermPlugin, pluginTerms.LongTerm.Delete, DataPurge.Delete);
                     }
                 })).ToArray());
 
@@ -222,8 +234,8 @@ namespace ZaldeVio.Plugin.DataRetention
             var anyEntity = plugin.PurgeEntities.Any(e => (e.Entity == null));
             if (anyEntity == false)
             {
-                // Sums the counts returned by the purge function across every attribute on the
-                // plugin, not only the attributes of the term being processed.
+                // Sums the counts returned by the purge function across every attribute in the
+                // given metadata.
                 return
                     plugin.PurgeEntities.Sum(
                         entity => purgeFunc(plugin.Name, periodToKeep, entity.Entity.Name));
