@@ -4,6 +4,7 @@ using System;
 using System.ComponentModel.Composition;
 using System.IO;
 using System.Net;
+using System.Text;
 
 namespace ZaldeVio.Plugin.ECommerceAdobeAnalytics
 {
@@ -52,9 +53,8 @@ namespace ZaldeVio.Plugin.ECommerceAdobeAnalytics
                 var httpWReq = (HttpWebRequest)WebRequest.Create(url);
 
                 httpWReq.Method = "POST";
-                // Length counts characters, so this matches the bytes written only while the body
-                // is ASCII.
-                httpWReq.ContentLength = strPost.Length;
+                // Length counts the UTF-8 bytes that the writer below sends.
+                httpWReq.ContentLength = Encoding.UTF8.GetByteCount(strPost);
                 httpWReq.ContentType = "application/x-www-form-urlencoded";
                 httpWReq.KeepAlive = false;
                 httpWReq.UserAgent = "ECommerceAdobeAnalytics";
