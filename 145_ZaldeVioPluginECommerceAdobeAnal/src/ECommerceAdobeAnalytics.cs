@@ -64,6 +64,8 @@ namespace ZaldeVio.Plugin.ECommerceAdobeAnalytics
 
         System.Threading.Timer _PostMessagesTimer;
 
+        int _PostMessagesRunning;
+
         CustomMetricsService CustomMetricsService;
 
         ECommerceMessageService ECommerceMessageService;
@@ -89,7 +91,7 @@ namespace ZaldeVio.Plugin.ECommerceAdobeAnalytics
                 SubscribeForAnalyticsMessages();
 
                 // The first post runs at once, then every 60000 ms (one minute); ticks run on
-                // thread-pool threads and can overlap if a post pass takes longer than a minute.
+                // thread-pool threads, and a tick that fires while a post pass is still running is skipped.
                 _PostMessagesTimer = new System.Threading.Timer(PostMessages, null, 0, 60000);
 
                 Logger.WriteDebug("ECommerceAdobeAnalytics initialized in Server Mode.");
@@ -237,7 +239,19 @@ namespace ZaldeVio.Plugin.ECommerceAdobeAnalytics
 
         void PostMessages(object obj)
         {
-            PostMessages();
+            if (System.Threading.Interlocked.CompareExchange(ref _PostMessagesRunning, 1, 0) != 0)
+            {
+                return;
+            }
+
+            try
+            {
+                PostMessages();
+            }
+            finally
+            {
+                System.Threading.Interlocked.Exchange(ref _PostMessagesRunning, 0);
+            }
         }
 
         bool RavenMessageIsExpired24HoursElapses(RavenMessage ravenMessage)

@@ -19,6 +19,7 @@ namespace ZaldeVio.Plugin.ECommerceGoogleAnalytics
 		public readonly Config Config = new Config();
 		
 		private Timer _PostMessagesTimer;
+		private int _PostMessagesRunning;
 		private Dictionary<string, string> _customMetrics = new Dictionary<string, string>();
 		private Dictionary<string, string> _customDimensions = new Dictionary<string, string>();
 
@@ -47,8 +48,8 @@ namespace ZaldeVio.Plugin.ECommerceGoogleAnalytics
 				ParseCustomMetrics();
 				ParseCustomDimensions();
 				SubscribeForAnalyticsMessages();
-				// Due time 0 sends stored posts at once, then every 60000 ms; callbacks can
-				// overlap if one send round runs past a minute.
+				// Due time 0 sends stored posts at once, then every 60000 ms; a tick that fires
+				// while a send round is still running is skipped.
 				_PostMessagesTimer = new Timer(PostMessages, null, 0, 60000);
 				Logger.WriteDebug("ECommerceGoogleAnalytics initialized in Server Mode.");
 			}
@@ -224,6 +225,21 @@ namespace ZaldeVio.Plugin.ECommerceGoogleAnalytics
 		/// commits only the deletes of accepted posts.
 		/// </summary>
 		private void PostMessages(Object obj)
+		{
+			if (Interlocked.CompareExchange(ref _PostMessagesRunning, 1, 0) != 0)
+				return;
+
+			try
+			{
+				PostStoredMessages();
+			}
+			finally
+			{
+				Interlocked.Exchange(ref _PostMessagesRunning, 0);
+			}
+		}
+
+		private void PostStoredMessages()
 		{
 			using (var session = Persistence.OpenSession())
 			{
