@@ -271,19 +271,24 @@ namespace ZaldeVio.Plugin.FileSync
 			// Paused so the delete is not reported back as a local Delete event.
 			PauseWatching(fileSyncNotificationInfo.FilePath);
 
-			if (fileInfo.Exists)
+			try
 			{
-				fileInfo.Delete();
-
-				fileInfo.Refresh();
-
-				if (!fileInfo.Exists)
+				if (fileInfo.Exists)
 				{
-					Logger.WriteDebug($"{fileSyncNotificationInfo.FilePath} deleted.");
+					fileInfo.Delete();
+
+					fileInfo.Refresh();
+
+					if (!fileInfo.Exists)
+					{
+						Logger.WriteDebug($"{fileSyncNotificationInfo.FilePath} deleted.");
+					}
 				}
 			}
-
-			ResumeWatching(fileSyncNotificationInfo.FilePath);
+			finally
+			{
+				ResumeWatching(fileSyncNotificationInfo.FilePath);
+			}
 		}
 
 		#endregion
