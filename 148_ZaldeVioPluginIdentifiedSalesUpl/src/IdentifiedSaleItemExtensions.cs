@@ -123,10 +123,9 @@ namespace ZaldeVio.Plugin.IdentifiedSalesUploader
                     }
                     else
                     {
-                        // A component already on the order has both its quantity and its default
-                        // quantity reset to the composition default, overriding the quantity from
-                        // the point of sale.
-                        component.SetQuantities(productDbComponent.DefaultQuantity, productDbComponent.DefaultQuantity);
+                        // A component already on the order keeps its quantity from the point of
+                        // sale; only its default quantity is set to the composition default.
+                        component.DefaultQuantity = productDbComponent.DefaultQuantity;
                     }
                 });
         }
