@@ -96,10 +96,29 @@ namespace ZaldeVio.Plugin.ALRIDEX.AlridexService
                 var stream = state.NetworkStream;
                 try
                 {
-                    if (stream.EndRead(ar) == 0)
+                    var read = stream.EndRead(ar);
+                    if (read == 0)
                     {
-                        Disconnect();
+                        if (state == AlridexClient)
+                        {
+                            Disconnect();
+                        }
                         return;
+                    }
+
+                    while (read < HeaderSize)
+                    {
+                        var more = stream.Read(state.Buffer, read, HeaderSize - read);
+                        if (more == 0)
+                        {
+                            if (state == AlridexClient)
+                            {
+                                Disconnect();
+                            }
+                            return;
+                        }
+
+                        read += more;
                     }
 
                     var header = Encoding.GetString(state.Buffer, 0, HeaderSize);
