@@ -385,12 +385,10 @@ namespace Alridex.Utils
             var packet = token;
 
             const string CURRENT_SIZE_MARKER = "2XXXXXXX";
-            // The length covers the whole packet: 7 token chars, the 8 digit length and the 8 char
-            // trailer. For a 20 character payload that is 43, written as "0000002B".
-            var packetLength = packet.Length + 8 + payload.Length + CURRENT_SIZE_MARKER.Length;
+            // The length counts the UTF-8 bytes of the whole packet: 7 token chars, the 8 digit
+            // length, the payload and the 8 char trailer. A 20 byte payload gives 43, "0000002B".
+            var packetLength = packet.Length + 8 + System.Text.Encoding.UTF8.GetByteCount(payload) + CURRENT_SIZE_MARKER.Length;
 
-            // Character counts are used, so the length only matches the byte count when the
-            // payload is single-byte in UTF-8.
             var length = packetLength.ToString("X8");
             packet += length;
             packet += payload;

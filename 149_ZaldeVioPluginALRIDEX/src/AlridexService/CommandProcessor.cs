@@ -85,7 +85,7 @@ namespace ZaldeVio.Plugin.ALRIDEX.AlridexService
         #region Internal methods
         private static string GeneratePacket(string token, string payload = "")
         {
-            var length = (token.Length + 8 + payload.Length + PacketFooter.Length).ToString("X8");
+            var length = (token.Length + 8 + Encoding.UTF8.GetByteCount(payload) + PacketFooter.Length).ToString("X8");
             var builder = new StringBuilder();
             builder.Append(token);
             builder.Append(length);
