@@ -83,7 +83,8 @@ namespace ZaldeVio.Plugin.Np6Integrator
                         return arg;
                     }
 
-                    return "\"{0}\"".Fmt(arg);
+                    int trailingBackslashes = arg.Length - arg.TrimEnd('\\').Length;
+                    return "\"{0}\"".Fmt(arg + new string('\\', trailingBackslashes));
                 });
 
             return string.Join(" ", escaped);
