@@ -15,7 +15,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
 		/// stay in the value.
 		/// </summary>
 		private static readonly Regex KeyValueRegex = new Regex(@"(?<key>[^:=\s]+)\s*[:=]\s*(?<value>.*)");
-		private static readonly Regex UnicodeRegex = new Regex(@"\\u(?<value>[a-zA-Z0-9]{4})");
+		private static readonly Regex UnicodeRegex = new Regex(@"\\u(?<value>[a-fA-F0-9]{4})");
 
 		public static IDictionary<string, string> Parse(IEnumerable<string> lines)
 		{
