@@ -434,22 +434,25 @@ namespace ZaldeVio.Plugin.Np6Integrator
                 "OperationMode", "foundationalCheckInCleanUpTimeout", string.Empty);
             if (!string.IsNullOrWhiteSpace(cleanupTimeoutInMilliseconds))
             {
-                // Find returns null when the section lacks this parameter, so the section must
-                // already declare it whenever the store value is set.
-                missingParameters.Find(x => x.Name == "foundationalCheckInCleanUpTimeout").ValueString = cleanupTimeoutInMilliseconds;
+                // Find returns null when the section lacks this parameter, in which case the
+                // store value is not applied.
+                var cleanupTimeoutParameter = missingParameters.Find(x => x.Name == "foundationalCheckInCleanUpTimeout");
+                if (cleanupTimeoutParameter != null) cleanupTimeoutParameter.ValueString = cleanupTimeoutInMilliseconds;
             }
 
             var cleanupTimeoutInMinutes = _instance.GetConfigurationParam("Store.wide",
                 "OperationMode", "foundationalCheckInCleanUpTimeoutInMinutes", string.Empty);
             if (!string.IsNullOrWhiteSpace(cleanupTimeoutInMinutes))
             {
-                missingParameters.Find(x => x.Name == "foundationalCheckInCleanUpTimeoutInMinutes").ValueString = cleanupTimeoutInMinutes;
+                var cleanupMinutesParameter = missingParameters.Find(x => x.Name == "foundationalCheckInCleanUpTimeoutInMinutes");
+                if (cleanupMinutesParameter != null) cleanupMinutesParameter.ValueString = cleanupTimeoutInMinutes;
             }
 
             var storeId = _instance.GetStoreProfileConfig("StoreDetails", "StoreId", "");
             if (!string.IsNullOrWhiteSpace(storeId))
             {
-                missingParameters.Find(x => x.Name == "StoreId").ValueString = storeId;
+                var storeIdParameter = missingParameters.Find(x => x.Name == "StoreId");
+                if (storeIdParameter != null) storeIdParameter.ValueString = storeId;
             }
 
             // Update configuration service with the missing OperationMode Parameters section
