@@ -1962,7 +1962,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
             }
 
             var adaptorNodes = service.Value.Element("Adaptors");
-            if (adaptorNodes != null && adaptorNodes.Elements("Adaptor").Any(c => c.Attribute(AttributeName).Equals(adaptorNode.Attribute(AttributeName))) == false)
+            if (adaptorNodes != null && adaptorNodes.Elements("Adaptor").Any(c => c.Attribute(AttributeName)?.Value == adaptorNode.Attribute(AttributeName)?.Value) == false)
             {
                 adaptorNodes.Add(adaptorNode);
             }
