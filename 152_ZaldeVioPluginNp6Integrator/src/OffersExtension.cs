@@ -778,10 +778,10 @@ namespace ZaldeVio.Plugin.Np6Integrator
 				return false;
 			}
 
-			// This is an exact, case-sensitive string comparison. "True" or "TRUE" leaves offers
-			// disabled. The default bool.FalseString ("False") never matches, so a missing
+			// This string comparison ignores letter case, so "true", "True" or "TRUE" enables
+			// offers. The default bool.FalseString ("False") never matches, so a missing
 			// parameter means disabled.
-			if (_instance.GetConfigurationParam("Store.wide", "Offers", "isEnabled", bool.FalseString) == "true")
+			if (string.Equals(_instance.GetConfigurationParam("Store.wide", "Offers", "isEnabled", bool.FalseString), bool.TrueString, StringComparison.OrdinalIgnoreCase))
 			{
 				return true;
 			}
