@@ -340,6 +340,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
         {
             if (_hasStartedOnce)
             {
+                Commands.ForEach(cmd => instance.RegisterZaldeVioCommand(cmd.Key, cmd.Value));
                 ReloadPromotionDb(instance);
                 return;
             }
