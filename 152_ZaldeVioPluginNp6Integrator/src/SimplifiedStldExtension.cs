@@ -145,12 +145,14 @@ namespace ZaldeVio.Plugin.Np6Integrator
 					"sunday"
 				};
 
-			// Without a DayParts element the table is built from BusinessLimits and the section is
-			// not updated here; with it, existing rows are cleared and replaced.
+			// Existing rows are cleared and replaced: without a DayParts element the table is built
+			// from BusinessLimits, with it from the DayParts.
 			XElement dayPartsXml = _instance.StoreDbXml.Descendants("DayParts").FirstOrDefault();
 			if (dayPartsXml == null)
 			{
+				daypartTable.Elements.Clear();
 				CreateLegacyDaypartTable(daypartTable, weekdays);
+				ConfigurationManager.UpdateSection(section);
 			}
 			else
 			{
