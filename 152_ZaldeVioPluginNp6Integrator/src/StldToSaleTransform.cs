@@ -332,7 +332,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
                     var tax = new Tax
                     {
                         Id = Convert.ToInt32(c.GetAttribute((XName)"id")),
-                        Rate = Convert.ToDecimal(c.GetAttribute((XName)"rate")),
+                        Rate = Convert.ToDecimal(c.GetAttribute((XName)"rate"), CultureInfo.InvariantCulture),
                         BaseAmount = c.GetAttribute((XName)"baseAmount", 0m),
                         Amount = c.GetAttribute((XName)"amount", 0m),
                         Name = c.GetAttribute((XName)"name"),
