@@ -550,10 +550,11 @@ namespace ZaldeVio.Plugin.Np6Integrator
         return false;
       }
 
-      _posDbFileNames.Add(Path.GetFileName(posdbNewPath));
-      // Dictionary.Add throws on a duplicate key. Two start lines that map to the same copy name
-      // would throw here, outside the try.
-      _posCommandLineArgs.Add(Path.GetFileName(posdbNewPath), arguments);
+      if (!_posDbFileNames.Contains(Path.GetFileName(posdbNewPath)))
+        _posDbFileNames.Add(Path.GetFileName(posdbNewPath));
+      // Two start lines that map to the same copy name keep one entry; the later line's
+      // arguments replace the earlier ones.
+      _posCommandLineArgs[Path.GetFileName(posdbNewPath)] = arguments;
       return true;
     }
 
