@@ -62,6 +62,10 @@ namespace ZaldeVio.Plugin.Np6Integrator.Services
 							nodeName,  parameter.LegacyLocation.SectionName,
 							parameter.LegacyLocation.ParameterName, parameter.ValueString);
 					}
+					else
+					{
+						return;
+					}
 					
 					// The raw legacy value is compared, not the converted one, so a converted
 					// parameter counts as changed even when its duration text already matches.
