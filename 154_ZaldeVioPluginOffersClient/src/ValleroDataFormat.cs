@@ -117,6 +117,10 @@ namespace ZaldeVio.Plugin.OffersClient
                 case DataType.OFFER:
                     int payloadStartIndex = code.IndexOf(OfferSeparator) + 1;
                     int payloadEndIndex = code.LastIndexOf(OfferSeparator);
+                    if (payloadEndIndex < payloadStartIndex)
+                    {
+                        return ParseResult.BadFormatSeparatorsTooFew;
+                    }
                     datapayload = code.Substring(payloadStartIndex, payloadEndIndex - payloadStartIndex);
                     break;
 
