@@ -122,8 +122,8 @@ namespace ZaldeVio.Plugin.ORB.Controllers
 
             if (_timer == null)
             {
-                // The timer is built with only the first wrapper's action; later items re-arm it
-                // through Change.
+                // The timer is built with the action for the wrapper being scheduled; later items
+                // replace it with a timer bound to their own wrapper.
                 _timer = Scheduler.CreateTimer(
                     name: "BumpOrder " + wrapper.OrderKey,
                     action: OnTimerTriggered(wrapper),
@@ -131,7 +131,11 @@ namespace ZaldeVio.Plugin.ORB.Controllers
             }
             else
             {
-                _timer.Change(nextDue, Infinite);
+                DisposeTimer();
+                _timer = Scheduler.CreateTimer(
+                    name: "BumpOrder " + wrapper.OrderKey,
+                    action: OnTimerTriggered(wrapper),
+                    dueTime: nextDue);
             }
         }
 
@@ -151,9 +155,8 @@ namespace ZaldeVio.Plugin.ORB.Controllers
                         var command = new CommandDeliverOrder(MessageHubHandler, wrapper.OrderKey, OrbConfiguration.RestaurantArea.Value);
                         Communicator.ExecuteCommand(command);
                         Trace.Write($"Deliver Order Key: {wrapper.OrderKey}");
-                        // Removes every queued item whose delay equals the one just served, not
-                        // only the first.
-                        _schedules.RemoveWhere(e => e.Seconds == _lastSchedule);
+                        // Removes the queued item whose order was just served.
+                        _schedules.RemoveWhere(e => e.DeliverOrderWrapper == wrapper);
                         // Reset so the following ScheduleRefresh always re-arms for the next
                         // queued item.
                         _lastSchedule = int.MaxValue;
