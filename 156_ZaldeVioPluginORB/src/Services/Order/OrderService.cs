@@ -70,8 +70,8 @@ namespace ZaldeVio.Plugin.ORB.Services.Order
         /// </summary>
         public OrderService()
         {
-            // The list is never replaced, only changed in place. Insert locks it, but BumpOrders
-            // and ClearOrders do not.
+            // The list is never replaced, only changed in place. Insert, BumpOrders and
+            // ClearOrders lock it.
             Orders = new List<Contracts.ORB.Model.Order>();
         }
 
@@ -143,8 +143,13 @@ namespace ZaldeVio.Plugin.ORB.Services.Order
         /// <param name="orderStatus">Status of the order.</param>
         public void BumpOrders(int timeToBeBumped, string orderStatus)
         {
-            Orders.Where(it => CanOrderBeBumped(orderStatus, timeToBeBumped, it))
-                .Each(BumpOrder);
+            List<Contracts.ORB.Model.Order> ordersToBump;
+            lock (_thisLock)
+            {
+                ordersToBump = Orders.Where(it => CanOrderBeBumped(orderStatus, timeToBeBumped, it)).ToList();
+            }
+
+            ordersToBump.Each(BumpOrder);
         }
 
         private static bool CanOrderBeBumped(string status, int timeToBeBumped, Contracts.ORB.Model.Order order)
@@ -209,7 +214,10 @@ namespace ZaldeVio.Plugin.ORB.Services.Order
         /// </summary>
         public void ClearOrders()
         {
-            Orders.Clear();
+            lock (_thisLock)
+            {
+                Orders.Clear();
+            }
         }
     }
 }
