@@ -176,9 +176,8 @@ namespace ZaldeVio.Plugin.OrdersDb
                     queryable = queryable.Take(query.Limit.Value);
                 }
 
-                // The query is returned after its session is disposed. It is only evaluated when
-                // the caller enumerates it.
-                return queryable;
+                // The query is evaluated here, before its session is disposed.
+                return queryable.ToList();
             }
         }
 
