@@ -498,6 +498,11 @@ namespace ZaldeVio.Plugin.Printer
 
         private static byte ConvertToByte(string codes)
         {
+            codes = codes.Trim();
+            if (codes.StartsWith("0x", StringComparison.InvariantCultureIgnoreCase))
+            {
+                codes = codes.Substring(2);
+            }
             return ConvertToByte(codes, NumberStyles.HexNumber);
         }
 
