@@ -19,9 +19,14 @@ namespace ZaldeVio.Plugin.ProductsDb.Extensions
 
             TValue value;
 
-            // The created value is returned but never added, so the dictionary is left unchanged.
-            return dictionary.TryGetValue(key, out value)
-                ? value : factory();
+            // The created value is added to the dictionary before it is returned.
+            if (!dictionary.TryGetValue(key, out value))
+            {
+                value = factory();
+                dictionary[key] = value;
+            }
+
+            return value;
         }
     }
 }
