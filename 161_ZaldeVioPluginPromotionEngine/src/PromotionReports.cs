@@ -92,8 +92,8 @@ namespace ZaldeVio.Plugin.PromotionEngine
             //for each sale check for offers and promotions
             foreach (var sale in sales)
             {
-                // Declared once per sale, so a type set by an earlier item stays for later items
-                // of the same sale unless a later item sets it again.
+                // Declared once per sale and reset for each item, so a type set by an earlier item
+                // does not carry over to later items of the same sale.
                 PromotionType offerPromotionType = PromotionType.None;
                 List<PromotionInfo> offerPromotions = new List<PromotionInfo>();
                 List<PromotionInfo> itemPromotionsInSale = new List<PromotionInfo>();
@@ -101,6 +101,7 @@ namespace ZaldeVio.Plugin.PromotionEngine
                 //check for item pricing or saking promotions/offers
                 foreach (var item in sale.SaleItems)
                 {
+                    offerPromotionType = PromotionType.None;
                     //check for item offers
                     if (item.OffersItem != null)
                     {
