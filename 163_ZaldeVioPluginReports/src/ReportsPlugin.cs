@@ -215,6 +215,8 @@ namespace ZaldeVio.Plugin.Reports
 		private void SaveToFile(string reportName, string config, string[] data)
 		{
 			var outputFolder = SystemProperties.Get<string>(DefaultSystemProperties.OutputFolder, null);
+			if (outputFolder == null)
+				return;
 
 			if (config != null)
 			{
