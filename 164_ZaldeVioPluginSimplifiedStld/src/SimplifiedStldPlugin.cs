@@ -182,9 +182,9 @@ namespace ZaldeVio.Plugin.SimplifiedStld
             result.CompanyId = _config.RfmId.Value;
             result.BusinessDate = businessDate.ToString("yyyy-MM-dd");
             result.CheckPoint = checkpoint;
-            // Counts only Event elements directly under the result root, not those nested inside
-            // Node elements.
-            result.End = maximumNumberOfRecords >= stld.Elements("Event").Count();
+            // Counts the Event elements nested inside the Node elements of the result; StldDb
+            // returns at most maximumNumberOfRecords of them, so a full page may have more.
+            result.End = maximumNumberOfRecords > stld.Elements("Node").Elements("Event").Count();
             result.ResponseGenerationTimestamp = DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss.fff");
             result.Versioning = new Versioning()
             {
