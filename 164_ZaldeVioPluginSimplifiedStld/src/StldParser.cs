@@ -119,7 +119,7 @@ namespace ZaldeVio.Plugin.SimplifiedStld
                     var orderDiscount = new OrderDiscounts();
                     orderDiscount.DiscountId = Convert.ToInt32(tender.Element("TenderId").Value);
                     orderDiscount.DiscountDescription = tender.Element("DiscountDescription").Value;
-                    orderDiscount.DiscountAmount = Convert.ToDecimal(tender.Element("TenderAmount").Value);
+                    orderDiscount.DiscountAmount = Convert.ToDecimal(tender.Element("TenderAmount").Value, CultureInfo.InvariantCulture);
                     order.OrderDiscounts.Add(orderDiscount);
 
 
@@ -179,7 +179,7 @@ namespace ZaldeVio.Plugin.SimplifiedStld
                     }
 
                     promotion.PromotionName = Itempromotion.GetAttribute("promotionName", null);
-                    promotion.PromotionAmount = Convert.ToDecimal(Itempromotion.GetAttribute("discountAmount", null));
+                    promotion.PromotionAmount = Convert.ToDecimal(Itempromotion.GetAttribute("discountAmount", null), CultureInfo.InvariantCulture);
                    
                     order.Promotions.Add(promotion);
                 }
@@ -197,7 +197,7 @@ namespace ZaldeVio.Plugin.SimplifiedStld
                 digitalOffers.DigitalOfferName = DigitalOffer.GetAttribute("offerName", null);
                 // Each Offers element counts as a single use.
                 digitalOffers.Quantity = 1;
-                digitalOffers.DigitalOffersAmount = Convert.ToDecimal(DigitalOffer.GetAttribute("discountAmount", null));
+                digitalOffers.DigitalOffersAmount = Convert.ToDecimal(DigitalOffer.GetAttribute("discountAmount", null), CultureInfo.InvariantCulture);
                 digitalOffers.PromotionID = Convert.ToInt32(DigitalOffer.GetAttribute("promotionId", null));
                 int DigitaOfferPromotionId = Convert.ToInt32(DigitalOffer.GetAttribute("promotionId", null));
                 // The promotion name comes from the order's Promotions list, so Promotions must be
@@ -225,7 +225,7 @@ namespace ZaldeVio.Plugin.SimplifiedStld
                 rewards.RewardId = Convert.ToInt32(Reward.GetAttribute("rewardId", null));
                 rewards.RewardName = Reward.GetAttribute("rewardName", null);
                 rewards.Quantity = 1;
-                rewards.RewardAmount = Convert.ToDecimal(Reward.GetAttribute("discountAmount", null));
+                rewards.RewardAmount = Convert.ToDecimal(Reward.GetAttribute("discountAmount", null), CultureInfo.InvariantCulture);
                 rewards.PromotionId = Convert.ToInt32(Reward.GetAttribute("promotionId", null));
                 int PromotionId = Convert.ToInt32(Reward.GetAttribute("promotionId", null));
                 foreach (var promo in order.Promotions)
@@ -303,14 +303,14 @@ namespace ZaldeVio.Plugin.SimplifiedStld
                     break;
             }
             order.SaleType = OrderNode.GetAttribute("saleType", "");
-            order.TaxAmount = Convert.ToDecimal(OrderNode.GetAttribute("totalTax", ""));
-            order.TotalSaleAmountBeforeTax = Convert.ToDecimal(OrderNode.GetAttribute("totalAmount", ""));
+            order.TaxAmount = Convert.ToDecimal(OrderNode.GetAttribute("totalTax", ""), CultureInfo.InvariantCulture);
+            order.TotalSaleAmountBeforeTax = Convert.ToDecimal(OrderNode.GetAttribute("totalAmount", ""), CultureInfo.InvariantCulture);
             // The total is the pre-tax amount plus tax; for totalAmount 10.00 and totalTax 0.80 it
             // is 10.80. Missing amount attributes give an empty string, which Convert.ToDecimal
             // rejects.
             order.OrderTotalAmount = order.TotalSaleAmountBeforeTax + order.TaxAmount;
-            order.NonProductSaleAmount = Convert.ToDecimal(OrderNode.GetAttribute("nonProductAmount", ""));
-            order.NonProductTaxAmount = Convert.ToDecimal(OrderNode.GetAttribute("nonProductTax", ""));
+            order.NonProductSaleAmount = Convert.ToDecimal(OrderNode.GetAttribute("nonProductAmount", ""), CultureInfo.InvariantCulture);
+            order.NonProductTaxAmount = Convert.ToDecimal(OrderNode.GetAttribute("nonProductTax", ""), CultureInfo.InvariantCulture);
             order.SuggestedItems = new List<SuggestedItems>();
 
             //Order => Suggest Item
@@ -384,7 +384,7 @@ namespace ZaldeVio.Plugin.SimplifiedStld
                                         payment.PciHashKey = config.exportPCIHashKey.Value ? value : "XXXXXX";
                                         break;
                                     case "CashlessPaymentAmount":
-                                        payment.CashlessPaymentAmount = Convert.ToDecimal(value);
+                                        payment.CashlessPaymentAmount = Convert.ToDecimal(value, CultureInfo.InvariantCulture);
                                         break;
                                 }
                             }
@@ -489,7 +489,7 @@ namespace ZaldeVio.Plugin.SimplifiedStld
                     var payment = new ZaldeVio.Contracts.SimplifiedStld.Model.Payments();
                     payment.TenderId = Convert.ToInt32(tender.Element("TenderId").Value);
                     payment.TenderDescription = tender.Element("TenderName").Value;
-                    decimal TenderAmount = Convert.ToDecimal(tender.Element("TenderAmount").Value);
+                    decimal TenderAmount = Convert.ToDecimal(tender.Element("TenderAmount").Value, CultureInfo.InvariantCulture);
                     payment.ForeignCurrencyIndicator = tender.Element("ForeignCurrencyIndicator") != null && tender.Element("ForeignCurrencyIndicator").Value != null ? Convert.ToBoolean(tender.Element("ForeignCurrencyIndicator").Value) : false;
                     payment.TenderAmount = TenderAmount;
                     // A tender without a PaymentChannel counts as "Restaurant", which is then
@@ -570,7 +570,7 @@ namespace ZaldeVio.Plugin.SimplifiedStld
                     Int32.TryParse(item.GetAttribute("deliveryEarlyQty", null), out orderItem.DeliveryEarlyQty);
                     orderItem.Sequence = _sequence++;
                     orderItem.Level = Convert.ToInt32(item.GetAttribute("level", null));
-                    orderItem.SalePrice = Convert.ToDecimal(item.GetAttribute("totalPrice", null));
+                    orderItem.SalePrice = Convert.ToDecimal(item.GetAttribute("totalPrice", null), CultureInfo.InvariantCulture);
 
                     if (product.PriceList.Pricing.Any())
                     {
@@ -626,7 +626,7 @@ namespace ZaldeVio.Plugin.SimplifiedStld
                         var discount = new Discounts();
                         discount.Id = Convert.ToInt32(Discount.GetAttribute("id", ""));
                         discount.Description = Discount.GetAttribute("description", "");
-                        discount.Amount = Convert.ToDecimal(Discount.GetAttribute("amount", ""));
+                        discount.Amount = Convert.ToDecimal(Discount.GetAttribute("amount", ""), CultureInfo.InvariantCulture);
                         orderItem.Discounts.Add(discount);
                     }
                 }
@@ -676,7 +676,7 @@ namespace ZaldeVio.Plugin.SimplifiedStld
                             }
                         }
 
-                        discount.PromotionAmount = Convert.ToDecimal(itemDiscount.GetAttribute("discountAmount", ""));
+                        discount.PromotionAmount = Convert.ToDecimal(itemDiscount.GetAttribute("discountAmount", ""), CultureInfo.InvariantCulture);
                         discount.Description = discount.PromotionName;
                         discount.Amount = discount.PromotionAmount;
                         
