@@ -81,8 +81,8 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
                     return false;
                 }
 
-                // The order model is used without a null check here. ShouldRun does not fetch it
-                // on the void path, so the repository must hold the order.
+                // ShouldRun does not fetch the order model on the void path, so it may be missing
+                // here. A missing model is handled as a non-grill order.
                 var order = this.ModelRepository.GetOrder(request.Order.OrderKey);
                 var podType = request.Order.PodType;
                 // The expo queue applies to front counter orders, and to drive-thru orders only
@@ -96,7 +96,7 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
                 var isLanrarelExpoEnabled = !string.IsNullOrEmpty(lanrarelExpoQueue);
                 var isLanrarelExpoRequest = this.MonitorRequestHelper.IsLanrarelExpoRequest(request.Destination);
 
-                if (order.IsLanrarel)
+                if (order != null && order.IsLanrarel)
                 {
                     var isExpoOrStore = request.IsExpoRequest() || request.IsStoreRequest();
                     if ((request.IsPodTypeDt() && !isLanrarelExpoRequest && isExpoOrStore) || !isLanrarelExpoEnabled || isLanrarelExpoRequest)
