@@ -50,11 +50,12 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
 
 			if (order.ShouldResetLanrarel)
 			{
-				// All() is true on an empty set, so when no protein has a side yet the order keeps
-				// its state and nothing is reassigned.
+				// Proteins keep their sides only while every one of those monitors is enabled, as
+				// routing uses enabled monitors only. All() is true on an empty set, so when no
+				// protein has a side yet the order keeps its state and nothing is reassigned.
 				var allNotNullMonitorsSideHaveState = order.ProteinList.Where(p => p.MonitorSide != null)
 					.Select(p => p.MonitorSide).Distinct()
-					.All(monitorSide => MonitorRoutingHelper.GetMonitorState(monitorSide) == MonitorState.MonitorUnavailable);
+					.All(monitorSide => MonitorRoutingHelper.GetMonitorState(monitorSide) == MonitorState.Enabled);
 
 				if (allNotNullMonitorsSideHaveState)
 				{
