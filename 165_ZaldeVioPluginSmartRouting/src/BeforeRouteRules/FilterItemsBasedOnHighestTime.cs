@@ -119,7 +119,7 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
                     // For child items this uses the child's own code, so a child can bring the
                     // release time earlier than its parent's.
                     int releaseTime = currentHighestTime - ItemsHelper.GetDressPrepTime(itemForFiltering.Code, request.Order.PodType, orderModel.PosSourceComputedFromOrderKey, currentHighestTime);
-                    if (releaseTime < minReleaseTime) {
+                    if (releaseTime > 0 && releaseTime < minReleaseTime) {
                         minReleaseTime = releaseTime;
                     }
                     response.ItemFilters.Add(itemForFiltering.Index, true);
@@ -132,9 +132,9 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
                     Dumper.EndEvent(request.Order.OrderKey, 0, null, "Order {0} will be refreshed in {1} seconds".Fmt(request.Order.OrderKey, releaseTime));
                 });
 
-                // A zero or negative release time means the item is due now, so no refresh is
-                // scheduled.
-                if (minReleaseTime > 0) {
+                // A zero or negative release time means the item is due now and is not counted;
+                // when no item is held by this rule, no refresh is scheduled.
+                if (minReleaseTime > 0 && minReleaseTime < int.MaxValue) {
                     Dumper.StartEvent(request.Order.OrderKey, 0, "ScheduleRefresh", new {
                         Order = orderModel, ReleaseTime = minReleaseTime
                     });
