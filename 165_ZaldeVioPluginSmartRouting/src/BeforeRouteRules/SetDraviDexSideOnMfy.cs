@@ -36,7 +36,7 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
 
             var order = ModelRepository.GetOrder(request.Order.OrderKey);
             // Orders that once had grill items still qualify after those items are removed.
-            if (!order.HasOrHadDraviDexItem)
+            if (order == null || !order.HasOrHadDraviDexItem)
                 return false;
             if (!order.ProductionHasStarted)
                 return false;
