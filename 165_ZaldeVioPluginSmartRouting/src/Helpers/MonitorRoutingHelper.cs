@@ -375,9 +375,12 @@ namespace ZaldeVio.Plugin.SmartRouting.Helpers
                 // MonitorSide already not set, nothing to do.
                 return;
             }
-            // Assumes a monitor still exists for the stored side; a side removed from the config
-            // would leave this null.
+            // A side removed from the config has no monitor, so there is nothing to release.
             var monitor = Monitors.FirstOrDefault(a => a.Value.Side == protein.MonitorSide).Value;
+            if (monitor == null)
+            {
+                return;
+            }
             monitor.RemoveProteinFromMonitorAndPlaten(protein);
             // A monitor that is being disabled only becomes Disabled once its last pending order
             // is removed.
