@@ -108,10 +108,10 @@ namespace ZaldeVio.Plugin.SmartRouting.Helpers
         public int GetCookTime(int productCode)
         {
             var product = ProductsDbWrapper.GetProduct(productCode);
-            if (product != null)
+            if (product?.SmartRoutingList != null)
             {
-                // Unlike IsProtein, this reads SmartRoutingList without a null check, so a known
-                // product without one throws. Only an unknown code returns zero.
+                // Like IsProtein, this checks SmartRoutingList for null, so a known product
+                // without one returns zero, as an unknown code does.
                 return product.SmartRoutingList.CookTime;
             }
             return 0;
@@ -120,7 +120,7 @@ namespace ZaldeVio.Plugin.SmartRouting.Helpers
         public int GetDressPrepTime(int productCode)
         {
             var product = ProductsDbWrapper.GetProduct(productCode);
-            if (product != null)
+            if (product?.SmartRoutingList != null)
             {
                 return product.SmartRoutingList.DressPrepTime;
             }
@@ -146,7 +146,7 @@ namespace ZaldeVio.Plugin.SmartRouting.Helpers
         public string GetProteinSegment(int code)
         {
             var product = ProductsDbWrapper.GetProduct(code);
-            if (product != null)
+            if (product?.SmartRoutingList != null)
             {
                 return product.SmartRoutingList.Segment;
             }
@@ -156,9 +156,9 @@ namespace ZaldeVio.Plugin.SmartRouting.Helpers
         public List<LanrarelAlert> GetSmartRoutingAlerts(int code)
         {
             var product = ProductsDbWrapper.GetProduct(code);
-            // Only the product is null-checked; a known product with no SmartRoutingList throws
-            // here.
-            if (product?.SmartRoutingList.SmartRoutingAlerts != null)
+            // Both the product and its SmartRoutingList are null-checked; either missing gives
+            // an empty list.
+            if (product?.SmartRoutingList?.SmartRoutingAlerts != null)
             {
                 // ToList returns a new list, so callers can change it without touching the
                 // product's alerts.
@@ -170,7 +170,7 @@ namespace ZaldeVio.Plugin.SmartRouting.Helpers
         public string GetLanrarelIngredientGroup(int code)
         {
             var product = ProductsDbWrapper.GetProduct(code);
-            if (product != null)
+            if (product?.SmartRoutingList != null)
             {
                 return product.SmartRoutingList.IngredientGroup;
             }
@@ -186,7 +186,7 @@ namespace ZaldeVio.Plugin.SmartRouting.Helpers
         public string GetProteinProteinType(int code)
         {
             var product = ProductsDbWrapper.GetProduct(code);
-            if (product != null)
+            if (product?.SmartRoutingList != null)
             {
                 return product.SmartRoutingList.ProteinType;
             }
