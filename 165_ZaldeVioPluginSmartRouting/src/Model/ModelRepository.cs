@@ -223,8 +223,8 @@ namespace ZaldeVio.Plugin.SmartRouting.Model
                         session.SaveChanges();
                     }
 
-                    // Returns the purged orders only when the storage delete succeeded; otherwise
-                    // an empty list, though memory was already purged.
+                    // Returns the purged orders; they are also returned when the storage delete
+                    // fails, since memory was already purged.
                     return purged.ToList();
                 }
                 catch(Exception ex)
@@ -233,7 +233,7 @@ namespace ZaldeVio.Plugin.SmartRouting.Model
                 }
             }
 
-            return new List<OrderModel>();
+            return purged;
         }
     }
 }
