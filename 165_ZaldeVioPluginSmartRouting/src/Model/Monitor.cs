@@ -138,7 +138,7 @@ namespace ZaldeVio.Plugin.SmartRouting.Model
         {
             var platen = Platens.FirstOrDefault(p => p.PlatenKey == platenKey);
 
-            if (platen == null || state == platen.State)
+            if (platen == null || (state == platen.State && (state != PlatenState.Enabled || platen.IsEnabled)))
             {
                 return;
             }
