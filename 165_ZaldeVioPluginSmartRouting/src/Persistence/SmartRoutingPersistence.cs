@@ -24,7 +24,7 @@ namespace ZaldeVio.Plugin.SmartRouting.Persistence
                 // Loads every config saved under this side and platen by key prefix; a product
                 // code appearing twice would make ToDictionary throw.
                 var proteins = session.LoadAllStartingWith<ChangedFoodSafetyProtein>(
-                  "ProteinConfig/{0}/{1}".Fmt(side, platenKey))
+                  "ProteinConfig/{0}/{1}/".Fmt(side, platenKey))
                   .ToDictionary(key => key.ProductCode, value => value);
 
                 return new ChangedFoodSafetyConfig
