@@ -37,6 +37,7 @@ namespace ZaldeVio.Plugin.StldConsumer
         /// Static, so two plugin instances in one process also never import at the same time.
         /// </summary>
         private static readonly object Padlock = new object();
+        private readonly object _timerLock = new object();
         private ITimer _timer;
         /// <summary>
         /// Starts true so the first empty response of a run is reported once.
@@ -69,13 +70,16 @@ namespace ZaldeVio.Plugin.StldConsumer
 
         public override void OnStop()
         {
-            if (_timer != null)
+            lock (_timerLock)
             {
-                // Stops any pending callback before disposal; a pass already running still
-                // finishes under the lock.
-                _timer.Change(-1, -1);
-                _timer.Dispose();
-                _timer = null;
+                if (_timer != null)
+                {
+                    // Stops any pending callback before disposal; a pass already running still
+                    // finishes, but no longer rearms the timer.
+                    _timer.Change(-1, -1);
+                    _timer.Dispose();
+                    _timer = null;
+                }
             }
         }
 
@@ -180,7 +184,13 @@ namespace ZaldeVio.Plugin.StldConsumer
                 {
                     // Runs on every path, early returns included, so the timer is always rearmed
                     // unless the plugin is stopped.
-                    _timer.Change(Config.Interval.Value, TimeSpan.FromMilliseconds(-1));
+                    lock (_timerLock)
+                    {
+                        if (_timer != null)
+                        {
+                            _timer.Change(Config.Interval.Value, TimeSpan.FromMilliseconds(-1));
+                        }
+                    }
                 }
             }
         }
@@ -234,8 +244,8 @@ namespace ZaldeVio.Plugin.StldConsumer
                                   var lastRegId = trxEvent != null ? trxEvent.GetAttribute("RegId") : "0";
                                   var fillFaultNodeResponse = RequestWay(date.ToString("yyyyMMdd"), node.NodeId, recordId: lastRegId);
 
-                                  // A failed or empty fill request is skipped and is not retried
-                                  // later.
+                                  // An empty fill request is skipped and is not retried later; a
+                                  // failed one stops the pass.
                                   if (!string.IsNullOrWhiteSpace(fillFaultNodeResponse))
                                   {
                                       StldDb.Store(fillFaultNodeResponse);
@@ -262,10 +272,12 @@ namespace ZaldeVio.Plugin.StldConsumer
             catch (System.Net.WebException wex)
             {
                 Log.WriteDebug("Error on xmlrpc data request. {0}. Xmlrpc url: {1}".Fmt(wex.Message, Rpc.Url));
+                throw;
             }
             catch (TimeoutException tex)
             {
                 Log.WriteDebug("Timeout on job. {0}. Xmlrpc url: {1}".Fmt(tex.Message, Rpc.Url));
+                throw;
             }
             catch (InvalidOperationException ioex)
             {
