@@ -38,10 +38,11 @@ namespace ZaldeVio.Plugin.SystemMonitor.Services
         {
             var ravenRawAdminStats = JObject.Parse(WebRequestWrapper.PerformGetRequestAsStringAsync(_ravenAdminStaticsUri.Value).Result);
             var memento = ravenRawAdminStats["Memory"];
+            var uptime = ravenRawAdminStats["Uptime"].ToObject<TimeSpan>();
             var databaseInstance = new DatabaseInstance
                 {
                     Requests = ravenRawAdminStats["TotalNumberOfRequests"].ToObject<long>(),
-                    Uptime = ravenRawAdminStats["Uptime"].ToObject<TimeSpan>().ToString(@"hh\:mm\:ss"),
+                    Uptime = string.Format("{0:00}:{1}", (long)uptime.TotalHours, uptime.ToString(@"mm\:ss")),
                     CacheMemory = memento["DatabaseCacheSizeInMB"].ToObject<decimal>(),
                     ManagedMemory = memento["ManagedMemorySizeInMB"].ToObject<decimal>(),
                     TotalMemory = memento["TotalProcessMemorySizeInMB"].ToObject<decimal>()
