@@ -96,8 +96,8 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
                               request.Order.ProductionStatus.HasFlag(ProductionOrderStatus.IsWrittenOff);
 
             // Stop when the order is cancelled or written off, or its tag was cleared, but only if
-            // tracking was started for it.
-            if ((orderCancel || (noTableTagId && !string.IsNullOrWhiteSpace(orderModel.TagId))) && orderModel.IsTableLocatorTrackStarted)
+            // tracking was started for it and has not finished yet.
+            if ((orderCancel || (noTableTagId && !string.IsNullOrWhiteSpace(orderModel.TagId))) && orderModel.IsTableLocatorTrackStarted && !orderModel.IsTableLocatorTrackFinished)
             {
                 // Counts orders sharing this tag that are still being tracked, this order
                 // included.

@@ -90,7 +90,7 @@ namespace ZaldeVio.Plugin.TableLocatorRouting.BeforeRouteRules
 
             // Stop Tracking on Order End
             bool stopOrderTracking = (Config.TableLocator.LocatorDeviceAfterBumpTracking.Value == false && request.Order.ProductionStatus.HasFlag(ProductionOrderStatus.OrderComplete)) || request.Order.ProductionStatus.HasFlag(ProductionOrderStatus.OrderVoided);
-            if ((stopOrderTracking || (hasNewTableId && !string.IsNullOrWhiteSpace(orderModel.TagId))) && orderModel.IsTableLocatorTrackStarted)
+            if ((stopOrderTracking || (hasNewTableId && !string.IsNullOrWhiteSpace(orderModel.TagId))) && orderModel.IsTableLocatorTrackStarted && !orderModel.IsTableLocatorTrackFinished)
             {
                 // A tag can be shared by several orders; tracking stops only when this is the last
                 // order still active on it.
