@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
+using System.Threading.Tasks;
 using Newtonsoft.Json;
 using ZaldeVio.Contracts.TalvoNo;
 using ZaldeVio.Contracts.TalvoNo.BeforeRoute;
@@ -179,9 +180,9 @@ namespace ZaldeVio.Plugin.SmartRouting
                     var afterJson = ToJson(afterOrder);
                     if (beforeJson != afterJson)
                     {
-                        // Stored asynchronously and without waiting; a null order has a null
-                        // snapshot on both sides and is never stored.
-                        ModelRepository.StoreOrderAsync(afterOrder);
+                        // Stored asynchronously and without waiting, a failed store being logged;
+                        // a null order has a null snapshot on both sides and is never stored.
+                        ModelRepository.StoreOrderAsync(afterOrder).ContinueWith(t => Logger.WriteDebug("[BeforeRoute] - Storing order {0} failed: {1}".Fmt(request.Order.OrderKey, t.Exception)), TaskContinuationOptions.OnlyOnFaulted);
                     }
 
                     Dumper.EndEvent(request.Order.OrderKey, 0, response);

@@ -8,6 +8,7 @@ using ZaldeVio.Plugin.TableLocatorRouting.Model;
 using System;
 using System.ComponentModel.Composition;
 using System.Linq;
+using System.Threading.Tasks;
 
 namespace ZaldeVio.Plugin.TableLocatorRouting
 {
@@ -52,9 +53,9 @@ namespace ZaldeVio.Plugin.TableLocatorRouting
 
                     var destination = request.Destination;
 
-                    // The unsorted imported array is iterated here, so the order set in
-                    // SortRulesHelper does not apply to this loop.
-                    foreach (var rule in BeforeRouteRules)
+                    // The sorted array is iterated here, so the order set in
+                    // SortRulesHelper applies to this loop.
+                    foreach (var rule in SortedBeforeRouteRules.Value)
                     {
                         if (rule.ShouldRun(request))
                         {
@@ -92,7 +93,7 @@ namespace ZaldeVio.Plugin.TableLocatorRouting
                     // it saved; a missing order gives null both times and is never stored.
                     if (jsonOrderResponse != jsonOrderResponse2)
                     {
-                        ModelRepository.StoreOrderAsync(_responseOrder);
+                        ModelRepository.StoreOrderAsync(_responseOrder).ContinueWith(t => Logger.WriteDebug("[BeforeRoute] - Storing order {0} failed: {1}".Fmt(request.Order.OrderKey, t.Exception)), TaskContinuationOptions.OnlyOnFaulted);
                     }
 
                     return response;
