@@ -15,7 +15,7 @@ namespace ZaldeVio.Plugin.US.Cashless30
         {
             InvoiceNumber = invoiceNumber;
             MaxWaitForIdle = maxWaitforIdle;
-            // An unparsable amount leaves RequestedAmount at zero, so only a zero approved amount
+            // An unparsable amount leaves RequestedAmount at zero, so no approved amount
             // can match.
             decimal.TryParse(amountStr, out RequestedAmount);
             MyLogger.Write("[PaymentErrorRecovery]  InvoceNumber = " + InvoiceNumber + "  WaitForIdle = " + maxWaitforIdle.ToString());
@@ -75,7 +75,7 @@ namespace ZaldeVio.Plugin.US.Cashless30
             MyLogger.Write("[CompareTransaction] lastInvoice = " + lastInvoice);
             // A partial approval up to the requested amount still counts as processed, e.g. 8.00
             // approved of 10.00 requested.
-            if ((lastInvoice == InvoiceNumber) && (lastAmt <= this.RequestedAmount))
+            if ((lastInvoice == InvoiceNumber) && (lastAmt > 0.00M) && (lastAmt <= this.RequestedAmount))
                 rc = true;
 
             MyLogger.Write("CompareTransaction] returns " + rc.ToString());
