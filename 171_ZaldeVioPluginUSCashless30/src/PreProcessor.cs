@@ -307,7 +307,7 @@ namespace ZaldeVio.Plugin.US.Cashless30
                         // nor overwrites LastResponse; a repeated call keeps returning the same
                         // stored reply.
                         Thread.Sleep(100);
-                        MyLogger.Write("returning from get_last_response" + returnData.Message.ToString());
+                        MyLogger.Write("returning from get_last_response" + returnData.Message);
                         return returnData;
                     case "initializestatefile":
                         returnData = InitializeStateFile();
@@ -426,14 +426,16 @@ namespace ZaldeVio.Plugin.US.Cashless30
                 XDocument thisMessage = XDocument.Parse(message.Message);
                 string thisRegister = thisMessage.Root.Element("TARGET").Value;
  
-                // Contains is a substring test, so a TARGET of "112" also matches register "12" or
-                // "1"; a null _myRegister makes Contains throw, which the catch below logs.
-                if (thisRegister.Contains(this._myRegister))
+                // Both sides are parsed as integers, so "07" and "7" match; a non-numeric TARGET or
+                // a null _myRegister makes Int32.Parse throw, which the catch below logs.
+                if (Int32.Parse(thisRegister) == Int32.Parse(this._myRegister))
                 {
                     XElement elmessage = thisMessage.Root.Element("MESSAGE");
-                    // The mutex must be released on every path after WaitOne; an exception between
-                    // these two calls would leave it held and block ReceivePublishedMessage.
+                    // The mutex must be released on every path after WaitOne; the finally block
+                    // releases it even when an exception is thrown in between.
                     POSMutex.WaitOne();
+                    try
+                    {
                     // A plain-text MESSAGE is stored as its value; if it has child elements only
                     // the last child node is kept, as XML text.
                     if (!elmessage.HasElements)
@@ -445,7 +447,11 @@ namespace ZaldeVio.Plugin.US.Cashless30
                         this.POSMessage = elmessage.LastNode.ToString();
                     }
                    MyLogger.Write("RPS DEBUG [PosMessageHandler] POSMessage = " + this.POSMessage);
+                    }
+                    finally
+                    {
                     POSMutex.ReleaseMutex();
+                    }
                 }
             }
             catch (Exception ex)
