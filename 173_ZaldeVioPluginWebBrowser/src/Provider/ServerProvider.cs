@@ -89,8 +89,12 @@ namespace ZaldeVio.Plugin.WebBrowser.Provider
                 // ServerVerificationPeriod is passed for both timing arguments. Without a
                 // scheduler no periodic check is set up.
                 if (Scheduler != null)
+                {
+                    if (ServerVerificationTimer != null)
+                        ServerVerificationTimer.Dispose();
                     ServerVerificationTimer = Scheduler.CreateTimer("ServerVerification", CheckIfServerIsRunning,
                         ServerVerificationPeriod, ServerVerificationPeriod);
+                }
 
                 _lastServer = value;
             }
