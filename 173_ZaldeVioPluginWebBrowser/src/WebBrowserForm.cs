@@ -344,10 +344,11 @@ namespace ZaldeVio.Plugin.WebBrowser
                 {
                     // The browser is stopped and disposed later on the UI thread rather than
                     // inside Dispose. Any exception during disposal is swallowed.
+                    var browser = webBrowser;
                     BeginInvoke(new MethodInvoker(() =>
                     {
-                        webBrowser.Stop();
-                        webBrowser.Dispose();
+                        browser.Stop();
+                        browser.Dispose();
                     }));
                 }
                 webBrowser = null;
