@@ -100,8 +100,8 @@ namespace ZaldeVio.Plugin.Workflows.Factory
         }
 
         /// <summary>
-        /// Higher priority replaces; at equal or lower priority, the incoming one replaces when its
-        /// full name sorts case-insensitively at or before the current one.
+        /// Higher priority replaces and lower priority never does; at equal priority, the incoming one
+        /// replaces when its full name sorts case-insensitively at or before the current one.
         /// </summary>
         private bool ShouldReplaceCurrentWorkflow(WorkflowModel newWorkflow, WorkflowModel currentWorkflow)
         {
@@ -110,8 +110,12 @@ namespace ZaldeVio.Plugin.Workflows.Factory
                 return true;
             }
 
-            // For example, A.X versus B.X at equal priority keeps A.X whatever the load order; a
-            // lower priority with an earlier name also replaces.
+            if ((int)newWorkflow.Priority < (int)currentWorkflow.Priority)
+            {
+                return false;
+            }
+
+            // For example, A.X versus B.X at equal priority keeps A.X whatever the load order.
             return string.Compare(newWorkflow.FullName, currentWorkflow.FullName,
                 StringComparison.OrdinalIgnoreCase) <= 0;
         }
