@@ -93,7 +93,7 @@ namespace ZaldeVio.Sdk.Communicator.MessageHub
                     var webEx = ex as WebException;
                     ErrorOccurred?.Invoke(this, new ErrorOccurredEventArgs { Action = "Listen", Exception = ex });
 
-                    if (webEx != null)
+                    if (webEx != null && _currentSessionId == sessionId)
                     {
                         Unsubscribe();
                         Disconnected?.Invoke(this, new ErrorOccurredEventArgs { Action = "Listen", Exception = webEx });
