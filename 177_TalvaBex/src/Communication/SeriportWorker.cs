@@ -1037,9 +1037,9 @@ namespace TalvaBex.Communication
 
         private int getPortNumber(string portNum)
         {
-            // Takes the text from the last character of the configured name onward, so "COM3"
-            // gives 3. Text that is not a number throws FormatException.
-            int nPortNum = Convert.ToInt32(portNum.Trim().Substring(FCUConfiguration.PortName.Trim().Length - 1));
+            // Takes the text from the first digit of the name onward, so "COM3" gives 3 and
+            // "COM12" gives 12. Text that is not a number throws FormatException.
+            int nPortNum = Convert.ToInt32(new string(portNum.Trim().SkipWhile(c => !char.IsDigit(c)).ToArray()));
             return nPortNum;
         }
 
