@@ -456,6 +456,10 @@ namespace TalvaBex
                     LogWrapper.logMessage(string.Format("Element key usage: {0}", keyUsage.KeyUsages), Encore.Log.LOG_LEVEL.INFO);
             }
 
+            //reject chains whose signatures do not verify
+            if (chain.ChainStatus.Any(s => (s.Status & X509ChainStatusFlags.NotSignatureValid) != 0)) return false;
+            if (chain.ChainElements.Cast<X509ChainElement>().Any(e => e.ChainElementStatus.Any(s => (s.Status & X509ChainStatusFlags.NotSignatureValid) != 0))) return false;
+
             //make sure we have the same number of elements
             LogWrapper.logMessage("Make sure we have the same number of elements");
             if (chain.ChainElements.Count != chain.ChainPolicy.ExtraStore.Count + 1) return false;
