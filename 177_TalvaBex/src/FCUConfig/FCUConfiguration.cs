@@ -114,9 +114,9 @@ namespace TalvaBex.FCUConfig
 
 		
 			
-			exeConfig.Sections.Add(DRIVER_CONFIGURATION_SECTION, fcuConfig);
+			currentConfig.Sections.Add(DRIVER_CONFIGURATION_SECTION, fcuConfig);
 			
-			exeConfig.Save ();
+			currentConfig.Save ();
 
             Log.LogWrapper.logMessage("New config file is created", (LOG_LEVEL)0);
         }
