@@ -86,7 +86,10 @@ namespace TalvaBex.FCUConfig
         {
             get
             {
-                _unEncrptedKenc = getDecryptedVal((string)base["enc"]);
+                if (ElementInformation.Properties["enc"].ValueOrigin == PropertyValueOrigin.Default)
+                    _unEncrptedKenc = DEFAULT_KENC_VALUE;
+                else
+                    _unEncrptedKenc = getDecryptedVal((string)base["enc"]);
                 return _unEncrptedKenc;
             }
             set
