@@ -720,7 +720,7 @@ System.Reflection.Assembly.GetExecutingAssembly();
         public int fcuFreeText(string strText)
         {
             LogWrapper.logMethodStart("fcuFreeText");
-            if (!ParamValidator.checkStr(strText, MAX_FREE_TEXT_SIZE, true, "")&& !ParamValidator.checkAllowedStr(strText))
+            if (!ParamValidator.checkStr(strText, MAX_FREE_TEXT_SIZE, true, "") || !ParamValidator.checkAllowedStr(strText))
                 return (int)ERROR_CODE.EC_ERR_INVALID_PARAMETER;
             FPCommand cmdMsg = new FPCommand();
             cmdMsg.CmdId = (byte)FPCOMMAND_ID.TEXT;
@@ -1064,7 +1064,7 @@ System.Reflection.Assembly.GetExecutingAssembly();
             int drawerStatus;
             // The state is taken from the reply digits. If they don't parse, nStatus stays
             // DRAWER_ID_CLOSED while the result of the send is returned unchanged.
-            if (Int32.TryParse(Encoding.GetEncoding(FCUConfiguration.currentEncoding).GetString(cmdMsgOut.CmdData), out drawerStatus))
+            if (cmdMsgOut != null && cmdMsgOut.CmdData != null && Int32.TryParse(Encoding.GetEncoding(FCUConfiguration.currentEncoding).GetString(cmdMsgOut.CmdData), out drawerStatus))
                 nStatus = drawerStatus;
             return result;
 
