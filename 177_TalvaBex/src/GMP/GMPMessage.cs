@@ -107,15 +107,27 @@ namespace TalvaBex.GMP
         internal void read(Stream stream)
         {
             byte[] lenBytes = new byte[2];
-            stream.Read(lenBytes, 0, lenBytes.Length);
+            readFully(stream, lenBytes);
             ushort dataFieldLen = GenericFunctions.leByteToShort(lenBytes, 0);
 
             terminalSeriNO = new byte[TERMINAL_SERI_NO_LEN];
-            stream.Read(terminalSeriNO, 0, terminalSeriNO.Length);
+            readFully(stream, terminalSeriNO);
 
             int readbytes = 0;
 
             topLevelMessage = reader.read(stream,out readbytes);
+        }
+
+        private static void readFully(Stream stream, byte[] buffer)
+        {
+            int offset = 0;
+            while (offset < buffer.Length)
+            {
+                int n = stream.Read(buffer, offset, buffer.Length - offset);
+                if (n <= 0)
+                    throw new EndOfStreamException();
+                offset += n;
+            }
         }
     }
 }
