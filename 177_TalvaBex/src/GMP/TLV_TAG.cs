@@ -208,7 +208,6 @@ namespace TalvaBex.GMP
         SALES_TOTAL = 0xdfe024,
         STORAGE_TEST_RESPONSE_MSG = 0xffe007,
         TIME = 0xdfe025,
-        TRANSACTION_ORDER_NUM = 0xdfe026,
 
         // Newer names of tags above, used by the test bench (187).
         TAG_REQUEST_FROM_EFT = INFO_REQUEST,

@@ -22,7 +22,7 @@ namespace TalvaBex.GMP.reader
                 case (uint)TLV_TAG.DH_B:
                 case (uint)TLV_TAG.SOKC_A:
                 case (uint)TLV_TAG.LANNELIX_SW_ID:
-                case (uint)TLV_TAG.TRANSACTION_ORDER_NUM:
+                case (uint)TLV_TAG.TRANSACTION_ORDER_NUMBER:
                 case (uint)TLV_TAG.DATE:
                 case (uint)TLV_TAG.TIME:
                 case (uint)TLV_TAG.LANNELIX_BRAND:
