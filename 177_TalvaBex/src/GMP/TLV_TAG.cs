@@ -191,7 +191,6 @@ namespace TalvaBex.GMP
         DRIVER_INFO = 0xdfe016,
         DRIVER_INFO_GROUP = 0xdf11,
         DRIVER_VERSION_RESPONSE = 0xdfe017,
-        ENCRYPTION_KEY_REQUEST = 0xffe003,
         KEY_CHECK_VALUE_BYTES = 0xdfe019,
         KEY_CHECK_VALUE_TYPE = 0xdfe01a,
         LANNELIX_BRAND_RESPONTE = 0xdfe01b,

@@ -13,7 +13,7 @@ namespace TalvaBex.GMP.TopLevelMessages
      * */
     class GMPEncryptionKeyRequest:TLVELement
     {
-        public GMPEncryptionKeyRequest():base((uint)TLV_TAG.ENCRYPTION_KEY_REQUEST)
+        public GMPEncryptionKeyRequest():base((uint)TLV_TAG.ENCRYPTION_KEY_MSG)
         {        }
         /**
          * Corresponding Request/Response Message pair(ply 1942)
@@ -54,6 +54,7 @@ namespace TalvaBex.GMP.TopLevelMessages
 
             TripleDESCryptoServiceProvider ECBAlg = new TripleDESCryptoServiceProvider();
             ECBAlg.Mode =  CipherMode.ECB;
+            ECBAlg.Padding = PaddingMode.None;
             ECBAlg.Key = SOKC_K;
             // ECB ignores the IV, so null is accepted.
             var ecbEncryptor = ECBAlg.CreateEncryptor(SOKC_K, null);
