@@ -23,11 +23,11 @@ namespace TalvaBex.GMP.reader
         {
             tagBytes = 2;
             byte[] buffer = new byte[2];
-            // Assumes that Read returns both bytes.
-            stream.Read(buffer,0,2);
+            // Reads until both bytes arrive or the stream ends.
+            int read = readFully(stream, buffer, 0, 2);
 
             UInt32 groupTagVal;
-            if(isGroupTag(buffer,out groupTagVal))
+            if(read == 2 && isGroupTag(buffer,out groupTagVal))
             {
                 return (groupTagVal);
             }
@@ -35,20 +35,33 @@ namespace TalvaBex.GMP.reader
             {
                 // Steps back so the base reader sees all 3 tag bytes; tagBytes is then set to 3 by
                 // the base.
-                stream.Position = stream.Position - 2;
+                stream.Position = stream.Position - read;
                 return base.readTag(stream, out tagBytes);
             }
             else
             {
                 //create a 3 byte array
                 byte[] tmpbuffer = new byte[3];
-                stream.Read(tmpbuffer, 2, 1); // read the third byte from the stream and contiune reading tag
-                Array.Copy(buffer, 0, tmpbuffer, 0, 2);
+                int extra = read == 2 ? readFully(stream, tmpbuffer, 2, 1) : 0; // read the third byte from the stream and contiune reading tag
+                Array.Copy(buffer, 0, tmpbuffer, 0, read);
 
-                return base.readTag(new MemoryStream(tmpbuffer), out tagBytes);
+                return base.readTag(new MemoryStream(tmpbuffer, 0, read + extra), out tagBytes);
             }
 
             
+        }
+
+        private static int readFully(Stream stream, byte[] buffer, int offset, int count)
+        {
+            int total = 0;
+            while (total < count)
+            {
+                int n = stream.Read(buffer, offset + total, count - total);
+                if (n <= 0)
+                    break;
+                total += n;
+            }
+            return total;
         }
 
         /// <summary>
