@@ -43,10 +43,11 @@ namespace TalvaBex.Log
         }
 
         /// <summary>
-        /// Works only after the logger has been created; before the first log call, imp is null.
+        /// Creates the logger first if no log call has done so yet.
         /// </summary>
         public static void disableLogging(bool value)
         {
+            Logger logger = LoggerInstance;
             imp.LogDisable = value;
         }
 
