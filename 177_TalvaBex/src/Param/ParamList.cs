@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Text;
 using TalvaBex.FCUConfig;
@@ -56,9 +57,14 @@ namespace TalvaBex.Param
         internal void addIntBigHex(int val)
         {
             // 0 to 9 become one digit and 10 to 35 become one letter; values of 36 and above
-            // become '\0', which addChar then rejects.
+            // become '\0', which is then rejected here.
             if (val > 9)
-                addChar(new BigHexParam(val).toChar());
+            {
+                char c = new BigHexParam(val).toChar();
+                if (c == '\0')
+                    throw new ArgumentOutOfRangeException("val");
+                addChar(c);
+            }
             else
                 addInt(val, 1);
         }
