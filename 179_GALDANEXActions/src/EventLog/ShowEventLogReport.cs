@@ -110,6 +110,7 @@ namespace GALDANEXActions.EventLog
                 // On the last day the count stops at endLogIndex inclusive: index 0 with end 40
                 // asks for 32, then index 32 asks for 9.
                 currentLogCount = (currentIndex + 32) > endLogIndex ? endLogIndex - currentIndex + 1 : 32;
+                if (currentLogCount <= 0) return false;
             }
 
             return true;
