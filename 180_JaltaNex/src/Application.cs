@@ -153,7 +153,7 @@ namespace JaltaNex
             // With an empty Menus list, the current Menu is kept unchanged.
             if (Menus.Count > 0)
             {
-                this.Menu = getMenuFromMenus(menuId);
+                this.Menu = getMenuFromMenus(menuId) ?? getMenuFromMenus(null);
                 this.Menu.setRelations();
             }
         }
