@@ -26,9 +26,8 @@ namespace JaltaNex
 
             LogManager.Instance.logMsg(Encore.Log.LOG_LEVEL.DEBUG, "starting deserialize application.xml");
             XmlSerializer serializer = new XmlSerializer(typeof(ApplicationXmlContainer));
-            // Encoding.Default is the system ANSI code page, so the string's characters are
-            // re-encoded with it before parsing.
-            using (Stream stream = new MemoryStream(Encoding.Default.GetBytes(xmlSerializedString)))
+            // The string's characters are encoded as UTF-8 before parsing.
+            using (Stream stream = new MemoryStream(Encoding.UTF8.GetBytes(xmlSerializedString)))
             {
                 LogManager.Instance.logMsg(Encore.Log.LOG_LEVEL.DEBUG, "Creating object from xml");
                 // DTDs are rejected and no resolver is set, so external entities are not fetched

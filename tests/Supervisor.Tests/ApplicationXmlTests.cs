@@ -20,9 +20,9 @@ public class ApplicationXmlTests
 
     static T Read<T>(string file)
     {
-        // createFromXml re-encodes the text with Encoding.Default before parsing.
+        // createFromXml encodes the text as UTF-8 before parsing.
         string text = File.ReadAllText(Path.Combine(Dir, file));
-        using (Stream s = new MemoryStream(Encoding.Default.GetBytes(text)))
+        using (Stream s = new MemoryStream(Encoding.UTF8.GetBytes(text)))
             return (T)new XmlSerializer(typeof(T)).Deserialize(
                 XmlReader.Create(s, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }));
     }
