@@ -242,6 +242,7 @@ namespace JaltaNex.State
                 }
                 catch (Exception e) {
                     LogManager.Instance.logMsg(Encore.Log.LOG_LEVEL.ERROR, "executeAsync2" + e.StackTrace);
+                    result = (int)JaltaNex.Error.ERROR_CODE.ERROR_ON_EXECUTE_ACTION;
                 }               
             };
             worker.RunWorkerCompleted += (o,a ) =>
