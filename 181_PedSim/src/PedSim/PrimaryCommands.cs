@@ -196,7 +196,7 @@ namespace PedSim
             {
                 response = "<RESPONSE><RESPONSE_TEXT>0 SAF RECORDS FOUND</RESPONSE_TEXT><RESULT>OK</RESULT><RESULT_CODE>-1</RESULT_CODE>" +
                            "<TERMINATION_STATUS>SUCCESS</TERMINATION_STATUS><COUNTER>1971</COUNTER><RECORD_COUNT>0</RECORD_COUNT>" +
-                           "<TOTAL_AMOUNT>0.00</TOTAL_AMOUNT><RECORDS></RESPONSE>";
+                           "<TOTAL_AMOUNT>0.00</TOTAL_AMOUNT><RECORDS></RECORDS></RESPONSE>";
             }
 
             return response;
