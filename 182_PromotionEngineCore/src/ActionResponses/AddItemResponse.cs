@@ -24,6 +24,17 @@ namespace PromotionEngine.Core.ActionResponses
         }
 
         /// <summary>
+        /// Applies the same defaults when a serializer skips the constructor.
+        /// </summary>
+        /// <param name="context">The streaming context.</param>
+        [System.Runtime.Serialization.OnDeserializing]
+        private void OnDeserializing(System.Runtime.Serialization.StreamingContext context)
+        {
+            this.Qty = 1;
+            this.DiscountLimit = 0.0m;
+        }
+
+        /// <summary>
         /// Gets or sets the code(s) of the item to add
         /// </summary>
         [System.Runtime.Serialization.DataMember(Name = "code")]
