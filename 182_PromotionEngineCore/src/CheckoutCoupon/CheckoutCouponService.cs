@@ -51,9 +51,9 @@ namespace PromotionEngine.Core.CheckoutCoupon
                 throw new ArgumentOutOfRangeException("creationDate", creationDate, string.Format("Creation date cannot be less than {0:yyyy-MM-dd} or greater than {1:yyyy-MM-dd}", MinStartDate, MaxStartDate));
             }
 
-            if (seqId < 0)
+            if (seqId < 0 || seqId > (SeqIdMask >> SeqIdOffset))
             {
-                throw new ArgumentException("Seq ID cannot be negative", "seqId");
+                throw new ArgumentException("Seq ID cannot be negative or greater than " + (SeqIdMask >> SeqIdOffset), "seqId");
             }
 
             storeId %= StoreIdMod;
