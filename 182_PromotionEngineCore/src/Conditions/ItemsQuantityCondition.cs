@@ -123,7 +123,7 @@ namespace PromotionEngine.Core.Conditions
             }
 
             // Drop excluded codes
-            if (_excludeCodesSplit.Length > 0)
+            if (_excludeCodesSplit != null && _excludeCodesSplit.Length > 0)
             {
                 items = from item in items where !_excludeCodesSplit.Contains(item.Code) select item;
             }

@@ -45,7 +45,7 @@ namespace PromotionEngine.Core.Conditions
                     (item) => item.FamilyGroup != null && item.FamilyGroup.Equals("GIFT_COUPON", StringComparison.InvariantCultureIgnoreCase));
             }
 
-            if (this._excludeCodesSplit.Length > 0)
+            if (this._excludeCodesSplit != null && this._excludeCodesSplit.Length > 0)
             {
                 chargeableAmountToExclude += this.ExcludeItems(
                     saleItems,
