@@ -33,13 +33,13 @@ namespace PromotionEngine.Core.Conditions
         [XmlIgnore]
         public int[] Ids
         {
-            get { return _idSplit; }
+            get { return _idSplit ?? new int[0]; }
         }
 
         internal override bool ValidateCondition(InternalState state)
         {
             // An empty or null Id matches no tender type.
-            return _idSplit.Contains(state.RegisterState.TenderType);
+            return _idSplit != null && _idSplit.Contains(state.RegisterState.TenderType);
         }
     }
 }
