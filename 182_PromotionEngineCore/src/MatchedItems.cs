@@ -133,8 +133,8 @@ namespace PromotionEngine.Core
             if (set.SameCode)
             {
                 // SameCode needs the whole quantity from one product code, so only the first code
-                // with enough units is kept.
-                m1 = m1.Where(c => c.TotalAvailableQty >= qtyNeeded).Take(1);
+                // in sort order with enough units is kept.
+                m1 = m1.Where(c => c.TotalAvailableQty >= qtyNeeded);
             }
 
             if (set.MinTotalQty != null)
@@ -154,6 +154,11 @@ namespace PromotionEngine.Core
                 // order.
                 default:
                     throw new PromotionEngineBugException("Unknown Productset sort method");
+            }
+
+            if (set.SameCode)
+            {
+                m1 = m1.Take(1);
             }
 
             foreach (var item in
