@@ -138,7 +138,8 @@ namespace PromotionEngine.Core
         /// </summary>
         internal bool ValidateItemPrices(SaleItem item, List<SaleItem> subItems, int levelZeroItemMatchedQty, IPriceRuleConfiguration config, string saleType, bool dependsOnOtherProducts, out decimal beforeActionPrice, out decimal afterActionPrice)
         {
-            if(!ValidateLevelZeroItemPrice(item, config, saleType, out beforeActionPrice, out afterActionPrice))
+            if(!ValidateLevelZeroItemPrice(item, config, saleType, out beforeActionPrice, out afterActionPrice)
+                && config.ApplyIndividualPromotionalPriceRule)
             {
                 return false;
             }
