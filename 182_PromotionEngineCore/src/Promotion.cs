@@ -241,7 +241,7 @@ namespace PromotionEngine.Core
             var serializer = new XmlSerializer(typeof(Promotion));
             // Reading through a no-namespace reader lets documents that declare a namespace bind
             // to these namespace-free element names.
-            return (Promotion)serializer.Deserialize(new NoNamespaceTextReader(streamWriter.BaseStream));
+            return (Promotion)serializer.Deserialize(new NoNamespaceTextReader(new StreamReader(streamWriter.BaseStream, Encoding.UTF8)));
         }
 
         public static Promotion FromXml(Stream xmlStream)
