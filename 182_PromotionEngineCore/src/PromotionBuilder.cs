@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Security;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using PromotionEngine.Core.Exceptions;
@@ -778,9 +779,8 @@ namespace PromotionEngine.Core
         /// </summary>
         internal static XElement ReplaceParametersOnElement(XElement element, IDictionary<string, string> parameters)
         {
-            // Replacement works on the serialized text and then parses it again. Values go in
-            // as-is, so a value holding XML markup characters becomes part of the markup or stops
-            // the text from parsing.
+            // Replacement works on the serialized text and then parses it again. Values are
+            // escaped as they go in, so XML markup characters in a value stay plain text.
             element = XElement.Parse(ParameterRegex.Replace(element.ToString(SaveOptions.DisableFormatting | SaveOptions.OmitDuplicateNamespaces), m =>
             {
                 var result = m.ToString();
@@ -792,7 +792,7 @@ namespace PromotionEngine.Core
                     string p;
                     if (parameters.TryGetValue(g.ToString(), out p))
                     {
-                        result = result.Replace("${" + g + "}", p);
+                        result = result.Replace("${" + g + "}", SecurityElement.Escape(p));
                     }
                 }
                 return result;
