@@ -44,10 +44,11 @@ namespace Splash
 
             MainWindow Form1 = new MainWindow();
             Form1.Show();
-            // This holds the dispatcher thread for 5000 ms, and queued dispatcher work waits until
-            // it returns.
-            System.Threading.Thread.Sleep(5000);
-            Application.Current.Shutdown();
+            // This waits 5000 ms without holding the dispatcher thread, so queued dispatcher work
+            // still runs, then shuts down.
+            DispatcherTimer closeTimer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(5000) };
+            closeTimer.Tick += (s, args) => { closeTimer.Stop(); Application.Current.Shutdown(); };
+            closeTimer.Start();
         }
         // Auto closing message
         public class AutoClosingMessageBox
