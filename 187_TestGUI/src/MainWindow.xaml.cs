@@ -133,14 +133,15 @@ namespace TestGUI
 				int isWeight = Int32.Parse(strArr[3]);
 				// The item code is cut to 20 characters and the item text to 40, measured before
 				// any prefix.
-				string itemCode = (strArr[4].Length > 20) ? strArr[4].Substring(0, 20) : strArr[4];
-				string itemText = (strArr[5].Length > 40) ? strArr[5].Substring(0, 40) : strArr[5];
+				int codeIndex = (strArr.Length > 7) ? 6 : 4;
+				string itemCode = (strArr[codeIndex].Length > 20) ? strArr[codeIndex].Substring(0, 20) : strArr[codeIndex];
+				string itemText = (strArr[codeIndex + 1].Length > 40) ? strArr[codeIndex + 1].Substring(0, 40) : strArr[codeIndex + 1];
 				int discount = 0;
 				int discountType = 0;
-				// strArr[4] and strArr[5] are read as discount and discount type here, but the
-				// same fields were already used above as item code and text. With fewer than six
+				// With eight fields, strArr[4] and strArr[5] are read as discount and discount
+				// type, and the item code and text follow them. With fewer than six
 				// fields the parse above throws and the hint is shown.
-				if (strArr.Length > 4) {
+				if (strArr.Length > 7) {
 					Int32.TryParse(strArr[4], out discount);
 					Int32.TryParse(strArr[5], out discountType);
 				}
