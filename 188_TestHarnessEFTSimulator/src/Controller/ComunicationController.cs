@@ -103,11 +103,14 @@ namespace TestHarness.EFTSimulator.Controller
         public void RecivedMessages(IAsyncResult result)
         {
             TcpListener listener = (TcpListener)result.AsyncState;
-
-            TcpClient socket = listener.EndAcceptTcpClient(result);
+            TcpClient socket = null;
+            NetworkStream stream = null;
+            try
+            {
+            socket = listener.EndAcceptTcpClient(result);
 
             Byte[] bytes = new Byte[2048];
-            NetworkStream stream = socket.GetStream();
+            stream = socket.GetStream();
 
             if (stream.CanRead)
             {
@@ -128,7 +131,19 @@ namespace TestHarness.EFTSimulator.Controller
                     new EFTSimXmlController().ReceiveMessage(Encoding.ASCII.GetString(bytes, 0, length));
                 }   
             }
-            connected.Set();
+            }
+            catch (Exception e)
+            {
+                Trace.TraceError("Could not handle the received message due to: {0}", e.Message);
+            }
+            finally
+            {
+                if (stream != null)
+                    stream.Close();
+                if (socket != null)
+                    socket.Close();
+                connected.Set();
+            }
         }
 
         /// <summary>
@@ -137,10 +152,11 @@ namespace TestHarness.EFTSimulator.Controller
         /// <param name="message"></param>
         public void SendMessage(string message, MessageType type)
         {
+            Socket sendSocket = null;
             try
             {
                 Trace.TraceInformation("Send message [{0}]", message);
-                Socket sendSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                sendSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                 Byte[] sendBytes = new Byte[2048];
 
                 sendBytes = CreateMessage(message, type);
@@ -154,6 +170,11 @@ namespace TestHarness.EFTSimulator.Controller
             catch(Exception e)
             {
                 Trace.TraceError("Could not send a message due to: {0}", e.Message);
+            }
+            finally
+            {
+                if (sendSocket != null)
+                    sendSocket.Close();
             }
         }
 
