@@ -156,22 +156,27 @@ namespace TestHarness.EFTSimulator.Model
                 // Cleared first so Send is disabled while this scenario runs; a new amount must
                 // arrive before the next send.
                 HasPayment = false;
-                        if (SelectedScenario.Messages != null && SelectedScenario.Messages.Count > 0)
+                        Scenario scenario = SelectedScenario;
+                        string amount = DueAmount;
+                        ThreadPool.QueueUserWorkItem(delegate
+                        {
+                        if (scenario.Messages != null && scenario.Messages.Count > 0)
                                         {
-                                                        foreach (Message message in SelectedScenario.Messages)
+                                                        foreach (Message message in scenario.Messages)
                                                                         {
                                                                                 ComunicationController.Comunication.SendMessage(message.Code + "|" + message.Description, MessageType.GeneralMessage);
-                                                                                // Blocks the calling thread for each message's
+                                                                                // Blocks the sending thread for each message's
                                                                                 // interval; IntervalMS must convert to an int.
                                                                                 Thread.Sleep(Convert.ToInt32(message.IntervalMS));
                                                                                         }
          }
 
          // Final result as "HasApproved;;DueAmount;;ReturnBuffer".
-         ComunicationController.Comunication.SendMessage(SelectedScenario.HasApproved + ";;" + DueAmount + ";;" + SelectedScenario.ReturnBuffer, MessageType.EndComunication);
+         ComunicationController.Comunication.SendMessage(scenario.HasApproved + ";;" + amount + ";;" + scenario.ReturnBuffer, MessageType.EndComunication);
 
-                 Trace.TraceInformation("Scenario [{0}] ended payment process.", selectedScenario.Description);
+                 Trace.TraceInformation("Scenario [{0}] ended payment process.", scenario.Description);
                          DueAmount = "0";
+                        });
         }
 
         }
