@@ -108,25 +108,33 @@ namespace TestHarness.Log
                 semaphore = new Semaphore(0, 1, Path.GetFileName(this.InitializeData));
             }
 
-            //check to see if the file size is greater than the max allowed or not. If so, 
-            // close the filestream on the current log and open a new filestream on the next log
-            if (stream.Length / 1024 >= this.MaxFileSize)
+            StreamWriter sw = null;
+            try
             {
-                string logFileName = GetNextFileName();
-                stream.Close();
-                // The stream is opened read only, and writes go through a separate StreamWriter on
-                // its path, so this stream mainly tracks the current file's name and length.
-                stream = File.Open(logFileName, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite);
-            }
+                //check to see if the file size is greater than the max allowed or not. If so, 
+                // close the filestream on the current log and open a new filestream on the next log
+                if (stream.Length / 1024 >= this.MaxFileSize)
+                {
+                    string logFileName = GetNextFileName();
+                    stream.Close();
+                    // The stream is opened read only, and writes go through a separate StreamWriter on
+                    // its path, so this stream mainly tracks the current file's name and length.
+                    stream = File.Open(logFileName, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite);
+                }
             
-            // Append mode adds to the end of the current file instead of overwriting it.
-            StreamWriter sw = new StreamWriter(stream.Name, true);
-            sw.Write(message);
-            sw.Flush();
-            sw.Close();
-            // Release must run after the writer is closed so the next writer sees the flushed
-            // file.
-            semaphore.Release();
+                // Append mode adds to the end of the current file instead of overwriting it.
+                sw = new StreamWriter(stream.Name, true);
+                sw.Write(message);
+                sw.Flush();
+            }
+            finally
+            {
+                if (sw != null)
+                    sw.Close();
+                // Release must run after the writer is closed so the next writer sees the flushed
+                // file.
+                semaphore.Release();
+            }
         }
 
         public override void WriteLine(string message)
@@ -144,20 +152,28 @@ namespace TestHarness.Log
                 semaphore = new Semaphore(0, 1, Path.GetFileName(this.InitializeData));
             }
             
-            //check to see if the file size is greater than the max allowed or not. If so, 
-            // close the filestream on the current log and open a new filestream on the next log
-            if (stream.Length / 1024 >= MaxFileSize)
+            StreamWriter sw = null;
+            try
             {
-                string logFileName = GetNextFileName();
-                stream.Close();
-                stream = File.Open(logFileName, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite);
-            }
+                //check to see if the file size is greater than the max allowed or not. If so, 
+                // close the filestream on the current log and open a new filestream on the next log
+                if (stream.Length / 1024 >= MaxFileSize)
+                {
+                    string logFileName = GetNextFileName();
+                    stream.Close();
+                    stream = File.Open(logFileName, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite);
+                }
 
-            StreamWriter sw = new StreamWriter(stream.Name, true);
-            sw.WriteLine(message);
-            sw.Flush();
-            sw.Close();
-            semaphore.Release();
+                sw = new StreamWriter(stream.Name, true);
+                sw.WriteLine(message);
+                sw.Flush();
+            }
+            finally
+            {
+                if (sw != null)
+                    sw.Close();
+                semaphore.Release();
+            }
         }
 
         public override void TraceEvent(TraceEventCache eventCache, string source, TraceEventType eventType, int id, string message)
@@ -198,7 +214,7 @@ namespace TestHarness.Log
             }
 
             //order the log files
-            logFiles = logFiles.OrderBy(p => p).ToArray();
+            logFiles = logFiles.OrderBy(p => p.Length).ThenBy(p => p).ToArray();
 
             // The highest sorted file sets the number, so "log3.txt" leads to "log4.txt", and the
             // unnumbered "log.txt" counts as 0.

@@ -37,7 +37,7 @@ namespace TestHarness.Log
             string[] logFiles = Directory.GetFiles(directory, baseName, SearchOption.TopDirectoryOnly);
 
             if (logFiles.Length > 0)
-                return logFiles.OrderBy(p => p).Last();
+                return logFiles.OrderBy(p => p.Length).ThenBy(p => p).Last();
             
             // If no matching file exists yet, logging starts with the configured base file.
             return litener.InitializeData;
