@@ -20,8 +20,10 @@ namespace TestHarness.Style
 		{
 			// Window lookup waits for Loaded because the element has no window before it joins the
 			// tree; outside a Window it stays null and nothing is wired.
-			window = Window.GetWindow(this);
-			if (window == null) return;
+			Window found = Window.GetWindow(this);
+			// A reload into the same window keeps the handlers and bindings already added to it.
+			if (found == null || found == window) return;
+			window = found;
 			// DragMove requires the left button to be down, which holding it inside this handler
 			// guarantees.
 			window.MouseLeftButtonDown += (s2, e2) => { window.DragMove(); };
