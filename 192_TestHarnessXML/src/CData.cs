@@ -43,9 +43,9 @@ namespace TestHarness.XML
 				
 				return string.Format("{0}[{1}]", localXPath, siblings.IndexOf(this) + 1);
 			}
-			// Without an index the local path is null, so every CDATA sibling shares that null
+			// Without an index the local path is text(), so every CDATA sibling shares that
 			// path and is numbered among all CDATA siblings.
-			return null;
+			return "text()";
 		}
 
 		/// <summary>
