@@ -163,8 +163,9 @@ namespace TestHarness.XML
 
 			var settings = new XmlWriterSettings()
 			{
-				OmitXmlDeclaration = true, CloseOutput=true, 
-				Encoding = System.Text.Encoding.UTF8
+				OmitXmlDeclaration = this.Declaration == null, CloseOutput=true, 
+				// The bytes follow the kept declaration's encoding, so the file reads back as it says.
+				Encoding = this.Declaration != null && !string.IsNullOrEmpty(this.Declaration.Encoding) ? System.Text.Encoding.GetEncoding(this.Declaration.Encoding) : System.Text.Encoding.UTF8
 			};
 
 			var writer = XmlWriter.Create(fileName, settings);
