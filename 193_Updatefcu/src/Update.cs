@@ -132,11 +132,12 @@ namespace Updatefcu
             catch (Exception ex)
             {
                 // Any exception still falls through to the close loop below; if construction
-                // failed, fprinter is null there.
+                // failed, fprinter is null and the close loop is skipped.
                 AddToLog("[!UploadNewLANNELIXVersion] Error msg:" + ex.Message, LogType.ERROR);
             }
 
             // Like the open loop, closing retries until the driver reports success.
+            if (fprinter != null)
             do
             {
                 nRet = fprinter.fcuClose();
