@@ -8,6 +8,6 @@ internal partial class PosDbXmlMerger : XmlMerger
 	public void SuppressFinalize()
 	{
 		System.GC.SuppressFinalize(this);
-		this.Finalize();
+		typeof(object).GetMethod("Finalize", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(this, null);
 	}
 }
