@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 
 internal partial class ScreenXmlMerger : XmlMerger
 {
@@ -8,6 +9,6 @@ internal partial class ScreenXmlMerger : XmlMerger
 	public void SuppressFinalize()
 	{
 		System.GC.SuppressFinalize(this);
-		this.Finalize();
+		typeof(object).GetMethod("Finalize", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(this, null);
 	}
 }
