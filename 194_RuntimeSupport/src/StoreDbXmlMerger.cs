@@ -8,6 +8,6 @@ internal partial class StoreDbXmlMerger : XmlMerger
 	public void SuppressFinalize()
 	{
 		System.GC.SuppressFinalize(this);
-		this.Finalize();
+		typeof(object).GetMethod("Finalize", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(this, null);
 	}
 }
