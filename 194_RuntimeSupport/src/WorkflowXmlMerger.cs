@@ -18,6 +18,5 @@ internal class WorkflowXmlMerger : XmlMerger
 	public void SuppressFinalize()
 	{
 		System.GC.SuppressFinalize(this);
-		this.Finalize();
 	}
 }
