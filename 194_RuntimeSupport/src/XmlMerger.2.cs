@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Data;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using System.Xml;
 
@@ -471,6 +472,6 @@ abstract internal partial class XmlMerger
 		System.GC.SuppressFinalize(this);
 		// Finalize is called directly after suppressing it, so it runs once here and not again
 		// from the collector.
-		this.Finalize();
+		typeof(object).GetMethod("Finalize", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(this, null);
 	}
 }
