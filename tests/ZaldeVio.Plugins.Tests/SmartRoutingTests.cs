@@ -19,7 +19,8 @@ namespace ZaldeVio.Plugins.Tests
     // 117's Routing extension hands NP6's TalvoNoHook_BeforeRoute to ISmartRouting.BeforeRoute; products come from ProductsDb.
     public class SmartRoutingTests
     {
-        /// <summary>Kernel with SmartRouting and ProductsDb, product 500 a LANRAREL (grill) product, 600 a regular one, once SmartRouting holds the products.</summary>
+        /// <summary>Kernel with SmartRouting and ProductsDb, product 500 a LANRAREL (grill) product, 600 a regular one, 700 one without
+        /// a SmartRouting element, once SmartRouting holds the products.</summary>
         static PluginKernel Start(params string[] settings)
         {
             var k = new PluginKernel("SmartRouting", "ProductsDb");
@@ -29,7 +30,8 @@ namespace ZaldeVio.Plugins.Tests
                 "<Product productClass=\"Product\" statusCode=\"ACTIVE\" salable=\"true\"><ProductCode>500</ProductCode>" +
                 "<SmartRouting><LanrarelProduct>PRE_BUILT</LanrarelProduct><CookTime>90</CookTime></SmartRouting></Product>" +
                 "<Product productClass=\"Product\" statusCode=\"ACTIVE\" salable=\"true\"><ProductCode>600</ProductCode>" +
-                "<SmartRouting><CookTime>30</CookTime></SmartRouting></Product></ProductDb>"));
+                "<SmartRouting><CookTime>30</CookTime></SmartRouting></Product>" +
+                "<Product productClass=\"Product\" statusCode=\"ACTIVE\" salable=\"true\"><ProductCode>700</ProductCode></Product></ProductDb>"));
             k.Start();
             // ProductsDb's reload publishes ProductDbModifiedMessage, on which SmartRouting reloads its products.
             for (var i = 0; ; i++)
@@ -63,6 +65,7 @@ namespace ZaldeVio.Plugins.Tests
                 var regular = StoreRequest(routing, "POS0001:2", SaleStatus.Totalized, 600);
                 Assert.False(regular.Abort);
                 Assert.Empty(regular.RoutedAreas);
+                Assert.False(StoreRequest(routing, "POS0001:5", SaleStatus.Totalized, 700).Abort);
 
                 Assert.True(StoreRequest(routing, "POS0001:3", SaleStatus.InProgress, 500).Abort);
                 Assert.True(StoreRequest(routing, "POS0001:4", SaleStatus.Totalized, 500, 4242).Abort);
