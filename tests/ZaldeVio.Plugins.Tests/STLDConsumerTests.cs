@@ -31,8 +31,11 @@ namespace ZaldeVio.Plugins.Tests
             Assert.Equal(regIds, Stored(kernel, day));
         }
 
+        private static void Run(Action<PluginKernel, string> test) => Run((kernel, folder, down) => test(kernel, folder));
+
         // The Way stand-in on loopback, reached through the plugin's Url setting; polled every second, 2 events a request.
-        private static void Run(Action<PluginKernel, string> test)
+        // down(during) stops the station, runs during and starts it again on the same url.
+        private static void Run(Action<PluginKernel, string, Action<Action>> test)
         {
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "way-" + Guid.NewGuid().ToString("N"))).FullName;
             var url = "http://127.0.0.1:" + PluginKernel.FreePort() + "/goform/RPC2";
@@ -43,7 +46,7 @@ namespace ZaldeVio.Plugins.Tests
                 .Configure("STLDConsumer", "MaxEventsByRequest", "2");
             try
             {
-                test(kernel, folder);
+                test(kernel, folder, during => { way.Stop(); during(); way = new WayServer.WayServer(url, folder); way.Start(); });
             }
             finally
             {
@@ -103,6 +106,25 @@ namespace ZaldeVio.Plugins.Tests
                 WaitStored(kernel, "20240103", "1");
                 WaitStored(kernel, "20240102", "1", "2");
                 WaitStored(kernel, "20240101", "1", "2", "3");
+            });
+        }
+
+        [Fact]
+        public void An_old_day_is_not_dropped_while_the_station_cannot_be_reached()
+        {
+            Run((kernel, folder, down) =>
+            {
+                Day(folder, "20240130", 1, 2);
+                kernel.Start();
+                WaitStored(kernel, "20240130", "1", "2");
+
+                down(() =>
+                {
+                    kernel.AssertLogged("Error on xmlrpc data request");
+                    Day(folder, "20240130", 1, 2, 3);
+                    Day(folder, DateTime.Today.ToString("yyyyMMdd"), 2);
+                });
+                WaitStored(kernel, "20240130", "1", "2", "3");
             });
         }
     }
