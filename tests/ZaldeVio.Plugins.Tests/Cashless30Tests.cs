@@ -52,10 +52,18 @@ namespace ZaldeVio.Plugins.Tests
             {
                 var ped = kernel.Channel<ICashless>();
                 string register = Send(ped, "STATUS", "", "StatusReply").Element("REGISTER").Value;
-                string data = "<POS><TARGET>" + register + "</TARGET><MESSAGE>drawer open</MESSAGE></POS>";
-                kernel.Hub.PublishAsync(JsonConvert.SerializeObject(new { Topic = "DORBEDEX.POS.DATA_MESSAGE", Message = data })).Wait();
+                void Publish(string target, string message) => kernel.Hub.PublishAsync(JsonConvert.SerializeObject(new
+                    { Topic = "DORBEDEX.POS.DATA_MESSAGE", Message = "<POS><TARGET>" + target + "</TARGET>" + message + "</POS>" })).Wait();
+                Publish(register, "<MESSAGE>drawer open</MESSAGE>");
                 Assert.Equal("drawer open", Send(ped, "RECEIVEPUBLISHMESSAGE", "<MAXWAIT>10</MAXWAIT>", "ReceivedPublshedMessage").Element("RESPONSE_TEXT").Value);
                 Assert.Equal("empty", Send(ped, "RECEIVEPUBLISHMESSAGE", "<MAXWAIT>1</MAXWAIT>").Element("RESPONSE_TEXT").Value);
+
+                // Not for a register whose number merely holds this one's digits; one without MESSAGE blocks none after it.
+                Publish(register + "1", "<MESSAGE>not mine</MESSAGE>");
+                Assert.Equal("empty", Send(ped, "RECEIVEPUBLISHMESSAGE", "<MAXWAIT>20</MAXWAIT>").Element("RESPONSE_TEXT").Value);
+                Publish(register, "");
+                Publish(register, "<MESSAGE>drawer closed</MESSAGE>");
+                Assert.Equal("drawer closed", Send(ped, "RECEIVEPUBLISHMESSAGE", "<MAXWAIT>10</MAXWAIT>").Element("RESPONSE_TEXT").Value);
             }
         }
     }
