@@ -28,10 +28,10 @@ namespace ZaldeVio.Plugins.Tests
                 k.Hub.Subscribe<TableLocatorMessage>(TableLocatorMessage.DefaultTopic, tracked.Add);
 
                 var routing = k.Channel<ITableLocatorRouting>();
-                string Route(DestinationType type, string destination) => routing.BeforeRoute(new BeforeRouteHookRequest
+                string Route(DestinationType type, string destination, string key = "POS0001:42", ProductionOrderStatus status = 0) => routing.BeforeRoute(new BeforeRouteHookRequest
                 {
                     Destination = destination, DestinationType = type, Originator = "POS0001", BusinessDay = DateTime.Today,
-                    Order = new Order { OrderKey = "POS0001:42", TableTagId = "12", SaleType = SaleType.EatIn, TrackSaleStatus = SaleStatus.Paid },
+                    Order = new Order { OrderKey = key, TableTagId = "12", SaleType = SaleType.EatIn, TrackSaleStatus = SaleStatus.Paid, ProductionStatus = status },
                     Parameters = { ["tableServiceMode"] = "LocatorDevice", ["orderId"] = "42" }
                 }).Parameters.FirstOrDefault(p => p.Key == "TableTagIdDisplay").Value;
 
@@ -46,6 +46,14 @@ namespace ZaldeVio.Plugins.Tests
                 k.Hub.PublishAsync(new TableLocatorSendTableMessage { TagId = "12", TableId = "1042" }).Wait();
                 for (var i = 0; i < 50 && (display = Route(DestinationType.Expedition, "2")) != "E12-042"; i++) Thread.Sleep(200);
                 Assert.Equal("E12-042", display);
+
+                // A second order on the tag stays tracked when the first completes, also when that one is routed again.
+                Route(DestinationType.StoreArea, "3", "POS0001:43");
+                Route(DestinationType.Expedition, "2", "POS0001:43");
+                Route(DestinationType.Expedition, "2", "POS0001:42", ProductionOrderStatus.OrderComplete);
+                Route(DestinationType.Expedition, "2", "POS0001:42", ProductionOrderStatus.OrderComplete);
+                Thread.Sleep(2000);
+                Assert.DoesNotContain(tracked, m => !m.Track);
             }
         }
     }
