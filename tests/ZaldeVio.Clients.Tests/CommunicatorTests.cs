@@ -90,5 +90,39 @@ namespace ZaldeVio.Clients.Tests
                 Assert.Contains("POST /zaldevio/messagehub/lp/unsubscribe/s1 ", server.Seen);
             }
         }
+
+        // As 100's NpGuiSharp does: a failed poll makes the ErrorOccurred handler unsubscribe and subscribe again on the
+        // listener's thread; the old thread must then leave the new session alone.
+        [Fact]
+        public void MessageHub_client_keeps_a_session_subscribed_again_after_a_failed_poll()
+        {
+            var subscribes = 0;
+            var release = new ManualResetEventSlim();
+            using (var server = new Loopback((ctx, body) =>
+            {
+                var path = ctx.Request.Url.AbsolutePath;
+                if (path.EndsWith("/subscribe")) return "{\"SessionId\":\"s" + Interlocked.Increment(ref subscribes) + "\"}";
+                if (path.EndsWith("/listen/s1")) ctx.Response.StatusCode = 500;
+                if (path.EndsWith("/listen/s2")) release.Wait(5000);
+                return "[]";
+            }))
+            {
+                var client = new MessageHubHttpClient(new MessageHubHttpClientOptions("http", "127.0.0.1", server.Port, "/zaldevio"));
+                var disconnected = false;
+                client.Disconnected += (s, e) => disconnected = true;
+                client.ErrorOccurred += (s, e) =>
+                {
+                    if (e.Action != "Listen" || subscribes > 1) return;
+                    client.Unsubscribe();
+                    client.Subscribe(new SubscriptionData { Topic = "sales" }, d => { });
+                };
+
+                client.Subscribe(new SubscriptionData { Topic = "sales" }, d => { });
+                Assert.False(SpinWait.SpinUntil(() => disconnected, 2000));
+                lock (server.Seen) Assert.DoesNotContain("POST /zaldevio/messagehub/lp/unsubscribe/s2 ", server.Seen);
+                client.Unsubscribe();
+                release.Set();
+            }
+        }
     }
 }
