@@ -429,6 +429,8 @@ namespace TalvaBex.Tests
             Assert.Equal(0, printer.fcuOpenDocument(new Document { type = (int)TRANSACTION_TYPE.INVOICE, serialNumber = "A1", taxNumber = "1234567890", slipHeader = "FATURA" }, out no));
             Assert.Equal(2, no);
             Assert.Equal(0, printer.fcuPrintBlockLines("TESEKKURLER"));
+            Assert.Equal(0, printer.fcuFreeText("TESEKKURLER"));
+            Assert.Equal((int)ERROR_CODE.EC_ERR_INVALID_PARAMETER, printer.fcuFreeText(new string('A', 501)));
             Assert.Equal(0, printer.fcuDisplayCustomerMessage(1, "HOSGELDINIZ"));
             Assert.Equal(0, printer.fcuCancelDoc());
             Assert.Equal(0, printer.fcuPrintDiagnogistics());
