@@ -48,6 +48,9 @@ namespace StoreTools.Tests
                 Assert.Equal("APPROVED", (string)capture.Element("RESULT"));
                 Assert.Equal("12.50", (string)capture.Element("APPROVED_AMOUNT"));
                 Assert.Equal("************1234", (string)capture.Element("ACCT_NUM"));
+
+                XElement saf = Ask(commands, client.Client, accepted, "<TRANSACTION><FUNCTION_TYPE>SAF</FUNCTION_TYPE><COMMAND>QUERY</COMMAND></TRANSACTION>");
+                Assert.Equal("0", (string)saf.Element("RECORD_COUNT"));
             }
             finally
             {
