@@ -9,7 +9,7 @@ namespace ZaldeVio.Clients.Tests
     public class CommunicatorTests
     {
         private const string Metadata = "{\"Operations\":[{\"Name\":\"Echo\",\"HttpVerb\":\"POST\",\"WrappedRequest\":true}," +
-                                        "{\"Name\":\"Find\",\"HttpVerb\":\"GET\"},{\"Name\":\"Fail\",\"HttpVerb\":\"POST\"}]}";
+                                        "{\"Name\":\"Find\",\"HttpVerb\":\"GET\"},{\"Name\":\"Fail\",\"HttpVerb\":\"POST\"},{\"Name\":\"Lost\",\"HttpVerb\":\"POST\"}]}";
 
         private static string Service(System.Net.HttpListenerContext ctx, string body)
         {
@@ -19,6 +19,10 @@ namespace ZaldeVio.Clients.Tests
                 case "/zaldevio/services/svc/GetZaldeVioServiceMetadata": return Metadata;
                 case "/zaldevio/services/svc/Echo": return body;
                 case "/zaldevio/services/svc/Find": return "\"" + ctx.Request.Url.Query + "\"";
+                case "/zaldevio/services/svc/Lost":
+                    ctx.Response.StatusCode = 500;
+                    ctx.Response.AddHeader("X-ExceptionName", "InvalidOperationException");
+                    return "";
                 default:
                     ctx.Response.StatusCode = 500;
                     ctx.Response.AddHeader("X-ExceptionName", "InvalidOperationException");
@@ -51,6 +55,8 @@ namespace ZaldeVio.Clients.Tests
                 var ex = Assert.Throws<ServiceException>(() => communicator.Call("Fail", new { id = 5 }));
                 Assert.Equal("no stock", ex.OriginalExceptionMessage);
                 Assert.Equal("System.InvalidOperationException", ex.OriginalExceptionType);
+                // A failure whose error body is empty still reaches the caller as ServiceException.
+                Assert.Null(Assert.Throws<ServiceException>(() => communicator.Call("Lost", new { id = 5 })).OriginalExceptionType);
             }
         }
 
