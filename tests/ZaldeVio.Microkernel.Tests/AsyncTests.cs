@@ -55,5 +55,25 @@ namespace ZaldeVio.Microkernel.Tests
                 Assert.Equal("c", consumer.Result);
             }
         }
+
+        [Fact]
+        public void A_set_after_a_timed_out_wait_and_the_end_of_adding_wake_the_next_waiter()
+        {
+            using (var signal = new AsyncAutoResetEventSingle())
+            {
+                Assert.False(signal.WaitAsync(TimeSpan.FromMilliseconds(50)).Result);
+                signal.Set();
+                Assert.True(signal.WaitAsync(TimeSpan.FromSeconds(5)).Result);
+            }
+
+            using (var queue = new AsyncQueue<string>())
+            {
+                var consumer = queue.TryDequeueAsync();
+                Thread.Sleep(100);
+                queue.CompleteAdding();
+                Assert.True(consumer.Wait(TimeSpan.FromSeconds(5)));
+                Assert.False(consumer.Result.Success);
+            }
+        }
     }
 }
