@@ -6,6 +6,7 @@ using Xunit;
 using ZaldeVio.Contracts.PosContracts.Np6ViewAdapter;
 using ZaldeVio.Contracts.PosContracts.OrdersDb;
 using ZaldeVio.Contracts.PosContracts.OrdersDb.Objects;
+using ZaldeVio.Framework.Configuration;
 
 namespace ZaldeVio.Plugins.Tests
 {
@@ -74,6 +75,23 @@ namespace ZaldeVio.Plugins.Tests
                 Assert.Throws<XmlException>(() => adapter.StoreXml("<View orderKey=\"POS0001:3\">"));
                 Assert.Null(ordersDb.QuerySaleByOrderKey("POS0001:2"));
                 kernel.AssertLogged("Error trying to parse view xml to sale object");
+            }
+        }
+
+        [Fact]
+        public void The_section_turned_on_while_the_plugin_runs_on_its_node_keeps_the_next_views()
+        {
+            using (var kernel = PluginKernel.Start("OrdersDb", "Np6ViewAdapter"))
+            {
+                // The global section, as the configuration service updates it: the plugin runs on Node1.
+                var configuration = kernel.Microkernel.CompositionContainer.GetExportedValue<IConfigurationManager>();
+                var section = configuration.ReadSection("Np6ViewAdapter").Clone();
+                section.Get("ShouldStoreViews").ValueString = "true";
+                configuration.UpdateSection(section);
+
+                var adapter = kernel.Channel<INp6ViewAdapter>();
+                adapter.StoreXml(View("POS0001:4"));
+                Assert.NotNull(adapter.QueryByOrderKey("POS0001:4"));
             }
         }
     }
