@@ -14,7 +14,7 @@ namespace ZaldeVio.Microkernel.Tests
     public class ConfigurationArgumentsTests
     {
         /// <summary>A document store in a dictionary: OpenSession, Store(document, id), Load&lt;T&gt;(id), SaveChanges.</summary>
-        private class DictionaryStore : RealProxy
+        internal class DictionaryStore : RealProxy
         {
             private readonly Dictionary<string, object> _documents;
 
