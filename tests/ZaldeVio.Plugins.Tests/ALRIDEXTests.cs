@@ -66,6 +66,29 @@ namespace ZaldeVio.Plugins.Tests
         }
 
         [Fact]
+        public void A_reconnected_service_is_served_with_a_header_in_two_reads_and_a_non_ascii_command_counted_in_bytes()
+        {
+            var port = PluginKernel.FreePort();
+            using (var kernel = new PluginKernel("ALRIDEX").Configure("AlridexPluginConfig", "Port", port.ToString()).Start())
+            using (new TcpClient("127.0.0.1", port))
+            {
+                Thread.Sleep(500);
+                using (var client = new TcpClient("127.0.0.1", port) { ReceiveTimeout = 10000 }) // the service connects again
+                {
+                    Thread.Sleep(500);
+                    var stream = client.GetStream();
+                    var keepAlive = Encoding.UTF8.GetBytes("0000001" + 23.ToString("X8") + "2XXXXXXX");
+                    stream.Write(keepAlive, 0, 10);
+                    Thread.Sleep(300);
+                    stream.Write(keepAlive, 10, keepAlive.Length - 10);
+                    Assert.Equal("18E3410ACK", Read(stream));
+                    Assert.Equal(HttpStatusCode.OK, kernel.Send("POST", "ALRIDEX/Node1/api/BumpBar", "{\"Command\":\"NÄCHSTE\"}").Key);
+                    Assert.Equal("4B32ACANÄCHSTE", Read(stream));
+                }
+            }
+        }
+
+        [Fact]
         public void AlridexName_and_AlridexState_give_the_node_name()
         {
             Run((kernel, stream) =>
