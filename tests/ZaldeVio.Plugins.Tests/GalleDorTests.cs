@@ -100,6 +100,12 @@ namespace ZaldeVio.Plugins.Tests
                 var beef = Proteins(GrillPanel("StartProtein", "{\"ProteinKey\":\"POS0001:7_1\",\"PlatenKey\":1}", p => Proteins(p, 1).Any(x => (string)x["Status"] == "Started")), 1).First(x => (string)x["Key"] == "POS0001:7_1");
                 Assert.True((string)beef["Status"] == "Started" && (int)beef["CookingTime"] == 90, beef.ToString());
 
+                // A product database change reloads the proteins; the chicken below is placed after it all the same.
+                while (ui.TryTake(out _)) { }
+                k.Hub.PublishAsync(new ZaldeVio.Contracts.PosContracts.Messages.ProductDbModifiedMessage(2)).Wait();
+                JObject info = null;
+                for (var end = DateTime.Now.AddSeconds(10); DateTime.Now < end && (string)info?["SubTopic"] != "Info";) ui.TryTake(out info, 1000);
+
                 // A chicken fillet (410) goes on the chicken platen with its cook time from ProductsDb, and is refused on the beef platen.
                 var chicken = Proteins(GrillPanel("AddManualProteinToPlaten", "{\"ProteinCode\":410,\"PlatenKey\":2}", p => Proteins(p, 2).Count() == 1), 2).Single();
                 Assert.Equal(120, (int)chicken["CookingTime"]);
