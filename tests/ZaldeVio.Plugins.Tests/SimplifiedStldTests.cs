@@ -22,8 +22,8 @@ namespace ZaldeVio.Plugins.Tests
                                 new XAttribute("totalAmount", "10.00"), new XAttribute("totalTax", "1.00"),
                                 new XAttribute("nonProductAmount", "0"), new XAttribute("nonProductTax", "0")))))).ToString();
 
-        private static SimplifiedStldResponse Views(ISimplifiedStld stld, DateTime day, string pii = "Masked") =>
-            stld.GenerateSimplifiedStldViews(day, "TRX_Sale", 0, pii, "Masked", "Masked", "Masked", "Masked", 400);
+        private static SimplifiedStldResponse Views(ISimplifiedStld stld, DateTime day, string pii = "Masked", int records = 400) =>
+            stld.GenerateSimplifiedStldViews(day, "TRX_Sale", 0, pii, "Masked", "Masked", "Masked", "Masked", records);
 
         [Fact]
         public void A_stored_sale_is_published_as_its_four_views()
@@ -64,6 +64,11 @@ namespace ZaldeVio.Plugins.Tests
                     Assert.Equal("Online", result.DataCompleteness.Nodes.Single().Status);
                     Assert.Equal(11.00m, result.TotalValues.Orders.SaleAmountBeforeTaxes + result.TotalValues.Orders.TaxAmount);
                     Assert.Equal("POS0001:1", result.OrderViewRecords.Single().OrderKey);
+                    Assert.True(result.End);
+
+                    // A second sale: a page of one record is full and the day has more.
+                    kernel.Channel<IStldDb>().Store(Log.Replace("RegId=\"1\"", "RegId=\"2\""));
+                    Assert.False(Views(kernel.Channel<ISimplifiedStld>(), new DateTime(2024, 1, 31), records: 1).End);
                 }
             }
             finally
