@@ -137,6 +137,19 @@ namespace ZaldeVio.Plugins.Tests
         }
 
         [Fact]
+        public void With_a_WAY_service_and_offers_enabled_as_True_OffersClient_is_added()
+        {
+            var kernel = WithPosDb(Np6Integrator("ProductOutage", "OffersClient", "PromotionEngine"),
+                "<PosDB><Services><Service type=\"WAY\" name=\"0001\" startonload=\"true\" /></Services></PosDB>");
+            var storeDb = XElement.Load(Path.Combine(kernel.DataFolder, "store-db.xml"));
+            storeDb.Element("StoreDB").Add(XElement.Parse("<Configurations><Configuration type=\"Store.wide\">" +
+                "<Section name=\"Offers\"><Parameter name=\"isEnabled\" value=\"True\" /></Section></Configuration></Configurations>"));
+            storeDb.Save(Path.Combine(kernel.DataFolder, "store-db.xml"));
+            using (kernel.Start())
+                kernel.AssertLogged("Creating plugin: ZaldeVio.Plugin.OffersClient.dll");
+        }
+
+        [Fact]
         public void With_a_FOE_service_Multichannel_is_added_with_the_channel_NP6_names_and_NP6s_generic_request_reaches_it()
         {
             // The channel's server: a loopback stand-in for the third-party offers server (102) answering one request.
