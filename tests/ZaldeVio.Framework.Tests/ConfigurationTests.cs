@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.Linq;
 using Xunit;
 using ZaldeVio.Framework.Configuration;
@@ -85,6 +86,18 @@ namespace ZaldeVio.Framework.Tests
             port.ValueString = null;
             Assert.Equal(2, changes);
             Assert.Equal(8123, port.Value);
+        }
+
+        [Fact]
+        public void A_colour_read_once_gives_the_values_set_after_it()
+        {
+            var colour = new ColorParameter("Back", "Background") { DefaultValueString = "Red" };
+            Assert.Equal(Color.Red.ToArgb(), colour.Value.ToArgb());
+            colour.Value = Color.Blue;
+            Assert.Equal(Color.Blue.ToArgb(), colour.Value.ToArgb());
+            // A stored value copied in by Configure arrives as a string.
+            colour.ValueString = "#00FF00";
+            Assert.Equal(Color.Lime.ToArgb(), colour.Value.ToArgb());
         }
     }
 }
