@@ -123,5 +123,17 @@ namespace ZaldeVio.Plugins.Tests
             Assert.Contains("\"TakingTimeAverage\": 30.0", report);
             Assert.Contains("\"ErrorMessage\": null", report);
         }
+
+        [Theory]
+        [InlineData("ReportSosDTHourly", "DT")]
+        [InlineData("ReportSosFc", "FC")]
+        public void Drive_thru_and_front_counter_speed_of_service_sum_the_sales_of_each_hour_of_their_node(string name, string node)
+        {
+            var report = Run(name, "USSosReports", Cash,
+                "<Response requestDataType=\"SOS\"><DayPartitioning><Segment id=\"1\" begTime=\"1000\"/></DayPartitioning><PresetsTable totalTarget=\"90000\"/>" +
+                "<StoreTotals productionNodeId=\"" + node + "\"><ServiceTime segmentId=\"1\" tc=\"4\" totalAmount=\"20.00\"/></StoreTotals></Response>");
+            Assert.Contains("\"TC\": 4", report);
+            Assert.Contains("\"ProductSale\": 20.00", report);
+        }
     }
 }
