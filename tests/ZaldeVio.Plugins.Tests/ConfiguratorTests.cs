@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text;
 using System.Threading;
 using Xunit;
 using ZaldeVio.Framework.Configuration;
@@ -42,6 +43,22 @@ namespace ZaldeVio.Plugins.Tests
                 Thread.Sleep(1000); // the file's checksum is stored just after its sections are applied
                 File.Delete(file);
                 Assert.True(WaitFor(() => Value(kernel, "Sample", "Greeting") == null), kernel.Log);
+            }
+        }
+
+        [Fact]
+        public void A_file_written_while_its_writer_still_holds_it_is_applied_once_the_writer_closes_it()
+        {
+            using (var kernel = Start())
+            {
+                using (var writer = File.Open(Path.Combine(kernel.DataFolder, "SharpConfig", "shop.sharp.config"), FileMode.CreateNew, FileAccess.Write, FileShare.None))
+                {
+                    var bytes = Encoding.UTF8.GetBytes(SampleBonjour);
+                    writer.Write(bytes, 0, bytes.Length);
+                    writer.Flush();
+                    Thread.Sleep(3000);
+                }
+                Assert.True(WaitFor(() => Value(kernel, "Sample", "Greeting") == "bonjour"), kernel.Log);
             }
         }
 
