@@ -120,23 +120,13 @@ namespace ZaldeVio.Plugin.ORB.Controllers
             // negative.
             if (nextDue < TimeSpan.Zero) nextDue = TimeSpan.Zero;
 
-            if (_timer == null)
-            {
-                // The timer is built with the action for the wrapper being scheduled; later items
-                // replace it with a timer bound to their own wrapper.
-                _timer = Scheduler.CreateTimer(
-                    name: "BumpOrder " + wrapper.OrderKey,
-                    action: OnTimerTriggered(wrapper),
-                    dueTime: nextDue);
-            }
-            else
-            {
-                DisposeTimer();
-                _timer = Scheduler.CreateTimer(
-                    name: "BumpOrder " + wrapper.OrderKey,
-                    action: OnTimerTriggered(wrapper),
-                    dueTime: nextDue);
-            }
+            // The timer is built with the action for the wrapper being scheduled; a timer of an
+            // earlier item is replaced by one bound to this wrapper.
+            DisposeTimer();
+            _timer = Scheduler.CreateTimer(
+                name: "BumpOrder " + wrapper.OrderKey,
+                action: OnTimerTriggered(wrapper),
+                dueTime: nextDue);
         }
 
         /// <summary>
