@@ -97,11 +97,7 @@ namespace ZaldeVio.Plugin.DataRetention
             // _daylyTimer stays null.
             if (String.IsNullOrWhiteSpace(Config.CleanupPeriodicity.DailyTime.ValueString) == false)
             {
-                _daylyTimer = Scheduler.CreateTimer(
-                    "DailyTimer",
-                    () => CleanupRoutine("Daily Timer"),
-                    GetDueTimeOfTheDayToPurge(Now, Config.CleanupPeriodicity.DailyTime.Value),
-                    TimeSpan.FromHours(24));
+                _daylyTimer = CreateDailyTimer(Config.CleanupPeriodicity.DailyTime.Value);
             }
 
             // External requests go through the same routine, so they are also limited by
@@ -129,16 +125,21 @@ namespace ZaldeVio.Plugin.DataRetention
             // configured in OnStart, the daily timer is created here.
             if (_daylyTimer == null)
             {
-                _daylyTimer = Scheduler.CreateTimer(
-                    "DailyTimer",
-                    () => CleanupRoutine("Daily Timer"),
-                    GetDueTimeOfTheDayToPurge(Now, e.NewValue),
-                    TimeSpan.FromHours(24));
+                _daylyTimer = CreateDailyTimer(e.NewValue);
                 return;
             }
 
             _daylyTimer.Change(
                 GetDueTimeOfTheDayToPurge(Now, e.NewValue),
+                TimeSpan.FromHours(24));
+        }
+
+        private ITimer CreateDailyTimer(Time dailyTime)
+        {
+            return Scheduler.CreateTimer(
+                "DailyTimer",
+                () => CleanupRoutine("Daily Timer"),
+                GetDueTimeOfTheDayToPurge(Now, dailyTime),
                 TimeSpan.FromHours(24));
         }
 
