@@ -175,18 +175,18 @@ namespace BribeRix.Hydra.NewPOS6Publisher
         /// <summary>
         /// Create Queue And Set Permissions
         /// </summary>
-        public void CreateQueueAndSetPermissions(String iq)
+        public void CreateQueueAndSetPermissions(String queuePath)
         {
-            if (MessageQueue.Exists(iq))
+            if (MessageQueue.Exists(queuePath))
             {
                 return;
             }
             
-            MessageQueue iqc = MessageQueue.Create(iq, true);
-            MessageQueue mqc = new MessageQueue(iq);
+            MessageQueue iqc = MessageQueue.Create(queuePath, true);
+            MessageQueue queue = new MessageQueue(queuePath);
             try
             {
-                mqc.SetPermissions("Everyone", MessageQueueAccessRights.GenericWrite, AccessControlEntryType.Set);
+                queue.SetPermissions("Everyone", MessageQueueAccessRights.GenericWrite, AccessControlEntryType.Set);
             }
             catch (NotImplementedException)
             {
