@@ -182,7 +182,7 @@ namespace BribeRix.Hydra.NewPOS6Publisher
                 return;
             }
             
-            MessageQueue iqc = MessageQueue.Create(queuePath, true);
+            MessageQueue.Create(queuePath, true);
             MessageQueue queue = new MessageQueue(queuePath);
             try
             {
