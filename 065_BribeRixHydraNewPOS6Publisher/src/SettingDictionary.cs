@@ -10,27 +10,27 @@ namespace BribeRix.Hydra.NewPOS6Publisher
         private const char VALUE_SEPARATOR = ',';
 
         /// <remarks>isDefaultAllowed==false</remarks>
-        public SettingDictionary(string s) : this(s, false)
+        public SettingDictionary(string mappingText) : this(mappingText, false)
         {
         }
 
-        public SettingDictionary(string s, bool defaultAllowed)
+        public SettingDictionary(string mappingText, bool defaultAllowed)
         {
             isDefaultAllowed = defaultAllowed;
-            Initialize(s);
+            Initialize(mappingText);
         }
 
-        private void Initialize(string s)
+        private void Initialize(string mappingText)
         {
             // A null text only logs and leaves the dictionary empty.
-            if (s == null)
+            if (mappingText == null)
             {
                 LoggerUtil.LogMessage(5700, "SettingDictionary: empty string.");
                 return;
             }
             // Split keeps empty items, so a trailing ';' or an empty text yields a blank key,
             // treated below as the default key. Keys and values are not trimmed.
-            string[] itemPairs = s.Split(ITEM_SEPARATOR);
+            string[] itemPairs = mappingText.Split(ITEM_SEPARATOR);
             for (int i = 0; i < itemPairs.Count(); i++)
             {
                 // Only the first two parts are used: "a,1,2" stores "a" -> "1".
@@ -74,9 +74,9 @@ namespace BribeRix.Hydra.NewPOS6Publisher
             // unconditionally reject default request if default is not allowed
             bool actuallyUseDefault = isDefaultAllowed && defaultNeeded;
             string val;
-            bool b = TryGetValue(key, out val);
+            bool found = TryGetValue(key, out val);
 
-            if (b)
+            if (found)
             {
                 return val;
             }
@@ -100,12 +100,12 @@ namespace BribeRix.Hydra.NewPOS6Publisher
         {
             // No default is used here. A key stored with an empty value also returns the key
             // itself, since LookUp gives "" for both.
-            string s = LookUp(key, false);
-            if (s == "")
+            string value = LookUp(key, false);
+            if (value == "")
             {
                 return key;
             }
-            return s;
+            return value;
         }
     }
 }
