@@ -330,16 +330,16 @@ namespace BribeRix.Hydra.NewPOS6Publisher
 				string storeId = tldData.Attribute("storeId").Value;
 				string swVersion = tldData.Attribute("swVersion").Value;
 				string productionStatus = tldData.Attribute("productionStatus").Value;
-				string b = tldData.Attribute("businessDate").Value;
+				string responseBusinessDate = tldData.Attribute("businessDate").Value;
 				// After a finished day, a business date that is not later as a string is ignored,
 				// so a closed day is not published twice.
-				if (end && string.Compare(b, businessDate) <= 0)
+				if (end && string.Compare(responseBusinessDate, businessDate) <= 0)
 				{
 					return false;
 				}
 				// The ref values change only after that check, so a rejected response leaves the
 				// state as it was.
-				businessDate = b;
+				businessDate = responseBusinessDate;
 				checkpoint = int.Parse(tldData.Attribute("checkPoint").Value);
 				end = bool.Parse(tldData.Attribute("end").Value);
 				string tldDataStart = "<TLD logVersion=\"" + logVersion +
