@@ -58,10 +58,10 @@ namespace BribeRix.Provisioning.Windows.Shared.Util
 
                 //Deserialize the text to an object.
                 //-------------------------------------------------------------------------
-                var x = new XmlSerializer(typeof(Portable.Core.Xml.DropdownBase));
+                var serializer = new XmlSerializer(typeof(Portable.Core.Xml.DropdownBase));
                 using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(text)))
                 {
-                    var dropdowns = x.Deserialize(stream);
+                    var dropdowns = serializer.Deserialize(stream);
                     if (dropdowns != null)
                     {
                         var dropdownBase = dropdowns as Portable.Core.Xml.DropdownBase;
@@ -117,10 +117,10 @@ namespace BribeRix.Provisioning.Windows.Shared.Util
 
                 //Deserialize the text to an object.
                 //-------------------------------------------------------------------------
-                var x = new XmlSerializer(typeof(Portable.Core.Xml.DropdownBase));
+                var serializer = new XmlSerializer(typeof(Portable.Core.Xml.DropdownBase));
                 using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(text)))
                 {
-                    var dropdowns = x.Deserialize(stream);
+                    var dropdowns = serializer.Deserialize(stream);
                     if (dropdowns != null)
                     {
                         var dropdownBase = dropdowns as Portable.Core.Xml.DropdownBase;
@@ -157,11 +157,11 @@ namespace BribeRix.Provisioning.Windows.Shared.Util
 
                 //Deserialize it from a ste of XML to an object model.
                 //----------------------------------------------------------------------------------
-                var x = new XmlSerializer(typeof(Portable.Core.Xml.DropdownBase));
+                var serializer = new XmlSerializer(typeof(Portable.Core.Xml.DropdownBase));
                 using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(text)))
                 {
                     //Load the dropdowns as an object.
-                    var dropdowns = x.Deserialize(stream);
+                    var dropdowns = serializer.Deserialize(stream);
                     if (dropdowns != null)
                     {
                         //Cast them back to their true object.
@@ -196,7 +196,7 @@ namespace BribeRix.Provisioning.Windows.Shared.Util
                                 // normalises its formatting without changing its data. The
                                 // StreamWriter truncates the file first, so an exception during
                                 // serialisation can leave it partly written.
-                                x.Serialize(updatedFile, dropdowns);
+                                serializer.Serialize(updatedFile, dropdowns);
                             }
                         }
                     }
