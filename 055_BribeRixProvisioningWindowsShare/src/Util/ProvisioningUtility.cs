@@ -411,7 +411,7 @@ namespace BribeRix.Provisioning.Windows.Shared.Util
 
         public static bool IfStoreController()
         {
-            bool sc = false;
+            bool isStoreController = false;
 
             RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion");
             if (key != null)
@@ -419,12 +419,12 @@ namespace BribeRix.Provisioning.Windows.Shared.Util
                 object objectName = key.GetValue("ProductName");
                 if (objectName != null)
                 {
-                    string hostName = objectName.ToString();
-                    if (hostName == "Windows Server 2016 Standard")
-                        sc = true;                   
+                    string productName = objectName.ToString();
+                    if (productName == "Windows Server 2016 Standard")
+                        isStoreController = true;                   
                 }
             }
-            return sc;
+            return isStoreController;
         }
 
         private static void AnotherUI()
