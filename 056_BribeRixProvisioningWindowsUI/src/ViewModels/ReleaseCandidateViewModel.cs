@@ -18,11 +18,11 @@ namespace BribeRix.Provisioning.Windows.UI.ViewModels
 
         private string _osVersion; 
 
-        int strMajorVersion;
-        int strMinorVersion;
-        int strHotFixVersion;
-        int strHardwareModel;
-        int strReleaseCandidate;
+        int majorVersion;
+        int minorVersion;
+        int hotFixVersion;
+        int hardwareModel;
+        int releaseCandidate;
         
         string hardwareINI;
         private string _driverPack;
@@ -99,7 +99,7 @@ namespace BribeRix.Provisioning.Windows.UI.ViewModels
                 string[] strParts = line.Split('=');
 
 
-                if (strParts[0] == strHardwareModel.ToString())
+                if (strParts[0] == hardwareModel.ToString())
                 {
                     hardwareName = strParts[1];
                 }
@@ -119,18 +119,18 @@ namespace BribeRix.Provisioning.Windows.UI.ViewModels
                 // GetValue returns "" when the value is missing and null when the key is missing.
                 // Either one makes the int cast throw, which sends control to the catch. The
                 // values must be DWORDs.
-                strMajorVersion = (int)Microsoft.Win32.Registry.GetValue(strKey, strValueMajor, "");
-                strMinorVersion = (int)Microsoft.Win32.Registry.GetValue(strKey, strValueMinor, "");
-                strHotFixVersion = (int)Microsoft.Win32.Registry.GetValue(strKey, strValueHotFix, "");
-                strReleaseCandidate = (int)Microsoft.Win32.Registry.GetValue(strKey, strValueRC, "");
-                strHardwareModel = (int)Microsoft.Win32.Registry.GetValue(strKey, strValueHardware, "");
+                majorVersion = (int)Microsoft.Win32.Registry.GetValue(strKey, strValueMajor, "");
+                minorVersion = (int)Microsoft.Win32.Registry.GetValue(strKey, strValueMinor, "");
+                hotFixVersion = (int)Microsoft.Win32.Registry.GetValue(strKey, strValueHotFix, "");
+                releaseCandidate = (int)Microsoft.Win32.Registry.GetValue(strKey, strValueRC, "");
+                hardwareModel = (int)Microsoft.Win32.Registry.GetValue(strKey, strValueHardware, "");
 
 
                 Readhardware();
 
                 // For example, major 3, minor 2, hotfix 1 and RC 4 give "<name> Gold Build
                 // Ver.3.2.1 RC4".
-                this.StrImageVersion = $"{hardwareName} Gold Build Ver.{strMajorVersion}.{strMinorVersion}.{strHotFixVersion} RC{strReleaseCandidate}";
+                this.StrImageVersion = $"{hardwareName} Gold Build Ver.{majorVersion}.{minorVersion}.{hotFixVersion} RC{releaseCandidate}";
                 this.DriverPack = Microsoft.Win32.Registry.GetValue(strKey, "Device Major Version", "").ToString() + "." + Microsoft.Win32.Registry.GetValue(strKey, "Device Minor Version", "").ToString();
                 this.RClabel = "The " + _osVersion + " image is a release candidate \n Please do not use it in the store,except \n for testing purposes.";
 
@@ -141,7 +141,7 @@ namespace BribeRix.Provisioning.Windows.UI.ViewModels
                 // Numbers read before the failure keep their values, and those not yet read stay
                 // 0.
                 this.RClabel = "The " + _osVersion + " image is a release candidate \n Please do not use it in the store,except \n for testing purposes.";
-                this.StrImageVersion = $"Unknown Model Gold Build Ver.{strMajorVersion}.{strMinorVersion}.{strHotFixVersion} RC{strReleaseCandidate}";
+                this.StrImageVersion = $"Unknown Model Gold Build Ver.{majorVersion}.{minorVersion}.{hotFixVersion} RC{releaseCandidate}";
                 this.DriverPack = "";
                 _log.Info("Device and image version is missing from registry");
 

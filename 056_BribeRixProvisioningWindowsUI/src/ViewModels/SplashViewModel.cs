@@ -18,13 +18,13 @@ namespace BribeRix.Provisioning.Windows.UI.ViewModels
     {
         readonly ILog _log = LogManager.GetLogger(MethodInfo.GetCurrentMethod().DeclaringType);
 
-        int strMajorVersion;
-        int strMinorVersion;
-        int strHotFixVersion;
-        int strDeviceMajorVersion;
-        int strDeviceMinorVersion;
-        int strHardwareModel;
-        int strReleaseCandidate;
+        int majorVersion;
+        int minorVersion;
+        int hotFixVersion;
+        int deviceMajorVersion;
+        int deviceMinorVersion;
+        int hardwareModel;
+        int releaseCandidate;
 
         string strDevicepack;
 
@@ -98,7 +98,7 @@ namespace BribeRix.Provisioning.Windows.UI.ViewModels
                 string[] strParts = line.Split('=');
 
 
-                if (strParts[0] == strHardwareModel.ToString())
+                if (strParts[0] == hardwareModel.ToString())
                 {
                     hardwareName = strParts[1];
                 }
@@ -113,7 +113,7 @@ namespace BribeRix.Provisioning.Windows.UI.ViewModels
             try
             {
                 // Hardwarename must run before Readhardware, which matches lines on
-                // strHardwareModel.
+                // hardwareModel.
                 ImageVersion();
                 DevicePackVersion();
                 ReleaseCandidateVersion();
@@ -124,7 +124,7 @@ namespace BribeRix.Provisioning.Windows.UI.ViewModels
 
                 // strRC is " RC4" for release candidate 4 and "" when the value is missing. A
                 // released image therefore shows, for example, "Ver.3.2.1" with no suffix.
-                this.StrImageVersion = $"{hardwareName} Gold Build Ver.{strMajorVersion}.{strMinorVersion}.{strHotFixVersion}{strRC}";
+                this.StrImageVersion = $"{hardwareName} Gold Build Ver.{majorVersion}.{minorVersion}.{hotFixVersion}{strRC}";
                 this.StrDeviceVersion = "Device specific image Ver." + strDevicepack;
 
                 _log.Info(StrImageVersion + "and   " + StrDeviceVersion);
@@ -133,7 +133,7 @@ namespace BribeRix.Provisioning.Windows.UI.ViewModels
             {
                 // Reached when Readhardware or the assembly version lookup throws. Values set by
                 // the helper methods are kept.
-                this.StrImageVersion = $"Unknown Model Gold Build Ver.{strMajorVersion}.{strMinorVersion}.{strHotFixVersion}{strRC}";
+                this.StrImageVersion = $"Unknown Model Gold Build Ver.{majorVersion}.{minorVersion}.{hotFixVersion}{strRC}";
                 this.StrDeviceVersion = "Device specific image Ver." + strDevicepack;
 
             }
@@ -149,9 +149,9 @@ namespace BribeRix.Provisioning.Windows.UI.ViewModels
                
               // A missing value yields "" and the cast throws. Numbers read before the failing one
               // keep their values, and the rest stay 0.
-              strMajorVersion = (int)Microsoft.Win32.Registry.GetValue(strKey, strValueMajor, "");
-                strMinorVersion = (int)Microsoft.Win32.Registry.GetValue(strKey, strValueMinor, "");
-                strHotFixVersion = (int)Microsoft.Win32.Registry.GetValue(strKey, strValueHotFix, "");
+              majorVersion = (int)Microsoft.Win32.Registry.GetValue(strKey, strValueMajor, "");
+                minorVersion = (int)Microsoft.Win32.Registry.GetValue(strKey, strValueMinor, "");
+                hotFixVersion = (int)Microsoft.Win32.Registry.GetValue(strKey, strValueHotFix, "");
 
             }
             catch
@@ -167,10 +167,10 @@ namespace BribeRix.Provisioning.Windows.UI.ViewModels
             try
             {
                
-              strDeviceMajorVersion = (int)Microsoft.Win32.Registry.GetValue(strKey, strValueMajorVersion, "");
-                strDeviceMinorVersion = (int)Microsoft.Win32.Registry.GetValue(strKey, strValueMinorVersion, "");
+              deviceMajorVersion = (int)Microsoft.Win32.Registry.GetValue(strKey, strValueMajorVersion, "");
+                deviceMinorVersion = (int)Microsoft.Win32.Registry.GetValue(strKey, strValueMinorVersion, "");
                 // For example, 5 and 12 give "5.12".
-                strDevicepack = strDeviceMajorVersion + "." + strDeviceMinorVersion;
+                strDevicepack = deviceMajorVersion + "." + deviceMinorVersion;
                
 
             }
@@ -189,8 +189,8 @@ namespace BribeRix.Provisioning.Windows.UI.ViewModels
             try
             {
                
-              strReleaseCandidate = (int)Microsoft.Win32.Registry.GetValue(strKey, strValueRC, "");
-                strRC = " RC" + strReleaseCandidate;
+              releaseCandidate = (int)Microsoft.Win32.Registry.GetValue(strKey, strValueRC, "");
+                strRC = " RC" + releaseCandidate;
                
 
             }
@@ -210,7 +210,7 @@ namespace BribeRix.Provisioning.Windows.UI.ViewModels
             {
                 // If the value is missing, the model stays 0 and Readhardware looks for a line
                 // keyed "0".
-                strHardwareModel = (int)Microsoft.Win32.Registry.GetValue(strKey, strValueHardware, "");
+                hardwareModel = (int)Microsoft.Win32.Registry.GetValue(strKey, strValueHardware, "");
 
             }
             catch
