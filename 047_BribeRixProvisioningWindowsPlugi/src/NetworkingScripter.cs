@@ -47,8 +47,7 @@ namespace BribeRix.Provisioning.Windows.Plugins.Networking
             }
             scriptContents.AppendLine("Write-Host \"******************************************\"");
 
-            string script = scriptContents.ToString();
-            return script;
+            return scriptContents.ToString();
         }
 
         /// <summary>
