@@ -140,9 +140,7 @@ namespace BribeRix.Provisioning.Windows.Plugins.OperatingSystem
 
             retStr.AppendLine("Write-Host \"******************************************\"");
 
-            string script = retStr.ToString();
-
-            return script;
+            return retStr.ToString();
         }
 
         /// <summary>
