@@ -55,9 +55,7 @@ namespace BribeRix.Provisioning.Windows.Plugins.User
 
             script.AppendLine("Write-Host \"******************************************\"");
 
-            string scriptText = script.ToString();
-
-            return scriptText;
+            return script.ToString();
         }
 
         private static void ScriptAutoLogonUser(StringBuilder script, Xml.User user)
