@@ -161,9 +161,7 @@ namespace BribeRix.Provisioning.Windows.Shared.Scripting
 
                 var host = new PowerShellHost(progressProvider);
 
-                var result = host.RunScript(script);
-
-                return result;
+                return host.RunScript(script);
             }
             catch (Exception e)
             {
