@@ -34,8 +34,7 @@ namespace BribeRix.Hydra.NewPOS6Publisher
                 }
 
                 // The raw inner text of the value element is returned without trimming.
-                string stringValue = valueElement.Value.ValueXml.InnerText;
-                return stringValue;
+                return valueElement.Value.ValueXml.InnerText;
             }
             catch (Exception ex)
             {
