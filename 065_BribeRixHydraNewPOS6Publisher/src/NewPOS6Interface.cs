@@ -178,9 +178,9 @@ namespace BribeRix.Hydra.NewPOS6Publisher
 
             if (!running)
             { 
-                foreach (CODServiceListener cpfl in mCODServiceListeners)
+                foreach (CODServiceListener csl in mCODServiceListeners)
                 {
-                    running |= cpfl.IsAlive();
+                    running |= csl.IsAlive();
                     if (running) break;
                 }
             }
@@ -203,9 +203,9 @@ namespace BribeRix.Hydra.NewPOS6Publisher
                 hhl.Start();
             }
 
-            foreach (CODServiceListener cpfl in mCODServiceListeners)
+            foreach (CODServiceListener csl in mCODServiceListeners)
             {
-                cpfl.Start();
+                csl.Start();
             }
 
             
@@ -223,9 +223,9 @@ namespace BribeRix.Hydra.NewPOS6Publisher
                 hhl.Stop();
             }
 
-            foreach (CODServiceListener cpfl in mCODServiceListeners)
+            foreach (CODServiceListener csl in mCODServiceListeners)
             {
-                cpfl.Stop();
+                csl.Stop();
             }
 
             mStopping = true;
@@ -241,9 +241,9 @@ namespace BribeRix.Hydra.NewPOS6Publisher
                 hhl.Join();
             }
 
-            foreach (CODServiceListener cpfl in mCODServiceListeners)
+            foreach (CODServiceListener csl in mCODServiceListeners)
             {
-                cpfl.Join();
+                csl.Join();
             }
 
             if (mThread != null)
@@ -262,9 +262,9 @@ namespace BribeRix.Hydra.NewPOS6Publisher
                 hhl.Abort();
             }
 
-            foreach (CODServiceListener cpfl in mCODServiceListeners)
+            foreach (CODServiceListener csl in mCODServiceListeners)
             {
-                cpfl.Abort();
+                csl.Abort();
             }
 
             mThread.Abort();
