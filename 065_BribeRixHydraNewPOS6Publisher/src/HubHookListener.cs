@@ -228,9 +228,9 @@ namespace BribeRix.Hydra.NewPOS6Publisher
         {
             try
             {
-                ResponseBytes[8] = LastVersionReceived;  // Version
-                ResponseBytes[9] = acknowledged ? Acknowledged : NotAcknowledged;
-                ResponseBytes[18] = acknowledged ? Acknowledged : NotAcknowledged;
+                ResponseBytes[VersionOffset] = LastVersionReceived;  // Version
+                ResponseBytes[CheckSumOffset] = acknowledged ? Acknowledged : NotAcknowledged;
+                ResponseBytes[PayloadOffset] = acknowledged ? Acknowledged : NotAcknowledged;
                 networkStream.Write(ResponseBytes, 0, ResponseBytes.Length);
             }
             catch (Exception ex)
