@@ -18,8 +18,8 @@ namespace BellaRen
         /// </summary>
         public void LogsMaker(string ReceivedParamters, string LogsData)
         {
-            string str2;
-            string str3;
+            string logFileDate;
+            string directoryLogFileDate;
             try
             {
                 // The second folder is created only when the first is missing.
@@ -43,14 +43,14 @@ namespace BellaRen
             try
             {
                 // The file name is the current date, so each day starts a new log file.
-                str2 = DateTime.Now.ToString("dd-MMM-yyyy");
-                using (StreamWriter writer = new StreamWriter(this.AppDomainpath + @"Alreza Logs\" + str2 + ".txt", true))
+                logFileDate = DateTime.Now.ToString("dd-MMM-yyyy");
+                using (StreamWriter writer = new StreamWriter(this.AppDomainpath + @"Alreza Logs\" + logFileDate + ".txt", true))
                 {
                     writer.WriteLine(DateTime.Now.ToString("ddd MMM HH:mm:ss yyyy ") + " Received Buffer : " + ReceivedParamters + " : " + LogsData);
                     writer.Close();
                 }
-                str3 = DateTime.Now.ToString("dd-MMM-yyyy");
-                using (StreamWriter writer2 = new StreamWriter(this.getDirectoryPath + @"Alreza Logs_Directory\" + str3 + ".txt", true))
+                directoryLogFileDate = DateTime.Now.ToString("dd-MMM-yyyy");
+                using (StreamWriter writer2 = new StreamWriter(this.getDirectoryPath + @"Alreza Logs_Directory\" + directoryLogFileDate + ".txt", true))
                 {
                     writer2.WriteLine(DateTime.Now.ToString("ddd MMM HH:mm:ss yyyy ") + " Received Buffer : " + ReceivedParamters + " : " + LogsData);
                     writer2.Close();
@@ -70,12 +70,11 @@ namespace BellaRen
         public string MerInfo(string AMB)
         {
             string str = "";
-            foreach (string str2 in AMB.Split(new char[] { ' ' }))
+            foreach (string code in AMB.Split(new char[] { ' ' }))
             {
-                if (str2 != "")
+                if (code != "")
                 {
-                    string str3 = str2;
-                    switch (str3)
+                    switch (code)
                     {
                         case "80":
                             str = "٠" + str;
@@ -484,12 +483,12 @@ namespace BellaRen
                 {
                     // "X" formatting gives one digit for values below 0x10. It is padded so every
                     // byte is exactly two characters followed by a space.
-                    string str3 = port.ReadByte().ToString("X");
-                    if (str3.Length == 1)
+                    string hexByte = port.ReadByte().ToString("X");
+                    if (hexByte.Length == 1)
                     {
-                        str3 = "0" + str3;
+                        hexByte = "0" + hexByte;
                     }
-                    this.tempData = this.tempData + str3 + " ";
+                    this.tempData = this.tempData + hexByte + " ";
                     // A lone 06, 12 or 15 byte at the start of the buffer is a single-byte reply,
                     // not a frame, so it is dropped before frame assembly.
                     if (((this.tempData == "06 ") || (this.tempData == "12 ")) || (this.tempData == "15 "))
@@ -502,11 +501,11 @@ namespace BellaRen
                     // byte is 00 to 03. Token 1 and token 2 together form that length.
                     if (((strArray2.Length > 2) && (strArray2[0] == "01")) && ((((strArray2[1] == "00") || (strArray2[1] == "01")) || (strArray2[1] == "02")) || (strArray2[1] == "03")))
                     {
-                        int num2 = Convert.ToInt32(strArray2[1] + strArray2[2], 0x10);
+                        int frameLength = Convert.ToInt32(strArray2[1] + strArray2[2], 0x10);
                         // Split on the trailing space leaves one empty entry, so len+5 entries
                         // means len+4 bytes: 01, two length bytes, payload and checksum. For
                         // example, "01 00 03 a b c cs " has 8 entries, which equals 3+5.
-                        if (strArray2.Length >= (num2 + 5))
+                        if (strArray2.Length >= (frameLength + 5))
                         {
                             // Keeps the completed frame in data and clears tempData so the next
                             // frame starts empty.
@@ -620,8 +619,8 @@ namespace BellaRen
             this.TransType = "";
             try
             {
-                string str2;
-                string str3;
+                string paddedAmount;
+                string paddedCounter;
                 this.CardNumber = "";
                 this.Amount = "";
                 this.TraceNumber = "";
@@ -653,43 +652,43 @@ namespace BellaRen
                 }
                 // Left-pads the minor-unit amount to 12 digits. For example, "1250" becomes
                 // "000000001250" (six bytes once packed).
-                for (str2 = amount; str2.Length != 12; str2 = "0" + str2)
+                for (paddedAmount = amount; paddedAmount.Length != 12; paddedAmount = "0" + paddedAmount)
                 {
                 }
-                string str4 = "0100";
+                string framePrefix = "0100";
                 // The counter is left-padded to 16 decimal digits, and a negative counter is sent
                 // as "0". For example, 42 becomes "0000000000000042".
-                for (str3 = (long.Parse(ECR_Counter) < 0L) ? "0" : Convert.ToString(long.Parse(ECR_Counter)); str3.Length < 0x10; str3 = "0" + str3)
+                for (paddedCounter = (long.Parse(ECR_Counter) < 0L) ? "0" : Convert.ToString(long.Parse(ECR_Counter)); paddedCounter.Length < 0x10; paddedCounter = "0" + paddedCounter)
                 {
                 }
-                string str5 = "";
+                string counterHex = "";
                 // Each digit gets a "3" prefix, turning it into the hex of its ASCII code. "42"
                 // padded ends in "...3432", giving 32 hex characters, which is 16 bytes.
                 for (int i = 15; i >= 0; i--)
                 {
-                    str5 = "3" + str3[i].ToString() + str5;
+                    counterHex = "3" + paddedCounter[i].ToString() + counterHex;
                 }
-                data = "20FF0100DF0406" + str2 + "DF8110" + str5 + AppID;
+                data = "20FF0100DF0406" + paddedAmount + "DF8110" + counterHex + AppID;
                 string hex = data;
-                string str7 = "";
+                string checksum = "";
                 // Computes an XOR checksum over every byte of the body. The running value starts
                 // as the first byte and is XORed with each next byte until one byte is left. For
                 // example, a body starting "20 FF" gives 0x20 ^ 0xFF = 0xDF after the first step.
-                for (string str8 = hex[0].ToString() + hex[1].ToString(); 2 < hex.Length; str8 = str7)
+                for (string runningXor = hex[0].ToString() + hex[1].ToString(); 2 < hex.Length; runningXor = checksum)
                 {
-                    str7 = (Convert.ToInt32(str8, 0x10) ^ Convert.ToInt32(hex[2].ToString() + hex[3].ToString(), 0x10)).ToString("X");
+                    checksum = (Convert.ToInt32(runningXor, 0x10) ^ Convert.ToInt32(hex[2].ToString() + hex[3].ToString(), 0x10)).ToString("X");
                     hex = hex.Substring(2);
                 }
                 // ToString("X") drops the leading zero, so a checksum such as 0x5 has to be padded
                 // back to "05" to stay one byte.
-                if (str7.Length == 1)
+                if (checksum.Length == 1)
                 {
-                    str7 = "0" + str7;
+                    checksum = "0" + checksum;
                 }
                 // The "0100" prefix is added after the checksum, so it is not part of the XOR.
-                data = str4 + data + str7;
+                data = framePrefix + data + checksum;
                 byte[] buffer = new byte[data.Length / 2];
-                int num2 = 0;
+                int byteCount = 0;
                 // Packs the hex text two characters at a time into bytes. This relies on the
                 // string having an even length.
                 for (int j = 0; j < data.Length; j++)
@@ -697,9 +696,9 @@ namespace BellaRen
                     string s = data[j].ToString();
                     s = s + data[j + 1].ToString();
                     j++;
-                    int num4 = int.Parse(s, NumberStyles.HexNumber);
-                    buffer[num2] = Convert.ToByte(num4);
-                    num2++;
+                    int byteValue = int.Parse(s, NumberStyles.HexNumber);
+                    buffer[byteCount] = Convert.ToByte(byteValue);
+                    byteCount++;
                 }
                 // Any exception above skips the write. The request is still logged and returned,
                 // and the error is swallowed.
@@ -770,8 +769,8 @@ namespace BellaRen
             this.TransType = "";
             try
             {
-                string str2;
-                string str3;
+                string paddedAmount;
+                string paddedCounter;
                 this.CardNumber = "";
                 this.Amount = "";
                 this.TraceNumber = "";
@@ -799,43 +798,43 @@ namespace BellaRen
                 {
                     amount = amount + "00";
                 }
-                for (str2 = amount; str2.Length != 12; str2 = "0" + str2)
+                for (paddedAmount = amount; paddedAmount.Length != 12; paddedAmount = "0" + paddedAmount)
                 {
                 }
-                string str4 = "0100";
-                for (str3 = (long.Parse(ECR_Counter) < 0L) ? "0" : Convert.ToString(long.Parse(ECR_Counter)); str3.Length < 0x10; str3 = "0" + str3)
+                string framePrefix = "0100";
+                for (paddedCounter = (long.Parse(ECR_Counter) < 0L) ? "0" : Convert.ToString(long.Parse(ECR_Counter)); paddedCounter.Length < 0x10; paddedCounter = "0" + paddedCounter)
                 {
                 }
-                string str5 = "";
+                string counterHex = "";
                 for (int i = 15; i >= 0; i--)
                 {
-                    str5 = "3" + str3[i].ToString() + str5;
+                    counterHex = "3" + paddedCounter[i].ToString() + counterHex;
                 }
                 // The print variant inserts the print value between the amount and the counter
                 // fields.
-                data = "2DFF0100DF0406" + str2 + "DF610A3" + print + "FFFFFFFFFFFFFFFFFFDF8110" + str5 + AppID;
+                data = "2DFF0100DF0406" + paddedAmount + "DF610A3" + print + "FFFFFFFFFFFFFFFFFFDF8110" + counterHex + AppID;
                 string hex = data;
-                string str7 = "";
-                for (string str8 = hex[0].ToString() + hex[1].ToString(); 2 < hex.Length; str8 = str7)
+                string checksum = "";
+                for (string runningXor = hex[0].ToString() + hex[1].ToString(); 2 < hex.Length; runningXor = checksum)
                 {
-                    str7 = (Convert.ToInt32(str8, 0x10) ^ Convert.ToInt32(hex[2].ToString() + hex[3].ToString(), 0x10)).ToString("X");
+                    checksum = (Convert.ToInt32(runningXor, 0x10) ^ Convert.ToInt32(hex[2].ToString() + hex[3].ToString(), 0x10)).ToString("X");
                     hex = hex.Substring(2);
                 }
-                if (str7.Length == 1)
+                if (checksum.Length == 1)
                 {
-                    str7 = "0" + str7;
+                    checksum = "0" + checksum;
                 }
-                data = str4 + data + str7;
+                data = framePrefix + data + checksum;
                 byte[] buffer = new byte[data.Length / 2];
-                int num2 = 0;
+                int byteCount = 0;
                 for (int j = 0; j < data.Length; j++)
                 {
                     string s = data[j].ToString();
                     s = s + data[j + 1].ToString();
                     j++;
-                    int num4 = int.Parse(s, NumberStyles.HexNumber);
-                    buffer[num2] = Convert.ToByte(num4);
-                    num2++;
+                    int byteValue = int.Parse(s, NumberStyles.HexNumber);
+                    buffer[byteCount] = Convert.ToByte(byteValue);
+                    byteCount++;
                 }
                 this.ComPort.Write(buffer, 0, buffer.Length);
             }
@@ -900,8 +899,8 @@ namespace BellaRen
             this.TransType = "";
             try
             {
-                string str2;
-                string str3;
+                string paddedAmount;
+                string paddedCounter;
                 this.CardNumber = "";
                 this.Amount = "";
                 this.TraceNumber = "";
@@ -929,41 +928,41 @@ namespace BellaRen
                 {
                     amount = amount + "00";
                 }
-                for (str2 = amount; str2.Length != 12; str2 = "0" + str2)
+                for (paddedAmount = amount; paddedAmount.Length != 12; paddedAmount = "0" + paddedAmount)
                 {
                 }
-                string str4 = "0100";
-                for (str3 = (long.Parse(ECR_Counter) < 0L) ? "0" : Convert.ToString(long.Parse(ECR_Counter)); str3.Length < 0x10; str3 = "0" + str3)
+                string framePrefix = "0100";
+                for (paddedCounter = (long.Parse(ECR_Counter) < 0L) ? "0" : Convert.ToString(long.Parse(ECR_Counter)); paddedCounter.Length < 0x10; paddedCounter = "0" + paddedCounter)
                 {
                 }
-                string str5 = "";
+                string counterHex = "";
                 for (int i = 15; i >= 0; i--)
                 {
-                    str5 = "3" + str3[i].ToString() + str5;
+                    counterHex = "3" + paddedCounter[i].ToString() + counterHex;
                 }
-                data = "20FF0100DF0406" + str2 + "DF8110" + str5 + AppID;
+                data = "20FF0100DF0406" + paddedAmount + "DF8110" + counterHex + AppID;
                 string hex = data;
-                string str7 = "";
-                for (string str8 = hex[0].ToString() + hex[1].ToString(); 2 < hex.Length; str8 = str7)
+                string checksum = "";
+                for (string runningXor = hex[0].ToString() + hex[1].ToString(); 2 < hex.Length; runningXor = checksum)
                 {
-                    str7 = (Convert.ToInt32(str8, 0x10) ^ Convert.ToInt32(hex[2].ToString() + hex[3].ToString(), 0x10)).ToString("X");
+                    checksum = (Convert.ToInt32(runningXor, 0x10) ^ Convert.ToInt32(hex[2].ToString() + hex[3].ToString(), 0x10)).ToString("X");
                     hex = hex.Substring(2);
                 }
-                if (str7.Length == 1)
+                if (checksum.Length == 1)
                 {
-                    str7 = "0" + str7;
+                    checksum = "0" + checksum;
                 }
-                data = str4 + data + str7;
+                data = framePrefix + data + checksum;
                 byte[] buffer = new byte[data.Length / 2];
-                int num2 = 0;
+                int byteCount = 0;
                 for (int j = 0; j < data.Length; j++)
                 {
                     string s = data[j].ToString();
                     s = s + data[j + 1].ToString();
                     j++;
-                    int num4 = int.Parse(s, NumberStyles.HexNumber);
-                    buffer[num2] = Convert.ToByte(num4);
-                    num2++;
+                    int byteValue = int.Parse(s, NumberStyles.HexNumber);
+                    buffer[byteCount] = Convert.ToByte(byteValue);
+                    byteCount++;
                 }
                 // Stores the endpoint in fields that send_TCP reads, so they must be set before it
                 // is called.
@@ -996,8 +995,8 @@ namespace BellaRen
             this.TransType = "";
             try
             {
-                string str2;
-                string str3;
+                string paddedAmount;
+                string paddedCounter;
                 this.CardNumber = "";
                 this.Amount = "";
                 this.TraceNumber = "";
@@ -1025,41 +1024,41 @@ namespace BellaRen
                 {
                     amount = amount + "00";
                 }
-                for (str2 = amount; str2.Length != 12; str2 = "0" + str2)
+                for (paddedAmount = amount; paddedAmount.Length != 12; paddedAmount = "0" + paddedAmount)
                 {
                 }
-                string str4 = "0100";
-                for (str3 = (long.Parse(ECR_Counter) < 0L) ? "0" : Convert.ToString(long.Parse(ECR_Counter)); str3.Length < 0x10; str3 = "0" + str3)
+                string framePrefix = "0100";
+                for (paddedCounter = (long.Parse(ECR_Counter) < 0L) ? "0" : Convert.ToString(long.Parse(ECR_Counter)); paddedCounter.Length < 0x10; paddedCounter = "0" + paddedCounter)
                 {
                 }
-                string str5 = "";
+                string counterHex = "";
                 for (int i = 15; i >= 0; i--)
                 {
-                    str5 = "3" + str3[i].ToString() + str5;
+                    counterHex = "3" + paddedCounter[i].ToString() + counterHex;
                 }
-                data = "2DFF0100DF0406" + str2 + "DF610A3" + print + "FFFFFFFFFFFFFFFFFFDF8110" + str5 + AppID;
+                data = "2DFF0100DF0406" + paddedAmount + "DF610A3" + print + "FFFFFFFFFFFFFFFFFFDF8110" + counterHex + AppID;
                 string hex = data;
-                string str7 = "";
-                for (string str8 = hex[0].ToString() + hex[1].ToString(); 2 < hex.Length; str8 = str7)
+                string checksum = "";
+                for (string runningXor = hex[0].ToString() + hex[1].ToString(); 2 < hex.Length; runningXor = checksum)
                 {
-                    str7 = (Convert.ToInt32(str8, 0x10) ^ Convert.ToInt32(hex[2].ToString() + hex[3].ToString(), 0x10)).ToString("X");
+                    checksum = (Convert.ToInt32(runningXor, 0x10) ^ Convert.ToInt32(hex[2].ToString() + hex[3].ToString(), 0x10)).ToString("X");
                     hex = hex.Substring(2);
                 }
-                if (str7.Length == 1)
+                if (checksum.Length == 1)
                 {
-                    str7 = "0" + str7;
+                    checksum = "0" + checksum;
                 }
-                data = str4 + data + str7;
+                data = framePrefix + data + checksum;
                 byte[] buffer = new byte[data.Length / 2];
-                int num2 = 0;
+                int byteCount = 0;
                 for (int j = 0; j < data.Length; j++)
                 {
                     string s = data[j].ToString();
                     s = s + data[j + 1].ToString();
                     j++;
-                    int num4 = int.Parse(s, NumberStyles.HexNumber);
-                    buffer[num2] = Convert.ToByte(num4);
-                    num2++;
+                    int byteValue = int.Parse(s, NumberStyles.HexNumber);
+                    buffer[byteCount] = Convert.ToByte(byteValue);
+                    byteCount++;
                 }
                 this.SendIP = IPTCP;
                 this.SendPort = PortTCP;
@@ -1157,7 +1156,7 @@ namespace BellaRen
                 if (count > 0)
                 {
                     byte[] buffer = asyncState.buffer;
-                    string str5 = "";
+                    string receivedHex = "";
                     for (int i = 0; i < count; i++)
                     {
                         hex = buffer[i].ToString("X");
@@ -1165,14 +1164,14 @@ namespace BellaRen
                         {
                             hex = "0" + hex;
                         }
-                        str5 = str5 + hex + " ";
+                        receivedHex = receivedHex + hex + " ";
                     }
                     Thread.Sleep(200);
                     // Only chunks longer than one byte ("XX " is 3 characters) are appended. A
                     // lone ACK or NAK byte is not kept.
-                    if (str5.Length > 4)
+                    if (receivedHex.Length > 4)
                     {
-                        this.data = this.data + str5;
+                        this.data = this.data + receivedHex;
                     }
                     // Re-arms the read on the same 256-byte state buffer, so each callback
                     // consumes its chunk before the next read overwrites it.
@@ -1203,8 +1202,8 @@ namespace BellaRen
             this.TransType = "";
             try
             {
-                string str2;
-                string str4;
+                string paddedCashBack;
+                string paddedCounter;
                 this.CardNumber = "";
                 this.Amount = "";
                 this.TraceNumber = "";
@@ -1246,55 +1245,55 @@ namespace BellaRen
                 {
                     cashBack = cashBack + "00";
                 }
-                // Fixed 1000-byte buffer; only the first num2 packed bytes are written.
+                // Fixed 1000-byte buffer; only the first byteCount packed bytes are written.
                 byte[] buffer = new byte[0x3e8];
                 // The cashback request carries two 12-digit amounts: the purchase amount and the
                 // cashback amount.
-                string str3 = amount;
-                for (str2 = cashBack; str3.Length != 12; str3 = "0" + str3)
+                string paddedAmount = amount;
+                for (paddedCashBack = cashBack; paddedAmount.Length != 12; paddedAmount = "0" + paddedAmount)
                 {
                 }
-                while (str2.Length != 12)
+                while (paddedCashBack.Length != 12)
                 {
-                    str2 = "0" + str2;
+                    paddedCashBack = "0" + paddedCashBack;
                 }
-                string str5 = "0100";
+                string framePrefix = "0100";
                 // This counter is parsed as int, so values beyond Int32 throw and nothing is sent.
                 // The other requests accept long.
-                for (str4 = (int.Parse(ECR_Counter) < 0) ? "0" : Convert.ToString(int.Parse(ECR_Counter)); str4.Length < 0x10; str4 = "0" + str4)
+                for (paddedCounter = (int.Parse(ECR_Counter) < 0) ? "0" : Convert.ToString(int.Parse(ECR_Counter)); paddedCounter.Length < 0x10; paddedCounter = "0" + paddedCounter)
                 {
                 }
-                string str6 = "";
+                string counterHex = "";
                 for (int i = 15; i >= 0; i--)
                 {
-                    str6 = "3" + str4[i].ToString() + str6;
+                    counterHex = "3" + paddedCounter[i].ToString() + counterHex;
                 }
                 // The leading byte differs by request type: 20 for purchase, 2D with print data,
                 // 29 for cashback.
-                data = "29FF0100DF0406" + str3 + "DF3606" + str2 + "DF8110" + str6 + AppID;
+                data = "29FF0100DF0406" + paddedAmount + "DF3606" + paddedCashBack + "DF8110" + counterHex + AppID;
                 string hex = data;
-                string str8 = "";
-                for (string str9 = hex[0].ToString() + hex[1].ToString(); 2 < hex.Length; str9 = str8)
+                string checksum = "";
+                for (string runningXor = hex[0].ToString() + hex[1].ToString(); 2 < hex.Length; runningXor = checksum)
                 {
-                    str8 = (Convert.ToInt32(str9, 0x10) ^ Convert.ToInt32(hex[2].ToString() + hex[3].ToString(), 0x10)).ToString("X");
+                    checksum = (Convert.ToInt32(runningXor, 0x10) ^ Convert.ToInt32(hex[2].ToString() + hex[3].ToString(), 0x10)).ToString("X");
                     hex = hex.Substring(2);
                 }
-                if (str8.Length == 1)
+                if (checksum.Length == 1)
                 {
-                    str8 = "0" + str8;
+                    checksum = "0" + checksum;
                 }
-                data = str5 + data + str8;
-                int num2 = 0;
+                data = framePrefix + data + checksum;
+                int byteCount = 0;
                 for (int j = 0; j < data.Length; j++)
                 {
                     string s = data[j].ToString();
                     s = s + data[j + 1].ToString();
                     j++;
-                    int num4 = int.Parse(s, NumberStyles.HexNumber);
-                    buffer[num2] = Convert.ToByte(num4);
-                    num2++;
+                    int byteValue = int.Parse(s, NumberStyles.HexNumber);
+                    buffer[byteCount] = Convert.ToByte(byteValue);
+                    byteCount++;
                 }
-                this.ComPort.Write(buffer, 0, num2);
+                this.ComPort.Write(buffer, 0, byteCount);
             }
             catch
             {
@@ -1308,7 +1307,7 @@ namespace BellaRen
         /// </summary>
         public bool AlrezaDevice(string Com)
         {
-            bool flag;
+            bool isConnected;
             try
             {
                 this.sendDate = "";
@@ -1339,19 +1338,19 @@ namespace BellaRen
                 {
                     this.IsTerminalConnected = true;
                     this.LogsMaker("Is Terminal Connected", this.IsTerminalConnected.ToString());
-                    flag = true;
+                    isConnected = true;
                 }
                 else if (((this.tempData.StartsWith("15") || this.tempData.StartsWith("06")) || this.tempData.StartsWith("01 00")) || this.errorrmsg.StartsWith("39"))
                 {
                     this.IsTerminalConnected = true;
                     this.LogsMaker("Is Terminal Connected", this.IsTerminalConnected.ToString());
-                    flag = true;
+                    isConnected = true;
                 }
                 else
                 {
                     this.IsTerminalConnected = false;
                     this.LogsMaker("Is Terminal Connected", this.IsTerminalConnected.ToString());
-                    flag = false;
+                    isConnected = false;
                 }
             }
             catch
@@ -1360,9 +1359,9 @@ namespace BellaRen
                 this.IsTerminalConnected = false;
                 this.LogsMaker("Is Terminal Connected", this.IsTerminalConnected.ToString());
                 this.LogsMaker("", "############################### End of  Alreza Device Status logs ###############################");
-                flag = false;
+                isConnected = false;
             }
-            return flag;
+            return isConnected;
         }
     }
 }
