@@ -56,7 +56,7 @@ namespace LorbeTec
                 modAPI.ChangeServiceConfig2A(schService, modAPI.InfoLevel.SERVICE_CONFIG_DESCRIPTION, ref SD);
 
                 // The failure count resets after 600 seconds without a failure.
-                lpInfo.dwResetPeriod = (int) (10 * 60);
+                lpInfo.dwResetPeriod = 10 * 60;
                 lpInfo.lpRebootMsg = "Service failed to start! Rebooting...";
                 lpInfo.lpCommand = "";
                 lpInfo.cActions = actions.Length;

@@ -175,7 +175,7 @@ namespace LorbeTec
                         byte[] inStream = new byte[10025];
                         // A single Read takes whatever has arrived so far, so a reply split across
                         // packets may be only partly read.
-                        networkStream.Read(inStream, 0, (int)inStream.Length);
+                        networkStream.Read(inStream, 0, inStream.Length);
                         // Decodes the whole 10025-byte buffer, so the string also holds trailing
                         // NUL characters; only the text before "$#$" is compared.
                         returnData = System.Text.Encoding.ASCII.GetString(inStream);

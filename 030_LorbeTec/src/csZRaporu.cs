@@ -146,7 +146,7 @@ namespace LorbeTec
                     if (networkStream.DataAvailable)
                     {
                         byte[] inStream = new byte[10025];
-                        networkStream.Read(inStream, 0, (int)inStream.Length);
+                        networkStream.Read(inStream, 0, inStream.Length);
                         returnData = System.Text.Encoding.ASCII.GetString(inStream);
                         rData = "okundu";
                         break;
