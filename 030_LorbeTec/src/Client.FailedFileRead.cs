@@ -912,8 +912,7 @@ namespace LorbeTec
                                 
                                 FileStream fs4 = File.Open("E:\\LorbeTec\\RALMETECConfigFile.dat", FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
                                 StreamWriter sw7 = new StreamWriter(fs4);
-                                int b = OkunanSatirSayisiToplamı;
-                                sw7.WriteLine("StartIndex = " + b.ToString() + "\r\nSonGunSonu = " + GunSonuDegeri.ToString());
+                                sw7.WriteLine("StartIndex = " + OkunanSatirSayisiToplamı.ToString() + "\r\nSonGunSonu = " + GunSonuDegeri.ToString());
                                 sw7.Close();
                                 fs4.Close();
 
@@ -934,10 +933,9 @@ namespace LorbeTec
                                 File.Delete("E:\\LorbeTec\\RALMETECConfigFile.dat");
                                 FileStream fs42 = File.Open("E:\\LorbeTec\\RALMETECConfigFile.dat", FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
                                 StreamWriter sw73 = new StreamWriter(fs42);
-                                int b1 = OkunanSatirSayisiToplamı;
                                 // This handler writes the day-end value read from the file at
                                 // startup, not GunSonuDegeri.
-                                sw73.WriteLine("StartIndex = " + b1.ToString() + "\r\nSonGunSonu = " + linesConfigFile[1].ToString());
+                                sw73.WriteLine("StartIndex = " + OkunanSatirSayisiToplamı.ToString() + "\r\nSonGunSonu = " + linesConfigFile[1].ToString());
                                 sw73.Close();
                                 fs42.Close();
 
