@@ -22,8 +22,7 @@ namespace ExeConfigControl
                     string text = "</configuration>";
                     StringBuilder stringBuilder = new StringBuilder("");
                     string[] array = File.ReadAllLines(path);
-                    string[] array2 = array;
-                    foreach (string text2 in array2)
+                    foreach (string text2 in array)
                     {
                         // Only a line that is exactly the closing tag is dropped; one with leading
                         // spaces or other text on the same line is kept, and the appended tag
@@ -50,8 +49,7 @@ namespace ExeConfigControl
                     }
                     StringBuilder stringBuilder2 = new StringBuilder("");
                     array = File.ReadAllLines(path2);
-                    array2 = array;
-                    foreach (string text2 in array2)
+                    foreach (string text2 in array)
                     {
                         // Closing tags in the supplement are filtered too, so exactly one closing
                         // tag ends the file.
