@@ -9,7 +9,7 @@ namespace ExeConfigControl
         static void Main(string[] args)
         {
             string path = @"/Newpos61/bin/npApp.exe.config";
-            string path2 = @"/FisManTR/config/exeConfigControlFile.txt";
+            string supplementPath = @"/FisManTR/config/exeConfigControlFile.txt";
 
             // Checking for the runtime section makes repeat runs do nothing once the supplement
             // has been merged in.
@@ -19,17 +19,17 @@ namespace ExeConfigControl
                 FileInfo[] files = directoryInfo.GetFiles("exeConfigControlFile.txt");
                 if (files.Length > 0)
                 {
-                    string text = "</configuration>";
+                    string closingTag = "</configuration>";
                     StringBuilder stringBuilder = new StringBuilder("");
-                    string[] array = File.ReadAllLines(path);
-                    foreach (string text2 in array)
+                    string[] lines = File.ReadAllLines(path);
+                    foreach (string line in lines)
                     {
                         // Only a line that is exactly the closing tag is dropped; one with leading
                         // spaces or other text on the same line is kept, and the appended tag
                         // would then duplicate it.
-                        if (text2 != text)
+                        if (line != closingTag)
                         {
-                            stringBuilder.Append(text2);
+                            stringBuilder.Append(line);
                             stringBuilder.Append(Environment.NewLine);
                         }
                     }
@@ -48,14 +48,14 @@ namespace ExeConfigControl
                         streamWriter.Close();
                     }
                     StringBuilder stringBuilder2 = new StringBuilder("");
-                    array = File.ReadAllLines(path2);
-                    foreach (string text2 in array)
+                    lines = File.ReadAllLines(supplementPath);
+                    foreach (string line in lines)
                     {
                         // Closing tags in the supplement are filtered too, so exactly one closing
                         // tag ends the file.
-                        if (text2 != text)
+                        if (line != closingTag)
                         {
-                            stringBuilder2.Append(text2);
+                            stringBuilder2.Append(line);
                             stringBuilder2.Append(Environment.NewLine);
                         }
                     }
