@@ -88,10 +88,10 @@ internal static class XmlMergerExports
 				throw ex;
 			}
 		}
-		catch (Exception ex2)
+		catch (Exception caught)
 		{
 			// Unlike the other entry points, the exception itself is kept and pd names the file.
-			ManagedObjects.ex = ex2;
+			ManagedObjects.ex = caught;
 			ManagedObjects.pd = "Incrementing StoreDBSeqNumber - filename = " + new string(storeDbXmlPath);
 			return false;
 		}
