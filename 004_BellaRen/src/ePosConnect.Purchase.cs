@@ -473,7 +473,7 @@ namespace BellaRen
             this.decrypt("print", "PASSWORD_PLACEHOLDER");
         }
 
-        private void port_OnReceiveDatazz(object sender, SerialDataReceivedEventArgs e)
+        private void port_OnReceiveData(object sender, SerialDataReceivedEventArgs e)
         {
             try
             {

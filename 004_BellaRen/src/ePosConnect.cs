@@ -194,8 +194,8 @@ namespace BellaRen
                     LogsMaker("Connection Status", TerminalConnectionStatus.ToString());
                     // The handler is attached only after Open succeeds, so a failed open adds no
                     // subscription.
-                    ComPort.DataReceived -= new SerialDataReceivedEventHandler(port_OnReceiveDatazz);
-                    ComPort.DataReceived += new SerialDataReceivedEventHandler(port_OnReceiveDatazz);
+                    ComPort.DataReceived -= new SerialDataReceivedEventHandler(port_OnReceiveData);
+                    ComPort.DataReceived += new SerialDataReceivedEventHandler(port_OnReceiveData);
                   
                 }
                 catch (Exception)
@@ -214,10 +214,10 @@ namespace BellaRen
                             ComPort.Open();
                             LogsMaker("Connection  Status 2", TerminalConnectionStatus.ToString());
                             // Any earlier DataReceived subscription is removed first, so calling
-                            // connect again on the same object still makes port_OnReceiveDatazz
+                            // connect again on the same object still makes port_OnReceiveData
                             // run once for every incoming chunk.
-                            ComPort.DataReceived -= new SerialDataReceivedEventHandler(port_OnReceiveDatazz);
-                            ComPort.DataReceived += new SerialDataReceivedEventHandler(port_OnReceiveDatazz);
+                            ComPort.DataReceived -= new SerialDataReceivedEventHandler(port_OnReceiveData);
+                            ComPort.DataReceived += new SerialDataReceivedEventHandler(port_OnReceiveData);
                            
                        
 
@@ -254,8 +254,8 @@ namespace BellaRen
                     ComPort.DataBits = 8;
 
                     ComPort.Open();
-                    ComPort.DataReceived -= new SerialDataReceivedEventHandler(port_OnReceiveDatazz);
-                    ComPort.DataReceived += new SerialDataReceivedEventHandler(port_OnReceiveDatazz);
+                    ComPort.DataReceived -= new SerialDataReceivedEventHandler(port_OnReceiveData);
+                    ComPort.DataReceived += new SerialDataReceivedEventHandler(port_OnReceiveData);
                   
                 }
                 catch (Exception)
@@ -270,8 +270,8 @@ namespace BellaRen
                             ComPort.DataBits = 8;
 
                             ComPort.Open();
-                            ComPort.DataReceived -= new SerialDataReceivedEventHandler(port_OnReceiveDatazz);
-                            ComPort.DataReceived += new SerialDataReceivedEventHandler(port_OnReceiveDatazz);
+                            ComPort.DataReceived -= new SerialDataReceivedEventHandler(port_OnReceiveData);
+                            ComPort.DataReceived += new SerialDataReceivedEventHandler(port_OnReceiveData);
                           
 
                         
@@ -308,8 +308,8 @@ namespace BellaRen
                     // Logs the real port state, unlike the fixed-rate connect which logs a flag
                     // that is always true.
                     LogsMaker("Connection Status", ComPort.IsOpen.ToString());
-                    ComPort.DataReceived -= new SerialDataReceivedEventHandler(port_OnReceiveDatazz);
-                    ComPort.DataReceived += new SerialDataReceivedEventHandler(port_OnReceiveDatazz);
+                    ComPort.DataReceived -= new SerialDataReceivedEventHandler(port_OnReceiveData);
+                    ComPort.DataReceived += new SerialDataReceivedEventHandler(port_OnReceiveData);
                   
 
                 }
@@ -326,8 +326,8 @@ namespace BellaRen
 
                             ComPort.Open();
                             LogsMaker("Connection Status", ComPort.IsOpen.ToString());
-                            ComPort.DataReceived -= new SerialDataReceivedEventHandler(port_OnReceiveDatazz);
-                            ComPort.DataReceived += new SerialDataReceivedEventHandler(port_OnReceiveDatazz);
+                            ComPort.DataReceived -= new SerialDataReceivedEventHandler(port_OnReceiveData);
+                            ComPort.DataReceived += new SerialDataReceivedEventHandler(port_OnReceiveData);
                           
 
 
