@@ -1135,7 +1135,7 @@ namespace BellaRen
             {
                 StateObject state = new StateObject();
                 state.workSocket = client;
-                client.BeginReceive(state.buffer, 0, 0x100, SocketFlags.None, new AsyncCallback(this.ReceiveCallback), state);
+                client.BeginReceive(state.buffer, 0, StateObject.BufferSize, SocketFlags.None, new AsyncCallback(this.ReceiveCallback), state);
             }
             catch (Exception exception)
             {
@@ -1175,7 +1175,7 @@ namespace BellaRen
                     }
                     // Re-arms the read on the same 256-byte state buffer, so each callback
                     // consumes its chunk before the next read overwrites it.
-                    workSocket.BeginReceive(asyncState.buffer, 0, 0x100, SocketFlags.None, new AsyncCallback(this.ReceiveCallback), asyncState);
+                    workSocket.BeginReceive(asyncState.buffer, 0, StateObject.BufferSize, SocketFlags.None, new AsyncCallback(this.ReceiveCallback), asyncState);
                 }
             }
             catch (Exception exception)
