@@ -16,12 +16,12 @@ namespace Splash
     /// </summary>
     public partial class MainWindow : Window, INotifyPropertyChanged
     {
-        private int strMajorVersion;
-        private int strMinorVersion;
-        private int strHotFixVersion;
-        private int strDeviceMajorVersion;
-        private int strDeviceMinorVersion;
-        private int strHardwareModel;
+        private int majorVersion;
+        private int minorVersion;
+        private int hotFixVersion;
+        private int deviceMajorVersion;
+        private int deviceMinorVersion;
+        private int hardwareModel;
         private string strDevicepack;
         private string hardwareINI;
         private string line;
@@ -60,12 +60,12 @@ namespace Splash
             string HardwareModel = "Hardware Model";
             // Each value must be a DWORD under an existing key. A missing value returns the ""
             // default and a missing key returns null, and either makes the int cast throw.
-            strMajorVersion = (int)Registry.GetValue(registrykey, MajorVersion, "");
-            strHardwareModel = (int)Registry.GetValue(registrykey, HardwareModel, "");
-            strMinorVersion = (int)Registry.GetValue(registrykey, MinorVersion, "");
-            strHotFixVersion = (int)Registry.GetValue(registrykey, HotFixVersion, "");
-            strDeviceMajorVersion = (int)Registry.GetValue(registrykey, DeviceMajorVersion, "");
-            strDeviceMinorVersion = (int)Registry.GetValue(registrykey, DeviceMinorVersion, "");
+            majorVersion = (int)Registry.GetValue(registrykey, MajorVersion, "");
+            hardwareModel = (int)Registry.GetValue(registrykey, HardwareModel, "");
+            minorVersion = (int)Registry.GetValue(registrykey, MinorVersion, "");
+            hotFixVersion = (int)Registry.GetValue(registrykey, HotFixVersion, "");
+            deviceMajorVersion = (int)Registry.GetValue(registrykey, DeviceMajorVersion, "");
+            deviceMinorVersion = (int)Registry.GetValue(registrykey, DeviceMinorVersion, "");
                                 
             string tmp = System.IO.Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
             // This is the parent of the exe's folder: for ...\Kiosk\Splash\Splash.exe it gives
@@ -77,12 +77,12 @@ namespace Splash
             FileVersionInfo myVersionInfo = FileVersionInfo.GetVersionInfo(basePath + "\\LorreVex.Provisioning.Windows.UI.exe");
             StrPTVersion = myVersionInfo.ProductVersion;
 
-            strDevicepack = strDeviceMajorVersion + "." + strDeviceMinorVersion;
+            strDevicepack = deviceMajorVersion + "." + deviceMinorVersion;
             Readhardware();
 
             // With name X and versions 3, 1 and 2 this reads "X Gold Build Ver.3.1.2". An
             // unmatched model leaves the name null, which concatenates as empty.
-            StrImageVersion = hardwareName+" Gold Build Ver."+ strMajorVersion +"." + strMinorVersion + "." + strHotFixVersion ;
+            StrImageVersion = hardwareName+" Gold Build Ver."+ majorVersion +"." + minorVersion + "." + hotFixVersion ;
             StrDeviceVersion = "Device specific image Ver."+strDevicepack;
             
             splashlabel.SetBinding(Label.ContentProperty, new Binding("StrImageVersion"));
@@ -100,7 +100,7 @@ namespace Splash
                 {              
                     // This is a prefix match, so model 1 also matches a line starting with 12. The
                     // last matching line wins, and a matching line without '=' throws.
-                    if (line.StartsWith(strHardwareModel.ToString())==true )
+                    if (line.StartsWith(hardwareModel.ToString())==true )
                     {
                         String[] tmp;
                         tmp = line.Split('=');
