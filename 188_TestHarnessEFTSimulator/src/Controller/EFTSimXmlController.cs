@@ -32,8 +32,7 @@ namespace TestHarness.EFTSimulator.Controller
                 // The root element must be named EFTSimulator; a different root makes Deserialize
                 // throw, which is logged and yields null.
                 XmlSerializer xSerializer = new XmlSerializer(typeof(EFTSimXml), new XmlRootAttribute("EFTSimulator"));
-                EFTSimXml result = xSerializer.Deserialize(xReader) as EFTSimXml;
-                return result;
+                return xSerializer.Deserialize(xReader) as EFTSimXml;
             }
             catch(Exception e)
             {
