@@ -14,7 +14,7 @@ namespace SYROTO.NewPOS
         /// </summary>
         internal static void RaiseShowDialog(ShowDialogEventArgs e)
         {
-            qq(e);
+            _showDialog(e);
         }
 
         /// <summary>
@@ -26,33 +26,33 @@ namespace SYROTO.NewPOS
         {
             // Delegate += and -= are not atomic. Subscribing from more than one thread at once can
             // lose a handler.
-            add { qr += value; }
-            remove { qr -= value; }
+            add { _kioskAvailabilityChanged += value; }
+            remove { _kioskAvailabilityChanged -= value; }
         }
         internal static void RaiseKioskAvailabilityChanged(KioskAvailabilityEventArgs e)
         {
             // If no handler is attached, the delegate field is null unless it was initialised
             // elsewhere, and this call throws NullReferenceException. The same holds for every
             // Raise method here.
-            qr(e);
+            _kioskAvailabilityChanged(e);
         }
 
         public static event Action KioskBlockScreen
         {
-            add { qs += value; }
-            remove { qs -= value; }
+            add { _kioskBlockScreen += value; }
+            remove { _kioskBlockScreen -= value; }
         }
         internal static void RaiseKioskBlockScreen()
         {
             // The call runs on whatever thread raises it. WPF handlers that touch controls must
             // marshal to the dispatcher if this thread is not the UI thread.
-            qs();
+            _kioskBlockScreen();
         }
 
         public static event Action KioskUnblockScreen
         {
-            add { qt += value; }
-            remove { qt -= value; }
+            add { _kioskUnblockScreen += value; }
+            remove { _kioskUnblockScreen -= value; }
         }
         /// <summary>
         /// Nothing here pairs this with RaiseKioskBlockScreen. An unblock with no earlier block
@@ -60,53 +60,53 @@ namespace SYROTO.NewPOS
         /// </summary>
         internal static void RaiseKioskUnblockScreen()
         {
-            qt();
+            _kioskUnblockScreen();
         }
 
         public static event Action KioskActionBlockScreen
         {
-            add { qu += value; }
-            remove { qu -= value; }
+            add { _kioskActionBlockScreen += value; }
+            remove { _kioskActionBlockScreen -= value; }
         }
         internal static void RaiseKioskActionBlockScreen()
         {
-            qu();
+            _kioskActionBlockScreen();
         }
 
         public static event Action KioskActionUnblockScreen
         {
-            add { qv += value; }
-            remove { qv -= value; }
+            add { _kioskActionUnblockScreen += value; }
+            remove { _kioskActionUnblockScreen -= value; }
         }
         internal static void RaiseKioskActionUnblockScreen()
         {
-            qv();
+            _kioskActionUnblockScreen();
         }
 
         public static event Action<PromotionAvailabilityEventArgs> PromotionAvailabilityChanged
         {
-            add { qw += value; }
-            remove { qw -= value; }
+            add { _promotionAvailabilityChanged += value; }
+            remove { _promotionAvailabilityChanged -= value; }
         }
         internal static void RaisePromotionAvailabilityChanged(PromotionAvailabilityEventArgs e)
         {
-            qw(e);
+            _promotionAvailabilityChanged(e);
         }
 
         public static event Action KioskShuttingDown
         {
-            add { qx += value; }
-            remove { qx -= value; }
+            add { _kioskShuttingDown += value; }
+            remove { _kioskShuttingDown -= value; }
         }
         internal static void RaiseKioskShuttingDown()
         {
-            qx();
+            _kioskShuttingDown();
         }
 
         public static event Action<ShowDialogEventArgs> ShowPrices
         {
-            add { qy += value; }
-            remove { qy -= value; }
+            add { _showPrices += value; }
+            remove { _showPrices -= value; }
         }
         /// <summary>
         /// This shares ShowDialogEventArgs with RaiseShowDialog but goes only to ShowPrices
@@ -114,80 +114,80 @@ namespace SYROTO.NewPOS
         /// </summary>
         internal static void RaiseShowPrices(ShowDialogEventArgs e)
         {
-            qy(e);
+            _showPrices(e);
         }
 
         public static event Action<PlaySoundEventArgs> PlaySound
         {
-            add { qz += value; }
-            remove { qz -= value; }
+            add { _playSound += value; }
+            remove { _playSound -= value; }
         }
         internal static void RaisePlaySound(PlaySoundEventArgs e)
         {
-            qz(e);
+            _playSound(e);
         }
 
         public static event Action<EFTMessageEventArgs> ShowEFTMessage
         {
-            add { ra += value; }
-            remove { ra -= value; }
+            add { _showEFTMessage += value; }
+            remove { _showEFTMessage -= value; }
         }
         internal static void RaiseShowEFTMessage(EFTMessageEventArgs e)
         {
-            ra(e);
+            _showEFTMessage(e);
         }
 
         public static event Action CloseEFTMessage
         {
-            add { rb += value; }
-            remove { rb -= value; }
+            add { _closeEFTMessage += value; }
+            remove { _closeEFTMessage -= value; }
         }
         internal static void RaiseCloseEFTMessage()
         {
             // There is no argument, so each handler closes whatever EFT message it is showing.
-            rb();
+            _closeEFTMessage();
         }
 
         public static event Action<ImageDataEventArgs> NewImageData
         {
-            add { rc += value; }
-            remove { rc -= value; }
+            add { _newImageData += value; }
+            remove { _newImageData -= value; }
         }
         internal static void RaiseNewImageData(ImageDataEventArgs e)
         {
-            rc(e);
+            _newImageData(e);
         }
 
         public static event Action<ValueMealEventArgs> ValueMealOrderStarted
         {
-            add { rd += value; }
-            remove { rd -= value; }
+            add { _valueMealOrderStarted += value; }
+            remove { _valueMealOrderStarted -= value; }
         }
         internal static void RaiseValueMealOrderStarted(ValueMealEventArgs e)
         {
-            rd(e);
+            _valueMealOrderStarted(e);
         }
 
         public static event Action<NamesDataEventArgs> NewNamesData
         {
-            add { re += value; }
-            remove { re -= value; }
+            add { _newNamesData += value; }
+            remove { _newNamesData -= value; }
         }
         internal static void RaiseNewNamesData(NamesDataEventArgs e)
         {
-            re(e);
+            _newNamesData(e);
         }
 
         public static event Action<ProductDataEventArgs> NewProductData
         {
-            add { rf += value; }
-            remove { rf -= value; }
+            add { _newProductData += value; }
+            remove { _newProductData -= value; }
         }
         internal static void RaiseNewProductData(ProductDataEventArgs e)
         {
             // Handlers run before ProductDb is replaced. A handler that reads ProductDb sees the
             // previous product data, so it must use e.ProductData for the new set.
-            rf(e);
+            _newProductData(e);
             // This is reached only if every handler returns normally. If one throws, ProductDb
             // keeps the old data while earlier handlers have already taken the new data.
             ProductDb = e.ProductData;
@@ -195,48 +195,48 @@ namespace SYROTO.NewPOS
 
         public static event Action<ScreenDataEventArgs> NewScreenData
         {
-            add { rg += value; }
-            remove { rg -= value; }
+            add { _newScreenData += value; }
+            remove { _newScreenData -= value; }
         }
         internal static void RaiseNewScreenData(ScreenDataEventArgs e)
         {
-            rg(e);
+            _newScreenData(e);
         }
 
         public static event Action<SoundDataEventArgs> NewSoundData
         {
-            add { rh += value; }
-            remove { rh -= value; }
+            add { _newSoundData += value; }
+            remove { _newSoundData -= value; }
         }
         internal static void RaiseNewSoundData(SoundDataEventArgs e)
         {
-            rh(e);
+            _newSoundData(e);
         }
 
         public static event Action<StoreDataEventArgs> NewStoreData
         {
-            add { ri += value; }
-            remove { ri -= value; }
+            add { _newStoreData += value; }
+            remove { _newStoreData -= value; }
         }
         internal static void RaiseNewStoreData(StoreDataEventArgs e)
         {
-            ri(e);
+            _newStoreData(e);
         }
 
         public static event Action<VideoDataEventArgs> NewVideoData
         {
-            add { rj += value; }
-            remove { rj -= value; }
+            add { _newVideoData += value; }
+            remove { _newVideoData -= value; }
         }
         internal static void RaiseNewVideoData(VideoDataEventArgs e)
         {
-            rj(e);
+            _newVideoData(e);
         }
 
         public static event Action<ProductOutageEventArgs> NewProductOutages
         {
-            add { rk += value; }
-            remove { rk -= value; }
+            add { _newProductOutages += value; }
+            remove { _newProductOutages -= value; }
         }
         /// <summary>
         /// Like the other Raise methods, this passes the same args instance to every handler. A
@@ -244,33 +244,33 @@ namespace SYROTO.NewPOS
         /// </summary>
         internal static void RaiseNewProductOutages(ProductOutageEventArgs message)
         {
-            rk(message);
+            _newProductOutages(message);
         }
 
         public static event Action<WorkflowActionFinishedEventArgs> WorkflowActionFinished
         {
-            add { rl += value; }
-            remove { rl -= value; }
+            add { _workflowActionFinished += value; }
+            remove { _workflowActionFinished -= value; }
         }
         internal static void RaiseWorkflowActionFinished(WorkflowActionFinishedEventArgs message)
         {
-            rl(message);
+            _workflowActionFinished(message);
         }
 
         public static event Action<ShowScreenEventArgs> ShowScreen
         {
-            add { rm += value; }
-            remove { rm -= value; }
+            add { _showScreen += value; }
+            remove { _showScreen -= value; }
         }
         internal static void RaiseShowScreen(ShowScreenEventArgs message)
         {
-            rm(message);
+            _showScreen(message);
         }
 
         public static event Action<LanguageChangedEventArgs> LanguageChanged
         {
-            add { rn += value; }
-            remove { rn -= value; }
+            add { _languageChanged += value; }
+            remove { _languageChanged -= value; }
         }
         /// <summary>
         /// There is no check that the language actually differs. Raising this twice with the same
@@ -278,7 +278,7 @@ namespace SYROTO.NewPOS
         /// </summary>
         internal static void RaiseLanguageChanged(LanguageChangedEventArgs message)
         {
-            rn(message);
+            _languageChanged(message);
         }
         #endregion
 
