@@ -231,7 +231,7 @@ internal sealed partial class Module1
 
 	internal unsafe static Json.Value* ConstructValue(Json.Value* p, Json.ValueType type)
 	{
-		baf(p, type, false);
+		InitBasic(p, type, false);
 		switch (type)
 		{
 		case Json.ValueType.intValue:
@@ -286,14 +286,14 @@ internal sealed partial class Module1
 
 	internal unsafe static Json.Value* ConstructValue(Json.Value* p, int value)
 	{
-		baf(p, Json.ValueType.intValue, false);
+		InitBasic(p, Json.ValueType.intValue, false);
 		*(long*)p = value;
 		return p;
 	}
 
 	internal unsafe static Json.Value* ConstructValue(Json.Value* p, std.av* value)
 	{
-		baf(p, Json.ValueType.stringValue, true);
+		InitBasic(p, Json.ValueType.stringValue, true);
 		sbyte* ptr;
 		// A capacity of 16 or more means the characters live in a separate buffer; below that they
 		// sit inline in the string object.
@@ -337,7 +337,7 @@ internal sealed partial class Module1
 		return (byte)((bab(p) == 0) ? 1 : 0) != 0;
 	}
 
-	internal unsafe static void baf(Json.Value* p, Json.ValueType type, [MarshalAs(UnmanagedType.U1)] bool allocated)
+	internal unsafe static void InitBasic(Json.Value* p, Json.ValueType type, [MarshalAs(UnmanagedType.U1)] bool allocated)
 	{
 		*(int*)((long)(ulong)p + 8L) = (allocated ? 1 : 0) << 8 | (*(int*)((long)(ulong)p + 8L) & -512) | (int)((uint)type & 0xFFu);
 		*(int*)((long)(ulong)p + 12L) = 0;
