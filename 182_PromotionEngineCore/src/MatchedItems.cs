@@ -112,7 +112,7 @@ namespace PromotionEngine.Core
             // one line can serve several matches.
             var includeMatchesInternal = includeMatches || set.IncludeMatches || revalidate;
 
-            var m1 =
+            var codeGroups =
                 from item in sale.SaleItems
                 where MatchSubItems || item.Level == 0
                 where anyProduct || codes.Contains(item.Code)
@@ -134,21 +134,21 @@ namespace PromotionEngine.Core
             {
                 // SameCode needs the whole quantity from one product code, so only the first code
                 // in sort order with enough units is kept.
-                m1 = m1.Where(c => c.TotalAvailableQty >= qtyNeeded);
+                codeGroups = codeGroups.Where(c => c.TotalAvailableQty >= qtyNeeded);
             }
 
             if (set.MinTotalQty != null)
             {
-                m1 = m1.Where(c => c.TotalAvailableQty >= set.MinTotalQty);
+                codeGroups = codeGroups.Where(c => c.TotalAvailableQty >= set.MinTotalQty);
             }
 
             switch (set.Sort)
             {
                 case ItemSortMethod.MostExpensiveFirst:
-                    m1 = m1.OrderByDescending(c => c.UnitPrice);
+                    codeGroups = codeGroups.OrderByDescending(c => c.UnitPrice);
                     break;
                 case ItemSortMethod.CheapestFirst:
-                    m1 = m1.OrderBy(c => c.UnitPrice);
+                    codeGroups = codeGroups.OrderBy(c => c.UnitPrice);
                     break;
                 // Any other sort method stops the calculation rather than taking items in random
                 // order.
@@ -158,11 +158,11 @@ namespace PromotionEngine.Core
 
             if (set.SameCode)
             {
-                m1 = m1.Take(1);
+                codeGroups = codeGroups.Take(1);
             }
 
             foreach (var item in
-                     from item in m1.SelectMany(c => c.Items)
+                     from item in codeGroups.SelectMany(c => c.Items)
                          where (string.IsNullOrEmpty(activePromotionId) || item.ActiveStepNumber == stepNumber)
                          select item)
             {
