@@ -390,22 +390,22 @@ namespace Alridex.ORB
                 // lost.
                 orbScheduleMessage.Parameters = list;                
                 // chronicle each one of the columns in the parent node
-                Boolean exists_2 = true;
-                int iteration_2 = 0;
+                Boolean columnExists = true;
+                int columnIndex = 0;
                 // Produces paths like "Schedule.0.Column.0". Columns are read while
                 // "<schedule>.Column.<n>.orderStatus" exists, so a column without orderStatus ends
                 // the scan.
-                string path_2 = parentPath + sep + "Column" + sep + "0";
+                string columnPath = parentPath + sep + "Column" + sep + "0";
                 orbScheduleMessage.Columns = new List<ColumnMessage>();
                 do {
                     ColumnMessage columnMessage = new ColumnMessage { 
-                        Name = this.GetPropertyValue<string>(path_2 + sep + "name", "RES_ORB_SCHED_" + iteration + "_COLUMN_" + iteration_2), 
-                        AlternateName = this.GetPropertyValue<string>(path_2 + sep + "alternateName", "RES_ORB_SCHED_" + iteration + "_COLUMN_ALT" + iteration_2), 
-                        OrderStatus = this.GetPropertyValue<string>(path_2 + sep + "orderStatus", "SERVED"), 
-                        Index = iteration_2,
-                        DoubleColumn = this.GetPropertyValue<bool>(path_2 + sep + "doubleColumn", "false") 
+                        Name = this.GetPropertyValue<string>(columnPath + sep + "name", "RES_ORB_SCHED_" + iteration + "_COLUMN_" + columnIndex), 
+                        AlternateName = this.GetPropertyValue<string>(columnPath + sep + "alternateName", "RES_ORB_SCHED_" + iteration + "_COLUMN_ALT" + columnIndex), 
+                        OrderStatus = this.GetPropertyValue<string>(columnPath + sep + "orderStatus", "SERVED"), 
+                        Index = columnIndex,
+                        DoubleColumn = this.GetPropertyValue<bool>(columnPath + sep + "doubleColumn", "false") 
                     };
-                    this.index = path_2;
+                    this.index = columnPath;
                     this.list = new List<ParameterMessage>();
                     // chronicle each one of properties in the column node
 
@@ -439,12 +439,12 @@ namespace Alridex.ORB
                     SetParameter("OrderSeparatorPathWidth", "340", "0", "340", Util.CompareLimitsInt); 
                     columnMessage.Parameters = list;
                     orbScheduleMessage.Columns.Add(columnMessage);
-                    iteration_2++;
-                    // This builds the same shape as path_2 above. For schedule 0, column 1 it
+                    columnIndex++;
+                    // This builds the same shape as columnPath above. For schedule 0, column 1 it
                     // gives "Schedule.0.Column.1".
-                    path_2 = string.Format("{0}{1}Column{2}{3}", new object[]{ parentPath, sep, sep, iteration_2});
-                    exists_2 = IsProperty(path_2 + sep + "orderStatus");
-                } while (exists_2);
+                    columnPath = string.Format("{0}{1}Column{2}{3}", new object[]{ parentPath, sep, sep, columnIndex});
+                    columnExists = IsProperty(columnPath + sep + "orderStatus");
+                } while (columnExists);
                 ParameterMessage isActiveParameter = orbScheduleMessage.Parameters.Find(p => p.ParameterName.Equals("isActive"));
                 // Only the exact text "false", in any case, drops a schedule. Any other value, or
                 // a missing parameter, keeps it. A dropped schedule is still fully read, and
