@@ -121,14 +121,14 @@ namespace SYROTO.NewPOS.Configuration.Entities
                 }
 
                 if( CustomParameters == null ) return false;
-                Parameter p1 = CustomParameters.Where( cp => cp.Name == "BYBType" ).FirstOrDefault();
-                if( p1 == null ) return false;
+                Parameter bybType = CustomParameters.Where( cp => cp.Name == "BYBType" ).FirstOrDefault();
+                if( bybType == null ) return false;
 
-                Parameter p2 = CustomParameters.Where( cp => cp.Name == "BYBDisplayOrder" ).FirstOrDefault();
+                Parameter bybDisplayOrder = CustomParameters.Where( cp => cp.Name == "BYBDisplayOrder" ).FirstOrDefault();
                 // A BYBType parameter with a null value throws here.
-                if( p1.Value.ToUpper().CompareTo( "CUSTOMIZED" ) == 0 || p1.Value.ToUpper().CompareTo( "PRE_BUILT" ) == 0 )
+                if( bybType.Value.ToUpper().CompareTo( "CUSTOMIZED" ) == 0 || bybType.Value.ToUpper().CompareTo( "PRE_BUILT" ) == 0 )
                 {
-                    if( p2 != null )
+                    if( bybDisplayOrder != null )
                     {
                         return true;
                     }
