@@ -235,9 +235,9 @@ namespace SYROTO.NewPOS.Barcodes
 
                 XDocument xmlDoc;
                 using (FileStream fs = File.Open(filePath, FileMode.Open, FileAccess.Read))
-                using (StreamReader sw = new StreamReader(fs))
+                using (StreamReader sr = new StreamReader(fs))
                 {
-                    xmlDoc = XDocument.Parse(sw.ReadToEnd());
+                    xmlDoc = XDocument.Parse(sr.ReadToEnd());
                 }
 
                 XElement xmlPromotion = xmlDoc.Element("Promotion");
@@ -384,9 +384,9 @@ namespace SYROTO.NewPOS.Barcodes
 
             string filePath = this.FindFileInBarcodeFolder(GetFileName(state));
             using (FileStream fs = File.Open(filePath, FileMode.Open, FileAccess.Read))
-            using (StreamReader sw = new StreamReader(fs))
+            using (StreamReader sr = new StreamReader(fs))
             {
-                return sw.ReadToEnd();
+                return sr.ReadToEnd();
             }
         }
 
@@ -417,9 +417,9 @@ namespace SYROTO.NewPOS.Barcodes
         {
             XDocument xmlDoc;
             using (FileStream fs = File.Open(barcodePath, FileMode.Open, FileAccess.Read))
-            using (StreamReader sw = new StreamReader(fs))
+            using (StreamReader sr = new StreamReader(fs))
             {
-                xmlDoc = XDocument.Parse(sw.ReadToEnd());
+                xmlDoc = XDocument.Parse(sr.ReadToEnd());
             }
 
             return xmlDoc.Element("Promotion").Attribute("barcode").Value;
@@ -434,9 +434,9 @@ namespace SYROTO.NewPOS.Barcodes
         {
             XDocument xmlDoc;
             using (FileStream fs = File.Open(barcodePath, FileMode.Open, FileAccess.Read))
-            using (StreamReader sw = new StreamReader(fs))
+            using (StreamReader sr = new StreamReader(fs))
             {
-                xmlDoc = XDocument.Parse(sw.ReadToEnd());
+                xmlDoc = XDocument.Parse(sr.ReadToEnd());
             }
 
             string lockSource = xmlDoc.Element("Promotion").Attribute("lockSource").Value;
