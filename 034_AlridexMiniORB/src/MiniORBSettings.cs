@@ -63,8 +63,7 @@ namespace Alridex.MiniORB
             {
                 string tempUri = this["StyleName"].ToString();
                 tempUri = "pack://application:,,,/Alridex.MiniORB.Styles." + tempUri + ";component/MiniORB.xaml";
-                Uri uri = new Uri(tempUri);
-                return uri;
+                return new Uri(tempUri);
             }
             set
             {
