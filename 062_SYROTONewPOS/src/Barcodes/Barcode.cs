@@ -90,9 +90,7 @@ namespace SYROTO.NewPOS.Barcodes
 
         private static string GetBarcodeFolder()
         {
-            string value = Global.GetConfigUserInterface("localPromotionsBarcodeFolder", Common.Constants.CSOUserInterfaceDefaultValues["localPromotionsBarcodeFolder"]);
-
-            return value;
+            return Global.GetConfigUserInterface("localPromotionsBarcodeFolder", Common.Constants.CSOUserInterfaceDefaultValues["localPromotionsBarcodeFolder"]);
         }
 
         private string GetCurrentBarcodeFolder()
@@ -100,10 +98,7 @@ namespace SYROTO.NewPOS.Barcodes
             // New barcodes go into a folder named for the current year and month, for example
             // "201403" for March 2014. Lookups search every month folder, so a barcode stays
             // findable after the month changes.
-            string currentFolder = Path.Combine(GetBarcodeFolder(), DateTime.Now.ToString("yyyyMM"));
-
-
-            return currentFolder;
+            return Path.Combine(GetBarcodeFolder(), DateTime.Now.ToString("yyyyMM"));
         }
 
         /// <summary>

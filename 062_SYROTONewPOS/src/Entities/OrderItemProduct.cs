@@ -376,8 +376,7 @@ namespace SYROTO.NewPOS.Entities
 
             if (currentAttribute != null)
             {
-                parameterFields newParameterElement = new parameterFields() { parameterName = parameterXElement.Attribute("name").Value, parameterValue = parameterXElement.Attribute("value").Value };
-                return newParameterElement;
+                return new parameterFields() { parameterName = parameterXElement.Attribute("name").Value, parameterValue = parameterXElement.Attribute("value").Value };
             }
             return null;
         }

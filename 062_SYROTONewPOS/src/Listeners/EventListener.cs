@@ -121,8 +121,7 @@ namespace SYROTO.NewPOS.Listeners
                     // Keeps one character less before the block and one character more after it
                     // than the exact block bounds. A block at index 0 makes start - 1 negative,
                     // and Substring then throws.
-                    string newMsg = messageContent.Substring(0, start - 1) + messageContent.Substring(end + "</StoreConfiguration>]]>".Length - 1);
-                    return newMsg;
+                    return messageContent.Substring(0, start - 1) + messageContent.Substring(end + "</StoreConfiguration>]]>".Length - 1);
                 }
                 else
                 {

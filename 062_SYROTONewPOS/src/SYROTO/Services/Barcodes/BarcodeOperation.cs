@@ -21,8 +21,7 @@ namespace SYROTO.Services.Barcodes
 
         private static EndpointAddress GetAddress(string centralAddress)
         {
-            var centralLink = new EndpointAddress(new Uri(string.Format(Global.GetConfig("LocalPromotionsServiceUri", "net.tcp://{0}:8090/LocalPromotions"), centralAddress)));
-            return centralLink;
+            return new EndpointAddress(new Uri(string.Format(Global.GetConfig("LocalPromotionsServiceUri", "net.tcp://{0}:8090/LocalPromotions"), centralAddress)));
         }
 
         /// <summary>
