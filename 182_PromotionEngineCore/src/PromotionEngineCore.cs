@@ -797,8 +797,7 @@ namespace PromotionEngine.Core
                     conditions = (List<PromotionCondition>)bf.Deserialize (ms);
                 }    
             }
-            var result = conditions.Select(c => FilterConditions(c, conditionsWhiteList, conditionsBlackList)).Where(c => c != null).ToList();
-            return result;
+            return conditions.Select(c => FilterConditions(c, conditionsWhiteList, conditionsBlackList)).Where(c => c != null).ToList();
         }
 
 
