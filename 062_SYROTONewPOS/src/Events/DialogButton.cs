@@ -86,7 +86,7 @@ namespace SYROTO.NewPOS.Events
 
             // Colours are read only as a pair, so "OK@Red" with two fields leaves both colours
             // null.
-            if (buttonInfo.Count() > 2)
+            if (buttonInfo.Count() > BUTTON_FIELD_SCR_BG_COLOR)
             {
                 this.ForegroundColor = buttonInfo[BUTTON_FIELD_LBL_COLOR];
                 this.BackgroundColor = buttonInfo[BUTTON_FIELD_SCR_BG_COLOR];
@@ -94,19 +94,19 @@ namespace SYROTO.NewPOS.Events
 
             // The response is the button's id as text, so id 3 answers "3" when clicked.
             this.ResponseValue = id.ToString();
-            if (buttonInfo.Count() > 4)
+            if (buttonInfo.Count() > BUTTON_FIELD_IMAGE_PNG)
             {
                 this.Image = buttonInfo[BUTTON_FIELD_IMAGE_PNG];
             }
 
             // The match ignores case, so "no_transition" also stops the screen transition.
-            if (buttonInfo.Count() > 5 && 
+            if (buttonInfo.Count() > BUTTON_FIELD_NO_TRANSITION && 
                 buttonInfo[BUTTON_FIELD_NO_TRANSITION].ToUpper() == "NO_TRANSITION")
             {
                 this.CausesTransition = false;
             }
 
-            if (buttonInfo.Count() > 6)
+            if (buttonInfo.Count() > BUTTON_FIELD_ANALYTICS_INFO)
             {
                 // The category applies to the analytics event, and no label is passed in.
                 var eventInfo = Events.AnalyticsEventArgs.FromJson(buttonInfo[BUTTON_FIELD_ANALYTICS_INFO],
@@ -128,12 +128,12 @@ namespace SYROTO.NewPOS.Events
             string[] buttonInfo = button.Split(new char[] { '@' });
 
             // The text shown on the button. 
-            retVal.Label = buttonInfo[0];
+            retVal.Label = buttonInfo[BUTTON_FIELD_LBL];
 
-            if (buttonInfo.Count() > 2)
+            if (buttonInfo.Count() > BUTTON_FIELD_SCR_BG_COLOR)
             {
-                retVal.ForegroundColor = buttonInfo[1];
-                retVal.BackgroundColor = buttonInfo[2];
+                retVal.ForegroundColor = buttonInfo[BUTTON_FIELD_LBL_COLOR];
+                retVal.BackgroundColor = buttonInfo[BUTTON_FIELD_SCR_BG_COLOR];
             }
 
             retVal.ResponseValue = id.ToString();
@@ -154,7 +154,7 @@ namespace SYROTO.NewPOS.Events
             string eventJson = buttonInfo.Count() > BUTTON_FIELD_ANALYTICS_INFO
                  ? buttonInfo[BUTTON_FIELD_ANALYTICS_INFO] : "";          
 
-            retVal.AnalyticsInfo = Events.AnalyticsEventArgs.FromJson(eventJson, analyticsEventCategory, buttonInfo[0]);
+            retVal.AnalyticsInfo = Events.AnalyticsEventArgs.FromJson(eventJson, analyticsEventCategory, buttonInfo[BUTTON_FIELD_LBL]);
 
             return retVal;
         }

@@ -199,11 +199,11 @@ namespace SYROTO.NewPOS.Events
 
                 //msg@image
                 var firstTitleFields = titleFields[0].Split('@');
-                dialog.Message = firstTitleFields[0];
+                dialog.Message = firstTitleFields[TITLE_FIELD_LBL];
                 //image is in png format
-                if (firstTitleFields.Count() > 4)
+                if (firstTitleFields.Count() > TITLE_FIELD_IMAGE_PNG)
                 {
-                    dialog.Image = firstTitleFields[4]; //title image
+                    dialog.Image = firstTitleFields[TITLE_FIELD_IMAGE_PNG]; //title image
                 }
 
                 if (titleFields.Length >= 2)
@@ -216,16 +216,16 @@ namespace SYROTO.NewPOS.Events
                     dialog.WelcomeMessage = string.Empty;
                 }
 
-                if (firstTitleFields.Count() > 5)
+                if (firstTitleFields.Count() > TITLE_FIELD_ANALYTICS_INFO)
                 {
                     // Analytics needs at least six fields. The message is passed so the analytics
                     // data can refer to it.
-                    dialog.AnalyticsInfo = AnalyticsEventArgs.FromJson(firstTitleFields[5], dialog.Message);
+                    dialog.AnalyticsInfo = AnalyticsEventArgs.FromJson(firstTitleFields[TITLE_FIELD_ANALYTICS_INFO], dialog.Message);
                 }
 
-                if (firstTitleFields.Count() > 6)
+                if (firstTitleFields.Count() > TITLE_FIELD_UNGATED_SCAN_MSG)
                 {
-                    var ungatedScanMsg = firstTitleFields[6];
+                    var ungatedScanMsg = firstTitleFields[TITLE_FIELD_UNGATED_SCAN_MSG];
                     if (!string.IsNullOrEmpty(ungatedScanMsg))
                     {
                         string[] lineUngatedScanMsg = ungatedScanMsg.Split(':');
@@ -262,9 +262,9 @@ namespace SYROTO.NewPOS.Events
                     dialog.WelcomeMessage = welcomeMsgFields[0]; //secondary title
                 }
 
-                if (firstTitleFields.Length > 7)
+                if (firstTitleFields.Length > TITLE_FIELD_ANALYTICS_PHASE2)
                 {
-                    var conciergerKey = firstTitleFields[7];
+                    var conciergerKey = firstTitleFields[TITLE_FIELD_ANALYTICS_PHASE2];
                     // A field without a colon throws here, but the buttons are already built, so
                     // only the analytics call is lost.
                     var conciergerValue = conciergerKey.Split(':')[1];

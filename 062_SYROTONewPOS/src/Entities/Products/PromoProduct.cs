@@ -106,27 +106,27 @@ namespace SYROTO.NewPOS.Entities.Products
 
                 this.ProductCode = FormatHelper.TranslateSymbols(definitions[FIELD_CODE]);
 
-                if (definitions.Count() > 1)
+                if (definitions.Count() > FIELD_NAME)
                 {
                     TranslatedTitle = FormatHelper.TranslateSymbols(definitions[FIELD_NAME]);
                 }
 
-                if (definitions.Count() > 2)
+                if (definitions.Count() > FIELD_IMAGE)
                 {
                     this.ImageName = definitions[FIELD_IMAGE];
                 }
 
-                if (definitions.Count() > 3)
+                if (definitions.Count() > FIELD_PRICE)
                 {
                     this.ProductPrice = FormatHelper.FormatCurrency(definitions[FIELD_PRICE]);
                 }
 
-                if (definitions.Count() > 4)
+                if (definitions.Count() > FIELD_NUTRITION)
                 {
                     this.ShowNutrition = Convert.ToBoolean(definitions[FIELD_NUTRITION]);
                 }
 
-                if (definitions.Count() > 5)
+                if (definitions.Count() > FIELD_CALORIES)
                 {
                     this.CalorieCount = FormatHelper.TranslateSymbols(definitions[FIELD_CALORIES]);
                 }
@@ -142,7 +142,7 @@ namespace SYROTO.NewPOS.Entities.Products
 
                 // A sold-out item never takes time restrictions, so IsTimeRestricted stays unset
                 // for it.
-                if (!this.IsSoldOut && definitions.Count() > 6 && definitions[FIELD_TIMERESTRICTIONS].Length > 0)
+                if (!this.IsSoldOut && definitions.Count() > FIELD_TIMERESTRICTIONS && definitions[FIELD_TIMERESTRICTIONS].Length > 0)
                 {
                     this.IsTimeRestricted = true;
                     this.TimeRestrictionsAvailablePeriod = FormatHelper.TranslateSymbols(definitions[FIELD_TIMERESTRICTIONS]);
