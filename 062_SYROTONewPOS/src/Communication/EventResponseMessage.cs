@@ -25,7 +25,7 @@ namespace SYROTO.NewPOS.Communication
                 }
 
                 _messageContent = _messageContent.Remove(0, EventResponseMessage.HEADER_SIZE);
-                _messageContent = _messageContent.Remove(_messageContent.Length - CRC_SIZE, 8);
+                _messageContent = _messageContent.Remove(_messageContent.Length - CRC_SIZE, CRC_SIZE);
             }
         }
 

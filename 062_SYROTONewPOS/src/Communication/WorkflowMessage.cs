@@ -105,7 +105,7 @@ namespace SYROTO.NewPOS.Communication
 
                 Array.Copy(Encoding.UTF8.GetBytes(message.ToString()), 0, byteCommand, 0, Encoding.UTF8.GetBytes(message.ToString()).Length);
                 // The CRC covers all but the last 8 bytes and is written there as zero-padded hex.
-                Array.Copy(Encoding.UTF8.GetBytes(Convert.ToString(crc32.GetCrc32(byteCommand, byteCommand.Length - 8), 16).PadLeft(8, char.Parse("0"))), 0, byteCommand, messageLength - CRC_SIZE, CRC_SIZE);
+                Array.Copy(Encoding.UTF8.GetBytes(Convert.ToString(crc32.GetCrc32(byteCommand, byteCommand.Length - CRC_SIZE), 16).PadLeft(CRC_SIZE, char.Parse("0"))), 0, byteCommand, messageLength - CRC_SIZE, CRC_SIZE);
 
                 return byteCommand;
             }
