@@ -158,7 +158,7 @@ namespace Alridex.Utils
         {
             try
             {
-                int tmp = Int32.Parse(val);
+                Int32.Parse(val);
                 return val;
             }
             catch
@@ -178,7 +178,7 @@ namespace Alridex.Utils
                 string[] array = val.Split(' ');
                 foreach (var s in array)
                 {
-                    int tmp = Int32.Parse(s);
+                    Int32.Parse(s);
                 }
                 return val;
             }
