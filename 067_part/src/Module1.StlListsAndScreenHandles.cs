@@ -524,10 +524,10 @@ internal partial class Module1
             // The parse result is ignored: malformed data leaves whatever was gathered before the
             // error.
             Parse((Expat*)p, outageData, -1, fIsFinal: true);
-            uint num = (uint)(*(int*)((nint)p + 4));
-            if (num != 0)
+            uint parser = (uint)(*(int*)((nint)p + 4));
+            if (parser != 0)
             {
-                XML_ParserFree(num);
+                XML_ParserFree(parser);
             }
             *(int*)((nint)p + 4) = 0;
         }
@@ -605,8 +605,8 @@ internal partial class Module1
     {
         // The handle keeps the managed object alive until FreeHandle is called; each AllocHandle
         // needs a matching FreeHandle, or the object leaks.
-        IntPtr num = (IntPtr)GCHandle.Alloc(t);
-        *(void**)p = num.ToPointer();
+        IntPtr handle = (IntPtr)GCHandle.Alloc(t);
+        *(void**)p = handle.ToPointer();
         return p;
     }
     [SecurityCritical]
@@ -625,8 +625,8 @@ internal partial class Module1
     }
     internal unsafe static oi* AllocHandle(oi* p, List<OutageItems> t)
     {
-        IntPtr num = (IntPtr)GCHandle.Alloc(t);
-        *(void**)p = num.ToPointer();
+        IntPtr handle = (IntPtr)GCHandle.Alloc(t);
+        *(void**)p = handle.ToPointer();
         return p;
     }
     [SecurityCritical]
@@ -650,8 +650,8 @@ internal partial class Module1
     }
     internal unsafe static oj* AllocHandle(oj* p, OutageItems t)
     {
-        IntPtr num = (IntPtr)GCHandle.Alloc(t);
-        *(void**)p = num.ToPointer();
+        IntPtr handle = (IntPtr)GCHandle.Alloc(t);
+        *(void**)p = handle.ToPointer();
         return p;
     }
     [SecurityCritical]
@@ -776,13 +776,13 @@ internal partial class Module1
         if (p != _Right)
         {
             brd((std._Container_base0*)p, (std._Container_base0*)_Right);
-            uint num2;
+            uint count;
             std.di* _Pmyhead = *(std.di**)p;
             *(int*)p = *(int*)_Right;
             *(std.di**)_Right = _Pmyhead;
-            num2 = (uint)(*(int*)((nint)p + 4));
+            count = (uint)(*(int*)((nint)p + 4));
             *(int*)((nint)p + 4) = *(int*)((nint)_Right + 4);
-            *(int*)((nint)_Right + 4) = (int)num2;
+            *(int*)((nint)_Right + 4) = (int)count;
         }
     }
     internal unsafe static void SwapList(std.bp* p, std.bp* _Right)
@@ -790,13 +790,13 @@ internal partial class Module1
         if (p != _Right)
         {
             brd((std._Container_base0*)p, (std._Container_base0*)_Right);
-            uint num2;
+            uint count;
             std.dj* _Pmyhead = *(std.dj**)p;
             *(int*)p = *(int*)_Right;
             *(std.dj**)_Right = _Pmyhead;
-            num2 = (uint)(*(int*)((nint)p + 4));
+            count = (uint)(*(int*)((nint)p + 4));
             *(int*)((nint)p + 4) = *(int*)((nint)_Right + 4);
-            *(int*)((nint)_Right + 4) = (int)num2;
+            *(int*)((nint)_Right + 4) = (int)count;
         }
     }
     internal unsafe static void SwapList(std.bq* p, std.bq* _Right)
@@ -804,13 +804,13 @@ internal partial class Module1
         if (p != _Right)
         {
             brd((std._Container_base0*)p, (std._Container_base0*)_Right);
-            uint num2;
+            uint count;
             std.dk* _Pmyhead = *(std.dk**)p;
             *(int*)p = *(int*)_Right;
             *(std.dk**)_Right = _Pmyhead;
-            num2 = (uint)(*(int*)((nint)p + 4));
+            count = (uint)(*(int*)((nint)p + 4));
             *(int*)((nint)p + 4) = *(int*)((nint)_Right + 4);
-            *(int*)((nint)_Right + 4) = (int)num2;
+            *(int*)((nint)_Right + 4) = (int)count;
         }
     }
     internal unsafe static void SpliceList(std.bo* p, std.ny _Where, std.bo* _Right, std.ny _First, std.ny _Last, uint _Count)
@@ -841,8 +841,8 @@ internal partial class Module1
     }
     internal unsafe static ov* AllocHandle(ov* p, ProductTaggingDialog t)
     {
-        IntPtr num = (IntPtr)GCHandle.Alloc(t);
-        *(void**)p = num.ToPointer();
+        IntPtr handle = (IntPtr)GCHandle.Alloc(t);
+        *(void**)p = handle.ToPointer();
         return p;
     }
     [SecurityCritical]
@@ -861,8 +861,8 @@ internal partial class Module1
     }
     internal unsafe static ow* AllocHandle(ow* p, List<ProductTaggingItem> t)
     {
-        IntPtr num = (IntPtr)GCHandle.Alloc(t);
-        *(void**)p = num.ToPointer();
+        IntPtr handle = (IntPtr)GCHandle.Alloc(t);
+        *(void**)p = handle.ToPointer();
         return p;
     }
     [SecurityCritical]
@@ -899,8 +899,8 @@ internal partial class Module1
     }
     internal unsafe static oz* AllocHandle(oz* p, PromotionMessageArea t)
     {
-        IntPtr num = (IntPtr)GCHandle.Alloc(t);
-        *(void**)p = num.ToPointer();
+        IntPtr handle = (IntPtr)GCHandle.Alloc(t);
+        *(void**)p = handle.ToPointer();
         return p;
     }
     [SecurityCritical]
@@ -925,8 +925,8 @@ internal partial class Module1
     {
         UpdateSalesPanelList* _unique_ptr = (UpdateSalesPanelList*)((nint)p + 8);
         bno((SalesPanelDriver*)_unique_ptr);
-        int num = *(int*)message;
-        if ((num == 1758 || num == 1759) ? true : false)
+        int messageCode = *(int*)message;
+        if ((messageCode == 1758 || messageCode == 1759) ? true : false)
         {
             // Builds the order from the line-list value at message offset 16, then copies the
             // fixed string fields from the message into the panel.

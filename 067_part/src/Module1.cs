@@ -63,38 +63,38 @@ internal sealed partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool ReaderReadString(Json.Reader* p)
 	{
-		int num;
+		int found;
 		if (*(int*)((long)(ulong)p + 72L) == *(int*)((long)(ulong)p + 68L))
 		{
-			num = 0;
+			found = 0;
 		}
 		else
 		{
-			sbyte b;
+			sbyte c;
 			do
 			{
-				b = ayn(p);
-				if (b == 92)
+				c = ayn(p);
+				if (c == 92)
 				{
 					ayn(p);
 					continue;
 				}
-				if (b == 34)
+				if (c == 34)
 				{
 					break;
 				}
 			}
 			while (*(int*)((long)(ulong)p + 72L) != *(int*)((long)(ulong)p + 68L));
-			if (b != 34)
+			if (c != 34)
 			{
-				num = 0;
+				found = 0;
 			}
 			else
 			{
-				num = 1;
+				found = 1;
 			}
 		}
-		return (byte)num != 0;
+		return (byte)found != 0;
 	}
 
 	internal unsafe static void DestroyMemberAt96(std.kz* p)
@@ -178,26 +178,26 @@ internal sealed partial class Module1
 
 	internal unsafe static void DestroyCommentInfo(Json.Value.CommentInfo* p)
 	{
-		uint num = (uint)(*(int*)p);
+		uint comment = (uint)(*(int*)p);
 		// A zero pointer is skipped; ConstructCommentInfo sets it to zero, so an unused
 		// CommentInfo can be destroyed.
-		if (num != 0)
+		if (comment != 0)
 		{
-			free((void*)num);
+			free((void*)comment);
 		}
 	}
 
 	[SpecialName]
 	internal unsafe static Json.Value.CZString* CopyCZString(Json.Value.CZString* p, Json.Value.CZString* other)
 	{
-		uint num = (uint)(*(int*)((long)(ulong)other + 4L));
-		uint num2;
+		uint sourceFlags = (uint)(*(int*)((long)(ulong)other + 4L));
+		uint source;
 		sbyte* ptr;
-		// A copy is duplicated with length num >> 2 only when the low two bits are non-zero and
+		// A copy is duplicated with length sourceFlags >> 2 only when the low two bits are non-zero and
 		// the source pointer is non-null; otherwise the pointer is shared, not copied.
-		if ((num & 3u) != 0 && (num2 = (uint)(*(int*)other)) != 0)
+		if ((sourceFlags & 3u) != 0 && (source = (uint)(*(int*)other)) != 0)
 		{
-			ptr = ayw(num2, num >> 2);
+			ptr = ayw(source, sourceFlags >> 2);
 		}
 		else
 		{
@@ -220,12 +220,12 @@ internal sealed partial class Module1
 
 	internal unsafe static void DestroyCZString(Json.Value.CZString* p)
 	{
-		uint num = (uint)(*(int*)p);
+		uint buffer = (uint)(*(int*)p);
 		// Only policy 1 owns its buffer, so only it is freed here; any other policy leaves the
 		// pointer alone.
-		if (num != 0 && (*(int*)((long)(ulong)p + 4L) & 3) == 1)
+		if (buffer != 0 && (*(int*)((long)(ulong)p + 4L) & 3) == 1)
 		{
-			free((void*)num);
+			free((void*)buffer);
 		}
 	}
 
@@ -317,20 +317,20 @@ internal sealed partial class Module1
 		Json.Value.CommentInfo* ptr = *(Json.Value.CommentInfo**)((long)(ulong)p + 12L);
 		*(int*)((long)(ulong)p + 12L) = *(int*)((long)(ulong)other + 12L);
 		*(Json.Value.CommentInfo**)((long)(ulong)other + 12L) = ptr;
-		uint num = (uint)(*(int*)((long)(ulong)p + 16L));
+		uint start = (uint)(*(int*)((long)(ulong)p + 16L));
 		*(int*)((long)(ulong)p + 16L) = *(int*)((long)(ulong)other + 16L);
-		*(int*)((long)(ulong)other + 16L) = (int)num;
-		uint num2 = (uint)(*(int*)((long)(ulong)p + 20L));
+		*(int*)((long)(ulong)other + 16L) = (int)start;
+		uint limit = (uint)(*(int*)((long)(ulong)p + 20L));
 		*(int*)((long)(ulong)p + 20L) = *(int*)((long)(ulong)other + 20L);
-		*(int*)((long)(ulong)other + 20L) = (int)num2;
+		*(int*)((long)(ulong)other + 20L) = (int)limit;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool ValueIsEmpty(Json.Value* p)
 	{
-		sbyte b = (sbyte)(*(int*)((long)(ulong)p + 8L));
+		sbyte type = (sbyte)(*(int*)((long)(ulong)p + 8L));
 		// Only types 0, 6 and 7 are tested for zero size; every other type is never empty.
-		if ((byte)((b == 0) ? 1 : 0) == 0 && (byte)((b == 6) ? 1 : 0) == 0 && (byte)((b == 7) ? 1 : 0) == 0)
+		if ((byte)((type == 0) ? 1 : 0) == 0 && (byte)((type == 6) ? 1 : 0) == 0 && (byte)((type == 7) ? 1 : 0) == 0)
 		{
 			return false;
 		}
@@ -358,8 +358,8 @@ internal sealed partial class Module1
 			}
 			while (*ptr != 0);
 		}
-		int num = (int)((long)(ulong)ptr - (long)(ulong)key);
-		return bag(p, key, key + num);
+		int length = (int)((long)(ulong)ptr - (long)(ulong)key);
+		return bag(p, key, key + length);
 	}
 
 	internal unsafe static Json.Value* GetValueMember(Json.Value* p, std.av* key)
@@ -375,18 +375,18 @@ internal sealed partial class Module1
 			ptr = (sbyte*)key;
 		}
 		uint size = (uint)(*(int*)((long)(ulong)key + 16L));
-		sbyte* ptr2;
+		sbyte* keyBegin;
 		if (16u <= capacity)
 		{
-			ptr2 = *(sbyte**)key;
+			keyBegin = *(sbyte**)key;
 		}
 		else
 		{
-			ptr2 = (sbyte*)key;
+			keyBegin = (sbyte*)key;
 		}
 		// Key range is [data, data + size), so embedded zero bytes are kept. Both pointers come
 		// from the same buffer choice made on capacity.
-		return bag(p, ptr2, ptr + (int)size);
+		return bag(p, keyBegin, ptr + (int)size);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
