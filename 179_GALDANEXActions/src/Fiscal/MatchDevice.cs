@@ -111,14 +111,14 @@ namespace GALDANEXActions.Fiscal
                     // recognises the EFT POS text.
                     case ID_DEVICE_TYPE:
                         deviceTypes.Add(StringGenerator.translateString(StringContainer.CASH_REGISTER));
-                        ((IParamComboBox)(object)param).setItemSource(deviceTypes, false);
-                        ((IParamComboBox)(object)param).setSelectedIndex(0);
+                        ((IParamComboBox)param).setItemSource(deviceTypes, false);
+                        ((IParamComboBox)param).setSelectedIndex(0);
                         break;
                     case ID_CONNECTION_TYPE:
                         deviceTypes.Add(StringGenerator.translateString(StringContainer.RS232));
                         deviceTypes.Add(StringGenerator.translateString(StringContainer.USB));
-                        ((IParamComboBox)(object)param).setItemSource(deviceTypes, false);
-                        ((IParamComboBox)(object)param).setSelectedIndex(0);
+                        ((IParamComboBox)param).setItemSource(deviceTypes, false);
+                        ((IParamComboBox)param).setSelectedIndex(0);
                         break;
                     case ID_BAUDRATE:
                         deviceTypes.Add("115200");
@@ -126,11 +126,11 @@ namespace GALDANEXActions.Fiscal
                         deviceTypes.Add("38400");
                         deviceTypes.Add("19200");
                         deviceTypes.Add("9600");
-                        ((IParamComboBox)(object)param).setItemSource(deviceTypes, false);
-                        ((IParamComboBox)(object)param).setSelectedIndex(0);
+                        ((IParamComboBox)param).setItemSource(deviceTypes, false);
+                        ((IParamComboBox)param).setSelectedIndex(0);
                         break;
                     case ID_PORT_NUMBER:
-                        ((IParamTxtBox)(object)param).setText("1");
+                        ((IParamTxtBox)param).setText("1");
                         break;
                 }
 

@@ -59,8 +59,8 @@ namespace GALDANEXActions.Fiscal
                 {
                     types.Add(StringGenerator.translateString(StringContainer.VERIFONE));
                     types.Add(StringGenerator.translateString(StringContainer.INGENICO));
-                    ((IParamComboBox)(object)param).setItemSource(types, false);
-                    ((IParamComboBox)(object)param).setSelectedIndex(0);
+                    ((IParamComboBox)param).setItemSource(types, false);
+                    ((IParamComboBox)param).setSelectedIndex(0);
 
                     // Stops after the type parameter, so parameters after it, including the
                     // serial, are left as they are.
