@@ -99,7 +99,7 @@ namespace JaltaNex
 
         public void timeoutAction()
         {
-            _contentManager.CurrentState.onClick((object)JaltaNex.State.StateActionDisplay.ButtonTypes.TIMEOUT);
+            _contentManager.CurrentState.onClick(JaltaNex.State.StateActionDisplay.ButtonTypes.TIMEOUT);
         }
 
         public void tryClose(IClosable closable) {
