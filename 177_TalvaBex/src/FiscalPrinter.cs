@@ -1018,7 +1018,7 @@ System.Reflection.Assembly.GetExecutingAssembly();
                 return (int)ERROR_CODE.EC_ERR_INVALID_PARAMETER;
 
             if (!ParamValidator.checkStr(strEnd, 8, true, ""))
-                return (int)(int)ERROR_CODE.EC_ERR_INVALID_PARAMETER;
+                return (int)ERROR_CODE.EC_ERR_INVALID_PARAMETER;
             return (int)ERROR_CODE.EC_ERR_NO_ERROR;
         }
 
