@@ -79,7 +79,7 @@ namespace ActionLib.DataListControls
                 {
                     // Each binding entry is read as a top-level property name, so a dotted path or
                     // a missing property throws here. A null value becomes an empty cell.
-                    object o = rows[i].GetType().GetProperty(type).GetValue((object)rows[i]);
+                    object o = rows[i].GetType().GetProperty(type).GetValue(rows[i]);
                     list.Add(o+"");
                 }
                 eb.addElement(list);
