@@ -81,8 +81,7 @@ namespace ActionLib.ActionImp.Reports {
                     StringGenerator.translateString(StringContainer.FILE_PATH),
                     fullPath));
 
-            DataDisplayer dd = new DataDisplayer(elements);
-            return dd;
+            return new DataDisplayer(elements);
         }
 
         /// <summary>

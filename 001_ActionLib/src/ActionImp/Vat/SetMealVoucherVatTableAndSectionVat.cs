@@ -43,8 +43,7 @@ namespace ActionLib.ActionImp.Vat {
                 elements.Add(new ActionLib.Controls.DataElement(StringGenerator.translateString("#success"), "", ActionLib.Controls.DISPLAY_STYLES.NORMAL, 20));
             }
 
-            ActionLib.Controls.DataDisplayer dd = new ActionLib.Controls.DataDisplayer(elements);
-            return dd;
+            return new ActionLib.Controls.DataDisplayer(elements);
         }
 
         public override int _run(List<ParameterInfo> actionParams) {
