@@ -347,8 +347,7 @@ namespace dorlaVia
             {
                 if (File.Exists(@"/FisManTR/config/RALMETEC.ini"))
                 {
-                    int SLEEPFORSERVICE = Convert.ToInt32(File.ReadAllLines(@"/FisManTR/config/RALMETEC.ini").ToList().Find(p => p.Contains("SLEEPFORSERVICE=")).ToString().Replace("SLEEPFORSERVICE=",""));
-                    return SLEEPFORSERVICE;
+                    return Convert.ToInt32(File.ReadAllLines(@"/FisManTR/config/RALMETEC.ini").ToList().Find(p => p.Contains("SLEEPFORSERVICE=")).ToString().Replace("SLEEPFORSERVICE=",""));
                 }
                 else
                     return 500;

@@ -80,8 +80,7 @@ namespace dorlaVia.Promo
 
         private static List<RALMETEC> getPaymentsFromRALMETEC(List<RALMETEC> listRALMETEC)
         {
-            List<RALMETEC> payments = listRALMETEC.Where(o => o.RecordType == 'P' && o.LineType == 0).ToList();
-            return payments;
+            return listRALMETEC.Where(o => o.RecordType == 'P' && o.LineType == 0).ToList();
         }
 
         private static int getPaymentTotalFromPaymentLines(List<RALMETEC> payments)
