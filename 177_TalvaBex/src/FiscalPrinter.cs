@@ -1908,8 +1908,7 @@ System.Reflection.Assembly.GetExecutingAssembly();
         public int fcuGetInfo(out FCUState state)
         {
             LogWrapper.logMethodStart("fcuGetInfo");
-            int result = getState(out state);
-            return result;
+            return getState(out state);
         }
 
         /// <summary>Gets remaining balance for given tender type if there is an active FP document</summary>
@@ -3920,8 +3919,7 @@ System.Reflection.Assembly.GetExecutingAssembly();
             LogWrapper.logMethodStart("fcuCloseDoc2");
             FPCommand cmdMsg = new FPCommand();
             cmdMsg.CmdId = (byte)FPCOMMAND_ID.EFT_TRX_END;
-            int result = sendFPCommand(cmdMsg);
-            return result;
+            return sendFPCommand(cmdMsg);
         }
 
         public int fcuEftPermission(int nAmount)
@@ -3932,8 +3930,7 @@ System.Reflection.Assembly.GetExecutingAssembly();
 			ParamList pl = new ParamList();
             pl.addInt(nAmount, 8);
             cmdMsg.CmdData = pl.getMsgAsByteArray(); 
-            int result = sendFPCommand(cmdMsg);
-            return result;
+            return sendFPCommand(cmdMsg);
         }
 
         public int fcuMatchDeviceManuel()

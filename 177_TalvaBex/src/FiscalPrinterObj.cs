@@ -13,8 +13,7 @@ namespace TalvaBex
         /// </summary>
         public IFiscalPrinter getFiscalPrinter()
         {
-            IFiscalPrinter fp = new FiscalPrinter();
-            return fp;
+            return new FiscalPrinter();
         }
     }
 }

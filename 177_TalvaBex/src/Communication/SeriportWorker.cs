@@ -1039,8 +1039,7 @@ namespace TalvaBex.Communication
         {
             // Takes the text from the first digit of the name onward, so "COM3" gives 3 and
             // "COM12" gives 12. Text that is not a number throws FormatException.
-            int nPortNum = Convert.ToInt32(new string(portNum.Trim().SkipWhile(c => !char.IsDigit(c)).ToArray()));
-            return nPortNum;
+            return Convert.ToInt32(new string(portNum.Trim().SkipWhile(c => !char.IsDigit(c)).ToArray()));
         }
 
         /// <summary>

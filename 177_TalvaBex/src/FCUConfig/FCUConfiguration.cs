@@ -204,8 +204,7 @@ namespace TalvaBex.FCUConfig
         {
             get
             {
-                LogConf logConfiguration = (LogConf)base["log"];
-                return logConfiguration;
+                return (LogConf)base["log"];
             }
         }
 
@@ -214,8 +213,7 @@ namespace TalvaBex.FCUConfig
         {
             get
             {
-                ErrorConf errorConfiguration = (ErrorConf)base["error"];
-                return errorConfiguration;
+                return (ErrorConf)base["error"];
             }
         }
         [ConfigurationProperty("timeout")]
@@ -223,8 +221,7 @@ namespace TalvaBex.FCUConfig
         {
             get
             {
-                TimeoutConf timeoutConfiguration = (TimeoutConf)base["timeout"];
-                return timeoutConfiguration;
+                return (TimeoutConf)base["timeout"];
             }
         }
 

@@ -15,16 +15,14 @@ namespace TalvaBex.GMP.TopLevelMessages
         {
             TLVELement tmp = getChildByTag((uint)TLV_TAG.COMMANDREQUEST);
 
-            FPCommand cmd = tmp as FPCommand;
-            return cmd;
+            return tmp as FPCommand;
         }
 
         internal FPCommand getSTRCommand()
         {
             TLVELement tmp = getChildByTag((uint)TLV_TAG.COMMANDREQUEST_STR);
 
-            FPCommand cmd = tmp as FPCommand;
-            return cmd;
+            return tmp as FPCommand;
         }
 
         /// <summary>

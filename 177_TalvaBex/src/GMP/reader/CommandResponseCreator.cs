@@ -28,8 +28,7 @@ namespace TalvaBex.GMP.reader
             
             if(TAG == (uint)TLV_TAG.COMMANDREQUEST)
             {
-                FPCommand f = new FPCommand();
-                return f;
+                return new FPCommand();
             }
             else if(TAG == (uint)TLV_TAG.COMMANDREQUEST_STR)
             {
