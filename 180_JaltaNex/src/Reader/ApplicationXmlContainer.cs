@@ -126,18 +126,15 @@ namespace JaltaNex.Reader
 
         private Settings createSettings()
         {
-            Settings settings = new Settings(this.settings);
-            return settings;
+            return new Settings(this.settings);
         }
         private Keys createKeys()
         {
-            var keys = new Keys(this.keys);
-            return keys;
+            return new Keys(this.keys);
         }
         private EftPosSettings createEftPosSettings()
         {
-            var eftPos = new EftPosSettings(eftposSettings);
-            return eftPos;
+            return new EftPosSettings(eftposSettings);
         }
 
         /// <summary>
