@@ -61,8 +61,7 @@ namespace SupervisorActions.General
         {
             List<DataElement> elemList = new List<DataElement>();
             elemList.Add(new DataElement(StringGenerator.translateString(StringContainer.KEY), key));
-            DataDisplayer displayable = new DataDisplayer(elemList);
-            return displayable;
+            return new DataDisplayer(elemList);
         }
 
         public override void fill(List<ParamaterBase> parameters)

@@ -28,8 +28,7 @@ namespace SupervisorActions.UserOperations
                 string key = StringGenerator.translateString("#error");
                 string value = StringGenerator.translateString("#logined_user_cant_be_deleted");
                 elemList.Add(new DataElement(key, value, ActionLib.Controls.DISPLAY_STYLES.NEGATIVE_RESULT));
-                DataDisplayer displayable = new DataDisplayer(elemList);
-                return displayable;
+                return new DataDisplayer(elemList);
             }
             return null;
         }

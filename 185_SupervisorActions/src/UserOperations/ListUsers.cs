@@ -50,8 +50,7 @@ namespace SupervisorActions.UserOperations
                 DataElement element = new DataElement(str.Substring(0, 12), getUserTypeString(Convert.ToInt32(str.Substring(12))), DISPLAY_STYLES.DEFAULT);
                 elemList.Add(element);
             }
-            DataDisplayer usersInformation = new DataDisplayer(elemList);
-            return usersInformation;
+            return new DataDisplayer(elemList);
         }
 
         /// <summary>

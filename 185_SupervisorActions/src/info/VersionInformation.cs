@@ -36,8 +36,7 @@ namespace SupervisorActions.info
             elemList.Add(new DataElement(StringGenerator.translateString(StringContainer.EVENTLOG_UNIQUEID), appver.eventLogUniqueId));
             elemList.Add(new DataElement(StringGenerator.translateString(StringContainer.FM_UNIQUEID), appver.FMUniqueId));
 
-            DataDisplayer versionInfo = new DataDisplayer(elemList);
-            return versionInfo;
+            return new DataDisplayer(elemList);
         }
 
         public override int _run(List<ParameterInfo> actionParams)
