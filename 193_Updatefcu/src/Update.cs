@@ -64,8 +64,8 @@ namespace Updatefcu
                         var doneDir = directorydone.FullName;
                         // Timestamp prefix keeps repeated archives of the same package name apart,
                         // e.g. "20240101120000_encoreupdate.tar.gz".
-                        String show = DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + Path.GetFileName(filename);
-                        var destination = Path.Combine(doneDir, show);
+                        String archiveName = DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + Path.GetFileName(filename);
+                        var destination = Path.Combine(doneDir, archiveName);
                         if (File.Exists(destination))
                         {
                             AddToLog("file exist:" + destination + ".", LogType.INFO);
@@ -102,16 +102,16 @@ namespace Updatefcu
 
                         AddToLog("fcuAppVersions => NewstrVerFiscal: " + newstrVerFiscal + " NewstrVerEvent: " + strVerEvent + " NewstrVerMemory: " + newstrVerMemory, LogType.INFO);
 
-                        string datetime = "/FisManTR/upd/";
+                        string updateFolder = "/FisManTR/upd/";
 
-                        if (!Directory.Exists(datetime))
+                        if (!Directory.Exists(updateFolder))
                         {
-                            Directory.CreateDirectory(datetime);
+                            Directory.CreateDirectory(updateFolder);
                         }
 
                         // Empty marker file; its presence alone signals success and it is
                         // overwritten on each success.
-                        File.WriteAllText(Path.Combine(datetime, "success.upd"), "");
+                        File.WriteAllText(Path.Combine(updateFolder, "success.upd"), "");
 
                     }
                     else
@@ -209,8 +209,8 @@ namespace Updatefcu
                 if (((info[0].Length / 1024.0) / 1024.0) >= 3)
                 {
 
-                    var show = DateTime.Now.ToString("yyyyMMddHHmmss") + "_bckup_" + info[0].Name;
-                    info[0].CopyTo(Path.Combine(info[0].Directory.ToString(), show));
+                    var backupName = DateTime.Now.ToString("yyyyMMddHHmmss") + "_bckup_" + info[0].Name;
+                    info[0].CopyTo(Path.Combine(info[0].Directory.ToString(), backupName));
                     File.Delete(info[0].FullName);
                 }
 
