@@ -57,7 +57,7 @@ namespace Updatefcu
                     int returnValue = fprinter.fcuSmartSoftwareUpdate(filename);
                     AddToLog("Uploaded Software Package", LogType.INFO);
 
-                    if (returnValue == 0)
+                    if (returnValue == Definitions.Success)
                     {
                         AddToLog("fcuUploadSoftwarePackage return value: " + returnValue.ToString(), LogType.INFO);
                         DirectoryInfo directorydone = new DirectoryInfo("/FisManTR/upd/Done");
