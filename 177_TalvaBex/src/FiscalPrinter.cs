@@ -237,9 +237,9 @@ System.Reflection.Assembly.GetExecutingAssembly();
             FPCommand cmd = new FPCommand();
             cmd.CmdId = (byte)FPCOMMAND_ID.TEXT;
             cmd.CmdData = Encoding.GetEncoding(FCUConfiguration.currentEncoding).GetBytes(cmdData);
-            int y = sendFPCommand(cmd);
-            LogWrapper.logMethodEnd("fcuBarcode", getErrorCode(y));
-            return y;
+            int res = sendFPCommand(cmd);
+            LogWrapper.logMethodEnd("fcuBarcode", getErrorCode(res));
+            return res;
         }
 
        /// <summary>
@@ -3300,8 +3300,8 @@ System.Reflection.Assembly.GetExecutingAssembly();
                         cmdDataIndex += realDataLength;
                     }
                     sendFirmwarePart.CmdData = cmdData;
-                    int resultt = sendFPCommand(sendFirmwarePart);
-                    if (resultt == (int)ERROR_CODE.CE_ERR_SW_UPD_PACKAGE_PART_TIMEOUT || resultt == (int)ERROR_CODE.CE_ERR_SW_UPD_PACKAGE_FULL_TIMEOUT)
+                    int partResult = sendFPCommand(sendFirmwarePart);
+                    if (partResult == (int)ERROR_CODE.CE_ERR_SW_UPD_PACKAGE_PART_TIMEOUT || partResult == (int)ERROR_CODE.CE_ERR_SW_UPD_PACKAGE_FULL_TIMEOUT)
                     {
                         // i-- makes the loop send the same part again after a part timeout or a
                         // full-package timeout.
@@ -3316,11 +3316,11 @@ System.Reflection.Assembly.GetExecutingAssembly();
                         else
                         {
                             LogAndDisable("Max retry count exceeded.");
-                            throw new Exception("fcuSmartSoftwareUpdate exception ->Max retry count exceeded." + i + ". part returns:" + resultt);
+                            throw new Exception("fcuSmartSoftwareUpdate exception ->Max retry count exceeded." + i + ". part returns:" + partResult);
                         }
                     }
-                    else if (resultt != (int)ERROR_CODE.EC_ERR_NO_ERROR)
-                        throw new Exception("fcuSmartSoftwareUpdate exception" + i + ". part returns:" + resultt);
+                    else if (partResult != (int)ERROR_CODE.EC_ERR_NO_ERROR)
+                        throw new Exception("fcuSmartSoftwareUpdate exception" + i + ". part returns:" + partResult);
                     else if (i % notificationFrequency == 0)
                         LogAndDisable(i + ". part was successfully sent.");
 
