@@ -108,7 +108,7 @@ namespace ActionLib.ActionImp.Reports {
             
             if (FiscalPrinterManager.Instance.openPrinTer(out result))
                   result =  TalvaBex.FiscalPrinter.Instance.fcuGetInfo(out _fcuState);
-            if (result == 0) {
+            if (result == SUCCESS) {
                 string workingDirectory = getWorkingDirectory();
                 string directory = System.IO.Path.Combine(workingDirectory, "Reports");
                 int no = _fcuState.ZNumber;
@@ -119,7 +119,7 @@ namespace ActionLib.ActionImp.Reports {
                     fullPath = System.IO.Path.Combine(directory, DateTime.Now.ToString("yyyyMMddhhmmss") + "_" + no + "_z.rpt");
                     zrd_currentDay = null;
                     result = TalvaBex.FiscalPrinter.Instance.fcuZFile(no, fullPath);
-                    if (result == 0 && System.IO.File.Exists(fullPath)) {
+                    if (result == SUCCESS && System.IO.File.Exists(fullPath)) {
                         zrd_currentDay = ZReportData.deserialize(fullPath);
                         System.IO.File.Delete(fullPath);
                     }

@@ -59,7 +59,7 @@ namespace ActionLib.ActionImp.Reports {
             int index = 0;
             do {
                 result = FiscalPrinterManager.Instance.FiscalPrinter.fcuGetFMReceipt(selectedIndex, start, end, index, out tempRep);
-                if (result != 0) break;
+                if (result != SUCCESS) break;
                 reportList.Add(tempRep);
                 // Example: two full pages give offset 50 for the third request.
                 index += tempRep.receipts.Count;

@@ -103,7 +103,7 @@ namespace ActionLib.ActionImp.Vat {
                 VatTable aVatTable; VatTable vatTb;
 
                 int result = FiscalPrinterManager.Instance.FiscalPrinter.fcuGetVATTable(out aVatTable, out vatTb);
-                if (result != 0)
+                if (result != SUCCESS)
                     throw new Exception("Cannot read vat data from fiscal unit.");
 
                 // Entries with percent 999 are skipped, and the rest are divided by 10 with
