@@ -74,7 +74,7 @@ namespace GALDANEXActions.EventLog
                     report = new TalvaBex.EventLogReport();
                     res = FiscalPrinterManager.Instance.FiscalPrinter.fcuGetLogs(currentDay, currentIndex, currentLogCount, out report);
 
-                    if (res != 0)
+                    if (res != SUCCESS)
                     {
                         // Result 2816 ends the loop but counts as success, so the pages already
                         // fetched are still shown.

@@ -43,7 +43,7 @@ namespace GALDANEXActions.Fiscal
 
                 // Up to three attempts, stopping at the first 0; after three failures the last
                 // failure code is returned.
-                for (int i = 0; i < 3 && res != 0; i++)
+                for (int i = 0; i < 3 && res != SUCCESS; i++)
                 {
                     res = FiscalPrinterManager.Instance.FiscalPrinter.fcuMatchDevice(deviceTypeIndex, connectionTypeIndex, baudrateIndex, portNum);
                 }

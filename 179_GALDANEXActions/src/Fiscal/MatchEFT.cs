@@ -75,7 +75,7 @@ namespace GALDANEXActions.Fiscal
         public override Control _getDisplayable()
         {
             // The instructions are shown only when the matching call returned 0.
-            if (res != 0)
+            if (res != SUCCESS)
                 return null;
 
             List<DataElement> list = new List<DataElement>();

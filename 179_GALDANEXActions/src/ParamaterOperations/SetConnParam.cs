@@ -76,7 +76,7 @@ namespace GALDANEXActions.ParamaterOperations
                         out strPrimaryPort, out strSecondaryIP, out strSecondaryPort);
                 }
                 // On failure IsReadParams stays false, so the next fill tries the device again.
-                if (result != 0)
+                if (result != SUCCESS)
                     return;
                 foreach (ParamaterBase param in parameters)
                 {

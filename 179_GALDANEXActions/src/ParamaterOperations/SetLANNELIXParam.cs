@@ -59,7 +59,7 @@ namespace GALDANEXActions.ParamaterOperations
                 }
                 // On failure IsReadParams stays false so the next fill retries, and the boxes keep
                 // their current text.
-                if (result != 0)
+                if (result != SUCCESS)
                     return;
                 foreach (ParamaterBase param in parameters)
                 {

@@ -34,7 +34,7 @@ namespace GALDANEXActions.SoftwareUpdate
                 
                 result = FiscalPrinterManager.Instance.FiscalPrinter.fcuSmartSoftwareUpdate(ffuFilePath);
 
-                if (result == 0)
+                if (result == SUCCESS)
                 {
                     // Waits the full 60000 ms (one minute) unconditionally so the device can
                     // finish its update phase before being queried again; this blocks the calling
@@ -74,7 +74,7 @@ namespace GALDANEXActions.SoftwareUpdate
         {
             // A nonzero result code is shown in hexadecimal after the translated error label, e.g.
             // 255 appears as "ff".
-            return res == 0 ? new DataElement(StringGenerator.translateString(title), data) :
+            return res == SUCCESS ? new DataElement(StringGenerator.translateString(title), data) :
                 new DataElement(StringGenerator.translateString(title), StringGenerator.translateString("#error") + ": " + 
                     Convert.ToString(res,16), ActionLib.Controls.DISPLAY_STYLES.Error);
         }
