@@ -15,7 +15,7 @@ namespace DALMEDEX.Controls
     /// </summary>
     public partial class ActionControl : UserControl, IActionControlBase
     {
-        private IBusyControl b;
+        private IBusyControl busyIndicator;
         private List<InputContainer> inputLines = new List<InputContainer>();
         /// <summary>
         /// Widest label width seen so far; it only grows, and removeAllItems leaves it as is, so
@@ -200,8 +200,8 @@ namespace DALMEDEX.Controls
 
         internal IBusyControl BusyControl
         {
-            get { return this.b; }
-            set { this.b = value; }
+            get { return this.busyIndicator; }
+            set { this.busyIndicator = value; }
         }
 
         /// <summary>

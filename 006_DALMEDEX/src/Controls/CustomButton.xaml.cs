@@ -12,11 +12,11 @@ namespace DALMEDEX.Controls
     /// </summary>
     public partial class CustomButton : UserControl
     {
-        private IClickable c;
+        private IClickable clickListener;
         public IClickable listener
         {
-            get { return c; }
-            set { this.c = value; }
+            get { return clickListener; }
+            set { this.clickListener = value; }
         }
 
 
