@@ -29,10 +29,10 @@ namespace ActionLib.ActionImp.Reports {
         private string reportName;
         private DateInfo dateInfo = new DateInfo();
 
-        private List<ParamaterBase> ap;
+        private List<ParamaterBase> parameterList;
         public List<ParamaterBase> parameters {
-            get { return ap; }
-            set { ap = value; }
+            get { return parameterList; }
+            set { parameterList = value; }
         }
         public override int _run(List<ParameterInfo> actionParams) {
             // Both dates go through convertDateInfo, which reuses the one dateInfo field, so

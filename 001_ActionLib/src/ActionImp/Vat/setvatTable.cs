@@ -30,16 +30,16 @@ namespace ActionLib.ActionImp.Vat
             {
                 // Rates are parsed only after the printer opens. Each becomes tenths, so "8"
                 // becomes 80, and blank or non-numeric text becomes 999, the unset value.
-                List<int> t = actionParams.Select(o => { int vatval; return int.TryParse(o.Value, out vatval) ? vatval * 10 : 999; }).ToList();
+                List<int> vatPercents = actionParams.Select(o => { int vatval; return int.TryParse(o.Value, out vatval) ? vatval * 10 : 999; }).ToList();
 
                 var table = VatTable.create();
 
                 // The table's length drives the loop, so actionParams must hold at least that many
-                // values or t[i] throws.
+                // values or vatPercents[i] throws.
                 for (int i = 0; i < table.vats.Length; i++)
                 {
                     table.vats[i].index = i;
-                    table.vats[i].percent = t[i];
+                    table.vats[i].percent = vatPercents[i];
                 }
 
                 retVal = FiscalPrinterManager.Instance.FiscalPrinter.fcuSetVATTable(table);
