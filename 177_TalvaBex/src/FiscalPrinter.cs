@@ -3841,8 +3841,8 @@ System.Reflection.Assembly.GetExecutingAssembly();
             ParamList pl = new ParamList();
             // The leading 0 selects the set operation; the get method sends 1.
             pl.addInt(0, 1);
-            pl.addInt(ndepartmentFlag, (int)DepartmentVatTable.DEP_SIZE4);
-            pl.addInt(nvat, (int)DepartmentVatTable.VAT_SIZE4);
+            pl.addInt(ndepartmentFlag, DepartmentVatTable.DEP_SIZE4);
+            pl.addInt(nvat, DepartmentVatTable.VAT_SIZE4);
 
             nreturnVal = 0;
 

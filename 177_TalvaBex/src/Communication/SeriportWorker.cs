@@ -599,7 +599,7 @@ namespace TalvaBex.Communication
         }
         private void sendByte(byte b2Send)
         {
-            byte[] ackBytes = new byte[] { (byte)b2Send };
+            byte[] ackBytes = new byte[] { b2Send };
             writeToPort(ackBytes, 0, 1);
         }
 

@@ -40,7 +40,7 @@ namespace TalvaBex.GMP
                 // above 65523 bytes wraps the ushort.
                 ushort GMPlen = (ushort)(messageData.Length + TERMINAL_SERI_NO_LEN);
 
-                binaryWriter.Write((byte)lrc);
+                binaryWriter.Write(lrc);
                 binaryWriter.Write(GenericFunctions.shortToLE(GMPlen));
 
                 // Writes exactly 12 bytes, so the configured serial must encode to at least 12
@@ -49,7 +49,7 @@ namespace TalvaBex.GMP
 
                // The CRC starts over the serial and is then continued over the body, so the order
                // of the two calc calls matters.
-               CRC = (ushort) crcObj.calc(terminalSeriNO);
+               CRC = crcObj.calc(terminalSeriNO);
 
                 topLevelMessage.write(stream);
 
@@ -58,7 +58,7 @@ namespace TalvaBex.GMP
                 // fixed-size MemoryStream.
                 MemoryStream memstream = new MemoryStream(messageData);
                 topLevelMessage.write(memstream);
-                CRC = (ushort)crcObj.calc(memstream.ToArray(), (ushort)CRC);
+                CRC = crcObj.calc(memstream.ToArray(), CRC);
                 binaryWriter.Write(GenericFunctions.shortToLE(CRC));
                 binaryWriter.Write((byte)0x03);
 

@@ -26,7 +26,7 @@ namespace TalvaBex.GMP.Groups
         {
             List<TLVELement> group = new List<TLVELement>()
             {
-                new SimpleTLVElement((uint)TLV_TAG.TRANSACTION_ORDER_NUMBER.toUint(),GenericFunctions.ToBcd(++TransactionOrderNum,3))
+                new SimpleTLVElement(TLV_TAG.TRANSACTION_ORDER_NUMBER.toUint(),GenericFunctions.ToBcd(++TransactionOrderNum,3))
                 ,new SimpleTLVElement(TLV_TAG.DATE.toUint(),GenericFunctions.ToBcd(Int32.Parse(DateTime.Now.ToString("yyMMdd")),3))
                 ,new SimpleTLVElement(TLV_TAG.TIME.toUint(),GenericFunctions.ToBcd(Int32.Parse(DateTime.Now.ToString("HHmmss")),3))
                

@@ -86,7 +86,7 @@ namespace TalvaBex.Tlv.reader
             UInt32 tmpTag = 0x00;
             for (int i = 2; i >= 0; i--)
             {
-                byte b = (byte)tag[i];
+                byte b = tag[i];
                 tmpTag |= (UInt32)b;
 
                 if (i != 0)
