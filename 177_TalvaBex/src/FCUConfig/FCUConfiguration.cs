@@ -118,7 +118,7 @@ namespace TalvaBex.FCUConfig
 			
 			currentConfig.Save ();
 
-            Log.LogWrapper.logMessage("New config file is created", (LOG_LEVEL)0);
+            Log.LogWrapper.logMessage("New config file is created", LOG_LEVEL.INFO);
         }
 
         static string getConfigFileFullPath()
@@ -306,7 +306,7 @@ namespace TalvaBex.FCUConfig
             if (!File.Exists(getBackUpFileFullPath()))
             {
                 File.Copy(getConfigFileFullPath(), getBackUpFileFullPath());
-                Log.LogWrapper.logMessage("Backup config file is saved", (LOG_LEVEL)0);
+                Log.LogWrapper.logMessage("Backup config file is saved", LOG_LEVEL.INFO);
             }
         }
 
@@ -315,7 +315,7 @@ namespace TalvaBex.FCUConfig
             if (File.Exists(getBackUpFileFullPath()))
             {
                 File.Copy(getBackUpFileFullPath(), getConfigFileFullPath());
-                Log.LogWrapper.logMessage("Backup config file is loaded", (LOG_LEVEL)0);
+                Log.LogWrapper.logMessage("Backup config file is loaded", LOG_LEVEL.INFO);
                 return true;
             }
             else
@@ -327,7 +327,7 @@ namespace TalvaBex.FCUConfig
             if (File.Exists(getBackUpFileFullPath()))
             {
                 File.Delete(getBackUpFileFullPath());
-                Log.LogWrapper.logMessage("Backup config file is deleted", (LOG_LEVEL)0);
+                Log.LogWrapper.logMessage("Backup config file is deleted", LOG_LEVEL.INFO);
             }
         }
 
@@ -345,7 +345,7 @@ namespace TalvaBex.FCUConfig
         {
             Log.LogWrapper.logError(String.Format("Config file {0} content:\n{1}", filename, File.ReadAllText(filename)));
             File.Delete(filename);
-            Log.LogWrapper.logMessage("Config file is deleted", (LOG_LEVEL)0);
+            Log.LogWrapper.logMessage("Config file is deleted", LOG_LEVEL.INFO);
         }
         #region statics
 
