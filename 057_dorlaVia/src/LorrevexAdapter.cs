@@ -366,7 +366,7 @@ namespace dorlaVia
                     do
                     {
                         nret = fPrinter.fcuSetTime(DateTime);
-                        int _status = (int)SetErrorIfExist(nret);
+                        int _status = SetErrorIfExist(nret);
 
                         if (Definitions.isKiosk)
                         {
@@ -559,7 +559,7 @@ namespace dorlaVia
 
         private bool isFlagEndOfDay()
         {
-            return (int)getCurrentInfo().Flag == (int)LANNELIXDefinitions.FcuFlags.FLAG_DAYSYNCED;
+            return getCurrentInfo().Flag == (int)LANNELIXDefinitions.FcuFlags.FLAG_DAYSYNCED;
         }
 
         /// <summary>
@@ -758,7 +758,7 @@ namespace dorlaVia
                     do
                     {
                         nret = fPrinter.fcuGetTime(out DateTime);
-                        int status = (int)SetErrorIfExist(nret);
+                        int status = SetErrorIfExist(nret);
 
                         if (Definitions.isKiosk)
                         {
@@ -879,7 +879,7 @@ namespace dorlaVia
                     do
                     {
                         nret = fPrinter.fcuPrinterStatus(out Return);
-                        int status = (int)SetErrorIfExist(nret);
+                        int status = SetErrorIfExist(nret);
 
                         if (Definitions.isKiosk)
                         {
@@ -934,7 +934,7 @@ namespace dorlaVia
                         nret = fPrinter.fcuLogin((int)LANNELIXDefinitions.FcuLogOperation.OPERATION_LOGIN, NewOperatorId.ToString(),
                             OperatorName, "");
 
-                        int status = (int)SetErrorIfExist(nret);
+                        int status = SetErrorIfExist(nret);
 
                         if (Definitions.isKiosk)
                         {
@@ -955,7 +955,7 @@ namespace dorlaVia
                     {
                         // The float is booked as a pick-up: open, add the cash amount, close.
                         nret = fPrinter.fcuOpenPickUpLoan((int)LANNELIXDefinitions.FcuEndLogInOut.INCOME_MODE);
-                        int status = (int)SetErrorIfExist(nret);
+                        int status = SetErrorIfExist(nret);
 
                         if (Definitions.isKiosk)
                         {
@@ -978,7 +978,7 @@ namespace dorlaVia
                     {
                         nret = fPrinter.fcuAddPickUpLoanAmount((int)LANNELIXDefinitions.FcuAddTotalCommand.TOTAL_CASH, (int)LANNELIXDefinitions.FcuAddTotalProcess.PROCESS_ONLY_ADD, (int)InitialAmount, "");
 
-                        int status = (int)SetErrorIfExist(nret);
+                        int status = SetErrorIfExist(nret);
 
                         if (Definitions.isKiosk)
                         {
@@ -1003,7 +1003,7 @@ namespace dorlaVia
                     {
                         nret = fPrinter.fcuClosePickUpLoan();
 
-                        int status = (int)SetErrorIfExist(nret);
+                        int status = SetErrorIfExist(nret);
 
                         if (Definitions.isKiosk)
                         {
@@ -1201,7 +1201,7 @@ namespace dorlaVia
                     do
                     {
                         status = fPrinter.fcuGetReceiptHeader(i, out header);
-                        int status1 = (int)SetErrorIfExist(status);
+                        int status1 = SetErrorIfExist(status);
 
                         if (Definitions.isKiosk)
                         {
@@ -1264,7 +1264,7 @@ namespace dorlaVia
                 // The supervisor login (type 2) comes before the VAT and header writes, and the
                 // logout after them.
                 status = fPrinter.fcuLogin(2, ConfigManager.Config.supervisorUserID, ConfigManager.Config.supervisorUserName, ConfigManager.Config.supervisorUserPassword);
-                int status1 = (int)SetErrorIfExist(status);
+                int status1 = SetErrorIfExist(status);
 
                 if (Definitions.isKiosk)
                 {
@@ -1298,7 +1298,7 @@ namespace dorlaVia
                 do
                 {
                     status = fPrinter.fcuSetVats(Definitions.DepartmentVatTableFromNewPos);
-                    int status1 = (int)SetErrorIfExist(status);
+                    int status1 = SetErrorIfExist(status);
 
                     if (Definitions.isKiosk)
                     {
@@ -1335,7 +1335,7 @@ namespace dorlaVia
                     do
                     {
                         status = fPrinter.fcuSetReceiptHeader(i, newPosReceiptHeaderLines[i]);
-                        int status1 = (int)SetErrorIfExist(status);
+                        int status1 = SetErrorIfExist(status);
 
                         if (Definitions.isKiosk)
                         {
@@ -1364,7 +1364,7 @@ namespace dorlaVia
             do
             {
                 status = fPrinter.fcuLogout();
-                int status1 = (int)SetErrorIfExist(status);
+                int status1 = SetErrorIfExist(status);
 
                 if (Definitions.isKiosk)
                 {
@@ -1444,7 +1444,7 @@ namespace dorlaVia
                 int departmentVat;
 
                 nret = fPrinter.fcuSetMealVoucherDepartmentInfo(departmentNo, 0, out departmentVat);
-                int status = (int)SetErrorIfExist(nret);
+                int status = SetErrorIfExist(nret);
 
                 if (Definitions.isKiosk)
                 {
@@ -1481,7 +1481,7 @@ namespace dorlaVia
                     {
                         nret = fPrinter.fcuLogin(2, ConfigManager.Config.supervisorUserID, ConfigManager.Config.supervisorUserName, ConfigManager.Config.supervisorUserPassword);
 
-                        int status = (int)SetErrorIfExist(nret);
+                        int status = SetErrorIfExist(nret);
 
                         if (Definitions.isKiosk)
                         {
@@ -1520,7 +1520,7 @@ namespace dorlaVia
 
                         nret = fPrinter.fcuZ();
 
-                        int status = (int)SetErrorIfExist(nret);
+                        int status = SetErrorIfExist(nret);
 
                         if (Definitions.isKiosk)
                         {
@@ -1555,7 +1555,7 @@ namespace dorlaVia
                     {
                         nret = fPrinter.fcuLogout();
 
-                        int status = (int)SetErrorIfExist(nret);
+                        int status = SetErrorIfExist(nret);
 
                         if (Definitions.isKiosk)
                         {
@@ -1708,7 +1708,7 @@ namespace dorlaVia
                         do
                         {
                             nret = fPrinter.fcuOpen();
-                            int status = (int)SetErrorIfExist(nret);
+                            int status = SetErrorIfExist(nret);
 
                             if (Definitions.isKiosk)
                             {
@@ -1742,7 +1742,7 @@ namespace dorlaVia
 
             Definitions.dh.INDIRIM_TUTARI = (int)Definitions.getNonFiscalReceiptInst().INDIRIM_TUTARI;
 
-            Definitions.dh.SATIS_FIS_SAYISI = (int)Definitions.getNonFiscalReceiptInst().SATIS_FIS_SAYISI;
+            Definitions.dh.SATIS_FIS_SAYISI = Definitions.getNonFiscalReceiptInst().SATIS_FIS_SAYISI;
             Definitions.dh.IPTAL_FIS_SAYISI = Definitions.getNonFiscalReceiptInst().IPTAL_FIS_SAYISI;
             Definitions.dh.IPTAL_FIS_TUTARI = (int)Definitions.getNonFiscalReceiptInst().IPTAL_FIS_TUTARI;
             Definitions.dh.IPTAL_MAL_TUTARI = (int)Definitions.getNonFiscalReceiptInst().IPTAL_MAL_TUTARI;
@@ -1922,7 +1922,7 @@ namespace dorlaVia
                     do
                     {
                         nret = fPrinter.fcuX();
-                        int status = (int)SetErrorIfExist(nret);
+                        int status = SetErrorIfExist(nret);
 
                         if (Definitions.isKiosk)
                         {
@@ -1959,7 +1959,7 @@ namespace dorlaVia
                     {
                         // outputflag
                         nret = fPrinter.fcuFM(TypeDmp, FromDR, ToDR);
-                        int status = (int)SetErrorIfExist(nret);
+                        int status = SetErrorIfExist(nret);
 
                         if (Definitions.isKiosk)
                         {
@@ -2056,7 +2056,7 @@ namespace dorlaVia
                     do
                     {
                         nret = fPrinter.fcuFreeText(text);
-                        int status = (int)SetErrorIfExist(nret);
+                        int status = SetErrorIfExist(nret);
 
                         if (Definitions.isKiosk)
                         {
@@ -2306,7 +2306,7 @@ namespace dorlaVia
                     do
                     {
                         nret = fPrinter.fcuGetInfo(out fcuState);
-                        int status = (int)SetErrorIfExist(nret);
+                        int status = SetErrorIfExist(nret);
 
                         if (Definitions.isKiosk)
                         {
@@ -2498,7 +2498,7 @@ namespace dorlaVia
                     do
                     {
                         nret = fPrinter.fcuGetInfo(out state);
-                        int status = (int)SetErrorIfExist(nret);
+                        int status = SetErrorIfExist(nret);
 
                         if (Definitions.isKiosk)
                         {
@@ -2663,7 +2663,7 @@ namespace dorlaVia
 
                         nret = fPrinter.fcuOpenReceipt(receipt, out Definitions.ReceiptNumber);
 
-                        int status = (int)SetErrorIfExist(nret);
+                        int status = SetErrorIfExist(nret);
 
                         if (Definitions.isKiosk)
                         {
@@ -2836,7 +2836,7 @@ namespace dorlaVia
 
                             if (nret != (int)LANNELIXDefinitions.FcuInformationErrors.ERROR_SUCCESS)
                             {
-                                int status = (int)SetErrorIfExist(nret);
+                                int status = SetErrorIfExist(nret);
                                 if (Definitions.isKiosk)
                                 {
                                     nret = status;
@@ -2863,11 +2863,11 @@ namespace dorlaVia
                 logMngr.AddToLog("TotPrice: " + TotPrice + "TribIndex: " + TribIndex);
 
                 Definitions.getNonFiscalReceiptInst().CurrentReceiptVatTotal += getVatFromTotal(TotPrice, TribIndex);
-                KDV kvd = Definitions.getNonFiscalReceiptInst().KdvData.Find(p => p.KDVORAN == (int)Definitions.VatTableFromNewPOS.vats[TribIndex].percent);
+                KDV kvd = Definitions.getNonFiscalReceiptInst().KdvData.Find(p => p.KDVORAN == Definitions.VatTableFromNewPOS.vats[TribIndex].percent);
 
                 if (kvd != null && Definitions.TransactionType != TransactionTypes.RestaurantPayment)
                 {
-                    kvd.KDVORAN = (int)Definitions.VatTableFromNewPOS.vats[TribIndex].percent;
+                    kvd.KDVORAN = Definitions.VatTableFromNewPOS.vats[TribIndex].percent;
                     kvd.KDVMATRAHI += (int)TotPrice;
                     kvd.KDVTUTAR += getVatFromTotal(TotPrice, TribIndex);
                 }
@@ -2961,7 +2961,7 @@ namespace dorlaVia
                                                              Definitions.NormalPrintLine + "TUTAR İND.", // description
                                                              (int)LANNELIXDefinitions.FcuDiscountOptions.DISCOUNT_TYPE_MAIN_DEPT, out total);
 
-                                int status = (int)SetErrorIfExist(nret);
+                                int status = SetErrorIfExist(nret);
                                 if (Definitions.isKiosk)
                                 {
                                     if (status != 0)
@@ -3014,7 +3014,7 @@ namespace dorlaVia
                                                              Definitions.NormalPrintLine + "TUTAR İND.", // description
                                                              (int)LANNELIXDefinitions.FcuDiscountOptions.DISCOUNT_TYPE_MAIN_DEPT, out total);
 
-                                int status = (int)SetErrorIfExist(nret);
+                                int status = SetErrorIfExist(nret);
                                 if (Definitions.isKiosk)
                                 {
                                     if (status != 0)
@@ -3038,7 +3038,7 @@ namespace dorlaVia
                                 string tenderOptions = (SpecialTrans == 13) ? "Müdür Yemeği" : "Ekip Yemeği";
                                 nret = fPrinter.fcuTender(1, Definitions.NormalPrintLine + tenderOptions, getTrueTenderType(9), out total);
 
-                                int status = (int)SetErrorIfExist(nret);
+                                int status = SetErrorIfExist(nret);
                                 if (Definitions.isKiosk)
                                 {
                                     if (status != 0)
@@ -3246,7 +3246,7 @@ namespace dorlaVia
                         {
                             int nTotal;
                             nret = fPrinter.fcuSubtotal(out nTotal);
-                            int status = (int)SetErrorIfExist(nret);
+                            int status = SetErrorIfExist(nret);
 
                             if (Definitions.isKiosk)
                             {
@@ -3266,7 +3266,7 @@ namespace dorlaVia
                         {
                             nret = fPrinter.fcuCancelDoc();
 
-                            int status = (int)SetErrorIfExist(nret);
+                            int status = SetErrorIfExist(nret);
 
                             if (Definitions.isKiosk)
                             {
@@ -3418,7 +3418,7 @@ namespace dorlaVia
                                         0,
                                         out discountValue
                                         );
-                            int status = (int)SetErrorIfExist(nret);
+                            int status = SetErrorIfExist(nret);
 
                             if (Definitions.isKiosk)
                             {
@@ -3465,11 +3465,11 @@ namespace dorlaVia
 
 
 
-                        KDV kvd = Definitions.getNonFiscalReceiptInst().KdvData.Find(p => p.KDVORAN == (int)Definitions.VatTableFromNewPOS.vats[TribIndex].percent);
+                        KDV kvd = Definitions.getNonFiscalReceiptInst().KdvData.Find(p => p.KDVORAN == Definitions.VatTableFromNewPOS.vats[TribIndex].percent);
 
                         if (kvd != null)
                         {
-                            kvd.KDVORAN = (int)Definitions.VatTableFromNewPOS.vats[TribIndex].percent;
+                            kvd.KDVORAN = Definitions.VatTableFromNewPOS.vats[TribIndex].percent;
                             kvd.KDVMATRAHI -= (int)TotPrice;
                             kvd.KDVTUTAR -= getVatFromTotal(TotPrice, TribIndex);
                         }
@@ -3736,7 +3736,7 @@ namespace dorlaVia
                         // Skims use EMERGENCY_MODE, and the opening float in ECFOperatorShiftEx3
                         // uses INCOME_MODE.
                         nret = fPrinter.fcuOpenPickUpLoan((int)LANNELIXDefinitions.FcuEndLogInOut.EMERGENCY_MODE);
-                        int status = (int)SetErrorIfExist(nret);
+                        int status = SetErrorIfExist(nret);
 
                         if (Definitions.isKiosk)
                         {
@@ -3758,7 +3758,7 @@ namespace dorlaVia
                     {
                         nret = fPrinter.fcuAddPickUpLoanAmount((int)LANNELIXDefinitions.FcuAddTotalCommand.TOTAL_CASH, (int)LANNELIXDefinitions.FcuAddTotalProcess.PROCESS_ONLY_ADD, (int)(SkimAmount), "");
 
-                        int status = (int)SetErrorIfExist(nret);
+                        int status = SetErrorIfExist(nret);
 
                         if (Definitions.isKiosk)
                         {
@@ -3781,7 +3781,7 @@ namespace dorlaVia
                     {
                         nret = fPrinter.fcuClosePickUpLoan();
 
-                        int status = (int)SetErrorIfExist(nret);
+                        int status = SetErrorIfExist(nret);
 
                         if (Definitions.isKiosk)
                         {
@@ -3872,7 +3872,7 @@ namespace dorlaVia
                                                         TribIndex,
                                                         out discountTotal);
 
-                            int status = (int)SetErrorIfExist(nret);
+                            int status = SetErrorIfExist(nret);
 
                             if (Definitions.isKiosk)
                             {
@@ -3908,11 +3908,11 @@ namespace dorlaVia
                 Definitions.getNonFiscalReceiptInst().CurrentReceiptTotal -= TotPrice;
                 Definitions.getNonFiscalReceiptInst().CurrentReceiptVatTotal -= getVatFromTotal(TotPrice, TribIndex);
 
-                KDV kvd = Definitions.getNonFiscalReceiptInst().KdvData.Find(p => p.KDVORAN == (int)Definitions.VatTableFromNewPOS.vats[TribIndex].percent);
+                KDV kvd = Definitions.getNonFiscalReceiptInst().KdvData.Find(p => p.KDVORAN == Definitions.VatTableFromNewPOS.vats[TribIndex].percent);
 
                 if (kvd != null)
                 {
-                    kvd.KDVORAN = (int)Definitions.VatTableFromNewPOS.vats[TribIndex].percent;
+                    kvd.KDVORAN = Definitions.VatTableFromNewPOS.vats[TribIndex].percent;
                     kvd.KDVMATRAHI -= (int)TotPrice;
                     kvd.KDVTUTAR -= getVatFromTotal(TotPrice, TribIndex);
                 }
@@ -3995,7 +3995,7 @@ namespace dorlaVia
 
                             if (nret != (int)LANNELIXDefinitions.FcuInformationErrors.ERROR_SUCCESS)
                             {
-                                int status = (int)SetErrorIfExist(nret);
+                                int status = SetErrorIfExist(nret);
                                 if (Definitions.isKiosk)
                                 {
                                     if (status != 0)
@@ -4022,11 +4022,11 @@ namespace dorlaVia
                 logMngr.AddToLog("TotPrice: " + TotPrice + "TribIndex: " + TribIndex);
 
                 Definitions.getNonFiscalReceiptInst().CurrentReceiptVatTotal += getVatFromTotal(TotPrice, TribIndex);
-                KDV kvd = Definitions.getNonFiscalReceiptInst().KdvData.Find(p => p.KDVORAN == (int)Definitions.VatTableFromNewPOS.vats[TribIndex].percent);
+                KDV kvd = Definitions.getNonFiscalReceiptInst().KdvData.Find(p => p.KDVORAN == Definitions.VatTableFromNewPOS.vats[TribIndex].percent);
 
                 if (kvd != null && Definitions.TransactionType != TransactionTypes.RestaurantPayment)
                 {
-                    kvd.KDVORAN = (int)Definitions.VatTableFromNewPOS.vats[TribIndex].percent;
+                    kvd.KDVORAN = Definitions.VatTableFromNewPOS.vats[TribIndex].percent;
                     kvd.KDVMATRAHI += (int)TotPrice;
                     kvd.KDVTUTAR += getVatFromTotal(TotPrice, TribIndex);
                 }
@@ -4071,7 +4071,7 @@ namespace dorlaVia
                                                         TribIndex,
                                                         out receivedTotal);
 
-                            int status = (int)SetErrorIfExist(nret);
+                            int status = SetErrorIfExist(nret);
 
                             if (Definitions.isKiosk)
                             {
@@ -4108,11 +4108,11 @@ namespace dorlaVia
                     Definitions.getNonFiscalReceiptInst().CurrentReceiptTotal -= TotPrice;
                     Definitions.getNonFiscalReceiptInst().CurrentReceiptVatTotal -= getVatFromTotal(TotPrice, TribIndex);
 
-                    KDV kvd2 = Definitions.getNonFiscalReceiptInst().KdvData.Find(p => p.KDVORAN == (int)Definitions.VatTableFromNewPOS.vats[TribIndex].percent);
+                    KDV kvd2 = Definitions.getNonFiscalReceiptInst().KdvData.Find(p => p.KDVORAN == Definitions.VatTableFromNewPOS.vats[TribIndex].percent);
 
                     if (kvd2 != null)
                     {
-                        kvd2.KDVORAN = (int)Definitions.VatTableFromNewPOS.vats[TribIndex].percent;
+                        kvd2.KDVORAN = Definitions.VatTableFromNewPOS.vats[TribIndex].percent;
                         kvd2.KDVMATRAHI -= (int)TotPrice;
                         kvd2.KDVTUTAR -= getVatFromTotal(TotPrice, TribIndex);
                     }
@@ -4219,7 +4219,7 @@ namespace dorlaVia
                 do
                 {
                     nret = fPrinter.fcuGetInfo(out state);
-                    int status = (int)SetErrorIfExist(nret);
+                    int status = SetErrorIfExist(nret);
 
                     if (Definitions.isKiosk)
                     {
@@ -4323,7 +4323,7 @@ namespace dorlaVia
                 {
                     nret = fPrinter.fcuCloseDoc(nType);
 
-                    int status = (int)SetErrorIfExist(nret);
+                    int status = SetErrorIfExist(nret);
 
                     if (Definitions.isKiosk)
                     {
@@ -4989,7 +4989,7 @@ namespace dorlaVia
                     {
                         nret = fPrinter.fcuGetVats(out Definitions.CurrentDeptVatTable, out Definitions.NextDayDeptVatTable);
 
-                        int status = (int)SetErrorIfExist(nret);
+                        int status = SetErrorIfExist(nret);
 
                         if (Definitions.isKiosk)
                         {
@@ -5074,7 +5074,7 @@ namespace dorlaVia
 
                             nret = fPrinter.fcuTender(1, Definitions.NormalPrintLine + tenderOptions, nTenderType, out balanceDue);
 
-                            int status = (int)SetErrorIfExist(nret);
+                            int status = SetErrorIfExist(nret);
 
                             if (Definitions.isKiosk)
                             {
@@ -5129,7 +5129,7 @@ namespace dorlaVia
 
                             if (nret != (int)LANNELIXDefinitions.FcuInformationErrors.ERROR_SUCCESS)
                             {
-                                int status = (int)SetErrorIfExist(nret);
+                                int status = SetErrorIfExist(nret);
 
                                 if (Definitions.isKiosk)
                                 {
@@ -5202,7 +5202,7 @@ namespace dorlaVia
 
                         // Payment lines use VatIndex for the tender kind: cash and card keep their
                         // type number, and everything else uses 2.
-                        if ((int)item.Type == (int)TenderTypes.Cash || item.Type == TenderTypes.CreditCard)
+                        if (item.Type == TenderTypes.Cash || item.Type == TenderTypes.CreditCard)
                         {
                             ralmetec.VatIndex = (int)item.Type;
                         }
@@ -5239,7 +5239,7 @@ namespace dorlaVia
 
                                 if (nret != (int)LANNELIXDefinitions.FcuInformationErrors.ERROR_SUCCESS)
                                 {
-                                    int status = (int)SetErrorIfExist(nret);
+                                    int status = SetErrorIfExist(nret);
 
                                     if (Definitions.isKiosk)
                                     {
@@ -5265,7 +5265,7 @@ namespace dorlaVia
                             logMngr.AddToLog(" [ECFEndOfSaleEx3] Payment Return Values -> Received Balance:" + calculatedChange);
                         }
 
-                        if ((int)item.Type == (int)TenderTypes.Cash || item.Type == TenderTypes.ForeignCurrency)
+                        if (item.Type == TenderTypes.Cash || item.Type == TenderTypes.ForeignCurrency)
                         {
 
                             // Cash and "other" tenders count at most the balance due. That balance
@@ -5378,7 +5378,7 @@ namespace dorlaVia
                     do
                     {
                         nret = fPrinter.fcuOpen();
-                        int status = (int)SetErrorIfExist(nret);
+                        int status = SetErrorIfExist(nret);
 
                         if (Definitions.isKiosk)
                         {
