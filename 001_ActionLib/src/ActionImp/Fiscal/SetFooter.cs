@@ -56,7 +56,7 @@ namespace ActionLib.ActionImp.Fiscal
 
                 // Starts from 7 blank lines. No DoWork is attached, so nothing is read from the
                 // printer.
-                for (int i = 1; i < (int)MAX_LINES; i++)
+                for (int i = 1; i < MAX_LINES; i++)
                     list.Add("");
 
                 w.RunWorkerCompleted += new RunWorkerCompletedEventHandler(
