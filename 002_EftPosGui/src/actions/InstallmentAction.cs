@@ -27,7 +27,7 @@ namespace EftPosGui.actions
             // If the parameter at index 0 is not a keyboard text box, the cast yields null and the
             // following calls throw.
             IParamTextBoxWithKeyboard installmentParam = paramaters[ID_INSTALLMENT] as IParamTextBoxWithKeyboard;
-            ((ParamaterBase)installmentParam).setValue("");
+            installmentParam.setValue("");
             installmentParam.setTitle(JaltaNex.StringGenerator.translateString("#Installment"));
 
 
