@@ -1334,7 +1334,7 @@ namespace TestGUI
 			var ms = new MemoryStream();
 			cte.write(ms);
 			var byteSentStream = ms.ToArray();
-			req.msg.setData(byteSentStream, (int)byteSentStream.Length);
+			req.msg.setData(byteSentStream, byteSentStream.Length);
 			return req;
 		}
 
