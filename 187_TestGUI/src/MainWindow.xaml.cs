@@ -2042,10 +2042,10 @@ namespace TestGUI
 			// The 100 ms pause lets the worker start its match before the UI thread sends its own
 			// command, so the two overlap on the device.
 			System.Threading.Thread.Sleep(100);
-			string t;
-			fcu.fcuGetSecurityInfo(out t);
+			string securityInfo;
+			fcu.fcuGetSecurityInfo(out securityInfo);
 
-			txtInput.Text += "\n"+t+"\nThe End";
+			txtInput.Text += "\n"+securityInfo+"\nThe End";
 		}
 
 		private void btnGetZReportData_Click(object sender, RoutedEventArgs e)
