@@ -37,8 +37,8 @@ namespace ZaldeVio.Plugin.GalleDor.ProteinsRouters
         public static IEnumerable<Platen> FilterByProteinAssignment(Dictionary<string, string> cookingMethods, IEnumerable<Platen> platens, string desiredProteinType)
         {
             // Materialized once because the sequence is enumerated several times below.
-            var one = platens as IList<Platen> ?? platens.ToList();
-            var hasProteinTypeConfigured = one.SelectMany(platen => platen.ProteinAssignment)
+            var platenList = platens as IList<Platen> ?? platens.ToList();
+            var hasProteinTypeConfigured = platenList.SelectMany(platen => platen.ProteinAssignment)
                 .Distinct()
                 .Any(proteinType => proteinType.CompareIgnoreCase(desiredProteinType));
 
@@ -47,7 +47,7 @@ namespace ZaldeVio.Plugin.GalleDor.ProteinsRouters
             var sameCookingMethodProteinTypes = cookingMethods.Where(a => a.Value.CompareIgnoreCase(cookingMethod)).Select(a => a.Key);
             // Plates with no assignment, or only a single empty-string assignment, qualify only
             // when the method is CLAMSHELL; otherwise a plate must list the desired type.
-            var platensForDesiredProteinType = one.Where(platen => ((platen.ProteinAssignment.IsNullOrEmpty() || (platen.ProteinAssignment.Count == 1 && platen.ProteinAssignment.ElementAt(0) == string.Empty))
+            var platensForDesiredProteinType = platenList.Where(platen => ((platen.ProteinAssignment.IsNullOrEmpty() || (platen.ProteinAssignment.Count == 1 && platen.ProteinAssignment.ElementAt(0) == string.Empty))
                                                                     && cookingMethod.CompareIgnoreCase("CLAMSHELL"))
                                                                    || platen.ProteinAssignment.Any(protAssign => protAssign.CompareIgnoreCase(desiredProteinType)));
             // Fallback applies only when no plate lists the desired type at all; then plates
@@ -55,7 +55,7 @@ namespace ZaldeVio.Plugin.GalleDor.ProteinsRouters
             if (!platensForDesiredProteinType.Any())
             {
                 platensForDesiredProteinType =
-                    one.Where(platen =>
+                    platenList.Where(platen =>
                         !hasProteinTypeConfigured &&
                         platen.ProteinAssignment.Any(proteinType => sameCookingMethodProteinTypes.Any(a => a.CompareIgnoreCase(proteinType))))
                         .ToList();
@@ -65,7 +65,7 @@ namespace ZaldeVio.Plugin.GalleDor.ProteinsRouters
             // input.
             if (!platensForDesiredProteinType.Any())
             {
-                var platensWithoutProteinAssignment = one;
+                var platensWithoutProteinAssignment = platenList;
                 return platensWithoutProteinAssignment;
             }
 
