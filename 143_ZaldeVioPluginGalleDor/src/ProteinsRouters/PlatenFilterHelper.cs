@@ -65,8 +65,7 @@ namespace ZaldeVio.Plugin.GalleDor.ProteinsRouters
             // input.
             if (!platensForDesiredProteinType.Any())
             {
-                var platensWithoutProteinAssignment = platenList;
-                return platensWithoutProteinAssignment;
+                return platenList;
             }
 
             return platensForDesiredProteinType;
@@ -102,15 +101,13 @@ namespace ZaldeVio.Plugin.GalleDor.ProteinsRouters
         /// </summary>
         public static Dictionary<Platen, SelectedProteins> FilterBySameCookingTime(Dictionary<Platen, SelectedProteins> cookingGroups)
         {
-            var result = (from cookingGroup in cookingGroups
+            return (from cookingGroup in cookingGroups
                 where !cookingGroup.Key.IsInClamshellMode ||
                       (from c in cookingGroup.Key.Cells
                           select c.Protein?.SmartRoutingCookingTime).Concat(from p in cookingGroup.Value.Proteins
                           select p?.SmartRoutingCookingTime).Where(cookTime => cookTime.HasValue).Distinct()
                       .Count() == 1
                 select cookingGroup).ToDictionary(a => a.Key, a => a.Value);
-
-            return result;
         }
 
         public static bool PlatenHasSameCookingTimeProteins(Platen platen, Protein placingProtein)
