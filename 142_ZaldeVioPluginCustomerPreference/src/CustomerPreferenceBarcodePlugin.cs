@@ -55,9 +55,7 @@ namespace ZaldeVio.Plugin.CustomerPreferenceBarcode
 
                     return "";
                 }
-                var ss = GetQrCode(orderId, sale);
-
-                return ss;
+                return GetQrCode(orderId, sale);
             }
             catch (Exception e)
             {
@@ -124,9 +122,7 @@ namespace ZaldeVio.Plugin.CustomerPreferenceBarcode
 
                 ConsolidateSaleQuantity(sale);
 
-                var json = JsonConvert.SerializeObject(sale);
-
-                return json;
+                return JsonConvert.SerializeObject(sale);
             }
             catch (Exception exception)
             {
@@ -160,9 +156,7 @@ namespace ZaldeVio.Plugin.CustomerPreferenceBarcode
                 int orderId;
                 int.TryParse(GetAttribute(xmlView, "orderId"), out orderId);
 
-                var ss = GetQrCode(orderId, sale);
-
-                return ss;
+                return GetQrCode(orderId, sale);
             }
             catch (Exception exception)
             {
@@ -278,9 +272,7 @@ namespace ZaldeVio.Plugin.CustomerPreferenceBarcode
             }
 
             var difference = (10 - sum % 10);
-            var result = difference != 10 ? difference.ToString() : "0";
-
-            return result;
+            return difference != 10 ? difference.ToString() : "0";
         }
 
         private static string GetOrderContentFromUrl(string url)
