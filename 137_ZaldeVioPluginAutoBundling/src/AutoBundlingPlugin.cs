@@ -834,7 +834,7 @@ namespace ZaldeVio.Plugin.AutoBundling
                 return null;
             }
 
-            var ccmItem = new CcmItem
+            return new CcmItem
             {
                 CcmSaleItem = item,
                 // Grupo de produtos tem prioridade menor, usando mesmo critério da automação, ord asc
@@ -844,8 +844,6 @@ namespace ZaldeVio.Plugin.AutoBundling
                 AlreadyUsed = false,
                 IsMandatory = isMandatory
             };
-
-            return ccmItem;
         }
 
         #region Event Handlers
