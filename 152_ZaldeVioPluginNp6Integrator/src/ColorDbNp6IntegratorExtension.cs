@@ -74,9 +74,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
             // themselves follows the dictionary and decides which till wins on clashes.
             var posColorDbs = posDbXmls.Values.SelectMany(c => c.Descendants(XName.Get("ColorDB")));
 
-            var mergedDb = MergeColorDbNodes(storeColorDb.Concat(posColorDbs));
-
-            return mergedDb;
+            return MergeColorDbNodes(storeColorDb.Concat(posColorDbs));
         }
 
         private Dictionary<string, Color> ParseColors(Dictionary<string, string> mergedColorDb)

@@ -311,8 +311,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
                 var paramElement = zaldeviomessage.Descendants(XName.Get("Parameter"))
                                          .First(c => c.Attribute("name").Value == parameter);
 
-                var storedOrderKeyParam = paramElement.Attribute("value").Value;
-                return storedOrderKeyParam;
+                return paramElement.Attribute("value").Value;
             }
             catch (Exception)
             {
@@ -340,8 +339,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
                 return null;
             }
 
-            var key = shortCode.Value + longCode.Value;
-            return key;
+            return shortCode.Value + longCode.Value;
         }
 
         private static string ParseKeyCodeFromView(XElement view)
@@ -354,8 +352,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
                 return null;
             }
 
-            var key = shortCode.Value + longCode.Value;
-            return key;
+            return shortCode.Value + longCode.Value;
         }
 
         /// <summary>

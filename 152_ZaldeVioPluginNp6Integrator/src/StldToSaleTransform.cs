@@ -58,13 +58,12 @@ namespace ZaldeVio.Plugin.Np6Integrator
                             .Select(element =>
                             {
                                 var dataKind = element.GetRequiredElement<int>(StldXmlNames.TenderKind);
-                                var discount = new Discount
+                                return new Discount
                                 {
                                     DiscountId = element.GetRequiredElement<int>(StldXmlNames.TenderId),
                                     DiscountType = dataKind == 2 ? 0 : dataKind == 3 ? 1 : 0,
                                     DiscountAmount = element.GetRequiredElement<decimal>(StldXmlNames.TenderAmount)
                                 };
-                                return discount;
                             })
                             .ToList();
                 }
@@ -329,7 +328,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
             var taxes = source.Elements(StldXmlNames.TaxChainElement)
                 .Select(c =>
                 {
-                    var tax = new Tax
+                    return new Tax
                     {
                         Id = Convert.ToInt32(c.GetAttribute((XName)"id")),
                         Rate = Convert.ToDecimal(c.GetAttribute((XName)"rate"), CultureInfo.InvariantCulture),
@@ -339,7 +338,6 @@ namespace ZaldeVio.Plugin.Np6Integrator
                         BeforePromotionBaseAmount = c.GetAttribute((XName)"BPBaseAmt", 0m),
                         BeforePromotionAmount = c.GetAttribute((XName)"BPAmount", 0m)
                     };
-                    return tax;
                 }).ToList();
 
             saleItem.TaxChain = taxes;
