@@ -748,7 +748,7 @@ namespace ZaldeVio.Plugin.OffersClient
 
         private static PromotionResponse RejectPromotion(CustomerData customerData, PromotionRejectionCause promotionRejectionCause)
         {
-            var promotionResponse = new PromotionResponse
+            return new PromotionResponse
             {
                 RejectedPromotions =
                 {
@@ -763,19 +763,15 @@ namespace ZaldeVio.Plugin.OffersClient
                         }
                 }
             };
-
-            return promotionResponse;
         }
 
         private static OfferSummaryItem RejectPromotion(PromotionRejectionCause promotionRejectionCause, CustomerData customerData)
         {
-            var offerSummaryItem = new OfferSummaryItem
+            return new OfferSummaryItem
             {
                 PromotionId = customerData.SelectedOffer.PromotionId,
                 RejectionCause = promotionRejectionCause.ToString()
             };
-
-            return offerSummaryItem;
         }
 
         public override void RedeemCustomerSelectedOffer(int customerId, bool overriden = false)
