@@ -79,7 +79,7 @@ namespace ZaldeVio.Plugin.ORB.Configuration
         {
             // Marquee animation is forced off when the screen side is "right", whatever its own
             // setting says.
-            var configurationViewModel = new ORBConfigurationViewModel
+            return new ORBConfigurationViewModel
             {
                 Side = OrbConfiguration.Side.Value,
                 PixelsPerFrame = CalculatePixelPerFrame(OrbConfiguration.PixelsPerFrame.Value),
@@ -98,8 +98,6 @@ namespace ZaldeVio.Plugin.ORB.Configuration
                 EnhancedBumpByTouchEnable = OrbConfiguration.EnhancedBumpByTouch.Enable.Value,
                 EnhancedBumpByTouchCellFreeze = OrbConfiguration.EnhancedBumpByTouch.CellFreeze.Value
             };
-
-            return configurationViewModel;
         }
 
         private static bool IsNotRightSide(string side)
@@ -144,7 +142,7 @@ namespace ZaldeVio.Plugin.ORB.Configuration
 
         private MiniORBConfigurationViewModel ParseMiniOrbConfiguration()
         {
-            var configurationViewModel = new MiniORBConfigurationViewModel
+            return new MiniORBConfigurationViewModel
             {
                 ORBTotalVisible = MiniOrbConfiguration.TotalVisibleOrders.Value,
                 OrderReadyWarningInSeconds = MiniOrbConfiguration.OrderReadyWarningInSeconds.Value,
@@ -155,8 +153,6 @@ namespace ZaldeVio.Plugin.ORB.Configuration
                 ShowMouseCursor = MiniOrbConfiguration.ShowMouseCursor.Value,
                 OrderStatus = MiniOrbConfiguration.OrderStatus.Value
             };
-
-            return configurationViewModel;
         }
 
         /// <summary>

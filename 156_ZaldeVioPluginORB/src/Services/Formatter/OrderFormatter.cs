@@ -67,8 +67,7 @@ namespace ZaldeVio.Plugin.ORB.Services.Formatter
 
             if (major.Length < digitsNumber)
             {
-                var padLeft = major.PadLeft(digitsNumber, '0');
-                return padLeft;
+                return major.PadLeft(digitsNumber, '0');
             }
 
             // Keeps the last digitsNumber characters, e.g. "12345" with 3 gives "345".
