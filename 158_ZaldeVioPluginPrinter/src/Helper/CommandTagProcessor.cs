@@ -41,10 +41,8 @@ namespace ZaldeVio.Plugin.Printer.Helper
             // Because the pattern has a capture group, Split keeps the tags as tokens between the
             // text pieces. Only tags present in the map become command bytes; an unknown "<@X>" is
             // encoded as plain text. Empty pieces encode to no bytes.
-            var bytes = CodeRegex.Split(textWithTags).SelectMany(token => tagToPrinterCommandMap.ContainsKey(token) ? tagToPrinterCommandMap[token] : encoding(token))
+            return CodeRegex.Split(textWithTags).SelectMany(token => tagToPrinterCommandMap.ContainsKey(token) ? tagToPrinterCommandMap[token] : encoding(token))
                             .ToArray();
-
-            return bytes;
         }
 
             /// <summary>
