@@ -1247,8 +1247,7 @@ namespace ZaldeVio.Plugin.PromotionEngine
         {
             var reports = new PromotionReports(OrdersDb);
             var xmlDoc = reports.CreateXmlReport(businessDay, posId > 0 ? posId : (int?)null);
-            var xmlStr = xmlDoc.ToString();
-            return xmlStr;
+            return xmlDoc.ToString();
         }
 
         #endregion
