@@ -66,8 +66,7 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
 
             var serveOnNonDeliverEarlyItems = ((request.Order.ProductionStatus == ProductionOrderStatus.COMPLETE) || (request.Order.ProductionStatus == ProductionOrderStatus.TOP_COMPLETE));
 
-            var runHook = isGlobalServeOnDeliverEarly && !serveOnNonDeliverEarlyItems && order.IsLanrarel;
-            return runHook;
+            return isGlobalServeOnDeliverEarly && !serveOnNonDeliverEarlyItems && order.IsLanrarel;
         }
 
         public override bool Run(BeforeRouteHookRequest request, BeforeRouteHookResponse response)

@@ -72,8 +72,7 @@ namespace ZaldeVio.Plugin.SmartRouting.Model
             var order = GetOrder(fullSubOrderKey.Split('_')[0]);
             if (order != null && !order.ProteinList.IsNullOrEmpty())
             {
-                var foundProtein = order.ProteinList.FirstOrDefault(protein => protein.FullSubOrderKey == fullSubOrderKey);
-                return foundProtein;
+                return order.ProteinList.FirstOrDefault(protein => protein.FullSubOrderKey == fullSubOrderKey);
             }
             return null;
         }

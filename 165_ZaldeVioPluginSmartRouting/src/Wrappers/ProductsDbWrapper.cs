@@ -67,11 +67,10 @@ namespace ZaldeVio.Plugin.SmartRouting.Wrappers
 
     public IList<Product> GetAllProteins()
     {
-      var result = Products.
+      return Products.
         Where(a => a.Value.SmartRoutingList != null && a.Value.SmartRoutingList.IsProtein).
         Select(a => a.Value).
         ToList();
-      return result;
     }
 
     private void CreateTaskLoadProducts()
