@@ -32,8 +32,7 @@ namespace ZaldeVio.Plugin.StationMapper.Controllers.Mappings
         {
             // The whole stored set is returned in camel-case JSON with a 200 status.
             var mappingsDefinition = await Mappings.ReadAllAsync();
-            var response = CreateResponse(HttpStatusCode.OK, mappingsDefinition.ToCamelCaseJson());
-            return response;
+            return CreateResponse(HttpStatusCode.OK, mappingsDefinition.ToCamelCaseJson());
         }
 
         [System.Web.Http.HttpPost]

@@ -40,8 +40,7 @@ namespace ZaldeVio.Plugin.StationMapper.Controllers.Mappings.Redirect
                                    };
 
             var redirectMappingDefinition = redirectMappings.ToList();
-            var response = CreateResponse(HttpStatusCode.OK, redirectMappingDefinition.ToCamelCaseJson());
-            return response;
+            return CreateResponse(HttpStatusCode.OK, redirectMappingDefinition.ToCamelCaseJson());
         }
     }
 }
