@@ -330,13 +330,13 @@ namespace ZaldeVio.Plugin.Np6Integrator
                 {
                     return new Tax
                     {
-                        Id = Convert.ToInt32(c.GetAttribute((XName)"id")),
-                        Rate = Convert.ToDecimal(c.GetAttribute((XName)"rate"), CultureInfo.InvariantCulture),
-                        BaseAmount = c.GetAttribute((XName)"baseAmount", 0m),
-                        Amount = c.GetAttribute((XName)"amount", 0m),
-                        Name = c.GetAttribute((XName)"name"),
-                        BeforePromotionBaseAmount = c.GetAttribute((XName)"BPBaseAmt", 0m),
-                        BeforePromotionAmount = c.GetAttribute((XName)"BPAmount", 0m)
+                        Id = Convert.ToInt32(c.GetAttribute("id")),
+                        Rate = Convert.ToDecimal(c.GetAttribute("rate"), CultureInfo.InvariantCulture),
+                        BaseAmount = c.GetAttribute("baseAmount", 0m),
+                        Amount = c.GetAttribute("amount", 0m),
+                        Name = c.GetAttribute("name"),
+                        BeforePromotionBaseAmount = c.GetAttribute("BPBaseAmt", 0m),
+                        BeforePromotionAmount = c.GetAttribute("BPAmount", 0m)
                     };
                 }).ToList();
 
