@@ -70,7 +70,7 @@ namespace ZaldeVio.Plugin.ORB.Services
             // Compares by reference, so the message is sent only when a different schedule
             // instance wins. When nothing matches, including no default, the current setup is
             // kept.
-            if ((object)CurrentSchedule == nextSchedule || nextSchedule == null)
+            if (CurrentSchedule == nextSchedule || nextSchedule == null)
             {
                 return;
             }
