@@ -362,10 +362,8 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
             order.ProteinList.ForEach(protein =>
             {
                 var configuration = GalleDorConfigHelper.GetLowestTimeProteinConfiguration(protein.MonitorSide, protein.Code, protein.ProteinType);
-                // The cast to object forces a reference comparison with null, so any overloaded
-                // equality operator on the configuration type is bypassed. A zero adjustment is
-                // skipped as a no-op.
-                if ((object)configuration == null || configuration.Adjustment == 0)
+                // A missing configuration or a zero adjustment is skipped as a no-op.
+                if (configuration == null || configuration.Adjustment == 0)
                 {
                     return;
                 }
