@@ -77,7 +77,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
 			{
 				// A failed registration is logged and skipped so the remaining instances are still
 				// registered.
-				Logger.Write(35, instanceName, ex.Message);
+				Logger.Write(Logs.ErrorRegisteringRemoteInstance, instanceName, ex.Message);
 				Logger.WriteDebug("Failed to register remote instance {0}. Error message: {1}. Stack Trace: {2}.".Fmt(instanceName, ex.Message, ex.StackTrace));
 			}
 		}

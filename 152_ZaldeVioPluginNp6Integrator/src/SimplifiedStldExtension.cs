@@ -316,7 +316,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
 			{
 				return;
 			}
-			Logger.Write(17, xmlRpcUrl);
+			Logger.Write(Logs.XmlRpcUrlReceived, xmlRpcUrl);
 			var currentParameters = new List<Parameter>(section.Parameters);
 			// The Url parameter must exist in the section, otherwise Find returns null and this
 			// throws.

@@ -182,7 +182,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
                 return;
             }
             
-            Logger.Write(17, xmlRpcUrl);
+            Logger.Write(Logs.XmlRpcUrlReceived, xmlRpcUrl);
             var parameters = new List<Parameter>(section.Parameters);
             parameters.Find(x => x.Name == "Url").ValueString = xmlRpcUrl;
 

@@ -45,7 +45,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
             if (TableLocatorHelper.CheckIfTableLocatorCanBeStarted(instance,out errors) == false)
             {
                 if(errors.Count > 0)
-                    Logger.Write(26, new object[] { string.Join(" & ", errors.ToArray()) });
+                    Logger.Write(Logs.TableLocatorNotLoaded, new object[] { string.Join(" & ", errors.ToArray()) });
                 return;
             }
 

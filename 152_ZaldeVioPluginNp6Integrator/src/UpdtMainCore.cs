@@ -95,7 +95,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
     public void Start(INp6IntegratorPlugin integratorInstance)
     {
       Np6IntegratorInstance = integratorInstance;
-      Logger.Write(1);
+      Logger.Write(Logs.Starting);
 			// Both removals rewrite the start.zaldevio file in place. They run before the args are
 			// built and before the native supervisor reads that file.
 			if (IsProductionStarting())
@@ -115,14 +115,14 @@ namespace ZaldeVio.Plugin.Np6Integrator
       // been done.
       if (!File.Exists(Path.Combine(SystemProperties.Get(Np6IntegratorPlugin.Np6BinPathSystemProperty, @"..\bin"), "UpdtMainCore.dll")))
       {
-        Logger.Write(3);
+        Logger.Write(Logs.UpdtMainCoreNotFound);
         return;
       }
 
       var np6ProgramArgs = GetNp6ProgramArgs();
       var zaldeVioProgramArgs = GetZaldeVioProgramArgs(np6ProgramArgs);
 
-      Logger.Write(2, new object[] { zaldeVioProgramArgs });
+      Logger.Write(Logs.Parameters, new object[] { zaldeVioProgramArgs });
 
 				// Run blocks for as long as the native supervisor runs. When it returns, the
 				// microkernel is stopped. If that stop fails, the whole process exits with code 1.
@@ -135,14 +135,14 @@ namespace ZaldeVio.Plugin.Np6Integrator
           Logger.WriteDebug(
             StringExtensions.Fmt("Function \"Run\" from UpdtMainCore.dll returned {0} - Stopping NP# Microkernel!!!",
 					                     value), null);
-          Logger.Write(19, new object[] { value });
+          Logger.Write(Logs.UpdtMainCoreFinished, new object[] { value });
 					try
 					{
 						Microkernel.Stop(0);
 					}
 					catch (Exception ex)
 					{
-						Logger.Write(20, new[] { ex.Message });
+						Logger.Write(Logs.ExitingApplication, new[] { ex.Message });
 						Environment.Exit(1);
 					}
 				});
@@ -175,7 +175,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
       }
       catch (Exception ex)
       {
-        Logger.Write(22);
+        Logger.Write(Logs.ErrorProcessingOnBeforeProcessCreation);
         Logger.WriteDebug("Error processing OnBeforeProcessCreation. Returning original command to updtmain", ex);
         return currentCommand;
       }
@@ -545,7 +545,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
       }
       catch (Exception ex)
       {
-        Logger.Write(5, new[] { posdbFilePath, posdbNewPath });
+        Logger.Write(Logs.CopyFile, new[] { posdbFilePath, posdbNewPath });
         Logger.WriteDebug("Could not copy pos-db: ", ex);
         return false;
       }
@@ -649,17 +649,17 @@ namespace ZaldeVio.Plugin.Np6Integrator
               // fail validation are kept as they are.
               if (!CopyPosDb(line))
               {
-                Logger.Write(28, new object[] { line });
+                Logger.Write(Logs.CouldNotDuplicatePosDb, new object[] { line });
               }
               else
               {
-                Logger.Write(16, new object[] { line });
+                Logger.Write(Logs.LoadedNp6CommandArg, new object[] { line });
                 sb.AppendLine(GenerateZaldeVioStartCommandLine(line));
               }
             }
             else
             {
-              Logger.Write(30, new object[] { line });
+              Logger.Write(Logs.LoadedNonNp6CommandArg, new object[] { line });
               sb.AppendLine(line);
             }
           }
@@ -670,7 +670,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
       // left untouched.
       if (sb.ToString().Length == 0)
       {
-        Logger.Write(31);
+        Logger.Write(Logs.NoCommandToLoad);
         return false;
       }
 
@@ -890,14 +890,14 @@ namespace ZaldeVio.Plugin.Np6Integrator
 			{
 				// this may be an error on customer config, however this function is used by start-NP#
 				// so he can raise a log if needed.
-				Logger.Write(47, new object[] { posdbFilePath });
+				Logger.Write(Logs.PosDbFileNotFound, new object[] { posdbFilePath });
 				return true;
 			}
 
 			var services = posDb.Element("Services")?.Elements().ToList();
 			if (services == null || !services.Any())
 			{
-				Logger.Write(46, new object[] { posdbFilePath });
+				Logger.Write(Logs.EmptyServiceList, new object[] { posdbFilePath });
 				return true;
 			}
 
@@ -908,7 +908,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
       {
         // NP6 started pos-db possess only 1 service marked to start on Load. This represents an issue.
         // We would only allow this pos-db to start by NP#
-        Logger.Write(44, new object[] { posdbFilePath });
+        Logger.Write(Logs.AllServicesStartOnLoadFalse, new object[] { posdbFilePath });
 					return true;
 				}
 
@@ -922,7 +922,7 @@ namespace ZaldeVio.Plugin.Np6Integrator
 			{
 				return false;
 			}
-			Logger.Write(48, new object[] { posdbFilePath });
+			Logger.Write(Logs.WaystationWillBeLoadedByZaldeVio, new object[] { posdbFilePath });
 			return true;
 		}
 
