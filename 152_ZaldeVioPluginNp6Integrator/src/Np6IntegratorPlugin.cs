@@ -2203,14 +2203,14 @@ namespace ZaldeVio.Plugin.Np6Integrator
 
                     this.Logger.WriteDebug(responseMessage, e);
 
-                    responseCode = 1;
+                    responseCode = ErrorCode.CommandNotExecuted;
                 }
             }
             else
             {
                 Logger.Write(Logs.InvalidZaldeVioCommand, zaldevioCommand.GetElement("Command"));
 
-                responseCode = 20;
+                responseCode = ErrorCode.UnkownCommand;
             }
 
             return new NpMessage(msgDesc.Command, DefaultEncoding.GetBytes(responseCode.ToString(CultureInfo.InvariantCulture)), DefaultEncoding.GetBytes(string.IsNullOrEmpty(responseMessage) ? "" : responseMessage), source);
