@@ -100,7 +100,7 @@ namespace ZaldeVio.Plugin.MobileOrdering
                 session.Store(orderEntity,key);
                 session.SaveChanges();
                 AddInformationData(InformationOperations.UpdateInformationData);
-                Log.Write(2, key);
+                Log.Write(Logs.Store, key);
             }
             return NoError;
         }
@@ -120,7 +120,7 @@ namespace ZaldeVio.Plugin.MobileOrdering
 
             if (string.IsNullOrEmpty(key))
             {
-                Log.Write(21, key, result);
+                Log.Write(Logs.IsOrderAlreadyRecalled, key, result);
                 return NoError;
             }
 
@@ -135,7 +135,7 @@ namespace ZaldeVio.Plugin.MobileOrdering
                     result = OrderNotAvailableToRecall;
                 }
 
-                Log.Write(21, key, result);
+                Log.Write(Logs.IsOrderAlreadyRecalled, key, result);
                 return result;
             }
 
@@ -160,7 +160,7 @@ namespace ZaldeVio.Plugin.MobileOrdering
                         session.Delete(orderEntity);
                         session.SaveChanges();
                         AddInformationData(InformationOperations.UpdateInformationData);
-                        Log.Write(3, key);
+                        Log.Write(Logs.Get, key);
                     }
 
                     // The transferred record is written even when no waiting order existed under
@@ -178,7 +178,7 @@ namespace ZaldeVio.Plugin.MobileOrdering
                     session.SaveChanges();
                     return NoError;
                 }
-                Log.Write(16, key);
+                Log.Write(Logs.AlreadyRecalled, key);
                 return OrderAlreadyRecalled;
             }
         }
@@ -201,7 +201,7 @@ namespace ZaldeVio.Plugin.MobileOrdering
                 session.Delete(orderEntity);
                 session.SaveChanges();
                 AddInformationData(InformationOperations.UpdateInformationData);
-                Log.Write(19, key);
+                Log.Write(Logs.CancelMobileOrder, key);
             }
             return NoError;
         }
@@ -221,7 +221,7 @@ namespace ZaldeVio.Plugin.MobileOrdering
                 // polling from filling the log.
                 if (_lastState != currentState)
                 {
-                    Log.Write(4, result);
+                    Log.Write(Logs.IsThereStagingOrder, result);
                     _lastState = currentState;
                 }
 
@@ -255,7 +255,7 @@ namespace ZaldeVio.Plugin.MobileOrdering
                 session.Store(recalledOrderEntity, key);
                 session.SaveChanges();
                 AddInformationData(InformationOperations.UpdateInformationData);
-                Log.Write(5, key);
+                Log.Write(Logs.RecallOrder, key);
             }
             return NoError;
         }
@@ -284,12 +284,12 @@ namespace ZaldeVio.Plugin.MobileOrdering
                 var result = Multichannel.GenericValleroRequest("FinalizeOrder", valleroParameters, null);
                 if (!result.Success )
                 {
-                     Log.Write(13, key);
+                     Log.Write(Logs.GenericValleroRequestError, key);
                 }
             }
             catch (Exception)
             {
-                Log.Write(13, key);
+                Log.Write(Logs.GenericValleroRequestError, key);
             }
             finally
             {
@@ -298,7 +298,7 @@ namespace ZaldeVio.Plugin.MobileOrdering
                 var param = "Key: "+(key ?? "") + " View: "+(view != null? (view.ToString().Replace(Environment.NewLine,"")) : "") + 
                             " ReceiptData: "+(string.IsNullOrEmpty(receiptValleroData) ? "": receiptValleroData.ToString()) + 
                             " ReceiptDataParameters: " + (receiptDataParameters !=null ? string.Join(",", receiptDataParameters.ToArray()) :"");
-                Log.Write(20, param);
+                Log.Write(Logs.FinalizeOrder, param);
             }
 
 			if (key == null)
@@ -323,7 +323,7 @@ namespace ZaldeVio.Plugin.MobileOrdering
                 session.Delete(recalledOrderEntity);
                 session.SaveChanges();
                 AddInformationData(InformationOperations.AddFinalizedOrder, key, modifiedInPosSystem, totalCheckinTimeOfOrder);
-                Log.Write(6, key, modifiedInPosSystem, totalCheckinTimeOfOrder);
+                Log.Write(Logs.OrderFinalized, key, modifiedInPosSystem, totalCheckinTimeOfOrder);
             }
             return NoError;
 
@@ -385,7 +385,7 @@ namespace ZaldeVio.Plugin.MobileOrdering
                         session.Store(stagingOrderEntity, lastRecalledOrderKey);
                         session.SaveChanges();
                         AddInformationData(InformationOperations.UpdateInformationData);
-                        Log.Write(7, lastRecalledOrderKey);
+                        Log.Write(Logs.UndoRecall, lastRecalledOrderKey);
                     }
                 }
             }
@@ -409,7 +409,7 @@ namespace ZaldeVio.Plugin.MobileOrdering
                                  select o.Order
                              )
                     );
-                Log.Write(8);
+                Log.Write(Logs.ListOrders);
                 return response.ToString();
 
             }
@@ -436,7 +436,7 @@ namespace ZaldeVio.Plugin.MobileOrdering
 								 select order.Order
 							 )
 					);
-				Log.Write(17);
+				Log.Write(Logs.TransferredOrders);
                 return response.ToString();
             }
         }
@@ -455,7 +455,7 @@ namespace ZaldeVio.Plugin.MobileOrdering
                 session.DeleteById(key);
                 session.SaveChanges();
 
-                Log.Write(18, key);
+                Log.Write(Logs.DeleteTransferredOrder, key);
                 return NoError;
             }
         }
@@ -503,7 +503,7 @@ namespace ZaldeVio.Plugin.MobileOrdering
 												new JProperty("TotalOrdersModified", i.TotalOrdersModified),
 												new JProperty("AverageTimeOfCheckin", i.AverageTimeOfCheckin)))))));
                 });
-                Log.Write(10, initialDate, endDate);
+                Log.Write(Logs.GenerateInformation, initialDate, endDate);
             }
 
             return json.ToString();
@@ -533,13 +533,13 @@ namespace ZaldeVio.Plugin.MobileOrdering
 				var orderEntity = session.LoadEntity<OrderEntity>(key);
                 if (orderEntity == null)
                 {
-                    Log.Write(14, key);
+                    Log.Write(Logs.OrderNotFound, key);
                     return OrderNotFound;
                 }
 
                 orderEntity.CrossedBoundary = status;
                 session.SaveChanges();
-                Log.Write(15, key, status);
+                Log.Write(Logs.OrderUpdate, key, status);
             }
 
             return NoError;
@@ -549,7 +549,7 @@ namespace ZaldeVio.Plugin.MobileOrdering
         public void CleanUp(object obj)
         {
             var tick = GetTickCount();
-            Log.Write(12);
+            Log.Write(Logs.CleanUpRotine);
             using (var session = Persistence.OpenSession())
             {
                 // Every expired key is deleted and counted in today's cleaned total. The deletions
@@ -558,7 +558,7 @@ namespace ZaldeVio.Plugin.MobileOrdering
                     {
                         session.DeleteById(key);
                         AddInformationData(InformationOperations.RemoveStagingOrder, key);
-                        Log.Write(9, key);
+                        Log.Write(Logs.CleanUp, key);
                     });
                 session.SaveChanges();
                 AddInformationData(InformationOperations.UpdateInformationData);
@@ -615,14 +615,14 @@ namespace ZaldeVio.Plugin.MobileOrdering
         public override void OnStart()
 		{
 			var name = GetType().Assembly.GetName().Name;
-			Log.Write(1, name);
+			Log.Write(Logs.Started, name);
 
 			// A cleanup timeout outside 12..72 hours is reset to 24 before it is logged and used.
 			if ((Config.FoundationalCheckInCleanUpTimeout.Value < 12) || (Config.FoundationalCheckInCleanUpTimeout.Value > 72))
 			{
 				Config.FoundationalCheckInCleanUpTimeout.Value = 24;
 			}
-			Log.Write(11, Config.FoundationalCheckInCleanUpTimeout.Value);
+			Log.Write(Logs.TimerSet, Config.FoundationalCheckInCleanUpTimeout.Value);
 
 			// Cleanup runs immediately and then every 60 seconds on a thread-pool thread. The
 			// timer must stay referenced in CleanupTimer to keep running.
