@@ -851,7 +851,7 @@ namespace ZaldeVio.Plugin.AutoBundling
         public override void OnStart()
         {
             string pluginName = GetType().Assembly.GetName().Name;
-            _log.Write(1, pluginName);
+            _log.Write(Logs.Started, pluginName);
 
             // Combos are tried in order of their customer-choice priority, so an earlier combo
             // gets first pick of the sale items.
