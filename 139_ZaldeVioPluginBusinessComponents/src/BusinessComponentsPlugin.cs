@@ -1029,7 +1029,7 @@ namespace ZaldeVio.Plugin.BusinessComponents
             // Logs before throwing, so the raw reply is recorded even if the caller swallows the
             // exception. Logger starts as EmptyLogger in the constructor, so this works before any
             // import replaces it.
-            Logger.Write(1, new object[] { NodeName, memberName, boResult, type });
+            Logger.Write(Logs.ErrorConvertingBusinessObjectResult, new object[] { NodeName, memberName, boResult, type });
             throw new FormatException("Node: {0}. There was an error converting the '{1}' helper result. Value: {2}. Type: {3}".Fmt(NodeName, memberName, boResult, type));
         }
     }
