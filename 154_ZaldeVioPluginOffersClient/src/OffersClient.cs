@@ -169,7 +169,7 @@ namespace ZaldeVio.Plugin.OffersClient
                 }
                 catch (TimeoutException exception)
                 {
-                    Log.Write(1, tagId, ignoreCachedData, exception.Message);
+                    Log.Write(Logs.RetrieveCustomerError, tagId, ignoreCachedData, exception.Message);
                     throw new ExternalServiceTimeoutException(exception.Message, exception);
                 }
                 catch (Exception exception)
@@ -177,7 +177,7 @@ namespace ZaldeVio.Plugin.OffersClient
                     if (IsContractException(exception))
                         throw;
                     
-                    Log.Write(1, tagId, ignoreCachedData, exception.Message);
+                    Log.Write(Logs.RetrieveCustomerError, tagId, ignoreCachedData, exception.Message);
 
                     throw new ExternalServiceCommunicationException(exception.Message, exception);
                 }
@@ -202,7 +202,7 @@ namespace ZaldeVio.Plugin.OffersClient
                 }
                 catch (Exception exception)
                 {
-                    Log.Write(1, customerId, offerId, exception.Message);
+                    Log.Write(Logs.RetrieveCustomerError, customerId, offerId, exception.Message);
                     throw;
                 }
             }
@@ -635,7 +635,7 @@ namespace ZaldeVio.Plugin.OffersClient
                 }
                 catch (TimeoutException exception)
                 {
-                    Log.Write(1, tagId, ignoreCachedData, exception.Message);
+                    Log.Write(Logs.RetrieveCustomerError, tagId, ignoreCachedData, exception.Message);
                     throw new ExternalServiceTimeoutException(exception.Message, exception);
                 }
                 catch (Exception exception)
@@ -643,7 +643,7 @@ namespace ZaldeVio.Plugin.OffersClient
                     if (IsContractException(exception))
                         throw;
 
-                    Log.Write(1, tagId, ignoreCachedData, exception.Message);
+                    Log.Write(Logs.RetrieveCustomerError, tagId, ignoreCachedData, exception.Message);
 
                     throw new ExternalServiceCommunicationException(exception.Message, exception);
                 }
@@ -704,7 +704,7 @@ namespace ZaldeVio.Plugin.OffersClient
 
                     if (customerData == null)
                     {
-                        Log.Write(9, runOfferRequest.CustomerId, runOfferRequest.OfferId);
+                        Log.Write(Logs.CustomerOfferNotFound, runOfferRequest.CustomerId, runOfferRequest.OfferId);
                         throw new OffersInvalidTagIdException("Could not find customer offer. Customer Id={0}, Offer Id={1}".Fmt(runOfferRequest.CustomerId, runOfferRequest.OfferId));
                     }
 
@@ -740,7 +740,7 @@ namespace ZaldeVio.Plugin.OffersClient
                 catch (Exception exception)
                 {
                     Log.WriteDebug("Error on RunOffer", exception);
-                    Log.Write(2, runOfferRequest.CustomerId, runOfferRequest.OfferId, exception.Message);
+                    Log.Write(Logs.RunOfferError, runOfferRequest.CustomerId, runOfferRequest.OfferId, exception.Message);
                     throw new ExternalServiceCommunicationException(exception.Message, exception);
                 }
             }
@@ -824,7 +824,7 @@ namespace ZaldeVio.Plugin.OffersClient
                 GenericCouponCode = customerData.SelectedOffer.GenericCouponCode
             });
 
-            Log.Write(3, customerId, customerData.SelectedOffer.ServerId, exception.Message);
+            Log.Write(Logs.RedeemOfferError, customerId, customerData.SelectedOffer.ServerId, exception.Message);
         }
 
         public override void RedeemOffer(int customerId, long offerId, bool overriden = false)
@@ -910,7 +910,7 @@ namespace ZaldeVio.Plugin.OffersClient
             }
             catch (Exception exception)
             {
-                Log.Write(8, customerId, offerId, promotionXml, exception.Message);
+                Log.Write(Logs.RegisterOfferError, customerId, offerId, promotionXml, exception.Message);
                 throw;
             }
         }
@@ -969,7 +969,7 @@ namespace ZaldeVio.Plugin.OffersClient
                     }
                     catch (Exception exception)
                     {
-                        Log.Write(5, offer.CustomerId, exception.Message);
+                        Log.Write(Logs.RetryRedeemError, offer.CustomerId, exception.Message);
                     }
                 }
                 session.SaveChanges();
