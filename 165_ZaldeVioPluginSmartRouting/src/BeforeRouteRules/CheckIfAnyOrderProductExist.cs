@@ -34,7 +34,7 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
         {
             if (!this.ProductHelper.HasAnyProduct())
             {
-                this.Logger.Write(1004, null);
+                this.Logger.Write(Logs.NoProductsWereFound, null);
                 response.Parameters.SetDisableSmartRouting();
                 // Returns false without aborting, so routing continues with smart routing
                 // disabled.
@@ -47,7 +47,7 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
                 // logged and stops the scan.
                 if (!this.ProductHelper.HasProduct(item.Code))
                 {
-                    this.Logger.Write(1003, new object[] { item.Code });
+                    this.Logger.Write(Logs.ProductNotFound, new object[] { item.Code });
                     response.Abort = true;
                     return false;
                 }

@@ -33,7 +33,7 @@ namespace ZaldeVio.Plugin.SmartRouting.Helpers
             product = ProductsDbWrapper.GetProduct(productCode);
             if (product == null)
             {
-                Logger.Write(1003, productCode);
+                Logger.Write(Logs.ProductNotFound, productCode);
                 return false;
             }
 
