@@ -13,8 +13,8 @@ namespace ZaldeVio.Plugin.StldDb
         #region Constants
 
         /// <summary>
-        /// The id constants index the descriptor table below; the EventId constants repeat the
-        /// numbers passed to each descriptor, so a change must be made in both places.
+        /// The id constants index the descriptor table below; the EventId constants are the
+        /// event ids passed to each descriptor.
         /// </summary>
         public const int XmlParseError = 1;
 
@@ -58,49 +58,49 @@ namespace ZaldeVio.Plugin.StldDb
                                                                           new LogDescriptor(XmlParseError,
                                                                                             "Error trying to parse STLD xml. Error: {0}",
                                                                                             LogType.Diagnostics,
-                                                                                            5048,
+                                                                                            EventIdXmlParseError,
                                                                                             EventLogLevel.Error,
                                                                                             string.Empty,
                                                                                             string.Empty),
                                                                           new LogDescriptor(PersistStldRecordError,
                                                                                             "Error trying to persist STLD record. Error: {0}",
                                                                                             LogType.Diagnostics,
-                                                                                            5049,
+                                                                                            EventIdPersistStldRecordError,
                                                                                             EventLogLevel.Error,
                                                                                             string.Empty,
                                                                                             string.Empty),
                                                                           new LogDescriptor(PurgeInformation,
                                                                                             "STLD records will be purged every day at {0}.",
                                                                                             LogType.Information,
-                                                                                            1058,
+                                                                                            EventIdPurgeInformation,
                                                                                             EventLogLevel.Information,
                                                                                             string.Empty,
                                                                                             string.Empty),
                                                                           new LogDescriptor(SystemClockChanged,
                                                                                             "System clock changed, recreating scheduler for STLD purge.",
                                                                                             LogType.Information,
-                                                                                            1059,
+                                                                                            EventIdSystemClockChanged,
                                                                                             EventLogLevel.Information,
                                                                                             string.Empty,
                                                                                             string.Empty),
                                                                           new LogDescriptor(ParameterChanged,
                                                                                             "'TimeToExecutePurge' parameter changed, recreating scheduler for STLD purge.",
                                                                                             LogType.Information,
-                                                                                            1060,
+                                                                                            EventIdParameterChanged,
                                                                                             EventLogLevel.Information,
                                                                                             string.Empty,
                                                                                             string.Empty),
                                                                           new LogDescriptor(PurgeFailed,
                                                                                             "Failed to delete old STLD event records. Error: {0}",
                                                                                             LogType.Diagnostics,
-                                                                                            5050,
+                                                                                            EventIdPurgeFailed,
                                                                                             EventLogLevel.Error,
                                                                                             string.Empty,
                                                                                             string.Empty),
                                                                           new LogDescriptor(PurgeFinished,
                                                                                             "Deleted {0} STLD event record(s) older than {1}.",
                                                                                             LogType.Information,
-                                                                                            1061,
+                                                                                            EventIdPurgeFinished,
                                                                                             EventLogLevel.Information,
                                                                                             string.Empty,
                                                                                             string.Empty)
