@@ -22,7 +22,7 @@ namespace ZaldeVio.Contracts.ALRIDEX.Messages
             Action = action;
             Payload = new ExpandoObject();
 
-            ((dynamic)Payload).ResetServerDateTime = false;
+            Payload.ResetServerDateTime = false;
 
             DateTime requestInstanceDate = DateTime.UtcNow;
 
@@ -31,10 +31,10 @@ namespace ZaldeVio.Contracts.ALRIDEX.Messages
             // 10:00:03 sets the flag.
             if (_lastServerDateTime > requestInstanceDate || _lastServerDateTime == DateTime.MinValue)
             {
-                ((dynamic)Payload).ResetServerDateTime = true;
+                Payload.ResetServerDateTime = true;
             }
 
-            ((dynamic)Payload).ServerDateTime = _lastServerDateTime = requestInstanceDate;
+            Payload.ServerDateTime = _lastServerDateTime = requestInstanceDate;
 
             // Interlocked gives each message a unique, rising id even across threads. The first id
             // is 1.
