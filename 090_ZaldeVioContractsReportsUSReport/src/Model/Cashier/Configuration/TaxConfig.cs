@@ -20,7 +20,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Configur
             // uses to rank each tax.
             var chainIds = config.TaxTable.TaxChain
                 .SelectMany(c => c.TaxTypeId)
-                .Select(c => ((Parameter<int>)c.TaxId).Value)
+                .Select(c => c.TaxId.Value)
                 .ToArray();
 
             var taxChain = new TaxChain(chainIds);
@@ -28,7 +28,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Configur
             var taxes = config.TaxTable.TaxType
                 .Select(c =>
                 {
-                    var tax = new TaxType(((Parameter<int>)c.TaxId).Value, ((Parameter<decimal>)c.TaxRate).Value);
+                    var tax = new TaxType(c.TaxId.Value, c.TaxRate.Value);
                     // Order must be set before sorting; a tax absent from the chain keeps 32767
                     // and sorts last with its rate read as zero.
                     tax.SetOrder(taxChain);

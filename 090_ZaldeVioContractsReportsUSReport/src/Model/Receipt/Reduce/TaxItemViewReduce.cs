@@ -23,7 +23,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Receipt.Reduce
             // ADAmount wins when present; otherwise amount is used.
             return elements.Select(c => new TaxItemView(
                                                            string.IsNullOrWhiteSpace(
-                                                                (String)c.GetAttribute("ADAmount"))
+                                                                c.GetAttribute("ADAmount"))
                                                             ? c.GetAttribute<decimal>("amount") : c.GetAttribute<decimal>("ADAmount"),
                                                            c.GetAttribute("rate"),
                                                            c.GetAttribute("calculationSequence")
