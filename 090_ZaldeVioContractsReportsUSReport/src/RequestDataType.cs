@@ -38,8 +38,8 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations
 		/// </summary>
 		public virtual bool IsDataType(XElement element)
 		{
-			var a = element.GetAttribute("requestDataType");
-			return GetType().Name.Equals(a ?? string.Empty, StringComparison.InvariantCultureIgnoreCase);
+			var requestDataType = element.GetAttribute("requestDataType");
+			return GetType().Name.Equals(requestDataType ?? string.Empty, StringComparison.InvariantCultureIgnoreCase);
 		}
 
 		private class Cash : RequestDataType {}

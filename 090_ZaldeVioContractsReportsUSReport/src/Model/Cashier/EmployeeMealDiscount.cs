@@ -18,7 +18,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier
         {
             // No sale-type name filter is applied, so crew meals from every sale type are added
             // together.
-            var e = mapper
+            var employeeMealDiscount = mapper
                 .CashStatistics()
                 .SaleType()
                 .OperationKind()
@@ -28,8 +28,8 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier
                 .Reduce<CashierMealDiscountReduce>()
                 .Value;
 
-            Quantity = e.Quantity;
-            Amount = e.Amount;
+            Quantity = employeeMealDiscount.Quantity;
+            Amount = employeeMealDiscount.Amount;
         }
     }
 }

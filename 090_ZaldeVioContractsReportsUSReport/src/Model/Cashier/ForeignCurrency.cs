@@ -18,12 +18,12 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier
         {
             // Both tender ids are counted as one figure, so the report never shows them
             // separately.
-            var r = mapper
+            var foreignCurrency = mapper
                 .WhereIdIn(TenderType.FOREIGN_CURRENCY, TenderType.FOREIGN_CURRENCY2)
                 .Reduce<ForeignCurrencyReduce>()
                 .Value;
-            Quantity = r.Quantity;
-            Amount = r.Amount;
+            Quantity = foreignCurrency.Quantity;
+            Amount = foreignCurrency.Amount;
         }
     }
 }

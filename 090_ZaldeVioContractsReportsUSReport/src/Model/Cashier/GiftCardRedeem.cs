@@ -22,7 +22,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier
             // Quantity counts both "qty" and "CashOutCount", so each cash-out is counted twice:
             // once in Quantity and once in CashOut. Amount uses "drawerAmount" only. Missing
             // attributes read as 0.
-            var t = mapper.WhereIdIn(TenderType.GIFT_CARD).Reduce(
+            var redeemed = mapper.WhereIdIn(TenderType.GIFT_CARD).Reduce(
                 e => e.Aggregate(new {Quantity = 0, Amount = decimal.Zero, CashOut = new Item()}, (c, n) => new
                 {
                     Quantity = c.Quantity + n.GetAttribute("qty", 0) +
@@ -31,9 +31,9 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier
                     CashOut = new Item(c.CashOut.Quantity + n.GetAttribute("CashOutCount", 0),
                         c.CashOut.Amount + n.GetAttribute("CashOutAmount", 0m))
                 }));
-            Quantity = t.Quantity;
-            Amount = t.Amount;
-            CashOut = t.CashOut;
+            Quantity = redeemed.Quantity;
+            Amount = redeemed.Amount;
+            CashOut = redeemed.CashOut;
         }
     }
 }

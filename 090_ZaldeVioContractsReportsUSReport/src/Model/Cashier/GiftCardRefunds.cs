@@ -18,7 +18,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier
         {
             // The product exclusion must match the one in GiftCardSales exactly, or GiftCardsSold
             // will net mismatched sets.
-            var e = mapper
+            var refunds = mapper
                 .FamilyGroup()
                 .WhereGroupNameEquals(FamilyGroupName.GIFT_COUPON)
                 .Product()
@@ -29,8 +29,8 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier
                 .Reduce<ProductMixTotalReduce>()
                 .Value;
 
-            Quantity = e.Quantity;
-            Amount = e.Amount;
+            Quantity = refunds.Quantity;
+            Amount = refunds.Amount;
         }
     }
 }

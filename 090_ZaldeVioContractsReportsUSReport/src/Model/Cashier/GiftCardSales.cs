@@ -16,7 +16,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier
 
         public GiftCardSales(IFamilyGroupSource mapper)
         {
-            var e = mapper
+            var sales = mapper
                 .FamilyGroup()
                 .WhereGroupNameEquals(FamilyGroupName.GIFT_COUPON)
                 .Product()
@@ -27,8 +27,8 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier
                 .Reduce<ProductMixTotalReduce>()
                 .Value;
 
-            Quantity = e.Quantity;
-            Amount = e.Amount;
+            Quantity = sales.Quantity;
+            Amount = sales.Amount;
         }
     }
 }

@@ -20,7 +20,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier
         /// </summary>
         public GiftCertificateRefunds(IFamilyGroupSource mapper, params GiftCertificateProductCodes[] giftCertificateProductCodes)
         {
-            var p = mapper
+            var refunds = mapper
                 .FamilyGroup()
                 .WhereGroupNameEquals(FamilyGroupName.GIFT_COUPON) 
                 .Product()
@@ -30,8 +30,8 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier
                 .ProductMix()
                 .Reduce<ProductMixTotalReduce>()
                 .Value;
-            Quantity = p.Quantity;
-            Amount = p.Amount;
+            Quantity = refunds.Quantity;
+            Amount = refunds.Amount;
         }
 
         /// <summary>

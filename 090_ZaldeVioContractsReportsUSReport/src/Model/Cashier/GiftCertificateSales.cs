@@ -20,7 +20,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier
         /// </summary>
         public GiftCertificateSales(IFamilyGroupSource mapper, params GiftCertificateProductCodes[] giftCertificateProductCodes)
         {
-            var p = mapper
+            var sales = mapper
                 .FamilyGroup()
                 .WhereGroupNameEquals(FamilyGroupName.GIFT_COUPON)
                 .Product()
@@ -31,8 +31,8 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier
                 .Reduce<ProductMixTotalReduce>()
                 .Value;
 
-            Quantity = p.Quantity;
-            Amount = p.Amount;
+            Quantity = sales.Quantity;
+            Amount = sales.Amount;
         }
 
         /// <summary>

@@ -115,7 +115,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Receipt.Reduce
                     else
                         return _.CreateOrderItem(orderItems);
                 });
-                var items2 = new List<OrderItem>();
+                var promotionItems = new List<OrderItem>();
                 // With offers present and more than one promotion, a first promotion that matches
                 // the first offer and has a positive discount wraps the other promotion lines, so
                 // the first promotion is not listed separately.
@@ -125,21 +125,21 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Receipt.Reduce
                     {
                         if (_promotions.ElementAt(0).DiscountAmount > 0)
                         {
-                            items2.Add(_promotions.ElementAt(0).CreateOrderItem(pOrder.Skip(1)));
+                            promotionItems.Add(_promotions.ElementAt(0).CreateOrderItem(pOrder.Skip(1)));
                         }
                         else
                         {
-                            items2.AddRange(pOrder);
+                            promotionItems.AddRange(pOrder);
                         }
                     }
                     else
                     {
-                        items2.AddRange(pOrder);
+                        promotionItems.AddRange(pOrder);
                     }
                 }
                 else
                 {
-                    items2.AddRange(pOrder);
+                    promotionItems.AddRange(pOrder);
                 }
 
                 // Items without a promotion are added after the promotion groups only when at
@@ -147,9 +147,9 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Receipt.Reduce
                 // returned.
                 if (orderItems.Any(i => i.PromotionId != 0))
                 {                    
-                   items2 = items2.Concat(orderItems.Where(c => c.PromotionId == 0)).ToList();
+                   promotionItems = promotionItems.Concat(orderItems.Where(c => c.PromotionId == 0)).ToList();
                 }
-                return items2;
+                return promotionItems;
             }
 
             return orderItems;
