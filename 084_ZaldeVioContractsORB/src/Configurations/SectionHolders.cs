@@ -86,8 +86,7 @@ namespace ZaldeVio.Contracts.ORB.Configurations {
         {
             foreach (var pair in PodTypeAllowed.Where(it => it.Key.Contains(allowed)))
             {
-                var name = pair.Value.ToString();
-                return name;
+                return pair.Value.ToString();
             }
 
             return allowed;
