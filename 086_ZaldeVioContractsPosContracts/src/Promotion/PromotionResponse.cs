@@ -47,15 +47,13 @@ namespace ZaldeVio.Contracts.PosContracts.Promotion{
         public static PromotionResponse FromXml(Stream xmlStream)
         {
             var xmlSerializer = new XmlSerializer(typeof(PromotionResponse));
-            var response = (PromotionResponse)xmlSerializer.Deserialize(xmlStream);
-            return response;
+            return (PromotionResponse)xmlSerializer.Deserialize(xmlStream);
         }
 
         public static PromotionResponse FromXml(TextReader xmlStream)
         {
             var xmlSerializer = new XmlSerializer(typeof(PromotionResponse));
-            var response = (PromotionResponse)xmlSerializer.Deserialize(xmlStream);
-            return response;
+            return (PromotionResponse)xmlSerializer.Deserialize(xmlStream);
         }
 
         public void ToXml(Stream stream, bool omitXmlDeclaration = true, bool indent = true, Encoding encoding = null)
