@@ -93,7 +93,7 @@ namespace ZaldeVio.Contracts.ALRIDEX.Model
         {
             // Child order here fixes element order in the output. A null string property still
             // yields its element, just empty, so every tag is always present.
-            XElement response = new XElement(ResponseTag, new XElement(SelectedOrderTag, SelectedOrder),
+            return new XElement(ResponseTag, new XElement(SelectedOrderTag, SelectedOrder),
                 new XElement(HeldShiftTag, HeldShift),
                 new XElement(RecallNextTag, RecallNext),
                 new XElement(RecallPreviousTag, RecallPrevious),
@@ -105,7 +105,6 @@ namespace ZaldeVio.Contracts.ALRIDEX.Model
                 new XElement(CellIdsTag, Cells.Select(g => g.ToXml())),
                 new XElement(HeldCellIdsTag, HeldCells.Select(g => g.HeldCellToXml()))
                 );
-            return response;
         }
 
     }
