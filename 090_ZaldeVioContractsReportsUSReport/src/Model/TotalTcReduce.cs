@@ -16,9 +16,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model
 
         protected override int Reduce (IEnumerable<XElement> elements)
         {
-            var tc = elements.Sum (selector: c => c.GetAttribute<int> ("tc", 0));
-
-            return tc;
+            return elements.Sum (selector: c => c.GetAttribute<int> ("tc", 0));
         }
     }
 }

@@ -54,12 +54,11 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Sos {
     /// break the chain.
     /// </summary>
     public override IEnumerable<XElement> GetElements() {
-      IEnumerable<XElement> elements =
+      return
         from mapper in this.SosMappers
         from element in mapper.GetElements()
         where (element != null)
         select element;
-      return elements;
     }
     #endregion
 

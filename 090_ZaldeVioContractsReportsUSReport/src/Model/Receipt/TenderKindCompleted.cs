@@ -21,11 +21,10 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Receipt
         public IEnumerable<ItemTenderView> Get(ReportsNodeConfig nodeConfig)
         {
             // Filtering happens before Reduce, so the node config sees only completed tenders.
-            var Values = Mapper.ItemTenderView()
+            return Mapper.ItemTenderView()
                         .WhereKindNotIn(TenderKinds.ORIGINAL_PAYMENT, TenderKinds.ALLOWANCE)
                         .Reduce(nodeConfig)
                         .Value;
-            return Values;
         }
     }
 }

@@ -21,11 +21,10 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Receipt
         public IEnumerable<ItemTenderView> Get(ReportsNodeConfig nodeConfig)
         {
             // Complement of TenderKindCompleted apart from ALLOWANCE, which neither includes.
-            var Values = Mapper.ItemTenderView()
+            return Mapper.ItemTenderView()
                                 .WhereKindIn(TenderKinds.ORIGINAL_PAYMENT)
                                 .Reduce(nodeConfig)
                                 .Value;
-            return Values;
         }
     }
 }

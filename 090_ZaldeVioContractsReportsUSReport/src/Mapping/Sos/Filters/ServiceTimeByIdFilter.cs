@@ -29,9 +29,8 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Sos.Filters {
     public override IEnumerable<XElement> GetElements() {
       // An element without segmentId counts as 0, so it passes only when 0 is in the list; with no
       // ids passed nothing passes.
-      IEnumerable<XElement> elements = this._mapper.GetElements().Where(
+      return this._mapper.GetElements().Where(
       (XElement c) => this._ids.Contains<int>(c.GetAttribute<int>("segmentId", 0)));
-      return elements;
     }
     #endregion
 
