@@ -600,15 +600,15 @@ namespace ZaldeVio.Contracts.ALRIDEX.Model.Configuration
 
         private void FillPpgImages(List<XElement> paramElements)
         {
-            var flag = GetConfigParamValue(paramElements, PpgToShowTag, "OFF");
-            if (flag == "OFF")
+            var ppgToShow = GetConfigParamValue(paramElements, PpgToShowTag, "OFF");
+            if (ppgToShow == "OFF")
             {
                 return;
             }
 
             // "ALL" in the first slot shows every PPG image. Otherwise only names listed in the
             // '|'-separated value are shown, e.g. "A|B".
-            var ppgsToShow = flag.Split('|');
+            var ppgsToShow = ppgToShow.Split('|');
 
             // The lookahead regex matches any name containing "PPG" followed later by "Image".
             paramElements.Where(el => PpgImageElementRegex.IsMatch(el.Attribute(NameTag).Value))
