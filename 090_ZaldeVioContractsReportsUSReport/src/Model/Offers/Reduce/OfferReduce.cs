@@ -30,8 +30,8 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Offers.Reduce
                 .Elements("OffersReport")
                 .Elements("OfferTypes")
                 .Elements("Offer")
-                .Where(_ => _offerType
-                        .Any(o => o.Name.Equals(_.GetAttribute("type"))))
+                .Where(offer => _offerType
+                        .Any(o => o.Name.Equals(offer.GetAttribute("type"))))
                 .Sum(c => c.GetAttribute("tc", 0));
         }
     }

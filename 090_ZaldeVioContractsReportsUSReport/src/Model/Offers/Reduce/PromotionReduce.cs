@@ -31,8 +31,8 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Offers.Reduce
                 .Elements("PromotionsReport")
                 .Elements("PromotionTypes")
                 .Elements("Promotion")
-                .Where(_ => _promotionTypes
-                        .Any(p => p.Name.Equals(_.GetAttribute("type"))))
+                .Where(promotion => _promotionTypes
+                        .Any(p => p.Name.Equals(promotion.GetAttribute("type"))))
                 .Sum(c => c.GetAttribute("tc", 0));
         }
     }

@@ -106,14 +106,14 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Receipt.Reduce
 
             if (_promotions != null && _promotions.Any())
             {
-                var pOrder = _promotions.Select(_ =>
+                var pOrder = _promotions.Select(promotion =>
                 {
                     // A promotion with matching items groups only those items; a promotion with
                     // none gets every top-level item.
-                    if (orderItems.Any(i => i.PromotionId == _.Id && i.PromotionCounter == _.Counter))
-                        return _.CreateOrderItem(orderItems.Where(i => i.PromotionId == _.Id && i.PromotionCounter == _.Counter));
+                    if (orderItems.Any(i => i.PromotionId == promotion.Id && i.PromotionCounter == promotion.Counter))
+                        return promotion.CreateOrderItem(orderItems.Where(i => i.PromotionId == promotion.Id && i.PromotionCounter == promotion.Counter));
                     else
-                        return _.CreateOrderItem(orderItems);
+                        return promotion.CreateOrderItem(orderItems);
                 });
                 var promotionItems = new List<OrderItem>();
                 // With offers present and more than one promotion, a first promotion that matches
