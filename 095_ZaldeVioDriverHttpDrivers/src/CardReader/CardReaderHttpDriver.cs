@@ -82,7 +82,7 @@ namespace ZaldeVio.Driver.HttpDrivers.CardReader
 			// Config values are in seconds; a setting of 5 gives a five-second acknowledgment
 			// timeout. Any failure or timeout from the hub surfaces as an exception from this
 			// await, and the success log line is skipped.
-			CardReaderStatusChangedMessage reader = await RequestResponseMessageHub.PublishRequestAsync<CardReaderStatusChangedMessage>((RequestBase) new CardReaderRequestMessage("ReadCardData", NodeName, ServiceLogicalName), new PublishRequestOptions()
+			CardReaderStatusChangedMessage reader = await RequestResponseMessageHub.PublishRequestAsync<CardReaderStatusChangedMessage>(new CardReaderRequestMessage("ReadCardData", NodeName, ServiceLogicalName), new PublishRequestOptions()
 			{
 				AcknowledgmentTimeout = TimeSpan.FromSeconds((double) Config.DeviceAcknowledgmentTimeout.Value),
 				ResponseTimeout = TimeSpan.FromSeconds((double) Config.DeviceResponseTimeout.Value)
@@ -94,7 +94,7 @@ namespace ZaldeVio.Driver.HttpDrivers.CardReader
 		public override async Task<CardReaderStatus> FinalizeReadCardDataAsync()
 		{
 			Logger.WriteDebug($"Calling FinalizeReadCardDataAsync for node [{NodeName}] / logical name [{ServiceLogicalName}].");
-			CardReaderStatusChangedMessage reader = await RequestResponseMessageHub.PublishRequestAsync<CardReaderStatusChangedMessage>((RequestBase) new CardReaderRequestMessage("FinalizeReadCardData", NodeName, ServiceLogicalName), new PublishRequestOptions()
+			CardReaderStatusChangedMessage reader = await RequestResponseMessageHub.PublishRequestAsync<CardReaderStatusChangedMessage>(new CardReaderRequestMessage("FinalizeReadCardData", NodeName, ServiceLogicalName), new PublishRequestOptions()
 			{
 				AcknowledgmentTimeout = TimeSpan.FromSeconds((double) Config.DeviceAcknowledgmentTimeout.Value),
 				ResponseTimeout = TimeSpan.FromSeconds((double) Config.DeviceResponseTimeout.Value)
@@ -106,7 +106,7 @@ namespace ZaldeVio.Driver.HttpDrivers.CardReader
 		public override async Task<CardReaderStatus> GetStatusAsync()
 		{
 			Logger.WriteDebug($"Calling GetStatusAsync for node [{NodeName}] / logical name [{ServiceLogicalName}].");
-			CardReaderStatusChangedMessage reader = await RequestResponseMessageHub.PublishRequestAsync<CardReaderStatusChangedMessage>((RequestBase) new CardReaderRequestMessage("GetStatus", NodeName, ServiceLogicalName), new PublishRequestOptions()
+			CardReaderStatusChangedMessage reader = await RequestResponseMessageHub.PublishRequestAsync<CardReaderStatusChangedMessage>(new CardReaderRequestMessage("GetStatus", NodeName, ServiceLogicalName), new PublishRequestOptions()
 			{
 				AcknowledgmentTimeout = TimeSpan.FromSeconds((double) Config.DeviceAcknowledgmentTimeout.Value),
 				ResponseTimeout = TimeSpan.FromSeconds((double) Config.DeviceResponseTimeout.Value)

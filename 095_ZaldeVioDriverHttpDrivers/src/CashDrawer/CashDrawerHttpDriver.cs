@@ -69,7 +69,7 @@ namespace ZaldeVio.Driver.HttpDrivers.CashDrawer
 		/// </summary>
 		public override async Task<CashDrawerStatus> OpenAsync()
 		{
-			this.Logger.WriteDebug((object) string.Format("Calling OpenAsync for node [{0}] / logical name [{1}].", (object) this.NodeName, (object) this.ServiceLogicalName), (Exception) null, "C:\\BuildAgent\\work\\65a64b92bbfe8c2d\\src\\ZaldeVio.Driver.HttpDrivers\\CashDrawer\\CashDrawerHttpDriver.cs", 84);
+			this.Logger.WriteDebug(string.Format("Calling OpenAsync for node [{0}] / logical name [{1}].", this.NodeName, this.ServiceLogicalName), null, "C:\\BuildAgent\\work\\65a64b92bbfe8c2d\\src\\ZaldeVio.Driver.HttpDrivers\\CashDrawer\\CashDrawerHttpDriver.cs", 84);
 			CashDrawerRequestMessage openStatus = new CashDrawerRequestMessage("Open", this.NodeName, this.ServiceLogicalName);
 			PublishRequestOptions publishRequestOptions = new PublishRequestOptions()
 			{
@@ -78,8 +78,8 @@ namespace ZaldeVio.Driver.HttpDrivers.CashDrawer
 			};
 			// The reply is read as a status-changed message, the same type the StatusChanged
 			// subscription delivers.
-			CashDrawerStatus openStatus2 = (await this.RequestResponseMessageHub.PublishRequestAsync<CashDrawerStatusChangedMessage>((RequestBase) openStatus, publishRequestOptions)).Status;
-			this.Logger.WriteDebug((object) string.Format("Successfully called OpenAsync for node [{0}] / logical name [{1}]. Result: {2}", (object) this.NodeName, (object) this.ServiceLogicalName, (object) openStatus2), (Exception) null, "C:\\BuildAgent\\work\\65a64b92bbfe8c2d\\src\\ZaldeVio.Driver.HttpDrivers\\CashDrawer\\CashDrawerHttpDriver.cs", 95);
+			CashDrawerStatus openStatus2 = (await this.RequestResponseMessageHub.PublishRequestAsync<CashDrawerStatusChangedMessage>(openStatus, publishRequestOptions)).Status;
+			this.Logger.WriteDebug(string.Format("Successfully called OpenAsync for node [{0}] / logical name [{1}]. Result: {2}", this.NodeName, this.ServiceLogicalName, openStatus2), null, "C:\\BuildAgent\\work\\65a64b92bbfe8c2d\\src\\ZaldeVio.Driver.HttpDrivers\\CashDrawer\\CashDrawerHttpDriver.cs", 95);
 			CashDrawerStatus cashDrawerStatus = openStatus2;
 			return cashDrawerStatus;
 		}
@@ -90,15 +90,15 @@ namespace ZaldeVio.Driver.HttpDrivers.CashDrawer
 		/// </summary>
 		public override async Task<CashDrawerStatus> GetStatusAsync()
 		{
-			this.Trace.Write(string.Format("Calling GetStatusAsync for node [{0}] / logical name [{1}].", (object) this.NodeName, (object) this.ServiceLogicalName), "C:\\BuildAgent\\work\\65a64b92bbfe8c2d\\src\\ZaldeVio.Driver.HttpDrivers\\CashDrawer\\CashDrawerHttpDriver.cs", 103);
+			this.Trace.Write(string.Format("Calling GetStatusAsync for node [{0}] / logical name [{1}].", this.NodeName, this.ServiceLogicalName), "C:\\BuildAgent\\work\\65a64b92bbfe8c2d\\src\\ZaldeVio.Driver.HttpDrivers\\CashDrawer\\CashDrawerHttpDriver.cs", 103);
 			CashDrawerRequestMessage getStatus = new CashDrawerRequestMessage("GetStatus", this.NodeName, this.ServiceLogicalName);
 			PublishRequestOptions publishRequestOptions = new PublishRequestOptions()
 			{
 				AcknowledgmentTimeout = TimeSpan.FromSeconds((double) this.Config.DeviceAcknowledgmentTimeout.Value),
 				ResponseTimeout = TimeSpan.FromSeconds((double) this.Config.DeviceResponseTimeout.Value)
 			};
-			CashDrawerStatus cashDrawerStatus = (await this.RequestResponseMessageHub.PublishRequestAsync<CashDrawerStatusChangedMessage>((RequestBase) getStatus, publishRequestOptions)).Status;
-			this.CachedLog.TryLog(this.NodeName, this.ServiceLogicalName, cashDrawerStatus, string.Format("Successfully called GetStatusAsync for node [{0}] / logical name [{1}]. Result: {2}", (object) this.NodeName, (object) this.ServiceLogicalName, (object) cashDrawerStatus.Opened));
+			CashDrawerStatus cashDrawerStatus = (await this.RequestResponseMessageHub.PublishRequestAsync<CashDrawerStatusChangedMessage>(getStatus, publishRequestOptions)).Status;
+			this.CachedLog.TryLog(this.NodeName, this.ServiceLogicalName, cashDrawerStatus, string.Format("Successfully called GetStatusAsync for node [{0}] / logical name [{1}]. Result: {2}", this.NodeName, this.ServiceLogicalName, cashDrawerStatus.Opened));
 			CashDrawerStatus cashDrawerStatus1 = cashDrawerStatus;
 			return cashDrawerStatus1;
 		}
@@ -109,7 +109,7 @@ namespace ZaldeVio.Driver.HttpDrivers.CashDrawer
 		/// </summary>
 		public override void OpenDevice()
 		{
-			this.Logger.WriteDebug((object) string.Format("Initializing CashDrawer Driver for node [{0}] / logical name [{1}].", (object) this.NodeName, (object) this.ServiceLogicalName), (Exception) null, "C:\\BuildAgent\\work\\65a64b92bbfe8c2d\\src\\ZaldeVio.Driver.HttpDrivers\\CashDrawer\\CashDrawerHttpDriver.cs", 123);
+			this.Logger.WriteDebug(string.Format("Initializing CashDrawer Driver for node [{0}] / logical name [{1}].", this.NodeName, this.ServiceLogicalName), null, "C:\\BuildAgent\\work\\65a64b92bbfe8c2d\\src\\ZaldeVio.Driver.HttpDrivers\\CashDrawer\\CashDrawerHttpDriver.cs", 123);
 			var filter = new { NodeName = this.NodeName, LogicalName = this.ServiceLogicalName, Api = "StatusChanged" };
 			// The topic string must match the one passed to Unsubscribe in Dispose, or the
 			// subscription outlives the driver.
@@ -126,13 +126,13 @@ namespace ZaldeVio.Driver.HttpDrivers.CashDrawer
 		/// </summary>
 		private void OnCashDrawerStatusChangedMessageReceived(CashDrawerStatusChangedMessage cashDrawerStatusChangedMessage)
 		{
-			this.Logger.WriteDebug((object) string.Format("Status message received from Cash Drawer for node [{0}] / logical name [{1}]", (object) this.NodeName, (object) this.ServiceLogicalName), (Exception) null, "C:\\BuildAgent\\work\\65a64b92bbfe8c2d\\src\\ZaldeVio.Driver.HttpDrivers\\CashDrawer\\CashDrawerHttpDriver.cs", 153);
+			this.Logger.WriteDebug(string.Format("Status message received from Cash Drawer for node [{0}] / logical name [{1}]", this.NodeName, this.ServiceLogicalName), null, "C:\\BuildAgent\\work\\65a64b92bbfe8c2d\\src\\ZaldeVio.Driver.HttpDrivers\\CashDrawer\\CashDrawerHttpDriver.cs", 153);
 			CashDrawerStatusChangedEventArgs localEventArgs = new CashDrawerStatusChangedEventArgs()
 			{
 				Status = cashDrawerStatusChangedMessage.Status
 			};
 			this.OnCashDrawerStatusChanged(localEventArgs);
-			this.Logger.WriteDebug((object) string.Format("Cash drawer status: {0}", (object) cashDrawerStatusChangedMessage.Status.Opened), (Exception) null, "C:\\BuildAgent\\work\\65a64b92bbfe8c2d\\src\\ZaldeVio.Driver.HttpDrivers\\CashDrawer\\CashDrawerHttpDriver.cs", 161);
+			this.Logger.WriteDebug(string.Format("Cash drawer status: {0}", cashDrawerStatusChangedMessage.Status.Opened), null, "C:\\BuildAgent\\work\\65a64b92bbfe8c2d\\src\\ZaldeVio.Driver.HttpDrivers\\CashDrawer\\CashDrawerHttpDriver.cs", 161);
 		}
 	}
 }
