@@ -47,13 +47,10 @@ namespace ZaldeVio.Driver.HttpDrivers.CardReader
 		public override void OpenDevice()
 		{
 			Logger.WriteDebug($"Calling OpenDevice for node [{NodeName}] / logical name [{ServiceLogicalName}].");
-			// Copied into locals so the anonymous filter's member names match the message fields
-			// it is matched against.
-			string str1 = NodeName;
-			string str2 = ServiceLogicalName;
+			// The anonymous filter's member names match the message fields it is matched against.
 			var filter = new
 			{
-				NodeName = str1, ServiceLogicalName = str2, MessageName = "StatusChanged"
+				NodeName, ServiceLogicalName, MessageName = "StatusChanged"
 			};
 			// The subscription key "CardReaderDevice" must match the key used in Dispose, or the
 			// unsubscribe leaves this handler registered.

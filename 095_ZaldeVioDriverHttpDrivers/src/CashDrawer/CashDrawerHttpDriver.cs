@@ -80,8 +80,7 @@ namespace ZaldeVio.Driver.HttpDrivers.CashDrawer
 			// subscription delivers.
 			CashDrawerStatus openStatus2 = (await this.RequestResponseMessageHub.PublishRequestAsync<CashDrawerStatusChangedMessage>(openStatus, publishRequestOptions)).Status;
 			this.Logger.WriteDebug(string.Format("Successfully called OpenAsync for node [{0}] / logical name [{1}]. Result: {2}", this.NodeName, this.ServiceLogicalName, openStatus2), null, "C:\\BuildAgent\\work\\65a64b92bbfe8c2d\\src\\ZaldeVio.Driver.HttpDrivers\\CashDrawer\\CashDrawerHttpDriver.cs", 95);
-			CashDrawerStatus cashDrawerStatus = openStatus2;
-			return cashDrawerStatus;
+			return openStatus2;
 		}
 
 		/// <summary>
@@ -99,8 +98,7 @@ namespace ZaldeVio.Driver.HttpDrivers.CashDrawer
 			};
 			CashDrawerStatus cashDrawerStatus = (await this.RequestResponseMessageHub.PublishRequestAsync<CashDrawerStatusChangedMessage>(getStatus, publishRequestOptions)).Status;
 			this.CachedLog.TryLog(this.NodeName, this.ServiceLogicalName, cashDrawerStatus, string.Format("Successfully called GetStatusAsync for node [{0}] / logical name [{1}]. Result: {2}", this.NodeName, this.ServiceLogicalName, cashDrawerStatus.Opened));
-			CashDrawerStatus cashDrawerStatus1 = cashDrawerStatus;
-			return cashDrawerStatus1;
+			return cashDrawerStatus;
 		}
 
 		/// <summary>
