@@ -70,7 +70,7 @@ namespace ZaldeVio.Driver.HttpDrivers.CashDrawer
 		public override async Task<CashDrawerStatus> OpenAsync()
 		{
 			this.Logger.WriteDebug(string.Format("Calling OpenAsync for node [{0}] / logical name [{1}].", this.NodeName, this.ServiceLogicalName), null, "C:\\BuildAgent\\work\\65a64b92bbfe8c2d\\src\\ZaldeVio.Driver.HttpDrivers\\CashDrawer\\CashDrawerHttpDriver.cs", 84);
-			CashDrawerRequestMessage openStatus = new CashDrawerRequestMessage("Open", this.NodeName, this.ServiceLogicalName);
+			CashDrawerRequestMessage openRequest = new CashDrawerRequestMessage("Open", this.NodeName, this.ServiceLogicalName);
 			PublishRequestOptions publishRequestOptions = new PublishRequestOptions()
 			{
 				AcknowledgmentTimeout = TimeSpan.FromSeconds((double) this.Config.DeviceAcknowledgmentTimeout.Value),
@@ -78,9 +78,9 @@ namespace ZaldeVio.Driver.HttpDrivers.CashDrawer
 			};
 			// The reply is read as a status-changed message, the same type the StatusChanged
 			// subscription delivers.
-			CashDrawerStatus openStatus2 = (await this.RequestResponseMessageHub.PublishRequestAsync<CashDrawerStatusChangedMessage>(openStatus, publishRequestOptions)).Status;
-			this.Logger.WriteDebug(string.Format("Successfully called OpenAsync for node [{0}] / logical name [{1}]. Result: {2}", this.NodeName, this.ServiceLogicalName, openStatus2), null, "C:\\BuildAgent\\work\\65a64b92bbfe8c2d\\src\\ZaldeVio.Driver.HttpDrivers\\CashDrawer\\CashDrawerHttpDriver.cs", 95);
-			return openStatus2;
+			CashDrawerStatus status = (await this.RequestResponseMessageHub.PublishRequestAsync<CashDrawerStatusChangedMessage>(openRequest, publishRequestOptions)).Status;
+			this.Logger.WriteDebug(string.Format("Successfully called OpenAsync for node [{0}] / logical name [{1}]. Result: {2}", this.NodeName, this.ServiceLogicalName, status), null, "C:\\BuildAgent\\work\\65a64b92bbfe8c2d\\src\\ZaldeVio.Driver.HttpDrivers\\CashDrawer\\CashDrawerHttpDriver.cs", 95);
+			return status;
 		}
 
 		/// <summary>
@@ -90,13 +90,13 @@ namespace ZaldeVio.Driver.HttpDrivers.CashDrawer
 		public override async Task<CashDrawerStatus> GetStatusAsync()
 		{
 			this.Trace.Write(string.Format("Calling GetStatusAsync for node [{0}] / logical name [{1}].", this.NodeName, this.ServiceLogicalName), "C:\\BuildAgent\\work\\65a64b92bbfe8c2d\\src\\ZaldeVio.Driver.HttpDrivers\\CashDrawer\\CashDrawerHttpDriver.cs", 103);
-			CashDrawerRequestMessage getStatus = new CashDrawerRequestMessage("GetStatus", this.NodeName, this.ServiceLogicalName);
+			CashDrawerRequestMessage getStatusRequest = new CashDrawerRequestMessage("GetStatus", this.NodeName, this.ServiceLogicalName);
 			PublishRequestOptions publishRequestOptions = new PublishRequestOptions()
 			{
 				AcknowledgmentTimeout = TimeSpan.FromSeconds((double) this.Config.DeviceAcknowledgmentTimeout.Value),
 				ResponseTimeout = TimeSpan.FromSeconds((double) this.Config.DeviceResponseTimeout.Value)
 			};
-			CashDrawerStatus cashDrawerStatus = (await this.RequestResponseMessageHub.PublishRequestAsync<CashDrawerStatusChangedMessage>(getStatus, publishRequestOptions)).Status;
+			CashDrawerStatus cashDrawerStatus = (await this.RequestResponseMessageHub.PublishRequestAsync<CashDrawerStatusChangedMessage>(getStatusRequest, publishRequestOptions)).Status;
 			this.CachedLog.TryLog(this.NodeName, this.ServiceLogicalName, cashDrawerStatus, string.Format("Successfully called GetStatusAsync for node [{0}] / logical name [{1}]. Result: {2}", this.NodeName, this.ServiceLogicalName, cashDrawerStatus.Opened));
 			return cashDrawerStatus;
 		}
