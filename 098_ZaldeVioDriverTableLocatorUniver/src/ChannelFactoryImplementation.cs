@@ -24,8 +24,7 @@ namespace ZaldeVio.Driver.TableLocatorUniversal
             // WebChannelFactory applies the REST/JSON web behaviour, so the WebGet template on
             // IUniversalService is honoured. The WebHttpBinding is named, as .NET takes it for a bare address
             // (Mono's WebChannelFactory would look it up in a client configuration, which has none).
-            var channelFactory = new WebChannelFactory<T>(new WebHttpBinding(), new Uri(address));
-            return channelFactory;
+            return new WebChannelFactory<T>(new WebHttpBinding(), new Uri(address));
         }
     }
 }
