@@ -102,8 +102,7 @@ namespace ZaldeVio.Extension.Multichannel.Vallero
         public CustomerDataWithOffers GetCustomerWithOffersData(string tagId)
         {
             var offersData = _offersProxy.GetCustomerWithOffersDataFromServer(tagId);
-            var customerDataWithOffers = Utils.MapCustomerOffersData(offersData);
-            return customerDataWithOffers;
+            return Utils.MapCustomerOffersData(offersData);
         }
 
         public void RedeemOffers(RedeemOffersParameters parameters)
