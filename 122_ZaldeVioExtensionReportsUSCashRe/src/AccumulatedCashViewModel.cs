@@ -42,9 +42,9 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
 			// GrossSales and NonTaxableSales all take them later. Moving them below those lines
 			// would pass unassigned properties.
 			GiftCertificatesSold = new GiftCertificatesSold(gcSoldFamlyGroup, gcRefundedFamilyGroup);
-			var gcSoldFamlyGroup2 = new GiftCardSales(productMixSource);
-			var gcRefundedFamilyGroup2 = new GiftCardRefunds(productMixSource);
-			GiftCardsSold = new GiftCardsSold(gcSoldFamlyGroup2, gcRefundedFamilyGroup2);
+			var giftCardSales = new GiftCardSales(productMixSource);
+			var giftCardRefunds = new GiftCardRefunds(productMixSource);
+			GiftCardsSold = new GiftCardsSold(giftCardSales, giftCardRefunds);
 			ManagerMealDiscount = new ManagerMealDiscount(sourceObject);
 			EmployeeMealDiscount = new EmployeeMealDiscount(sourceObject);
 			AmountDiscount = new AmountDiscount(sourceObject);
@@ -65,16 +65,16 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
 			NetSalesDriveThru = new NetSalesDriveThru(driveThruDiscard, driveCashTender, Overrings.Takeout,
 			                                          pcProductMix, pcProductMixRefund, certProductMix,
 											          certProductMixRefund);
-			var pcProductMix2 = new ProductCard(productMixSourceObject);
-			var pcProductMixRefund2 = new ProductCardRefund(productMixSourceObject);
-			var certProductMix2 = new ProductCertificate(productMixSourceObject);
-			var certProductMixRefund2 = new ProductCertificateRefund(productMixSourceObject);
+			var productCard = new ProductCard(productMixSourceObject);
+			var productCardRefund = new ProductCardRefund(productMixSourceObject);
+			var productCertificate = new ProductCertificate(productMixSourceObject);
+			var productCertificateRefund = new ProductCertificateRefund(productMixSourceObject);
 
 			// The same TotalCash instance is shared by PercentDThru, TotalNetSales and
 			// TaxableSalesTax, so all three start from one cash total.
 			var totalCash = new TotalCash(sourceObject);
-			PercentDThru = new PercentDriveThru(totalCash, NetSalesDriveThru, pcProductMix2, pcProductMixRefund2,
-                                                certProductMix2, certProductMixRefund2);
+			PercentDThru = new PercentDriveThru(totalCash, NetSalesDriveThru, productCard, productCardRefund,
+                                                productCertificate, productCertificateRefund);
             Cars = new Cars(sourceObject);
 			BreakfastNetSales = new BreakfastNetSales(sourceObject);
 			var feeCashTotalsAmount = new FeeCashTotalsAmount(sourceObject);
@@ -100,11 +100,10 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
 			var eatinNetSales = new NetSales(sourceObject, SaleType.EAT_IN);
 			EatIn = new EatInTakeOutNetSales(eatinNetSales, taxList, eatinTaxes, eatinTaxesRefunds);
 
-			// Despite the takeOut prefix, these three values are built from the eat-in classes and
-			// only feed EatInNetSales.
-			var takeOutDispose = new EatInDiscard(sourceObject);
-			var takeOutFee = new EatInFee(sourceObject);
-			var takeOutDeposit = new EatInDeposit(sourceObject);
+			// These three values only feed EatInNetSales.
+			var eatInDiscard = new EatInDiscard(sourceObject);
+			var eatInFee = new EatInFee(sourceObject);
+			var eatInDeposit = new EatInDeposit(sourceObject);
 
 			var eatInProductCard =new EatInProductCard(productMixSourceObject);
 			var eatInProductCardRefund =new EatInProductCardRefund(productMixSourceObject);
@@ -113,8 +112,8 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
 
 			// EatIn must be built before this line, because the eat-in totals start from its taxed
 			// net sales.
-			EatInNetSales = new EatInNetSales(EatIn, takeOutDispose, Overrings.EatinTotalCount,
-			                                  takeOutFee, takeOutDeposit, eatInProductCard, eatInProductCardRefund,
+			EatInNetSales = new EatInNetSales(EatIn, eatInDiscard, Overrings.EatinTotalCount,
+			                                  eatInFee, eatInDeposit, eatInProductCard, eatInProductCardRefund,
 			                                  eatInProductCertificate,  eatInProductCertificateRefund);
 
 			var taxes = new TakeoutTaxes(sourceObject);
@@ -128,11 +127,11 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
 			var takeOutProductCardRefund = new TakeOutProductCardRefund(productMixSourceObject);
 			var takeOutProductCertificate = new TakeOutProductCertificate(productMixSourceObject);
 			var takeOutProductCertificateRefund = new TakeOutProductCertificateRefund(productMixSourceObject);
-			var takeOutFee2 = new TakeOutFee(sourceObject);
-			var takeOutDeposit2 = new TakeOutDeposit(sourceObject);
-			var takeOutDispose2 = new TakeOutDiscard(sourceObject);
+			var takeOutFee = new TakeOutFee(sourceObject);
+			var takeOutDeposit = new TakeOutDeposit(sourceObject);
+			var takeOutDiscard = new TakeOutDiscard(sourceObject);
 			var TakeOut = new TakeOut(takeOutProductCard, takeOutProductCardRefund, takeOutProductCertificate,
-							       takeOutProductCertificateRefund, takeOutFee2, takeOutDeposit2, takeOutDispose2);
+							       takeOutProductCertificateRefund, takeOutFee, takeOutDeposit, takeOutDiscard);
 
 			// The take-out totals must exist before PercentTakeOut, which divides against
 			// TotalNetSales.
