@@ -181,9 +181,9 @@ namespace ZaldeVio.Extension.Np6Integrator.Routing.SmartRouting.Configs
 				var cookingMethods = CookingMethodParser(cookingMethodString);
 				foreach (var cookingMethod in cookingMethods)
 				{
-					var section1 = cookingMethodsListSection.Add();
-					ParameterExtension.SetParameter(section1.Parameters, "ProteinType", cookingMethod.Key);
-					ParameterExtension.SetParameter(section1.Parameters, "CookingMethod", cookingMethod.Value);
+					var cookingMethodSection = cookingMethodsListSection.Add();
+					ParameterExtension.SetParameter(cookingMethodSection.Parameters, "ProteinType", cookingMethod.Key);
+					ParameterExtension.SetParameter(cookingMethodSection.Parameters, "CookingMethod", cookingMethod.Value);
 				}
 			}
 
@@ -434,8 +434,8 @@ namespace ZaldeVio.Extension.Np6Integrator.Routing.SmartRouting.Configs
 				_instance.AddUsedService(serviceId, "GPR", key.Key, monitorAlias);
 			}
 
-			var name1 = I18N.GetTranslation(i18NKey);
-			_instance.AddNameTableQueue(serviceId, name1, monitorAlias);
+			var queueName = I18N.GetTranslation(i18NKey);
+			_instance.AddNameTableQueue(serviceId, queueName, monitorAlias);
 
 			return serviceId;
 		}
