@@ -126,9 +126,9 @@ namespace ZaldeVio.Extension.Np6Integrator.ALRIDEX
                 // The queue id is "QUE" plus the QUE service name, looked up first in the store
                 // database and then in each POS database.
                 var queExpr = $"//Production/NameTable/Queue[@id='QUE{queName}']";
-                var q = _instance.StoreDbXml.XPathSelectElement(queExpr);
+                var queueElement = _instance.StoreDbXml.XPathSelectElement(queExpr);
                 const string queAlias = "name";
-                alias = q?.GetAttribute(queAlias);
+                alias = queueElement?.GetAttribute(queAlias);
 
                 if (!string.IsNullOrWhiteSpace(alias))
                 {
@@ -137,10 +137,10 @@ namespace ZaldeVio.Extension.Np6Integrator.ALRIDEX
 
                 foreach (var posDbXml in _instance.PosDbXmls)
                 {
-                    q = posDbXml.Value.XPathSelectElement(queExpr);
-                    if (q != null)
+                    queueElement = posDbXml.Value.XPathSelectElement(queExpr);
+                    if (queueElement != null)
                     {
-                        alias = q.GetAttribute(queAlias);
+                        alias = queueElement.GetAttribute(queAlias);
                         if (!string.IsNullOrWhiteSpace(alias))
                         {
                             break;
