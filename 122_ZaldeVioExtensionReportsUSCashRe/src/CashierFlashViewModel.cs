@@ -118,11 +118,11 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
             var totalCardCertificateRefundDriveThru = new TotalProductCardRefund(mixProductRootMap, currentOperatorSession);
             var totalProductCertificateDriveThru = new TotalProductCertificate(mixProductRootMap, currentOperatorSession);
             var totalProductCertificateRefundDriveThru = new TotalProductCertificateRefund(mixProductRootMap, currentOperatorSession);
-            // Despite the drive-thru name, this total is built from the unfiltered
-            // operator-session map. It also feeds TotalNetSales and TaxableSalesTax.
-            var cashTotalDriveThru = new TotalCash(operatorSessionMap);
+            // This total is built from the unfiltered operator-session map. It also feeds
+            // TotalNetSales and TaxableSalesTax.
+            var totalCash = new TotalCash(operatorSessionMap);
             PercentDThru = new PercentDriveThru(
-                cashTotalDriveThru, NetSalesDriveThru, totalCardCertificateDriveThru,
+                totalCash, NetSalesDriveThru, totalCardCertificateDriveThru,
                 totalCardCertificateRefundDriveThru, totalProductCertificateDriveThru, totalProductCertificateRefundDriveThru);
 
             // Totals Sections
@@ -136,7 +136,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
 
             // TotalNetSales must exist before the breakfast, take-out, product-sales,
             // taxable-sales and TC/AC figures below, because each of them reads it.
-            TotalNetSales = new TotalNetSales(totalCash: cashTotalDriveThru, totalDeposit: depositAmount, feeCashTotalsPos: feeAmount,
+            TotalNetSales = new TotalNetSales(totalCash: totalCash, totalDeposit: depositAmount, feeCashTotalsPos: feeAmount,
                 giftCertificatesSold: GiftCertificatesSold, giftCardsSold: GiftCardsSold);
 
             // The breakfast percentage compares breakfast net sales with TotalNetSales.
@@ -230,7 +230,7 @@ namespace ZaldeVio.Extension.Reports.USCashReports.ViewModel.Cashier
             var totalFeeTax = new TotalFeeTax(operatorSessionMap);
 
             // taxable sales tax
-            TaxableSalesTax = new TaxableSalesTax(cashTotalDriveThru, depositAmount, totalFeeTax);
+            TaxableSalesTax = new TaxableSalesTax(totalCash, depositAmount, totalFeeTax);
 
             CashSkims = new CashSkims(operatorSessionMap);
 
