@@ -86,7 +86,7 @@ namespace ZaldeVio.Extension.Multichannel.Vallero
         {
             // A null layout is passed here, while the mobile-code and random-code lookups pass the
             // configured layout.
-            return Utils.MapCustomerOffersData(_offersProxy.GetCustomerOffersDataFromServer(tagId), (string)null);
+            return Utils.MapCustomerOffersData(_offersProxy.GetCustomerOffersDataFromServer(tagId), null);
         }
 
         public virtual CustomerData RetrieveCustomerByMobileCode(string code)
