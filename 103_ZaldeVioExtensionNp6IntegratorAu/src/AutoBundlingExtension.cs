@@ -98,7 +98,7 @@ namespace ZaldeVio.Extension.Np6Integrator.AutoBundling
 
         private void LoadAutoBundlingPlugin()
         {
-            var enableAutoBundling = _instance.GetConfigurationParam("Store.wide", "CustomerChoiceMeal", "enableAutoBundling", (string)null);
+            var enableAutoBundling = _instance.GetConfigurationParam("Store.wide", "CustomerChoiceMeal", "enableAutoBundling", null);
 
             if (string.IsNullOrWhiteSpace(enableAutoBundling))
             {
