@@ -271,7 +271,7 @@ namespace ZaldeVio.Extension.Multichannel.ThirdPartyOffersProvider
             await LogAndTraceResponseContentAsync(undoRedeemCustomerOffer, response);
             var jsonResponse = await response.EnsureSuccess().DeserializeContentJsonAsAsync<JObject>();
 
-            ((JObject)jsonResponse).Add("Status", (Int32)response.StatusCode);
+            jsonResponse.Add("Status", (Int32)response.StatusCode);
 
             return new GenericResponse
             {
@@ -299,7 +299,7 @@ namespace ZaldeVio.Extension.Multichannel.ThirdPartyOffersProvider
             await LogAndTraceResponseContentAsync(IdentifiedSales, response);
             var jsonResponse = await response.EnsureSuccess().DeserializeContentJsonAsAsync<JObject>();
 
-            ((JObject)jsonResponse).Add("Status", (Int32)response.StatusCode);
+            jsonResponse.Add("Status", (Int32)response.StatusCode);
 
             return new GenericResponse
             {
