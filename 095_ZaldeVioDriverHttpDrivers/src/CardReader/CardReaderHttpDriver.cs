@@ -54,12 +54,12 @@ namespace ZaldeVio.Driver.HttpDrivers.CardReader
 			};
 			// The subscription key "CardReaderDevice" must match the key used in Dispose, or the
 			// unsubscribe leaves this handler registered.
-			MessageHub.Subscribe<CardReaderStatusChangedMessage>("CardReaderDevice", filter, OnCardReaderStatusChangedMessageReceived);
+			MessageHub.Subscribe<CardReaderStatusChangedMessage>(CardReaderRequestMessage.CardReaderDeviceTopic, filter, OnCardReaderStatusChangedMessageReceived);
 		}
 
 		public override void Dispose()
 		{
-			MessageHub.Unsubscribe("CardReaderDevice");
+			MessageHub.Unsubscribe(CardReaderRequestMessage.CardReaderDeviceTopic);
 		}
 
 		private void OnCardReaderStatusChangedMessageReceived(CardReaderStatusChangedMessage cardReaderStatusChangedMessage)

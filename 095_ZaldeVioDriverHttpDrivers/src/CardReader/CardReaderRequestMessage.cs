@@ -12,7 +12,7 @@ namespace ZaldeVio.Driver.HttpDrivers.CardReader
 		/// </summary>
 		public const string CardReaderDeviceTopic = "CardReaderDevice";
 
-		public CardReaderRequestMessage(string api, string nodeName, string logicalName = null) : base("CardReaderDevice", api, nodeName, logicalName)
+		public CardReaderRequestMessage(string api, string nodeName, string logicalName = null) : base(CardReaderDeviceTopic, api, nodeName, logicalName)
 		{
 		}
 	}

@@ -111,12 +111,12 @@ namespace ZaldeVio.Driver.HttpDrivers.CashDrawer
 			var filter = new { NodeName = this.NodeName, LogicalName = this.ServiceLogicalName, Api = "StatusChanged" };
 			// The topic string must match the one passed to Unsubscribe in Dispose, or the
 			// subscription outlives the driver.
-			MessageHub.Subscribe<CashDrawerStatusChangedMessage>("CashDrawerDevice", filter, new Action<CashDrawerStatusChangedMessage>(this.OnCashDrawerStatusChangedMessageReceived));
+			MessageHub.Subscribe<CashDrawerStatusChangedMessage>(CashDrawerRequestMessage.CashDrawerDeviceTopic, filter, new Action<CashDrawerStatusChangedMessage>(this.OnCashDrawerStatusChangedMessageReceived));
 		}
 
 		public override void Dispose()
 		{
-			MessageHub.Unsubscribe("CashDrawerDevice");
+			MessageHub.Unsubscribe(CashDrawerRequestMessage.CashDrawerDeviceTopic);
 		}
 
 		/// <summary>

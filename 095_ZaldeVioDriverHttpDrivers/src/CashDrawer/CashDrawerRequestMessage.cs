@@ -12,7 +12,7 @@ namespace ZaldeVio.Driver.HttpDrivers.CashDrawer
 		/// </summary>
 		public const string CashDrawerDeviceTopic = "CashDrawerDevice";
 
-		public CashDrawerRequestMessage(string api, string nodeName, string logicalName = null) : base("CashDrawerDevice", api, nodeName, logicalName)
+		public CashDrawerRequestMessage(string api, string nodeName, string logicalName = null) : base(CashDrawerDeviceTopic, api, nodeName, logicalName)
 		{
 		}
 	}

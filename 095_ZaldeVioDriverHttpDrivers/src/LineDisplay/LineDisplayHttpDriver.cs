@@ -191,14 +191,14 @@ namespace ZaldeVio.Driver.HttpDrivers.LineDisplay
 
             // "LineDisplayDevice" is the key Dispose passes to Unsubscribe; the two strings must
             // stay equal or the subscription outlives the driver.
-            MessageHub.Subscribe<LineDisplayStatusChangedMessage>("LineDisplayDevice", messageChannel,
+            MessageHub.Subscribe<LineDisplayStatusChangedMessage>(LineDisplayRequestMessage.LineDisplayDeviceTopic, messageChannel,
                 OnLineDisplayStatusChangedMessageReceived);
         }
 
         public override void Dispose()
         {
             // Dispose only removes the status subscription and does not send a "Disable" request.
-            MessageHub.Unsubscribe("LineDisplayDevice");
+            MessageHub.Unsubscribe(LineDisplayRequestMessage.LineDisplayDeviceTopic);
         }
 
         /// <summary>
