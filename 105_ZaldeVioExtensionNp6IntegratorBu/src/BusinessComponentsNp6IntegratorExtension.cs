@@ -13,7 +13,7 @@ namespace ZaldeVio.Extension.Np6Integrator.BusinessComponents
     /// Provides capabilities to run the business components on a Topology enabled server
     /// </summary>
     [Export(typeof (INp6IntegratorExtension))]
-    [RequirePluginAttribute("BusinessComponents")]
+    [RequirePluginAttribute(PluginShortName)]
     public class BusinessComponentsNp6IntegratorExtension : Np6IntegratorExtensionBase
     {
         #region deployment mode enum
