@@ -10,7 +10,7 @@ using ZaldeVio.Framework.Logging;
 namespace ZaldeVio.Extension.Np6Integrator.CustomerPreferenceBarcode
 {
     [Export(typeof(INp6IntegratorExtension))]
-    [RequirePlugin("CustomerPreferenceBarcode")]
+    [RequirePlugin(PluginShortName)]
     public class CustomerPreferenceBarcodeExtension : Np6IntegratorExtensionBase
     {
         /// <summary>
