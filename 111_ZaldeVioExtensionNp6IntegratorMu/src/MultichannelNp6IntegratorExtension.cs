@@ -15,7 +15,7 @@ using ZaldeVio.Framework.Logging;
 namespace ZaldeVio.Extension.Np6Integrator.Multichannel
 {
 	[Export(typeof(INp6IntegratorExtension))]
-	[RequirePlugin("Multichannel")]
+	[RequirePlugin(MultichannelShortName)]
 	public class MultichannelNp6IntegratorExtension : Np6IntegratorExtensionBase
 	{
 		private const string Name = "name";
