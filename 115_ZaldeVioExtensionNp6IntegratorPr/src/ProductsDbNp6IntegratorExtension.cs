@@ -8,7 +8,7 @@ using ZaldeVio.Framework.Logging;
 
 namespace ZaldeVio.Extension.Np6Integrator.ProductsDb
 {
-    [RequirePlugin("ProductsDb")]
+    [RequirePlugin(PluginName)]
     [Export(typeof(INp6IntegratorExtension))]
     public class ProductsDbNp6IntegratorExtension : Np6IntegratorExtensionBase
     {
