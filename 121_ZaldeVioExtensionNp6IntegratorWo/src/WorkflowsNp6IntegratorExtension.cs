@@ -147,7 +147,7 @@ namespace ZaldeVio.Extension.Np6Integrator.Workflows
         {
             // A node without a "Workflows" section is left untouched, and only parameters already
             // present in it are overwritten.
-            var section = ConfigurationManager.ReadNodeSection("Workflows", nodeName);
+            var section = ConfigurationManager.ReadNodeSection(ConfigurationSectionName, nodeName);
             if (section == null)
                 return;
 
