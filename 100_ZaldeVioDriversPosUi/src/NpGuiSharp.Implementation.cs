@@ -1143,11 +1143,11 @@ namespace ZaldeVio.Drivers.Pos.Ui
 			if (responseObject == null || responseObject.Trigger == DialogResponseTrigger.Timeout)
 			{
 				// A timeout or no response counts as whichever button was the default.
-				return defaultYes ? -2 : -3;
+				return defaultYes ? DialogResponseCode.DialogBoxYes : DialogResponseCode.DialogBoxNo;
 			}
 
 			//0 == Yes Button
-			return responseObject.ButtonIndex == 0 ? -2 : -3;
+			return responseObject.ButtonIndex == 0 ? DialogResponseCode.DialogBoxYes : DialogResponseCode.DialogBoxNo;
 		}
 
 		public int ShowCustomDialog(string message, List<Button> buttons, int defaultResponse, int indexFocused, int timeout)
@@ -1360,20 +1360,20 @@ namespace ZaldeVio.Drivers.Pos.Ui
 
 			if (responseObject == null || responseObject.Trigger == DialogResponseTrigger.Timeout)
 			{
-				return 3;
+				return DialogResponseCode.Cancel;
 			}
 
 			// Print returns 1, save returns 2, and back or timeout returns 3.
 			switch (responseObject.ButtonIndex)
 			{
 				case 0:
-					return 1;
+					return DialogResponseCode.Print;
 
 				case 1:
-					return 2;
+					return DialogResponseCode.Save;
 			}
 
-			return 3;
+			return DialogResponseCode.Cancel;
 		}
 
 		#endregion Print Preview
@@ -1608,7 +1608,7 @@ namespace ZaldeVio.Drivers.Pos.Ui
 			var responseObject = SendCommand<DialogResponse>("ShowDetailDialog", new { Dialog = detailDialog });
 			if (responseObject == null || responseObject.Trigger == DialogResponseTrigger.Timeout)
 			{
-				return 3;
+				return DialogResponseCode.Cancel;
 			}
 
 			// This assumes a selection is always returned; an empty SelectedOptionsIndexes throws.
@@ -1617,12 +1617,12 @@ namespace ZaldeVio.Drivers.Pos.Ui
 			switch (responseObject.ButtonIndex)
 			{
 				case 0:
-					return 1;
+					return DialogResponseCode.Print;
 				case 1:
-					return 2;
+					return DialogResponseCode.Save;
 				default:
 					selectedFile = string.Empty;
-					return 3;
+					return DialogResponseCode.Cancel;
 			}
 		}
 
@@ -1660,7 +1660,7 @@ namespace ZaldeVio.Drivers.Pos.Ui
 			var responseObject = SendCommand<DialogResponse>("ShowDetailDialog", new { Dialog = detailDialog });
 			if (responseObject == null || responseObject.Trigger == DialogResponseTrigger.Timeout)
 			{
-				return 3;
+				return DialogResponseCode.Cancel;
 			}
 
 			switch (responseObject.ButtonIndex)
@@ -1669,9 +1669,9 @@ namespace ZaldeVio.Drivers.Pos.Ui
 					// The file is reported only for OK; any other button returns 3 with an empty
 					// file.
 					selectedFile = this._detailDialogData[responseObject.SelectedOptionsIndexes.First()].FilePath;
-					return 1;
+					return DialogResponseCode.Ok;
 				default:
-					return 3;
+					return DialogResponseCode.Cancel;
 			}
 		}
 
@@ -1731,7 +1731,7 @@ namespace ZaldeVio.Drivers.Pos.Ui
 
 			if (responseObject == null || responseObject.Trigger == DialogResponseTrigger.Timeout)
 			{
-				return 3;
+				return DialogResponseCode.Cancel;
 			}
 
 			selectedFile = _detailDialogData[responseObject.SelectedOptionsIndexes.First()].FilePath;
@@ -1739,9 +1739,9 @@ namespace ZaldeVio.Drivers.Pos.Ui
 			switch (responseObject.ButtonIndex)
 			{
 				case 0:
-					return 1;
+					return DialogResponseCode.Ok;
 				default:
-					return 3;
+					return DialogResponseCode.Cancel;
 			}
 		}
 
