@@ -128,7 +128,7 @@ namespace ZaldeVio.Extension.Np6Integrator.Routing.Helpers
                 platen.PlatenColumns = platenParameters.Get("columns", 3);
                 // The sequence is normalised against this platen's own rows and columns, so the
                 // rows and columns must be read first.
-                var cellSequence = DraviDexHelper.GetGrillCellSequence(platenParameters.Get("cellSequence", "1,2,3,4,5,6,7,8,9"), platen.PlatenColumns, platen.PlatenRows);
+                var cellSequence = DraviDexHelper.GetGrillCellSequence(platenParameters.Get("cellSequence", DraviDexHelper.GalleDorCellSequenceDefaultValue), platen.PlatenColumns, platen.PlatenRows);
                 platen.PlatenCellSequence = string.Join(",", cellSequence);
                 platen.ProteinAssignment = platenParameters.Get<string>("proteinAssignment");
 
@@ -279,7 +279,7 @@ namespace ZaldeVio.Extension.Np6Integrator.Routing.Helpers
 
             clamshellConfig.CookingMethods = CookingMethodParser(clamshellCookingMethods);
 
-            clamshellConfig.PlatenSelectionOrder = xmlConfigs.Get(platenSelectionOrderKey, "SEQUENTIAL");
+            clamshellConfig.PlatenSelectionOrder = xmlConfigs.Get(platenSelectionOrderKey, DraviDexHelper.GalleDorPlatenSelectionOrderDefaultValue);
 
             clamshellConfig.MaxNumberOfOrdersToSkip = DraviDexHelper.ParseGrillMonitorSkipCount(xmlConfigs.GetOrNull(maxNumberOfOrdersFailedToSkipKey));
 
@@ -450,7 +450,7 @@ namespace ZaldeVio.Extension.Np6Integrator.Routing.Helpers
                         3,
                         null,
                         true,
-                        false,"1,2,3,4,5,6,7,8,9");
+                        false,DraviDexHelper.GalleDorCellSequenceDefaultValue);
                 clamshellConfig.Platens.Add(newPlaten);
             }
         }

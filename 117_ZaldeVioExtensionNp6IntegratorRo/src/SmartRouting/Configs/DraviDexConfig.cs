@@ -150,7 +150,7 @@ namespace ZaldeVio.Extension.Np6Integrator.Routing.SmartRouting.Configs
             // Defaults are written first and then overwritten by any non-blank ALRIDEX parameter in
             // the loop below, so a blank value in ALRIDEX keeps the default.
             ParameterExtension.SetParameter(section.Parameters, "GrillCellCols", 3.ToString());
-            ParameterExtension.SetParameter(section.Parameters, "GrillCellSequence", "1,2,3,4,5,6,7,8,9");
+            ParameterExtension.SetParameter(section.Parameters, "GrillCellSequence", DraviDexHelper.GalleDorCellSequenceDefaultValue);
             ParameterExtension.SetParameter(section.Parameters, "ProteinPlacementPosition", "FIRST");
             ParameterExtension.SetParameter(section.Parameters, "ManualMode", "true");
             ParameterExtension.SetParameter(section.Parameters, "ProteinOperationMode", "ORDER_PANE");
@@ -174,7 +174,7 @@ namespace ZaldeVio.Extension.Np6Integrator.Routing.SmartRouting.Configs
             // This value is always replaced after the loop by the clamshell configuration's platen
             // priority.
             ParameterExtension.SetParameter(section.Parameters, "PlatenPriority", "1,2,3");
-            ParameterExtension.SetParameter(section.Parameters, "PlatenSelectionOrder", "SEQUENTIAL");
+            ParameterExtension.SetParameter(section.Parameters, "PlatenSelectionOrder", DraviDexHelper.GalleDorPlatenSelectionOrderDefaultValue);
             ParameterExtension.SetParameter(section.Parameters, "EnableDelaySingleProtein", "false");
             ParameterExtension.SetParameter(section.Parameters, "DelaySingleProteinTime", 10.ToString());
             ParameterExtension.SetParameter(section.Parameters, "MaxNumberOfOrdersToSkip", 5.ToString());
