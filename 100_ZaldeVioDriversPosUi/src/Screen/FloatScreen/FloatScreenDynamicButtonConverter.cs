@@ -26,8 +26,8 @@ namespace ZaldeVio.Drivers.Pos.Ui.Screen.FloatScreen
             {
                 Text = floatScreenDynamicButton.Name,
                 Image = (floatScreenDynamicButton.ImageUpName == "") ? null : floatScreenDynamicButton.ImageUpName,                
-                Visible = !(floatScreenDynamicButton.DynamicCategory == 6 && !floatScreenDynamicButton.Enable),
-                Pressed = floatScreenDynamicButton.DynamicCategory == 28 && !floatScreenDynamicButton.Enable,
+                Visible = !(floatScreenDynamicButton.DynamicCategory == FloatScreenButtonDynamicCategory.DynamicButton && !floatScreenDynamicButton.Enable),
+                Pressed = floatScreenDynamicButton.DynamicCategory == FloatScreenButtonDynamicCategory.DynamicEvmButton && !floatScreenDynamicButton.Enable,
                 Price = floatScreenDynamicButton.Price,
                 ProductCode = floatScreenDynamicButton.ProductCode.ToString(System.Globalization.CultureInfo.InvariantCulture)
             };
