@@ -24,7 +24,7 @@ namespace ZaldeVio.Driver.TableLocatorHME
 
             // Type is a contract type.
             // The Channel URI is the URI of the service.
-            EndpointAddress e = new EndpointAddress(address);
+            EndpointAddress endpointAddress = new EndpointAddress(address);
 
             // Bind the parameters using a WSHttpBinding binding.
             WSHttpBinding myBinding = new WSHttpBinding(SecurityMode.Message, false);
@@ -45,7 +45,7 @@ namespace ZaldeVio.Driver.TableLocatorHME
             myBinding.ReaderQuotas.MaxArrayLength = myBinding.ReaderQuotas.MaxBytesPerRead = myBinding.ReaderQuotas.MaxStringContentLength = myBinding.ReaderQuotas.MaxNameTableCharCount = myBinding.ReaderQuotas.MaxDepth = 2147483647;
 
             ChannelFactory<T> factory;
-            factory = new ChannelFactory<T>(myBinding, e);
+            factory = new ChannelFactory<T>(myBinding, endpointAddress);
 
             // The serializer's object-graph limit is per operation, so every operation of the
             // contract is lifted, adding the behavior where none exists.
