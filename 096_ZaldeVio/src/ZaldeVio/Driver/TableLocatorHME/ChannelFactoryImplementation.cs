@@ -35,14 +35,14 @@ namespace ZaldeVio.Driver.TableLocatorHME
             myBinding.TransactionFlow = myBinding.AllowCookies = myBinding.BypassProxyOnLocal = false;
             // Message size, pool size and reader quotas are all raised to int.MaxValue so large
             // replies such as full tag lists are not rejected by WCF's default limits.
-            myBinding.MaxReceivedMessageSize = myBinding.MaxBufferPoolSize = 2147483647;
+            myBinding.MaxReceivedMessageSize = myBinding.MaxBufferPoolSize = int.MaxValue;
             myBinding.MessageEncoding = WSMessageEncoding.Text;
             myBinding.TextEncoding = Encoding.UTF8;
             myBinding.UseDefaultWebProxy = true;
             myBinding.HostNameComparisonMode = HostNameComparisonMode.StrongWildcard;
             myBinding.ReaderQuotas = new XmlDictionaryReaderQuotas();
             // A new quotas object replaces the defaults before every limit is raised.
-            myBinding.ReaderQuotas.MaxArrayLength = myBinding.ReaderQuotas.MaxBytesPerRead = myBinding.ReaderQuotas.MaxStringContentLength = myBinding.ReaderQuotas.MaxNameTableCharCount = myBinding.ReaderQuotas.MaxDepth = 2147483647;
+            myBinding.ReaderQuotas.MaxArrayLength = myBinding.ReaderQuotas.MaxBytesPerRead = myBinding.ReaderQuotas.MaxStringContentLength = myBinding.ReaderQuotas.MaxNameTableCharCount = myBinding.ReaderQuotas.MaxDepth = int.MaxValue;
 
             ChannelFactory<T> factory;
             factory = new ChannelFactory<T>(myBinding, endpointAddress);
