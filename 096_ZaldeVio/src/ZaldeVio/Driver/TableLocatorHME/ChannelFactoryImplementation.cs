@@ -52,7 +52,7 @@ namespace ZaldeVio.Driver.TableLocatorHME
             foreach (OperationDescription op in factory.Endpoint.Contract.Operations)
             {
                 DataContractSerializerOperationBehavior dataContractBehavior =
-                    op.Behaviors.Find<DataContractSerializerOperationBehavior>() as DataContractSerializerOperationBehavior;
+                    op.Behaviors.Find<DataContractSerializerOperationBehavior>();
                 if (dataContractBehavior != null)
                 {
                     dataContractBehavior.MaxItemsInObjectGraph = int.MaxValue;
