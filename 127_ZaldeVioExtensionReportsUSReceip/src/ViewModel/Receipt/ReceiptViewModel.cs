@@ -67,14 +67,10 @@ namespace ZaldeVio.Extension.Reports.USReceiptReports.ViewModel.Receipt
             if (Order.IsRefund == false)
             {
                 CashlessCustomInfo = new CashlessCustomInfo(viewSource.CustomInfo());
-
-                var temp = CashlessCustomInfo.CardInformation;
             }
             else if (Order.IsRefund == true)
             {
                 CashlessCustomInfo = new CashlessCustomInfo(rootMapper.ConfigRoot().CustomData());
-
-                var temp = CashlessCustomInfo.CardInformation;
             }
 
             // For refunds the card list is rebuilt from the config custom data, overwriting the
