@@ -23,10 +23,10 @@ namespace ZaldeVio.Drivers.Pos.Ui
             // Logs the name of the first module of this assembly, not the caller's module. The
             // same pattern repeats in each Write method.
             var executing = System.Reflection.Assembly.GetExecutingAssembly();
-            var calleModule = executing.GetModules()[0];
+            var executingModule = executing.GetModules()[0];
             // File and line come from the caller-info attributes, so the caller should not pass
             // them explicitly.
-            ZaldeVioDriversPosUiLog(calleModule.Name, sourceFilePath, sourceLineNumber, (int)LogIds.LogIDInformation, logMessage);
+            ZaldeVioDriversPosUiLog(executingModule.Name, sourceFilePath, sourceLineNumber, (int)LogIds.LogIDInformation, logMessage);
         }
 
         /// <summary>
@@ -39,8 +39,8 @@ namespace ZaldeVio.Drivers.Pos.Ui
             [CallerLineNumber] int sourceLineNumber = 0)
         {
             var executing = System.Reflection.Assembly.GetExecutingAssembly();
-            var calleModule = executing.GetModules()[0];
-            ZaldeVioDriversPosUiLog(calleModule.Name, sourceFilePath, sourceLineNumber, (int)LogIds.LogIDDebugging, logMessage);
+            var executingModule = executing.GetModules()[0];
+            ZaldeVioDriversPosUiLog(executingModule.Name, sourceFilePath, sourceLineNumber, (int)LogIds.LogIDDebugging, logMessage);
         }
 
         /// <summary>
@@ -54,8 +54,8 @@ namespace ZaldeVio.Drivers.Pos.Ui
             [CallerLineNumber] int sourceLineNumber = 0)
         {
             var executing = System.Reflection.Assembly.GetExecutingAssembly();
-            var calleModule = executing.GetModules()[0];
-            ZaldeVioDriversPosUiLog(calleModule.Name, sourceFilePath, sourceLineNumber, (int)LogIds.LogIDWarning, logMessage);
+            var executingModule = executing.GetModules()[0];
+            ZaldeVioDriversPosUiLog(executingModule.Name, sourceFilePath, sourceLineNumber, (int)LogIds.LogIDWarning, logMessage);
         }
 
         /// <summary>
@@ -69,8 +69,8 @@ namespace ZaldeVio.Drivers.Pos.Ui
             [CallerLineNumber] int sourceLineNumber = 0)
         {
             var executing = System.Reflection.Assembly.GetExecutingAssembly();
-            var calleModule = executing.GetModules()[0];
-            ZaldeVioDriversPosUiLog(calleModule.Name, sourceFilePath, sourceLineNumber, (int)LogIds.LogIDError, logMessage);
+            var executingModule = executing.GetModules()[0];
+            ZaldeVioDriversPosUiLog(executingModule.Name, sourceFilePath, sourceLineNumber, (int)LogIds.LogIDError, logMessage);
         }
 
         #endregion
