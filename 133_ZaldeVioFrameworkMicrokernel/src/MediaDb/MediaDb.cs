@@ -8,6 +8,7 @@ using ZaldeVio.Framework.InternalServices;
 using ZaldeVio.Framework.InternalServices.MediaDb;
 using ZaldeVio.Framework.Logging;
 using ZaldeVio.Framework.Microkernel.DependencyResolver;
+using ZaldeVio.Framework.Microkernel.Logging;
 using ZaldeVio.Framework.Utils;
 
 namespace ZaldeVio.Framework.Microkernel.MediaDb
@@ -180,7 +181,7 @@ namespace ZaldeVio.Framework.Microkernel.MediaDb
 
 			foreach (var conflict in conflicts)
 			{
-				Logger.Write(11, new object[] { conflict, string.Join("_", repository.LocaleSegments) });
+				Logger.Write(MicrokernelLogs.MediaNameConflict, new object[] { conflict, string.Join("_", repository.LocaleSegments) });
 			}
 
 			//
@@ -237,7 +238,7 @@ namespace ZaldeVio.Framework.Microkernel.MediaDb
 			}
 			catch (Exception exception)
 			{
-				Logger.Write(10, new object[] { path, exception.Message });
+				Logger.Write(MicrokernelLogs.ErrorLoadingMediaRepository, new object[] { path, exception.Message });
 				return null;
 			}
 		}

@@ -28,6 +28,7 @@ namespace ZaldeVio.Framework.Microkernel.Network
     using ZaldeVio.Framework.InternalServices.Topology;
     using ZaldeVio.Framework.Logging;
     using ZaldeVio.Framework.Microkernel.Failover;
+    using ZaldeVio.Framework.Microkernel.Logging;
     using ZaldeVio.Framework.Microkernel.Persistence;
     using ZaldeVio.Framework.Microkernel.Plugins;
     using ZaldeVio.Framework.Microkernel.PubSub;
@@ -632,7 +633,7 @@ namespace ZaldeVio.Framework.Microkernel.Network
             catch (Exception ex)
             {
                 Logger.WriteDebug("Unexpected exception while trying to bind on HTTP address: {0}".Fmt(HttpAddress), ex);
-                Logger.Write(9, new object[] { HttpAddress, ex.Message });
+                Logger.Write(MicrokernelLogs.ErrorBindingHttp, new object[] { HttpAddress, ex.Message });
             }
         }
 
@@ -673,7 +674,7 @@ namespace ZaldeVio.Framework.Microkernel.Network
             catch (Exception ex)
             {
                 Logger.WriteDebug("Unexpected exception while trying to listen on UDP Multicast: '{0}'".Fmt(_multicastEndPoint), ex);
-                Logger.Write(8, new object[] { ex.Message });
+                Logger.Write(MicrokernelLogs.ErrorBindingMulticast, new object[] { ex.Message });
             }
         }
 

@@ -16,6 +16,7 @@ using ZaldeVio.Framework.Microkernel;
 using ZaldeVio.Framework.Microkernel.DependencyResolver;
 using ZaldeVio.Framework.Microkernel.Exceptions;
 using ZaldeVio.Framework.Microkernel.Extensions;
+using ZaldeVio.Framework.Microkernel.Logging;
 using ZaldeVio.Framework.Microkernel.ZaldeVioDiagnostics;
 using ZaldeVio.Framework.Microkernel.Utility;
 using ZaldeVio.Framework.PerfCounters.Internals;
@@ -436,7 +437,7 @@ namespace ZaldeVio.Framework.Microkernel.Plugins
             }
             catch (Exception ex)
             {
-                Log.Write(40, pluginInstance.Descriptor.ShortName);
+                Log.Write(MicrokernelLogs.ErrorCreatingPlugin, pluginInstance.Descriptor.ShortName);
                 throw new PluginCreateException(pluginInstance.Descriptor.PluginTypeFullName, ex);
             }
         }
@@ -461,7 +462,7 @@ namespace ZaldeVio.Framework.Microkernel.Plugins
             }
             catch (Exception ex)
             {
-                Log.Write(45, pluginInstance.Descriptor.ShortName);
+                Log.Write(MicrokernelLogs.ErrorResolvingPlugin, pluginInstance.Descriptor.ShortName);
                 throw new PluginResolveException(pluginInstance.Descriptor.PluginTypeFullName, ex);
             }
         }
@@ -486,7 +487,7 @@ namespace ZaldeVio.Framework.Microkernel.Plugins
             }
             catch (Exception ex)
             {
-                Log.Write(2411001, pluginInstance.Descriptor.ShortName);
+                Log.Write(MicrokernelLogs.ErrorPreparingPlugin, pluginInstance.Descriptor.ShortName);
                 throw new PluginPrepareException(pluginInstance.Descriptor.PluginTypeFullName, ex);
             }
         }
@@ -513,7 +514,7 @@ namespace ZaldeVio.Framework.Microkernel.Plugins
             }
             catch (Exception ex)
             {
-                Log.Write(5, pluginInstance.Descriptor.ShortName);
+                Log.Write(MicrokernelLogs.ErrorLoadingPlugin, pluginInstance.Descriptor.ShortName);
                 throw new PluginLoadException(pluginInstance.Descriptor.PluginTypeFullName, ex);
             }
         }
@@ -543,7 +544,7 @@ namespace ZaldeVio.Framework.Microkernel.Plugins
             }
             catch (Exception ex)
             {
-                Log.Write(5, pluginInstance.Descriptor.ShortName);
+                Log.Write(MicrokernelLogs.ErrorLoadingPlugin, pluginInstance.Descriptor.ShortName);
                 throw new PluginStartException(pluginInstance.Descriptor.AssemblyFile, ex);
             }
         }
@@ -699,7 +700,7 @@ namespace ZaldeVio.Framework.Microkernel.Plugins
             // its eleventh crash.
             if (pluginInstance.CrashCount > MaxCrashCount)
             {
-                Log.Write(7, pluginInstance.Descriptor.ShortName, MaxCrashCount);
+                Log.Write(MicrokernelLogs.TooManyErrorsLoadingPlugin, pluginInstance.Descriptor.ShortName, MaxCrashCount);
                 Unload(pluginInstance);
                 pluginInstance.State = PluginState.Zombie;
                 PluginDied(pluginInstance);
@@ -756,7 +757,7 @@ namespace ZaldeVio.Framework.Microkernel.Plugins
                         timeout = Infinite;
 
                         Log.Write(
-                            2410016,
+                            MicrokernelLogs.PluginRequestedEndlessTime,
                             instance.Descriptor,
                             handler.Method.Name
                         );
@@ -772,7 +773,7 @@ namespace ZaldeVio.Framework.Microkernel.Plugins
                         doOnce = true;
 
                         Log.Write(
-                            58,
+                            MicrokernelLogs.PluginRequestedAdditionalTime,
                             instance.Descriptor,
                             handler.Method.Name,
                             timeout
@@ -786,8 +787,8 @@ namespace ZaldeVio.Framework.Microkernel.Plugins
                     // (5006).
                     Log.Write(
                         TryUnload(instance) ?
-                            5005 :
-                            5006,
+                            MicrokernelLogs.EventIdMisbehavingPluginCouldBeUnloaded :
+                            MicrokernelLogs.EventIdMisbehavingPluginCouldNotBeUnloaded,
                         instance.Descriptor,
                         timeout,
                         handler.Method.Name,
@@ -802,7 +803,7 @@ namespace ZaldeVio.Framework.Microkernel.Plugins
                 catch (PluginUnloadException)
                 {
                     Kill(instance);
-                    Log.Write(6, instance.Descriptor.ShortName);
+                    Log.Write(MicrokernelLogs.ErrorUnloadingPlugin, instance.Descriptor.ShortName);
                 }
                 catch (Exception ex)
                 {

@@ -11,6 +11,7 @@ using Microsoft.Win32.SafeHandles;
 using ZaldeVio.Framework.Common.Wrappers.Process;
 using ZaldeVio.Framework.Logging;
 using ZaldeVio.Framework.Microkernel.Exceptions;
+using ZaldeVio.Framework.Microkernel.Logging;
 using ZaldeVio.Framework.Microkernel.Plugins;
 using ZaldeVio.Framework.Microkernel.Utility;
 
@@ -201,7 +202,7 @@ namespace ZaldeVio.Framework.Microkernel.Processes
         {
             if (!string.IsNullOrWhiteSpace(eventArgs?.Data))
             {
-                _logger.Write(248002, eventArgs.Data);
+                _logger.Write(MicrokernelLogs.PluginProcessError, eventArgs.Data);
             }
         }
 

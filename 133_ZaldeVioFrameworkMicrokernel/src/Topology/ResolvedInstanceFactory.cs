@@ -8,6 +8,7 @@ using static ZaldeVio.Framework.Extensions.StringExtensions;
 using ZaldeVio.Framework.InternalServices;
 using ZaldeVio.Framework.InternalServices.Topology;
 using ZaldeVio.Framework.Logging;
+using ZaldeVio.Framework.Microkernel.Logging;
 
 namespace ZaldeVio.Framework.Microkernel.Topology
 {
@@ -33,7 +34,7 @@ namespace ZaldeVio.Framework.Microkernel.Topology
                 // topology so later lookups find it.
                 instance = new Instance(SystemProperties.Get(DefaultSystemProperties.InstanceName), null, null, null);
                 topology.Instances.Add(instance);
-                Logger.Write(2412001, name);
+                Logger.Write(MicrokernelLogs.InstanceNotFound, name);
             }
             // Each part is resolved independently, so a missing node or node type throws
             // InvalidTopologyException before any ResolvedInstance is returned.
@@ -192,7 +193,7 @@ namespace ZaldeVio.Framework.Microkernel.Topology
             // itself, keeping the first; this mutates the topology and logs each removal.
             nodeType.Services.GroupBy(a => new {a.Type, a.LogicalName}).Where(a => a.Count() > 1).Each(group => group.Skip(1).Each(service =>
                                                                                                                                         {
-                                                                                                                                            Logger.Write(46, service.Type, service.LogicalName);
+                                                                                                                                            Logger.Write(MicrokernelLogs.DuplicatedTopologicalServiceDetected, service.Type, service.LogicalName);
                                                                                                                                             nodeType.Services.Remove(service);
                                                                                                                                         }));
             return nodeType.Services.Select(service => ResolveService(service, topology, pluginDescriptors)).ToList();
