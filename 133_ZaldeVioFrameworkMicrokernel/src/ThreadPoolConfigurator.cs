@@ -19,7 +19,7 @@ namespace ZaldeVio.Framework.Microkernel
         /// The pool limits are only ever raised, never lowered. Max is applied before min, because
         /// SetMinThreads fails when min would exceed the current max.
         /// </summary>
-        public static void Configure(int minimumWorkerThreads = MinThreads, int maximumWorkerThreads = 1000)
+        public static void Configure(int minimumWorkerThreads = MinThreads, int maximumWorkerThreads = MaxThreads)
         {
             //Setting maximum available threads (1000 worker threads) in Thread Pool
             int workerThreads, completionPortThreads;
