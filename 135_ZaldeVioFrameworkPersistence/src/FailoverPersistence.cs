@@ -5,6 +5,7 @@ using ZaldeVio.Framework.Logging;
 using ZaldeVio.Framework.Microkernel;
 using ZaldeVio.Framework.Microkernel.DependencyResolver;
 using ZaldeVio.Framework.Microkernel.Failover;
+using ZaldeVio.Framework.Microkernel.Logging;
 using ZaldeVio.Framework.Microkernel.Network;
 using System.Collections.Generic;
 using Raven.Client;
@@ -50,7 +51,7 @@ namespace ZaldeVio.Framework.Persistence
 			catch (Exception ex)
 			{
 				_log.WriteDebug("Error synchronizing databases on failover", ex);
-				_log.Write(247001, new object[] {ex.Message});
+				_log.Write(MicrokernelLogs.ErrorSynchronizingDatabasesOnFailover, new object[] {ex.Message});
 			}
 		}
 

@@ -11,6 +11,7 @@ using ZaldeVio.Framework.Exceptions.Persistence;
 using ZaldeVio.Framework.Extensions;
 using ZaldeVio.Framework.InternalServices;
 using ZaldeVio.Framework.Microkernel;
+using ZaldeVio.Framework.Microkernel.Logging;
 using ZaldeVio.Framework.Microkernel.Persistence;
 using ZaldeVio.Framework.Microkernel.Processes;
 using ZaldeVio.Framework.Microkernel.Splash;
@@ -261,7 +262,7 @@ namespace ZaldeVio.Framework.Persistence
             // The lock is never released, so the restart happens at most once per instance.
             if (Monitor.TryEnter(RestartMicrokernelMonitor))
             {
-                Logger.Write(247012);
+                Logger.Write(MicrokernelLogs.RestartingZaldevioDueToDatabaseCorruption);
                 // Creates or truncates the control file that asks the next start to repair the
                 // database; it is written before the restarter launches so the new process sees
                 // it.

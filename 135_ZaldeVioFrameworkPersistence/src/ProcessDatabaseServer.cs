@@ -286,7 +286,7 @@ namespace ZaldeVio.Framework.Persistence
                 return;
             }
 
-            Logger.Write(247003, Port);
+            Logger.Write(MicrokernelLogs.FatalDatabasePortFailure, Port);
 
             throw new UnauthorizedAccessException("HTTP port {0} for database server is already in use.".Fmt(Port));
         }
@@ -326,7 +326,7 @@ namespace ZaldeVio.Framework.Persistence
             if (Directory.Exists(databasePath))
             {
                 var databaseName = Path.GetFileName(databasePath);
-                Logger.Write(44, databaseName);
+                Logger.Write(MicrokernelLogs.DatabaseServerDidntShutdownCorrectly, databaseName);
                 RavenRecovery.CheckAndRepair(databasePath);
             }
         }
@@ -370,7 +370,7 @@ namespace ZaldeVio.Framework.Persistence
             }
             catch (Exception e)
             {
-                Logger.Write(247010, e.Message);
+                Logger.Write(MicrokernelLogs.CouldNotEnableDatabaseLogs, e.Message);
                 Logger.WriteDebug("Could not enable database logs.", e);
             }
         }
@@ -430,7 +430,7 @@ namespace ZaldeVio.Framework.Persistence
         {
             if (!String.IsNullOrWhiteSpace(args.Data))
             {
-                Logger.Write(24, args.Data);
+                Logger.Write(MicrokernelLogs.DatabaseServerInfo, args.Data);
             }
         }
 
@@ -438,13 +438,13 @@ namespace ZaldeVio.Framework.Persistence
         {
             if (!String.IsNullOrWhiteSpace(args.Data))
             {
-                Logger.Write(25, args.Data);
+                Logger.Write(MicrokernelLogs.DatabaseServerError, args.Data);
             }
         }
 
         private void RestartDatabaseServerProcess(int exitCode)
         {
-            Logger.Write(26, DatabaseServerProcessName, exitCode);
+            Logger.Write(MicrokernelLogs.DatabaseServerExited, DatabaseServerProcessName, exitCode);
 
             // Up to 5 attempts with 1 s pauses; when every attempt fails, the whole host is
             // stopped with code 1.
@@ -460,14 +460,14 @@ namespace ZaldeVio.Framework.Persistence
                 catch (Exception e)
                 {
                     maxRetries--;
-                    Logger.Write(27, DatabaseServerProcessName, maxRetries, e.GetType().ToString(), e.Message);
+                    Logger.Write(MicrokernelLogs.DatabaseServerCouldNotBeRestarted, DatabaseServerProcessName, maxRetries, e.GetType().ToString(), e.Message);
                     Thread.Sleep(TimeSpan.FromSeconds(1));
                 }
             }
 
             if (maxRetries <= 0)
             {
-                Logger.Write(28);
+                Logger.Write(MicrokernelLogs.DatabaseServerCouldNotBeRestartedAfterRetrying);
                 Microkernel.Stop(1);
             }
         }

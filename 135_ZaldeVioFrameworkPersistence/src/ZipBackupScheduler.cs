@@ -11,6 +11,7 @@ using Ionic.Zlib;
 using ZaldeVio.Framework.InternalServices;
 using ZaldeVio.Framework.Logging;
 using ZaldeVio.Framework.Microkernel;
+using ZaldeVio.Framework.Microkernel.Logging;
 using ZaldeVio.Framework.Microkernel.Wrappers.Win32;
 using ZaldeVio.Framework.Persistence.Extensions;
 
@@ -195,7 +196,7 @@ namespace ZaldeVio.Framework.Persistence
 				// Retrying helps with files held briefly by another process. If every attempt
 				// fails, the error is logged and swallowed.
 				Microkernel.Utils.ExecuteWithRetry(file.Delete, Retries, RetriesInterval);
-				Logger.Write(2414005, new object[] { fullPath });
+				Logger.Write(MicrokernelLogs.DbBackupPurged, new object[] { fullPath });
 			}
 			catch(Exception ex)
 			{
@@ -236,7 +237,7 @@ namespace ZaldeVio.Framework.Persistence
 			}
 
 			stopWatch.Stop();
-			Logger.Write(237008, new object[] { directoryName, destination, stopWatch.ElapsedMilliseconds });
+			Logger.Write(MicrokernelLogs.BackupDatabaseZipped, new object[] { directoryName, destination, stopWatch.ElapsedMilliseconds });
 		}
 
 		private bool TryCompress(DirectoryInfo directory)

@@ -211,7 +211,7 @@ namespace ZaldeVio.Framework.Persistence.Logger
         /// </summary>
         public void Enable(DatabaseLoggerLevel level)
         {
-            Logger.Write(247011, level.ToString("G"));
+            Logger.Write(MicrokernelLogs.EnablingDatabaseLogs, level.ToString("G"));
             var nlogConfigBuilder = NlogConfigBuilderFactory.CreateNew();
             nlogConfigBuilder.SetMinLevel(level);
             var nlogConfigFileContent = nlogConfigBuilder.BuildAsXmlString();
@@ -225,7 +225,7 @@ namespace ZaldeVio.Framework.Persistence.Logger
         /// </summary>
         public async Task ScheduleLogLevelChangeAsync(TimeSpan dueTime, DatabaseLoggerLevel level)
         {
-            Logger.Write(247009, dueTime.TotalMinutes);
+            Logger.Write(MicrokernelLogs.SchedulingDatabaseLogsDisablement, dueTime.TotalMinutes);
             await TaskEx.Delay(dueTime);
             Enable(level);
         }
