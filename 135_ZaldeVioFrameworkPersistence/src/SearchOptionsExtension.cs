@@ -12,7 +12,7 @@ namespace ZaldeVio.Framework.Persistence
 		{
 			// Maps by member name, so a value with no same-named field in the Raven enum gives
 			// that enum's default value instead of failing.
-			return typeof(Raven.Client.SearchOptions).GetFields().Where(field => field.Name == (string)source.ToString())
+			return typeof(Raven.Client.SearchOptions).GetFields().Where(field => field.Name == source.ToString())
 				.Select(field => field.GetValue(null)).OfType<Raven.Client.SearchOptions>().FirstOrDefault();
 		}
 	}
