@@ -24,8 +24,7 @@ namespace ZaldeVio.Lib.NP6HttpBridge
         {
             var uri = string.Format("http://127.0.0.1:{0}/{1}/", this.ServerPort, this.HttpPrefix);
             var request = CreateHttpRequest(uri, "POST", payload);
-            var response = ReadHttpResponse(request);
-            return response;
+            return ReadHttpResponse(request);
         }
 
         private static HttpWebRequest CreateHttpRequest(string uri, string httpVerb, string parameters)
