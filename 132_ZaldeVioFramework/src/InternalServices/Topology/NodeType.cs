@@ -76,8 +76,7 @@ namespace ZaldeVio.Framework.InternalServices.Topology {
                 return 0;
             }
             unchecked {
-                var hashCode = _type.GetHashCode();
-                return hashCode;
+                return _type.GetHashCode();
             }
         }
         public static bool operator ==(NodeType left, NodeType right) {
