@@ -72,8 +72,7 @@ namespace ZaldeVio.Framework.Microkernel.Logging
 
             // Every LogConfiguration element anywhere in the document is searched, not only a
             // top-level one.
-            var descendants = npLogXml.Descendants("LogConfiguration");
-            return descendants;
+            return npLogXml.Descendants("LogConfiguration");
         }
 
         private string GetElementValue(string elementName)

@@ -303,8 +303,7 @@ namespace ZaldeVio.Framework.Microkernel.Network
             string serviceName;
             ServiceRoutingFilter filter;
             GetServiceAndFilter(service, out serviceName, out filter);
-            var uri = ServiceManager.GetHttpEndpoint(serviceName, filter);
-            return uri;
+            return ServiceManager.GetHttpEndpoint(serviceName, filter);
         }
 
         private void HandleHttpRequestError(HttpListenerContext ctx, Exception e)

@@ -24,8 +24,7 @@ namespace ZaldeVio.Framework.Microkernel.Processes
                 TypeFilterLevel = TypeFilterLevel.Full
             };
 
-            var ipcChannel = new IpcChannel(channelSettings, clientProvider, serverProvider);
-            return ipcChannel;
+            return new IpcChannel(channelSettings, clientProvider, serverProvider);
         }
 
         public static IpcChannel CreateIpcChannelWithUniquePortName()

@@ -172,8 +172,7 @@ namespace ZaldeVio.Framework.Microkernel.PubSub
                                                     correlationToken,
                                                     ResponseTimeout).ConfigureAwait(false);
             // The whole response message, including the @RPC node, is deserialized into TResponse.
-            var response        = responseMessage.ToObject<TResponse>(Serializer);
-            return response;
+            return responseMessage.ToObject<TResponse>(Serializer);
         }
 
         private static Exception ResponseTimeout()
@@ -274,8 +273,7 @@ namespace ZaldeVio.Framework.Microkernel.PubSub
             // Cancelling stops the pending delay once the awaited task has won, so no timer
             // outlives a completed wait.
             cts.Cancel();
-            var result = await task.ConfigureAwait(false);
-            return result;
+            return await task.ConfigureAwait(false);
         }
 
         private Task<T> WaitOrThrow<T>(Task<T> task, TimeSpan time, string token, Func<Exception> exceptionFactory)
