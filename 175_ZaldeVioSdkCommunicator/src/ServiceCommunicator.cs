@@ -217,8 +217,7 @@ namespace ZaldeVio.Sdk.Communicator
 				}
 			}
 			var request = (HttpWebRequest)CreateHttpRequest(uri, operationMetadata, parameters);
-			var result = ReadHttpResponse(request);
-			return result;
+			return ReadHttpResponse(request);
 		}
 
 		private static string ExtractPropertiesAsValuePairs(dynamic parameters)
