@@ -37,9 +37,9 @@ namespace ZaldeVio.Framework.Persistence
             if (typeName != typeof (InternalServices.IPersistence).FullName)
                 return null;
 
-            var descr = PluginsManager.GetPluginInfo(pluginId);
+            var pluginInfo = PluginsManager.GetPluginInfo(pluginId);
             var pluginPersistence =
-                new PluginPersistence(descr.Descriptor, descr.Context)
+                new PluginPersistence(pluginInfo.Descriptor, pluginInfo.Context)
                 {
                     Logger = Logger,
                     PluginId = pluginId,
