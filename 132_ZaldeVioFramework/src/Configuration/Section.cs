@@ -58,7 +58,7 @@ namespace ZaldeVio.Framework.Configuration
             {
                 // Parameters matched by name; names found in only one of the two sections are
                 // ignored.
-                var p = Parameters.FirstOrDefault(p0 => p0.Name == param.Name);
+                var p = Parameters.FirstOrDefault(existing => existing.Name == param.Name);
                 // A value is copied only if it differs from both the current explicit value and
                 // the current effective value, so setting a value equal to the default leaves
                 // ValueString null.
@@ -71,7 +71,7 @@ namespace ZaldeVio.Framework.Configuration
             }
             foreach (var subSection in newSection.SubSections)
             {
-                var section = SubSections.FirstOrDefault(p0 => p0.Name == subSection.Name);
+                var section = SubSections.FirstOrDefault(existing => existing.Name == subSection.Name);
                 if (section != null)
                     configurationChanged |= section.Configure(subSection);
             }
