@@ -87,7 +87,7 @@ namespace ZaldeVio.Framework.Microkernel.Logging
         private void ReadAndSetPropertiesFromXml(XContainer sttLogXml)
         {
             var xml = sttLogXml.Descendants("StdLogTrace")
-                .Select((xml1) => new {DebugLogFileSize = xml1.Element("FileSize")}
+                .Select((stdLogTrace) => new {DebugLogFileSize = stdLogTrace.Element("FileSize")}
                 ).FirstOrDefault();
 
             // When StdLogTrace or FileSize is absent, the size falls back to "10".

@@ -177,7 +177,7 @@ namespace ZaldeVio.Framework.Microkernel.Topology
         {
             var node = area.Nodes.FirstOrDefault(n => n.Name == nodeName);
             // Child areas are searched only when this area has no node with the name.
-            return node ?? (area.Children.Select(childArea => FindNode(childArea, nodeName)).Where(node1 => node1 != null).FirstOrDefault());
+            return node ?? (area.Children.Select(childArea => FindNode(childArea, nodeName)).Where(childNode => childNode != null).FirstOrDefault());
         }
 
         [NotNull]
