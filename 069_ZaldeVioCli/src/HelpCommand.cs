@@ -53,7 +53,7 @@ namespace ZaldeVio.Cli
                 var assemblyName = typeof (Program).Assembly.GetName().Name;
                 var sb = new StringBuilder(string.Format("Usage: {0} <command>{1}{2}", assemblyName, Environment.NewLine, Environment.NewLine))
                     .AppendLine("Available commands:");
-                return CommandDescriptions.Aggregate(sb, (sb1, command) => sb1.AppendLine(command)).ToString();
+                return CommandDescriptions.Aggregate(sb, (builder, command) => builder.AppendLine(command)).ToString();
             }
         }
 
