@@ -50,10 +50,8 @@ namespace ZaldeVio.Framework.Microkernel.Logging
                 {
                     if (existingDate > limit) continue;
 
-                    var dir1 = dir;
-                    // Copy for the closure; delete failures, such as files in use, are ignored and
-                    // retried next day.
-                    Utils.IgnoreErrors(() => dir1.Delete(true));
+                    // Delete failures, such as files in use, are ignored and retried next day.
+                    Utils.IgnoreErrors(() => dir.Delete(true));
                 }
             }
         }
