@@ -68,9 +68,9 @@ namespace ZaldeVio.Framework.InternalServices.Topology
         {
             string name = element.GetRequiredAttribute(NameAttribute);
             // Optional attributes are read as null so that the constructor decides the defaults.
-            string nodes = element.GetAttribute(NodesAttribute, (string)null);
-            string hardwareType = element.GetAttribute(HardwareTypeAttribute, (string)null);
-            string host = element.GetAttribute(HostAttribute, (string)null);
+            string nodes = element.GetAttribute(NodesAttribute, null);
+            string hardwareType = element.GetAttribute(HardwareTypeAttribute, null);
+            string host = element.GetAttribute(HostAttribute, null);
 
             var instance = new Instance(name, nodes, hardwareType, host);
             instance._peripherals.AddRange(element.Elements(Peripheral.PeripheralTag).Select(Peripheral.FromXml));

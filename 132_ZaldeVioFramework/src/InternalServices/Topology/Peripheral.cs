@@ -122,8 +122,8 @@ namespace ZaldeVio.Framework.InternalServices.Topology
         {
             string type = element.GetRequiredAttribute(TypeAttribute);
             string driver = element.GetRequiredAttribute(DriverAttribute);
-            string logicalName = element.GetAttribute(LogicalNameAttribute, (string)null);
-            string tags = element.GetAttribute(TagsAttribute, (string)null);
+            string logicalName = element.GetAttribute(LogicalNameAttribute, null);
+            string tags = element.GetAttribute(TagsAttribute, null);
 
             var peripheral = new Peripheral(type, driver, tags, logicalName);
 

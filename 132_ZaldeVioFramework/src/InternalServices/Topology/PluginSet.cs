@@ -63,9 +63,9 @@ namespace ZaldeVio.Framework.InternalServices.Topology
         {
             // If the exclude attribute is missing, the set includes plugins.
             bool exclude = element.GetAttribute(ExcludeAttribute, false);
-            string ids = element.GetAttribute(IdsAttribute, (string)null);
-            string serviceType = element.GetAttribute(ServiceTypeAttribute, (string)null);
-            string tags = element.GetAttribute(TagsAttribute, (string)null);
+            string ids = element.GetAttribute(IdsAttribute, null);
+            string serviceType = element.GetAttribute(ServiceTypeAttribute, null);
+            string tags = element.GetAttribute(TagsAttribute, null);
 
             return new PluginSet(exclude, ids, serviceType, tags);
         }
