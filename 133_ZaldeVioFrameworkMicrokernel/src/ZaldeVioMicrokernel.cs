@@ -378,7 +378,7 @@ namespace ZaldeVio.Framework.Microkernel
             if (existingPeripheral == null)
             {
                 var peripheral = new InternalServices.Topology.Peripheral(peripheralType, driverAssembly, null, options.ServiceLogicalName);
-                options.Parameters.ForEach(((ICollection<KeyValuePair<string, string>>)peripheral.Parameters).Add);
+                options.Parameters.ForEach(peripheral.Parameters.Add);
                 ResolvedInstance.Peripherals.Add(peripheral);
             }
 
@@ -681,7 +681,7 @@ namespace ZaldeVio.Framework.Microkernel
             Log.WriteDebug("Microkernel stopped!");
             // The microkernel log is disposed last, after the final debug entry.
             MicrokernelLog.Dispose();
-            ((IDisposable)PerfCounterWrapperSelector.PerformanceCounter).Dispose();
+            PerfCounterWrapperSelector.PerformanceCounter.Dispose();
             // Signals Dispose, which waits on this event.
             _stoppedEvent.Set();
         }

@@ -107,7 +107,7 @@ namespace ZaldeVio.Framework.Microkernel.Failover
         public T Resolve<T>(Guid pluginId, string key = null) where T : class
         {
             return typeof(T) == typeof(IFailoverService)
-                ? new FailoverServiceProxy((IFailoverService)this) as T
+                ? new FailoverServiceProxy(this) as T
                 : this as T;
         }
 

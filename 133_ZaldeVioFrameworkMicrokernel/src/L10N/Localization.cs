@@ -318,7 +318,7 @@ namespace ZaldeVio.Framework.Microkernel.L10N
 			if (typeof(T) == typeof(ILocalization) || typeof(T) == typeof(ILocalizationService))
 			{
 				// The same instance serves both interfaces. Every other type gets null.
-				return (Localization)this as T;
+				return this as T;
 			}
 
 			return default(T);
