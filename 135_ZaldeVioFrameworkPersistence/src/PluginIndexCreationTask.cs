@@ -27,7 +27,7 @@ namespace ZaldeVio.Framework.Persistence
             {
                 // Every listed field is indexed as analyzed; fields not in the set use the default
                 // indexing.
-                Indexes = ((ISet<Expression<Func<TReduceResult, object>>>) indexDefinition.Indexes).ToDictionary(key => key,
+                Indexes = indexDefinition.Indexes.ToDictionary(key => key,
                     value => FieldIndexing.Analyzed);
             }
         }
