@@ -75,7 +75,7 @@ namespace ZaldeVio.Framework.WebHost
             // Mono's HttpListener cannot share the kernel's port with a listener in the plugin's
             // AppDomain: there the web host takes a free port and the kernel forwards to it.
             var ownPort = Type.GetType("Mono.Runtime") != null;
-            var port = ownPort ? Microkernel.Services.ServiceManager.FreePort() : _systemProperties.Get(DefaultSystemProperties.HttpPort, (int)0);
+            var port = ownPort ? Microkernel.Services.ServiceManager.FreePort() : _systemProperties.Get(DefaultSystemProperties.HttpPort, 0);
             var root = _systemProperties.Get(DefaultSystemProperties.HttpPrefix, (string)null);
             // Binds on all interfaces under "{prefix}/{site}"; with no prefix the path starts with
             // "/", e.g. "/Shop".
