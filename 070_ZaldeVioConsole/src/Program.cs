@@ -5,6 +5,7 @@ namespace ZaldeVio.Console {
 
 	using ZaldeVio.Framework.Microkernel;
 	using ZaldeVio.Framework.Microkernel.Processes;
+	using ZaldeVio.Framework.Microkernel.Win32;
 
 	class Program {
 		[System.LoaderOptimization(System.LoaderOptimization.MultiDomain)]
@@ -25,12 +26,12 @@ namespace ZaldeVio.Console {
 				var microkernel = ZaldeVioMicrokernel.CreateNew();
 
 				// The ENTER wait runs on a separate task so Run keeps blocking the main thread;
-				// Stop(0) then lets Run return.
+				// Stop(ExitCodes.Success) then lets Run return.
 				microkernel.Started += () => TaskEx.Run(() => {
 					Console.WriteLine("Microkernel is running - hit ENTER to stop.");
 					Console.ReadLine();
 
-					microkernel.Stop(0);
+					microkernel.Stop(ExitCodes.Success);
 				});
 
 				return microkernel.Run(args);
