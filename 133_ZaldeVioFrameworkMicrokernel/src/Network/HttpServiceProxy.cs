@@ -150,9 +150,7 @@ namespace ZaldeVio.Framework.Microkernel.Network
                 rawUrl = rawUrl.Substring(0, queryStart);
             }
             var url = Uri.UnescapeDataString(rawUrl);
-            var segments = url.Split(UrlSeparator, StringSplitOptions.RemoveEmptyEntries);
-
-            return segments;
+            return url.Split(UrlSeparator, StringSplitOptions.RemoveEmptyEntries);
         }
 
         private static bool IsChunkedRequest(HttpListenerContext context)

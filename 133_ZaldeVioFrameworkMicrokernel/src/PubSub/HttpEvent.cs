@@ -46,9 +46,7 @@ namespace ZaldeVio.Framework.Microkernel.PubSub
             // terminates the event; line breaks are stripped so the payload cannot split into
             // extra fields.
             string eventData = "data: {0}\n\n".Fmt(string.IsNullOrWhiteSpace(EventData) ? string.Empty : EventData.Replace("\n", string.Empty).Replace("\r", string.Empty));
-            string result = "{0}{1}{2}".Fmt(eventId, eventName, eventData);
-
-            return result;
+            return "{0}{1}{2}".Fmt(eventId, eventName, eventData);
         }
 
         public JObject ToJObject()
