@@ -16,9 +16,7 @@ namespace ZaldeVio.Sdk.Communicator
 
             // The remote type name and message travel as plain strings; no inner exception is
             // attached.
-            Exception exception = new ServiceException(contract?.ExceptionMessage, contract?.ExceptionType, null);
-
-            return exception;
+            return new ServiceException(contract?.ExceptionMessage, contract?.ExceptionType, null);
         }
     }
 }
