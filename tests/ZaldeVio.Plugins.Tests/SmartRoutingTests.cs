@@ -148,5 +148,21 @@ namespace ZaldeVio.Plugins.Tests
                 Assert.Contains(key, r.Value);
             }
         }
+
+        [Fact]
+        public void The_dump_ui_does_not_serve_a_file_outside_the_dump_folder()
+        {
+            var kernel = new PluginKernel("SmartRouting", "ProductsDb");
+            kernel.Properties["SmartRouting.EnableDumpUi"] = "true";
+            using (kernel.Start())
+            {
+                var file = Path.Combine(kernel.OutputFolder, Guid.NewGuid().ToString("N") + ".txt");
+                File.WriteAllText(file, "{\"OrderKey\":\"POS0002:7\"}");
+
+                var r = kernel.Send("GET", "SmartRouting/Node1/api/DumpFiles?fullName=" + Uri.EscapeDataString(file));
+                Assert.Equal(System.Net.HttpStatusCode.Forbidden, r.Key);
+                Assert.DoesNotContain("POS0002:7", r.Value);
+            }
+        }
     }
 }

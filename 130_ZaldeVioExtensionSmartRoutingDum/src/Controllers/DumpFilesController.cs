@@ -1,6 +1,7 @@
 using Newtonsoft.Json.Linq;
 using System;
 using System.ComponentModel.Composition;
+using System.IO;
 using System.Threading.Tasks;
 using System.Net;
 using System.Net.Http;
@@ -51,6 +52,13 @@ namespace ZaldeVio.Extension.SmartRouting.DumpUi.Controllers
             {
                 try
                 {
+                    // Only a file under the dump folder is read.
+                    var folder = Path.GetFullPath(this.Watcher.Folder) + Path.DirectorySeparatorChar;
+                    if (!Path.GetFullPath(fullName).StartsWith(folder, StringComparison.Ordinal))
+                    {
+                        return this.CreateResponse(HttpStatusCode.Forbidden, (string)null);
+                    }
+
                     DumpFile dumpFile = new DumpFile(fullName);
                     dumpFile.FillContent();
                     // As a JToken: Mono's Web API 1 writes with its own Json.NET, which cannot write the

@@ -72,6 +72,14 @@ namespace ZaldeVio.Extension.SmartRouting.DumpUi.Services
             watcher.EnableRaisingEvents = false;
         }
 
+        /// <summary>
+        /// The folder of the dump files that are watched and served.
+        /// </summary>
+        public string Folder
+        {
+            get { return _outputFolder; }
+        }
+
         public void PublishAsyncOldFiles()
         {
             // This reuses the watcher's path and filter so the initial listing matches what is

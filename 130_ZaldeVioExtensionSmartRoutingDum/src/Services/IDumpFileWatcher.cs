@@ -5,5 +5,6 @@ namespace ZaldeVio.Extension.SmartRouting.DumpUi.Services
         void Start();
         void Stop();
         void PublishAsyncOldFiles();
+        string Folder { get; }
     }
 }
