@@ -69,11 +69,11 @@ namespace ZaldeVio.Framework.Persistence
         }
 
         /// <summary>
-        /// RawQuery by default passes search terms unescaped, so query syntax in the terms is
-        /// interpreted.
+        /// EscapeAll by default escapes the search terms, so query syntax in the terms is searched
+        /// as plain text.
         /// </summary>
         public IPersistenceQueryable<T> Search(Expression<Func<T, object>> fieldExpression, string searchTerms, decimal boost = 1,
-            SearchOptions searchOptions = SearchOptions.Or, EscapeQueryOptions escapeQueryOptions = EscapeQueryOptions.RawQuery)
+            SearchOptions searchOptions = SearchOptions.Or, EscapeQueryOptions escapeQueryOptions = EscapeQueryOptions.EscapeAll)
         {
             IRavenQueryable<T> search = _rq.Search(fieldExpression, searchTerms, boost,
                 searchOptions.Parse(), escapeQueryOptions.Parse());
