@@ -648,11 +648,11 @@ namespace ZaldeVio.Framework.Microkernel.Logging
                                    "Plugin DLL is not signed with a valid public key",
                                    "Build the Plugin using a authorized .snk"),
                            new LogDescriptor(
-                               EventIdUnauthorizedContractForPlugin, 
+                               UnauthorizedContractForPlugin, 
                                "Plugin {0} implements the global-only contract {1}. " +
                                "Only global plugins should implement global-only contracts.",
                                    LogType.UserVisibleErrorLog,
-                                   UnauthorizedContractForPlugin,
+                                   EventIdUnauthorizedContractForPlugin,
                                    EventLogLevel.Error,
                                    "Plugin implements a global-only contract.",
                                    "Only global plugins should implement global-only contracts."),
