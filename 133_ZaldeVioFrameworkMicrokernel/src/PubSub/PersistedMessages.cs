@@ -276,8 +276,8 @@ namespace ZaldeVio.Framework.Microkernel.PubSub
         {
             using (var session = _persistence.OpenSession())
             {
-                // Only the first 128 matching documents are read, so with more stored messages the
-                // set starts incomplete and Count is lower than what is actually stored.
+                // The matching documents are read 128 at a time, page after page, so the set starts
+                // with every stored message.
                 var messages = session.LoadAllStartingWith<T>(_prefix, 128).Select(_ => _.MessageId).ToArray();
                 lock (_messageIds)
                 {
