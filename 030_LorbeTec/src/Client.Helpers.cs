@@ -19,11 +19,10 @@ namespace LorbeTec
         private static String ControlFile = "E:\\\\LorbeTec\\\\ControlService\\\\ControlFile.dat";
         private static String ControlDirectory = "E:\\\\LorbeTec\\\\ControlService";
         /// <summary>
-        /// Int16 conversion caps TimerPeriyot: 30 seconds gives 30000 ms here, and 33 or more
-        /// overflow Int16 and throw when the type is first initialised.
+        /// TimerPeriyot in seconds and in milliseconds: 30 seconds gives 30000 ms here.
         /// </summary>
-        private static Int16 saniye = Convert.ToInt16(Properties.Settings.Default.TimerPeriyot.ToString());
-        private static Int16 zaman = Convert.ToInt16(saniye * 1000);
+        private static Int32 saniye = Convert.ToInt32(Properties.Settings.Default.TimerPeriyot.ToString());
+        private static Int32 zaman = Convert.ToInt32(saniye * 1000);
         static String StartFileReadBUSINESSDATE = "";
         static int StartFileReadBUSINESSDATECONTROL = 0;
 

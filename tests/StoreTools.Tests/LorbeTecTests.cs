@@ -40,12 +40,13 @@ namespace StoreTools.Tests
         }
 
         // Starts the service in a work folder, with its own settings pointing it at the stand-in server.
-        private static System.Diagnostics.Process StartService(string dir, ReceivingServer server)
+        private static System.Diagnostics.Process StartService(string dir, ReceivingServer server, int timerPeriod = 15)
         {
             string bin = Directory.CreateDirectory(Path.Combine(dir, "bin")).FullName;
             File.Copy(TestDir.Built("LorbeTec.exe"), Path.Combine(bin, "LorbeTec.exe"));
             File.WriteAllText(Path.Combine(bin, "LorbeTec.exe.config"),
-                File.ReadAllText(TestDir.Built("LorbeTec.exe.config")).Replace("<value>5000</value>", "<value>" + server.Port + "</value>"));
+                File.ReadAllText(TestDir.Built("LorbeTec.exe.config")).Replace("<value>5000</value>", "<value>" + server.Port + "</value>")
+                                     .Replace("<value>15</value>", "<value>" + timerPeriod + "</value>"));
             File.WriteAllText(Path.Combine(dir, @"E:\NewPos61\PosData\TRInfo.xml"), "<TRInfo><PosNumber>1</PosNumber></TRInfo>");
             return TestDir.Start("mono-service", "--no-daemon -l:" + Path.Combine(dir, "svc.lock") + " -d:" + dir + " " + Path.Combine(bin, "LorbeTec.exe"), dir);
         }
@@ -79,6 +80,27 @@ namespace StoreTools.Tests
                 server.Stop();
                 Append(journal, Sale(2, "20261213230000"));
                 Assert.True(TestDir.WaitFor(() => TestDir.ReadShared(failed).Contains("H|Sale|1|12.13.2026 00:00:00|2|"), 60000));
+            }
+            finally
+            {
+                TestDir.Stop(service);
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void StartsWithATimerPeriodOfAMinute()
+        {
+            string dir = TestDir.Create("lorbetec-period");
+            string received = Path.Combine(dir, "received.dat");
+            var server = new ReceivingServer(0, received);
+            server.Start();
+            Append(Path.Combine(dir, @"E:\FisManTR\DATA\RALMETEC001.dat"), Sale(1, "20261213101500"));
+
+            var service = StartService(dir, server, 60);
+            try
+            {
+                Assert.True(TestDir.WaitFor(() => TestDir.ReadShared(received).Contains("H|Sale|1|"), 60000));
             }
             finally
             {
