@@ -119,7 +119,8 @@ namespace Alridex.Utils
                     {
                         _DataDir += "\\";
                     }
-                    // An output option embedded in the data dir value is taken as the output dir.
+                    // An output option embedded in the data dir value is taken as the output dir,
+                    // and the data dir keeps only the text before it, with one trailing backslash.
                     // Index 0 is excluded, since the value never starts with the option itself.
                     int indexOutput = _DataDir.IndexOf(OutputDirParameter);
                     if (indexOutput > 0)
@@ -129,6 +130,7 @@ namespace Alridex.Utils
                         {
                             _OutputDir = _OutputDir.Remove(_OutputDir.Length - 1);
                         }
+                        _DataDir = _DataDir.Substring(0, indexOutput).TrimEnd(' ', '"', '\\') + "\\";
                     }
                 }
                 if (string.Compare(s, 0, OutputDirParameter, 0, OutputDirParameter.Length, true) == 0) //CaseInsensitive

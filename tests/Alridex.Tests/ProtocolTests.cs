@@ -94,6 +94,17 @@ namespace Alridex.Tests
             Assert.Equal(2, refresh.OrderReadyMessages.Count());
         }
 
+        [Fact]
+        public void AnOutputOptionInsideTheDataDirValueIsCutFromTheDataDir()
+        {
+            var orb = (OrbBase)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(OrbBase));
+            typeof(OrbBase).GetMethod("ParsingParameters", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(orb, new object[] { new[] { "-dataDir=C:\\data\" -output=C:\\out\"" } });
+
+            Assert.Equal("C:\\data\\", orb._DataDir);
+            Assert.Equal("C:\\out\\", orb._OutputDir);
+        }
+
         [Theory]
         // Void flags of the track status win over the production status.
         [InlineData("1024", "2048", "11")]
