@@ -37,7 +37,7 @@ namespace BribeRix.Provisioning.Windows.Plugins.Security
 
         public PlatformType GetUserInterfacePlatformType()
         {
-            return PlatformType.UWP;
+            return PlatformType.Windows;
         }
 
         public PlatformType GetTargetPlatformType()
