@@ -340,10 +340,11 @@ namespace LorbeTec
                     {
 
 
-                        // A void is matched to sold items by the 20-character field at 62 and the
-                        // 6-digit quantity at 84. When the quantities differ, the stored quantity
-                        // is reduced by the voided quantity.
-                        if (URUNLER[j].ToString().Substring(62, 20) == satir[i].ToString().Substring(62, 20)
+                        // A void is matched to the first sold item with the same 20-character field
+                        // at 62, and the 6-digit quantity at 84 is compared. When the quantities
+                        // differ, the stored quantity is reduced by the voided quantity. Later
+                        // items of the same product are kept as they are.
+                        if (!VarMi && URUNLER[j].ToString().Substring(62, 20) == satir[i].ToString().Substring(62, 20)
                             && URUNLER[j].ToString().Substring(84, 6) == satir[i].ToString().Substring(84, 6))
                         {
                             TOPLAMURUNFIYATI = TOPLAMURUNFIYATI - Convert.ToInt32((satir[i].ToString().Substring(101, 9)));
@@ -351,7 +352,7 @@ namespace LorbeTec
                         }
 
                         else
-                            if (URUNLER[j].ToString().Substring(62, 20) == satir[i].ToString().Substring(62, 20)
+                            if (!VarMi && URUNLER[j].ToString().Substring(62, 20) == satir[i].ToString().Substring(62, 20)
                                 && URUNLER[j].ToString().Substring(84, 6) != satir[i].ToString().Substring(84, 6))
                             {
                                 TOPLAMURUNFIYATI = TOPLAMURUNFIYATI - Convert.ToInt32((satir[i].ToString().Substring(101, 9)));
@@ -397,8 +398,8 @@ namespace LorbeTec
                     }
 
                     // Clearing first does not affect TempList, because URUNLER is then pointed at
-                    // it. Lines that matched with equal quantities are left out of TempList, so
-                    // they are removed from URUNLER.
+                    // it. A line that matched with an equal quantity is left out of TempList, so
+                    // it is removed from URUNLER.
                     URUNLER.Clear();
                     URUNLER = TempList;
                     UrunVarmi = "";

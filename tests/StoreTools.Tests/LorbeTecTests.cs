@@ -89,6 +89,38 @@ namespace StoreTools.Tests
         }
 
         [Fact]
+        public void AVoidTakesOutOnlyOneOfTwoLinesOfTheSameProduct()
+        {
+            string dir = TestDir.Create("lorbetec-void");
+            string received = Path.Combine(dir, "received.dat");
+            var server = new ReceivingServer(0, received);
+            server.Start();
+            string time = "20261213101500";
+            Append(Path.Combine(dir, @"E:\FisManTR\DATA\RALMETEC001.dat"), new[]
+            {
+                Record("B", "100", time: time, qty: 1),
+                Record("I", "001", "08", "12345", qty: 1, amount1: 500, amount2: 500, time: time),
+                Record("I", "001", "08", "12345", qty: 1, amount1: 500, amount2: 500, time: time),
+                Record("I", "002", "08", "12345", qty: 1, amount1: 500, amount2: 500, time: time),
+                Record("V", amount2: 37, time: time),
+                Record("P", amount2: 500, time: time),
+                Record("E", code: "12345678900000000", qty: 1, amount1: 1, amount2: 500, time: time)
+            });
+
+            var service = StartService(dir, server);
+            try
+            {
+                Assert.True(TestDir.WaitFor(() => TestDir.ReadShared(received).Contains("H|"), 60000));
+                Assert.True(TestDir.WaitFor(() => Count(received, "L|Sale|") == 1, 10000));
+            }
+            finally
+            {
+                TestDir.Stop(service);
+                server.Stop();
+            }
+        }
+
+        [Fact]
         public void StartsWithATimerPeriodOfAMinute()
         {
             string dir = TestDir.Create("lorbetec-period");
