@@ -9,14 +9,14 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations
     /// </summary>
     public static class I18NTranslations
     {
-        private static I18nTranslate I18N = new I18nTranslate();
+        internal static I18nTranslate I18N = new I18nTranslate();
         public static string MSG_SL_DISCOUNT { get { return I18N.MSG_SL_DISCOUNT; } }
         public static string MSG_REPORT_TABLE_SERVICE { get { return I18N.MSG_REPORT_TABLE_SERVICE; } }
     }
 
     /// <summary>
-    /// The translation service is filled in by MEF composition, so `I18N` stays null until this
-    /// instance has been composed.
+    /// The translation service is filled in by MEF composition: the static front's instance gets it
+    /// from the reports composed on USReportsBaseReport.
     /// </summary>
     public class I18nTranslate
     {

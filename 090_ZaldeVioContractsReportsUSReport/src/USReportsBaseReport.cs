@@ -2,6 +2,7 @@ using System.ComponentModel.Composition;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Configurations;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Extensions;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping;
+using ZaldeVio.Framework.InternalServices.I18N;
 
 namespace ZaldeVio.Contracts.Reports.USReports.Operations
 {
@@ -13,6 +14,12 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations
     {
         [Import]
         public USReportsOperationsConfig Config { get; set; }
+
+        /// <summary>
+        /// Hands the translation service to the static front that the models read their labels through.
+        /// </summary>
+        [Import]
+        public II18N I18N { get { return I18NTranslations.I18N.I18N; } set { I18NTranslations.I18N.I18N = value; } }
 
         public override void FillModel(TModel model, string config, string[] xmls)
         {
