@@ -113,6 +113,15 @@ namespace ZaldeVio.Plugins.Tests
         }
 
         [Fact]
+        public void Receipt_lists_the_tax_items_of_a_view_without_a_tax_chain()
+        {
+            var report = Run("Receipt", "USReceiptReports",
+                "<VIEW><View totalAmount=\"5.35\" grossAmount=\"5.00\" totalTax=\"0.35\" operatorId=\"12\" saleDate=\"20261213\" saleTime=\"103000\" " +
+                "tenderPOS=\"POS0001\" orderKey=\"POS0001:123\" orderId=\"123\" major=\"1\" minor=\"1\"><taxItem id=\"1\" amount=\"0.35\" rate=\"7.00\"/></View></VIEW>");
+            Assert.Contains("\"Rate\": \"7.00\"", report);
+        }
+
+        [Fact]
         public void Make_your_own_speed_of_service_adds_up_the_service_times_of_each_hour()
         {
             var report = Run("ReportSosMfy", "USSosReports", Cash,

@@ -31,11 +31,11 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.View
             var taxChain = context.GetElements().Elements("taxChain").Elements("tax");
             var taxItem = context.GetElements().Elements("taxItem");
 
-            // Without any taxChain/tax entries, an empty sequence is returned, so taxItem elements
-            // are dropped entirely.
+            // Without any taxChain/tax entries, the taxItem elements are returned as they are, with
+            // no calculationSequence copied.
             if (!taxChain.Any())
             {
-                return taxChain;
+                return taxItem;
             }
 
             // Sequences are copied only when there are at least as many tax items as chain
