@@ -122,6 +122,17 @@ namespace ZaldeVio.Plugins.Tests
         }
 
         [Fact]
+        public void Operator_logout_leaves_front_counter_gift_certificates_out_of_the_drive_thru_sales()
+        {
+            var report = Run("ReportOperatorLogout", "USCashReports",
+                "<Response requestDataType=\"Cash\" creationDate=\"20261213 10:30:00\"><POS id=\"POS0001\" businessDate=\"20261213\" podShort=\"FC\">" +
+                "<OperatorSession id=\"12\" name=\"Alice\" login=\"20261213 08:00:00\" logout=\"20261213 10:00:00\"/></POS></Response>",
+                "<Response requestDataType=\"PMix\"><POS id=\"POS0001\" podShort=\"FC\"><OperatorSession id=\"12\" login=\"20261213 08:00:00\" logout=\"20261213 10:00:00\">" +
+                "<Product id=\"936\"><OperationType operationType=\"SALE\"><PMix qtyEatIn=\"1\" netAmtEatIn=\"10.00\"/></OperationType></Product></OperatorSession></POS></Response>");
+            Assert.Contains("NetSalesDriveThru\n  Quantity: 0\n  Amount: 0", report.Replace("\r", ""));
+        }
+
+        [Fact]
         public void Make_your_own_speed_of_service_adds_up_the_service_times_of_each_hour()
         {
             var report = Run("ReportSosMfy", "USSosReports", Cash,

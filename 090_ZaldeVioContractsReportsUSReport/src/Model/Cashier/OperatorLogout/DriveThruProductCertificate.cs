@@ -3,6 +3,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Operator
     using Mapping;
     using Mapping.Cash;
     using Mapping.Cash.Filters;
+    using Mapping.Filters;
     using Mapping.ProductMix;
     using Mapping.ProductMix.Filters;
     using Product;
@@ -24,6 +25,11 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Operator
             // Sale and discount rows are combined into one net amount.
             Amount = GetProductCard(mapper, OperationTypes.SALE, OperationTypes.DISCOUNT).Amount;
         }
+
+        /// <summary>
+        /// Only rows whose pod is DT are kept, which limits this total to drive-thru.
+        /// </summary>
+        public override IProductMixPosMap FilterByPodShort(IProductMixPosMap mapper) => mapper.WherePodshortEquals(PodShortType.DT);
 
         /// <summary>
         /// Resolves to the last operator in the session map.

@@ -1,5 +1,6 @@
 using ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Reduce;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping;
+using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Filters;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.ProductMix;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Cash;
 using ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.Cash.Filters;
@@ -8,8 +9,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Product
 {
     /// <summary>
     /// Sale and discount amount for the two gift-certificate product codes, for this cashier's
-    /// sessions that match WhereNotLoggedIn. There is no FilterByPodShort override, so the base
-    /// pass-through applies.
+    /// sessions that match WhereNotLoggedIn. Only DT nodes are kept.
     /// </summary>
     public class DriveThruProductCertificate : ProductCertificate<ProductMixTotalReduce>, IProductCertificateAmount
     {
@@ -23,6 +23,11 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Cashier.Product
             // during construction.
             _operatorSession = operatorSession;
             Amount = GetProductCard(mapper, OperationTypes.SALE, OperationTypes.DISCOUNT).Amount;
+        }
+
+        public override IProductMixPosMap FilterByPodShort(IProductMixPosMap mapper)
+        {
+            return mapper.WherePodshortEquals(PodShortType.DT);
         }
 
         public override IProductMap FilterBy(IOperatorSessionMap mapper)
