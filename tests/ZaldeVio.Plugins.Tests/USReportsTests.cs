@@ -144,6 +144,15 @@ namespace ZaldeVio.Plugins.Tests
             Assert.Contains("\"ErrorMessage\": null", report);
         }
 
+        [Fact]
+        public void Combined_speed_of_service_carries_the_cbb_figures_of_each_hour()
+        {
+            var sos = "<Response requestDataType=\"SOS\"><DayPartitioning><Segment id=\"1\" begTime=\"1000\"/></DayPartitioning><PresetsTable totalTarget=\"90000\"/>" +
+                "<StoreTotals productionNodeId=\"{0}\"><ServiceTime segmentId=\"1\" tc=\"3\" untilServe=\"45000\"><ProductionTime/></ServiceTime></StoreTotals></Response>";
+            var report = Run("ReportSosCsr", "USSosReports", Cash, string.Format(sos, "FC"), string.Format(sos, "DT"), string.Format(sos, "MFY"), string.Format(sos, "CBB"));
+            Assert.Contains("\"CbbTakingTimeAverage\": 15.0", report);
+        }
+
         [Theory]
         [InlineData("ReportSosDTHourly", "DT")]
         [InlineData("ReportSosFc", "FC")]

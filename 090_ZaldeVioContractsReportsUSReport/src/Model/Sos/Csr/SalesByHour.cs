@@ -26,13 +26,13 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Sos.Csr
                 // unadvanced.
                 while (frontCounter.MoveNext() && driveThru.MoveNext() && mfy.MoveNext() && cbb.MoveNext())
                 {
-                    // Takes its time from the front counter row, and the Cbb row is not passed on,
-                    // so the Cbb fields of these rows read as zero.
+                    // Takes its time from the front counter row.
                     yield return new SaleByHourItem(
                             frontCounter.Current.Time,
                             frontCounter.Current,
                             driveThru.Current,
-                            mfy.Current
+                            mfy.Current,
+                            cbb.Current
                             );
                 }
             }
