@@ -97,11 +97,7 @@ public abstract class BusinessComponentsBase : ZaldeVio.Framework.ServiceContrac
     public abstract bool IsProductLANRAREL(long productCode);
     public abstract bool HasProductLANRAREL(int index);
     public abstract bool SetSavedManagerId();
-    /// <summary>
-    /// Returns nothing. Any value it restores has to come back through state the service keeps, not
-    /// through a result.
-    /// </summary>
-    public abstract void GetSavedManagerId();
+    public abstract string GetSavedManagerId();
     public abstract string CheckPasswordExpiration(string managerId);
     public abstract int CheckPreviousPasswordNotAllowed(string managerId, string password);
     public abstract string GetMobileOrderingConfigVersion();

@@ -166,12 +166,8 @@ public interface IBusinessComponents : ZaldeVio.Framework.ServiceContracts.IServ
     bool HasProductLANRAREL(int index);
     [System.ServiceModel.OperationContract]
     bool SetSavedManagerId();
-    /// <summary>
-    /// A one-way-looking void operation. Because it has no IsOneWay flag, the call still waits for
-    /// the service to reply.
-    /// </summary>
     [System.ServiceModel.OperationContract]
-    void GetSavedManagerId();
+    string GetSavedManagerId();
     [System.ServiceModel.OperationContract]
     string CheckPasswordExpiration(string managerId);
     [System.ServiceModel.OperationContract]

@@ -575,12 +575,9 @@ namespace ZaldeVio.Plugin.BusinessComponents
             return savedManagerId;
         }
 
-        /// <summary>
-        /// The host reply is discarded, and nothing is returned.
-        /// </summary>
-        public override void GetSavedManagerId()
+        public override string GetSavedManagerId()
         {
-            BusinessObjectCaller.Call("getSavedManagerId");
+            return BusinessObjectCaller.Call("getSavedManagerId");
         }
 
         public override string CheckPasswordExpiration(string managerId)

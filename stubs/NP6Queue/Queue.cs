@@ -2,7 +2,8 @@
 // ZaldeVio.Lib.NP6HttpBridge posts to at http://127.0.0.1:{port}/{prefix}/. It reads each queue element
 // ({"Method","Parameters","ContextIndex","QueueType"}) and answers {"SuccessfulExecution","Result"}: the
 // "sessioncontext" queue keeps named values (set/get), the "helper" queue keeps the quantity
-// (setQuantity/getQuantity/resetQuantity); any other element is answered as not executed.
+// (setQuantity/getQuantity/resetQuantity) and the saved manager id (setSavedManagerId saves the manager who
+// last authorized, getSavedManagerId reads it); any other element is answered as not executed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,6 +21,10 @@ namespace NP6Queue
         private readonly HttpListener listener = new HttpListener();
         private readonly Dictionary<string, string> session = new Dictionary<string, string>();
         private int quantity = 1;
+        private string savedManagerId = "";
+
+        /// <summary>The manager who last authorized an operation on the POS.</summary>
+        public string LastAuthManagerId = "";
 
         /// <summary>Queue elements received, as posted.</summary>
         public readonly List<string> Received = new List<string>();
@@ -74,6 +79,11 @@ namespace NP6Queue
                 case "helper/resetQuantity":
                     quantity = 1;
                     return "";
+                case "helper/setSavedManagerId":
+                    savedManagerId = LastAuthManagerId;
+                    return "true";
+                case "helper/getSavedManagerId":
+                    return savedManagerId;
                 default:
                     return null;
             }

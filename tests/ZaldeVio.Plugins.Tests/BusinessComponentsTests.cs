@@ -39,6 +39,21 @@ namespace ZaldeVio.Plugins.Tests
         }
 
         [Fact]
+        public void The_manager_id_saved_on_the_POS_is_returned_to_the_caller()
+        {
+            using (var np6 = new NP6Queue.Queue("NP61Workflow") { LastAuthManagerId = "42" })
+            using (var kernel = PluginKernel.Start("Workflows", "BusinessComponents"))
+            {
+                PointAt(kernel, np6.Port.ToString());
+                var bc = kernel.Channel<IBusinessComponents>();
+
+                Assert.True(bc.SetSavedManagerId());
+                np6.LastAuthManagerId = "7";
+                Assert.Equal("42", bc.GetSavedManagerId());
+            }
+        }
+
+        [Fact]
         public void A_refused_element_and_a_queue_not_answering_fail_the_operation()
         {
             using (var kernel = PluginKernel.Start("Workflows", "BusinessComponents"))
