@@ -185,7 +185,7 @@ namespace ZaldeVio.Contracts.Pos.Configurations
             MessageDialog = new MessageDialogSection("MessageDialog", "");
             ButtonPickListDialog = new ButtonPickListDialogSection("ButtonPickListDialog", "");
             PickListDialog = new PickListDialogSection("PickListDialog", "");
-            PrintPreviewDialog = new PrintPreviewDialogSection("PrintPreviewDDialog", "");
+            PrintPreviewDialog = new PrintPreviewDialogSection("PrintPreviewDialog", "");
             DetailDialog = new DetailDialogSection("DetailDialog", "");
 
             Outage = new OutageSection("Outage", "");
