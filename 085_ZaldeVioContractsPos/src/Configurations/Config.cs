@@ -143,7 +143,7 @@ namespace ZaldeVio.Contracts.Pos.Configurations
             };
 
             ShowCurrencySymbolOnTender = new BooleanParameter(
-                   "showCurrencySymbolOnTender ",
+                   "showCurrencySymbolOnTender",
                    "Enables/Disables the display of currency symbols. ")
             {
                 DefaultValue = false
@@ -151,7 +151,7 @@ namespace ZaldeVio.Contracts.Pos.Configurations
 
 
             CurrencyColor = new ColorParameter(
-                "currencyColor ",
+                "currencyColor",
                 "Sets the color for the currency indicator text.")
             {
                 DefaultValue = System.Drawing.Color.Red
