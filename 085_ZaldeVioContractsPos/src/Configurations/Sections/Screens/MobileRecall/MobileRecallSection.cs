@@ -81,9 +81,8 @@ namespace ZaldeVio.Contracts.Pos.Configurations.Sections.Screens.MobileRecall
             this.DownArrowImage = new StringParameter("MobileRecallDownArrow", "Image applied to down arrow button");
             this.BackColorFilterButton = new ColorParameter("backColorFilterButton", "the background color of the filter button") { DefaultValue = Color.DarkBlue };
             this.BackColorSearchButton = new ColorParameter("backColorSearchButton", "The background color of search button") { DefaultValue = Color.Red };
-            // This field is stored under the key "backColorFilterSearchButton", and its default
-            // red matches the search button's background.
-            this.FontColorFilterSearchButton = new ColorParameter("backColorFilterSearchButton", "The background color of search button") { DefaultValue = Color.Red };
+            // White text stands out on both the dark blue filter button and the red search button.
+            this.FontColorFilterSearchButton = new ColorParameter("fontColorFilterSearchButton", "The font color of the filter and search buttons") { DefaultValue = Color.White };
             // The search bounds run from 4 to 10 characters by default. Neither has a MinValue, so
             // nothing here keeps the minimum at or below the maximum. The keys use the
             // "foundationalCheckIn" prefix.
