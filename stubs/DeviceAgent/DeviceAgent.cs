@@ -44,6 +44,7 @@ namespace DeviceAgent
         private readonly string _logicalName;
 
         public readonly List<byte[]> Printed = new List<byte[]>();
+        /// <summary>What the display shows, a character for each byte it got (Latin-1).</summary>
         public readonly List<string> Displayed = new List<string>();
         public readonly List<string> CashlessCommands = new List<string>();
         public bool DrawerOpened { get; private set; }
@@ -69,7 +70,7 @@ namespace DeviceAgent
             Answer("CashDrawerDevice", "GetStatus", r => Drawer());
             Answer("LineDisplayDevice", "Enable", r => { DisplayEnabled = true; return Display(); });
             Answer("LineDisplayDevice", "Disable", r => { DisplayEnabled = false; return Display(); });
-            Answer("LineDisplayDevice", "Display", r => { Displayed.Add(Encoding.ASCII.GetString(r.Data)); return Display(); });
+            Answer("LineDisplayDevice", "Display", r => { Displayed.Add(Encoding.GetEncoding(28591).GetString(r.Data)); return Display(); });
             Answer("LineDisplayDevice", "GetStatus", r => Display());
             Answer("CardReaderDevice", "ReadCardData", r => CardReader(CardTrack2));
             Answer("CardReaderDevice", "FinalizeReadCardData", r => { CardTrack2 = null; return CardReader(null); });

@@ -61,6 +61,18 @@ namespace ZaldeVio.Plugins.Tests
         }
 
         [Fact]
+        public void Lines_sent_to_the_line_display_reach_the_device_byte_for_byte()
+        {
+            using (var k = Kernel("LineDisplay"))
+            {
+                var agent = Agent(k).Start();
+                var shown = k.Send("POST", "services/LineDisplay/DisplayBinary", "{\"binaryLines\":[[67,97,102,233]],\"marqueeType\":0}");
+                Assert.True(shown.Key == HttpStatusCode.OK, shown.Value + k.Log);
+                Assert.Equal("\\Caf\u00E9", agent.Displayed.Single());
+            }
+        }
+
+        [Fact]
         public void A_key_pressed_on_the_bump_bar_is_published_by_the_bump_bar_plugin()
         {
             using (var k = Kernel("BumpBar"))

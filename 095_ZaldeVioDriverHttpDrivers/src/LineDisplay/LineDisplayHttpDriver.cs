@@ -17,6 +17,8 @@ namespace ZaldeVio.Driver.HttpDrivers.LineDisplay
     [Export(typeof(ILineDisplayDriver))]
     public class LineDisplayHttpDriver : LineDisplayDriverBase
     {
+        private static readonly Encoding Latin1 = Encoding.GetEncoding(28591);
+
         /// <summary>
         /// Node and logical names are lower-cased on every read, so requests and the status
         /// subscription always use the lower-case form whatever case the plugin context holds.
@@ -75,14 +77,16 @@ namespace ZaldeVio.Driver.HttpDrivers.LineDisplay
 
         public override async Task<LineDisplayStatus> DisplayAsync(byte[][] binaryLines, MarqueeType marqueeType)
         {
-            // Each line is decoded as ASCII, so bytes above 127 become '?'. Every line, the first
-            // included, is prefixed with a backslash: two lines "AB" and "CD" give "\AB\CD", and
-            // no lines give an empty string. The marqueeType argument is not sent.
-            string lines = binaryLines.Aggregate("", (current, binaryLine) => current + "\\" + Encoding.ASCII.GetString(binaryLine));
+            // Each line is decoded as Latin-1, which maps every byte to one character, so bytes
+            // above 127 come through unchanged. Every line, the first included, is prefixed with a
+            // backslash: two lines "AB" and "CD" give "\AB\CD", and no lines give an empty string.
+            // The marqueeType argument is not sent.
+            string lines = binaryLines.Aggregate("", (current, binaryLine) => current + "\\" + Latin1.GetString(binaryLine));
 
-            // The joined text is re-encoded as ASCII into the same "Display" command that
-            // DisplayRawAsync uses, so the receiver tells the two apart only by the data.
-            var request = new LineDisplayRequestMessage("Display", NodeName, ServiceLogicalName) {  Data = Encoding.ASCII.GetBytes(lines) };
+            // The joined text is re-encoded as Latin-1, giving back the lines' own bytes, into the
+            // same "Display" command that DisplayRawAsync uses, so the receiver tells the two apart
+            // only by the data.
+            var request = new LineDisplayRequestMessage("Display", NodeName, ServiceLogicalName) {  Data = Latin1.GetBytes(lines) };
             var publishRequestOptions = new PublishRequestOptions
             {
                 AcknowledgmentTimeout = TimeSpan.FromSeconds(Config.DeviceAcknowledgmentTimeout.Value),
