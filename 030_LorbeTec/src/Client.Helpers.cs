@@ -22,7 +22,7 @@ namespace LorbeTec
         /// TimerPeriyot in seconds and in milliseconds: 30 seconds gives 30000 ms here.
         /// </summary>
         private static Int32 saniye = Convert.ToInt32(Properties.Settings.Default.TimerPeriyot.ToString());
-        private static Int32 zaman = Convert.ToInt32(saniye * 1000);
+        private static Int32 zaman = saniye * 1000;
         static String StartFileReadBUSINESSDATE = "";
         static int StartFileReadBUSINESSDATECONTROL = 0;
 
