@@ -172,7 +172,7 @@ namespace ZaldeVio.Sdk.Communicator
 			catch (WebException webException)
 			{
 				// Only an unreachable service or a 404 on the metadata operation becomes the
-				// descriptive error; every other web failure returns null.
+				// descriptive error; every other web failure reaches the caller unchanged.
 				if (webException.Status == WebExceptionStatus.ConnectFailure)
 				{
 					throw new Exception(string.Format(NotAbleToRetrieveOperationsError, _serviceName, _serviceUriBase));
@@ -188,9 +188,7 @@ namespace ZaldeVio.Sdk.Communicator
 							}
 					}
 				}
-				// The caller stores this null, and the check that follows in Call then
-				// dereferences a null dictionary.
-				return null;
+				throw;
 			}
 		}
 

@@ -46,6 +46,19 @@ namespace ZaldeVio.Clients.Tests
         }
 
         [Fact]
+        public void A_failed_metadata_request_reaches_the_caller_as_its_web_error()
+        {
+            using (var server = new Loopback(Service))
+            {
+                // The metadata request of an unknown service gets a 500.
+                var communicator = new ServiceCommunicator("down", new ServiceCommunicatorOptions("http", "127.0.0.1", server.Port, "zaldevio", null, null));
+
+                var ex = Assert.Throws<System.Net.WebException>(() => communicator.Call("Find"));
+                Assert.Equal(System.Net.WebExceptionStatus.ProtocolError, ex.Status);
+            }
+        }
+
+        [Fact]
         public void A_service_exception_reaches_the_caller_as_ServiceException()
         {
             using (var server = new Loopback(Service))
