@@ -224,10 +224,12 @@ namespace ZaldeVio.Sdk.Communicator
 
 			foreach (var child in TypeDescriptor.GetProperties(parameters))
 			{
-				// Names are written unescaped while values are escaped; a null property value
-				// throws on ToString. For example, new { id = 5, q = "a b" } becomes
-				// "id=5&q=a%20b".
-				keyValuePair.Add(string.Format("{0}={1}", child.Name, Uri.EscapeDataString(child.GetValue(parameters).ToString())));
+				// Names are written unescaped while values are escaped; a property whose value is
+				// null is left out, as a missing query value binds as null. For example,
+				// new { id = 5, q = "a b" } becomes "id=5&q=a%20b".
+				object value = child.GetValue(parameters);
+				if (value != null)
+					keyValuePair.Add(string.Format("{0}={1}", child.Name, Uri.EscapeDataString(value.ToString())));
 			}
 			return string.Join("&", keyValuePair);
 		}

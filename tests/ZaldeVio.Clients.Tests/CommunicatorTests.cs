@@ -46,6 +46,19 @@ namespace ZaldeVio.Clients.Tests
         }
 
         [Fact]
+        public void A_null_property_is_left_out_of_a_get_query()
+        {
+            using (var server = new Loopback(Service))
+            {
+                var communicator = new ServiceCommunicator("svc", new ServiceCommunicatorOptions("http", "127.0.0.1", server.Port, "zaldevio", null, null));
+
+                JToken found = communicator.Call("Find", new { id = 5, q = (string)null });
+
+                Assert.Equal("?id=5", (string)found);
+            }
+        }
+
+        [Fact]
         public void A_failed_metadata_request_reaches_the_caller_as_its_web_error()
         {
             using (var server = new Loopback(Service))
