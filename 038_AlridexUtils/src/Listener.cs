@@ -157,7 +157,16 @@ namespace Alridex.Utils
                     // header and the body across partial reads.
                     _Client.ReceiveTimeout = remainingTimeout;
                     var writeLength = Math.Min(bytesToRead, buffer.Length);
-                    if ((read = dataStream.Read(buffer, 0, writeLength)) > 0)
+                    try
+                    {
+                        read = dataStream.Read(buffer, 0, writeLength);
+                    }
+                    catch (IOException)
+                    {
+                        // A receive timeout or a dropped connection throws here; both end the read as
+                        // 0 bytes do.
+                    }
+                    if (read > 0)
                     {
                         stopwatch.Stop();
                         remainingTimeout -= (int)stopwatch.ElapsedMilliseconds;

@@ -69,6 +69,32 @@ namespace Alridex.Tests
         }
 
         [Fact]
+        public void ListenerGivesUpOnAPartialFrameWhenTheTimeoutEnds()
+        {
+            var port = Frames.FreePort();
+            var listener = new Listener();
+            listener.Start(port);
+            try
+            {
+                using (var peer = new TcpClient())
+                {
+                    var connect = peer.ConnectAsync("127.0.0.1", port);
+                    Assert.True(listener.AcceptConnection(5000));
+                    connect.Wait();
+                    var frame = Frames.Command(Frames.Init);
+                    peer.GetStream().Write(frame, 0, 20);
+
+                    Assert.Null(listener.GetData(500));
+                    Assert.False(listener.isConnected());
+                }
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        [Fact]
         public void InitHomeAndRefreshAreParsed()
         {
             var processor = new CommandProcessor(Settings());
