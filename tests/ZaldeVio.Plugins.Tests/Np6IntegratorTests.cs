@@ -123,6 +123,27 @@ namespace ZaldeVio.Plugins.Tests
         }
 
         [Fact]
+        public void Server_centric_moves_the_html_services_of_the_default_ALRIDEX_group_into_that_groups_pos_db()
+        {
+            // A start-on-load PST service with a used PST in ServerCentric deployment: 152 takes the HTML ALRIDEX and the ZaldeVio
+            // GPR services (group ALRIDEX by default) out of NP6's pos-db and writes them into a pos-db of their own.
+            var kernel = Np6IntegratorExtensionsTests.WithPosDb(Kernel(), "<PosDB><Services>" +
+                "<Service type=\"PST\" name=\"0001\" startonload=\"true\"><UsedServices><Group serviceType=\"PST\"><Member name=\"2\" /></Group></UsedServices></Service>" +
+                "<Service type=\"ALRIDEX\" name=\"0001\" startonload=\"true\"><Configuration><Section name=\"OperationMode\"><Parameter name=\"isHtmlUi\" value=\"true\" /></Section></Configuration></Service>" +
+                "<Service type=\"GPR\" name=\"0001\" startonload=\"true\"><Configuration><Section name=\"main\"><Parameter name=\"isZaldeVio\" value=\"true\" /></Section></Configuration></Service>" +
+                "</Services></PosDB>");
+            var storeDb = XElement.Load(Path.Combine(kernel.DataFolder, "store-db.xml"));
+            storeDb.Element("StoreDB").Add(XElement.Parse("<Configuration type=\"Store.wide\"><Section name=\"OperationMode\"><Parameter name=\"DeploymentMode\" value=\"ServerCentric\" /></Section></Configuration>"));
+            storeDb.Save(Path.Combine(kernel.DataFolder, "store-db.xml"));
+            using (Started(kernel))
+            {
+                var generated = Path.Combine(kernel.DataFolder, "_00_ALRIDEXsc_zaldevio_pos-db.xml");
+                Assert.True(File.Exists(generated), kernel.Log);
+                Assert.Equal(new[] { "ALRIDEX0001", "GPR0001" }, XElement.Load(generated).Descendants("Service").Select(s => (string)s.Attribute("type") + (string)s.Attribute("name")));
+            }
+        }
+
+        [Fact]
         public void GetDataRequestTypes_lists_the_data_types_of_the_running_data_providers()
         {
             var kernel = new PluginKernel("StldDb", "StldDataProvider");

@@ -449,8 +449,8 @@ namespace ZaldeVio.Plugin.Np6Integrator.ServerCentricServices
                 {
                     var currentPosFixed = currentPos;
                     // The key is a two-digit file index, a '_' and the group name, for example
-                    // "01_POS". MountServerCentricPosDbs reads the group back by taking characters
-                    // 3 to 5, so this layout and a three-letter group name are required.
+                    // "01_POS". MountServerCentricPosDbs reads the group back by taking the
+                    // characters from 3 on, so this layout is required.
                     splittedRemovedServices.AddOrUpdate(
                         $"{currentPosFixed:D2}{HtmlKeySeparator}{htmlService.Group}",
                         templateRemovedServices.Count > maxService * currentPos
@@ -471,10 +471,9 @@ namespace ZaldeVio.Plugin.Np6Integrator.ServerCentricServices
             var i = 0;
             splittedHtmlServices.ForEach(htmlService =>
             {
-                // Copies the original pos-db of the group named in characters 3 to 5 of the key.
-                // The key lookup throws when no pos-db was recorded for that group, for example
-                // when the group name in the definition is not three letters long.
-                var posDb = new XElement(basePosDbs[htmlService.Key.Substring(3, 3)]);
+                // Copies the original pos-db of the group named from character 3 of the key on.
+                // The key lookup throws when no pos-db was recorded for that group.
+                var posDb = new XElement(basePosDbs[htmlService.Key.Substring(3)]);
                 if (!posDb.HasAttribute(AttributeName))
                 {
                     posDb.Add(new XAttribute(AttributeName, htmlService.Key));
