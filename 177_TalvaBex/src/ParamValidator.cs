@@ -30,16 +30,15 @@ namespace TalvaBex
 
         internal static bool checkStr(string param, int size, bool checkNull, string paramName = "")
         {
-            // A null here is only logged and the check still passes, so checkNull alone never
-            // rejects a value.
             if (checkNull && param == null)
             {
                 LogWrapper.logError("Supplied param must be not null[ " + paramName + " ]");
+                return false;
             }
             if (param != null)
             {
-                // Null passes whatever size is given; only a non-null string longer than size
-                // fails.
+                // Without checkNull, null passes whatever size is given; only a non-null string
+                // longer than size fails.
                 if (param.Length > size)
                 {
                     LogWrapper.logError("Supplied param is too large for a string param size should be maximum " + size + " [ " + param + " ] ");

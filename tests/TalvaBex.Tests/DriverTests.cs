@@ -133,6 +133,13 @@ namespace TalvaBex.Tests
             Assert.Contains("ERR_WRONG_STATE", text);
         }
 
+        [Fact]
+        public void NullItemCodeIsRefused()
+        {
+            int total;
+            Assert.Equal((int)ERROR_CODE.EC_ERR_INVALID_PARAMETER, printer.fcuItem(0, null, "COLA", 1, 250, 2, 0, "AD", 0, "", 0, 1, out total));
+        }
+
         void sale(int price)
         {
             openReceipt();
