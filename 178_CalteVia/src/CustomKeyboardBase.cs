@@ -31,11 +31,11 @@ namespace CalteVia
             wnd.setTitle(Title);
             bool? dr= wnd.ShowDialog(password);
             
-            // Only a confirmed dialog replaces Result; cancel or close keeps the prior value. The
-            // method returns true either way.
+            // Only a confirmed dialog replaces Result and returns true; cancel or close keeps the
+            // prior value and returns false.
             if (dr.HasValue && dr.GetValueOrDefault())
                 Result = wnd.getValue();
-            return true;
+            return dr.HasValue && dr.GetValueOrDefault();
         }
 
         public  string getValue()
