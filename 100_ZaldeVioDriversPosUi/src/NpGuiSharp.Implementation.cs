@@ -1038,8 +1038,8 @@ namespace ZaldeVio.Drivers.Pos.Ui
 
 		public int ShowMessageDialog(string message, string buttonMessage, bool isDefaultFont, int timeout)
 		{
-			// Dialogs guarded by _mutexDialog are shown one at a time. CloseDialog waits behind
-			// any open dialog that holds this lock.
+			// Dialogs guarded by _mutexDialog are shown one at a time. CloseDialog does not take
+			// this lock, so it closes an open dialog.
 			lock (_mutexDialog)
 			{
 				var dialog = new MessageDialog
@@ -1102,10 +1102,7 @@ namespace ZaldeVio.Drivers.Pos.Ui
 
 		public void CloseDialog()
 		{
-			lock (_mutexDialog)
-			{
-				SendCommand("CloseDialog");
-			}
+			SendCommand("CloseDialog");
 		}
 
 		public void UpdateMessageDialog(string message, string buttonText, int timeout)
