@@ -59,6 +59,27 @@ namespace StoreTools.Tests
             }
         }
 
+        [Fact]
+        public void AppliesAnAvailableUpdateThatThePosApproves()
+        {
+            string paramFile = System.IO.Path.Combine(TestDir.Create("pedsim-update"), "PedParameters.xml");
+            var commands = new PrimaryCommands(FreePort(), new PedParameters(), new PedStatus { UpdateAvailable = true }, paramFile, new object(), new TextBox());
+            var loopback = new TcpListener(IPAddress.Loopback, 0);
+            loopback.Start();
+            try
+            {
+                var client = new TcpClient();
+                client.Connect(IPAddress.Loopback, ((IPEndPoint)loopback.LocalEndpoint).Port);
+                XElement reply = Ask(commands, client.Client, loopback.AcceptSocket(), "<TRANSACTION><FUNCTION_TYPE>ADMIN</FUNCTION_TYPE><COMMAND>APPLYUPDATES</COMMAND><FLAG>1</FLAG></TRANSACTION>");
+                Assert.Equal("Updates Approved", (string)reply.Element("RESPONSE_TEXT"));
+            }
+            finally
+            {
+                loopback.Stop();
+                commands.KeepListening = false;
+            }
+        }
+
         private static int FreePort()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);

@@ -233,7 +233,7 @@ namespace PedSim
                 
                 if (cashlessStatus.UpdateAvailable)
                 {
-                    if(!approveUpdate)
+                    if(approveUpdate)
                     {
                         response = "<RESPONSE><RESPONSE_TEXT>Updates Approved</RESPONSE_TEXT><RESULT>OK</RESULT><RESULT_CODE>-1</RESULT_CODE>" +
                                    "<TERMINATION_STATUS>SUCCESS</TERMINATION_STATUS><COUNTER>1</COUNTER></RESPONSE>";
