@@ -29,18 +29,18 @@ namespace BribeRix.Provisioning.Windows.Plugins.Wireless
             {
                 if (!string.IsNullOrWhiteSpace(wireless.WirelessNetworkName) && !string.IsNullOrWhiteSpace(wireless.WirelessNetworkKey))
                 {
-                    if (!string.IsNullOrWhiteSpace(wireless.Encryption))
+                    string encryption = wireless.Encryption;
+                    if (!string.IsNullOrWhiteSpace(encryption))
                     {
                         // Maps the dropdown value to a cipher: only "WPA2-Personal" becomes AES,
-                        // every other non-blank value becomes TKIP. This overwrites Encryption on
-                        // the object passed in.
-                        if (wireless.Encryption == "WPA2-Personal")
+                        // every other non-blank value becomes TKIP. The profile keeps its value.
+                        if (encryption == "WPA2-Personal")
                         {
-                            wireless.Encryption = "AES";
+                            encryption = "AES";
                         }
                         else
                         {
-                            wireless.Encryption = "TKIP";
+                            encryption = "TKIP";
                         }
                     }
 
@@ -51,7 +51,7 @@ namespace BribeRix.Provisioning.Windows.Plugins.Wireless
                     builder.AppendLine(string.Format("Connect-WirelessPreSharedKey -ssid \"{0}\" -key \"{1}\" -encryption \"{2}\" -hidden \"{3}\" -isCritical {4}",
                         EscapeForPowerShell(wireless.WirelessNetworkName),
                         EscapeForPowerShell(pw),
-                        string.IsNullOrWhiteSpace(wireless.Encryption) ? "AES" : wireless.Encryption,
+                        string.IsNullOrWhiteSpace(encryption) ? "AES" : encryption,
                         wireless.HiddenNetwork ? "true" : "false", pluginCritical));
                 }
                 else

@@ -128,5 +128,16 @@ namespace Provisioning.Tests
             Assert.Contains("Connect-WirelessPreSharedKey -ssid \"Store\" -key \"KEY\" -encryption \"AES\" -hidden \"true\" -isCritical $false",
                 Script(new WirelessScripter(), profile));
         }
+
+        [Fact]
+        public void Wireless_ScriptedTwice_KeepsTheChosenEncryption()
+        {
+            var profile = new BribeRix.Provisioning.Windows.Plugins.Wireless.Xml.Wireless { ConnectToWireless = true, WirelessNetworkName = "Store", WirelessNetworkKey = "KEY", Encryption = "WPA2-Personal" };
+
+            Script(new WirelessScripter(), profile);
+
+            Assert.Contains("-encryption \"AES\"", Script(new WirelessScripter(), profile));
+            Assert.Equal("WPA2-Personal", profile.Encryption);
+        }
     }
 }
