@@ -97,9 +97,9 @@ namespace ZaldeVio.Contracts.TalvoNo.BeforeRoute
         /// </summary>
         public Item()
         {
-            // A fixed-size empty array: calling Add on Children throws NotSupportedException, so
-            // assign a new list instead. Children is a DataMember, so it is sent on the wire.
-            Children = new Item[]{};
+            // An empty list that children can be added to. Children is a DataMember, so it is
+            // sent on the wire.
+            Children = new List<Item>();
         }
     }
 }
