@@ -47,6 +47,24 @@ namespace ZaldeVio.Plugins.Tests
         }
 
         [Fact]
+        public void A_product_shows_numbers_instead_of_modifiers_by_its_own_flag_not_by_the_orb_trigger()
+        {
+            var kernel = new PluginKernel("ProductsDb");
+            File.WriteAllText(Path.Combine(kernel.DataFolder, "product-db.xml"),
+                "<ProductDb><Product><ProductCode>7</ProductCode><Production><TriggerDisplayOnOrb>false</TriggerDisplayOnOrb>" +
+                "<DisplayNumbersInsteadofModifiers>true</DisplayNumbersInsteadofModifiers></Production></Product>" +
+                "<Product><ProductCode>8</ProductCode><Production /></Product></ProductDb>");
+            using (kernel.Start())
+            {
+                var products = kernel.Channel<IProductsDb>();
+                Assert.False(products.LoadProductByCode(7).ProductionData.TriggerDisplayOnOrb);
+                Assert.True(products.LoadProductByCode(7).ProductionData.DisplayNumbersInsteadofModifiers);
+                Assert.True(products.LoadProductByCode(8).ProductionData.TriggerDisplayOnOrb);
+                Assert.False(products.LoadProductByCode(8).ProductionData.DisplayNumbersInsteadofModifiers);
+            }
+        }
+
+        [Fact]
         public void Without_store_and_names_files_products_have_no_name_and_a_repeated_code_keeps_its_last_entry()
         {
             var kernel = new PluginKernel("ProductsDb");

@@ -20,8 +20,6 @@ namespace ZaldeVio.Plugin.ProductsDb.Extensions.Model
 				return new ProductDbProduction();
 			}
 
-			// Read once because the same value feeds both TriggerDisplayOnOrb and
-			// DisplayNumbersInsteadofModifiers.
 			var triggerDisplayOnOrb = element.Element("TriggerDisplayOnOrb").GetBooleanValueOrDefault(true);
 			var substitutionGrill = element.Element("SubstitutionGrill");
 			return new ProductDbProduction
@@ -36,7 +34,7 @@ namespace ZaldeVio.Plugin.ProductsDb.Extensions.Model
 				       NgAbsCode = element.Element("NGABSCode")?.Value ?? string.Empty,
 				       NgAbsVolume = element.Element("NGABSVolume")?.Value ?? string.Empty,
 				       TriggerDisplayOnOrb = triggerDisplayOnOrb,
-				       DisplayNumbersInsteadofModifiers = triggerDisplayOnOrb,
+				       DisplayNumbersInsteadofModifiers = element.Element("DisplayNumbersInsteadofModifiers").GetBooleanValueOrDefault(),
 				       NonRequiredChoices = element.Element("NonRequiredChoices").GetPipeSeparatedIntegers().ToList(),
 				       TargetSubstitutionItem = substitutionGrill?.Element("TargetSubstitutionItem").GetIntegerValueOrDefault() ?? 0,
 				       SourceSubstitutionItems = (substitutionGrill?.Element("SourceSubstitutionItems")).GetPipeSeparatedIntegers().ToList(),
