@@ -353,6 +353,13 @@ namespace ZaldeVio.Plugin.PromotionTool
             catch (Exception ex)
             {
                 _log.Write(Logs.ImportPromotionFileError, filePathList, ex.Message);
+                // CheckFileChange saved the files' import records before the promotions, so they
+                // are taken back and the next run imports these files again.
+                using (var session = Persistence.OpenSession())
+                {
+                    filePathList.ForEach(file => session.DeleteById("ImportPromotionRecord/" + Path.GetFileName(file)));
+                    session.SaveChanges();
+                }
                 throw;
             }
         }
@@ -491,9 +498,8 @@ namespace ZaldeVio.Plugin.PromotionTool
                 {
                     session.Store(new ImportPromotionRecord { FileName = fileName, TimeStamp = timeStamp }, StorageReference + fileName);
                 }
-                // The import record is saved before the promotions are written, so if the import
-                // then throws, the next run sees the same timestamp and skips the file unless
-                // forceOverride is set.
+                // The import record is saved before the promotions are written; if the import
+                // then throws, InternalImportPromotionsFromFile deletes it again.
                 session.SaveChanges();
             }
             return true;

@@ -1,0 +1,29 @@
+using System;
+using System.IO;
+using Xunit;
+using ZaldeVio.Contracts.PosContracts.Promotion;
+
+namespace ZaldeVio.Plugins.Tests
+{
+    // 162 PromotionTool imports PosData/promotion-db.xml (promotion 1001) at start and again on ReloadPromotionDb.
+    public class PromotionToolTests
+    {
+        [Fact]
+        public void A_changed_file_that_could_not_be_read_at_a_reload_is_read_at_the_next()
+        {
+            using (var kernel = PluginKernel.Start("PromotionTool"))
+            {
+                var tool = kernel.Channel<IPromotionTool>();
+                var file = Path.Combine(kernel.DataFolder, "promotion-db.xml");
+                File.WriteAllText(file, File.ReadAllText(file).Replace("1001", "1002"));
+                // Another program holds the file while the first reload runs.
+                using (new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.None))
+                    Assert.ThrowsAny<Exception>(() => tool.ReloadPromotionDb());
+
+                tool.ReloadPromotionDb();
+
+                Assert.Contains("Free coffee", tool.LoadPromotionById("1002"));
+            }
+        }
+    }
+}
