@@ -122,6 +122,16 @@ namespace ZaldeVio.Plugins.Tests
         }
 
         [Fact]
+        public void Receipt_gives_a_tax_item_its_calculation_sequence_from_a_longer_tax_chain()
+        {
+            var report = Run("Receipt", "USReceiptReports",
+                "<VIEW><View totalAmount=\"5.35\" grossAmount=\"5.00\" totalTax=\"0.35\" operatorId=\"12\" saleDate=\"20261213\" saleTime=\"103000\" " +
+                "tenderPOS=\"POS0001\" orderKey=\"POS0001:123\" orderId=\"123\" major=\"1\" minor=\"1\"><taxChain><tax id=\"1\" calculationSequence=\"2\"/>" +
+                "<tax id=\"2\" calculationSequence=\"1\"/></taxChain><taxItem id=\"1\" amount=\"0.35\" rate=\"7.00\"/></View></VIEW>");
+            Assert.Contains("\"CalculationSequence\": 2", report);
+        }
+
+        [Fact]
         public void Operator_logout_leaves_front_counter_gift_certificates_out_of_the_drive_thru_sales()
         {
             var report = Run("ReportOperatorLogout", "USCashReports",

@@ -26,7 +26,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.View
         /// <returns>Elemento.</returns>
         protected override IEnumerable<XElement> Map(IMapper context)
         {
-            // These queries are lazy. Each Any, Count or foreach below re-reads the source
+            // These queries are lazy. Each Any or foreach below re-reads the source
             // elements.
             var taxChain = context.GetElements().Elements("taxChain").Elements("tax");
             var taxItem = context.GetElements().Elements("taxItem");
@@ -38,10 +38,9 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Mapping.View
                 return taxItem;
             }
 
-            // Sequences are copied only when there are at least as many tax items as chain
-            // entries. For example, 3 items and 2 chain taxes are copied, but 1 item and 2 chain
-            // taxes are not.
-            if (taxItem.Count() >= taxChain.Count())
+            // Each tax item takes the sequence of the chain entry with its id, however many items
+            // and chain taxes there are. For example, 1 item and 2 chain taxes are copied too.
+            if (taxItem.Any())
             {
                 foreach (XElement x in taxItem)
                 {
