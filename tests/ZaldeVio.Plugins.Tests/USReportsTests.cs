@@ -55,6 +55,16 @@ namespace ZaldeVio.Plugins.Tests
         }
 
         [Fact]
+        public void Skim_slip_of_a_session_without_transfers_out_prints_no_cash()
+        {
+            var report = Run("ReportSkimSlip", "USRestaurantOpsReports",
+                "<Response requestDataType=\"Cash\" creationDate=\"20261213 10:30:00\"><POS id=\"POS0001\" businessDate=\"20261213\">" +
+                "<OperatorSession id=\"12\" name=\"Alice\" logout=\"\"/></POS></Response>");
+            Assert.Contains("OperatorName: Alice", report);
+            Assert.Contains("CashValue: 0\n", report.Replace("\r", ""));
+        }
+
+        [Fact]
         public void Open_orders_name_the_pod_of_a_front_counter_order()
         {
             var report = Run("ReportOpenOrders", "USRestaurantOpsReports",

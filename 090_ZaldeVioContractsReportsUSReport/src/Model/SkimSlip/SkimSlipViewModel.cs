@@ -45,9 +45,9 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.SkimSlip
             // when the timestamps sort correctly as strings.
             XElement cash = operatorSession.Elements("CashDetails").Elements("TransfersOut").Elements("Transfer").OrderByDescending(x => Convert.ToString(x.Attribute("timestamp").Value)).FirstOrDefault();
 
-            // The amount is parsed with the invariant culture to match the XML. An empty
-            // foreignAmount gives zero.
-            CashValue = !string.IsNullOrEmpty(cash.Attribute("foreignAmount").Value) ? Convert.ToDecimal(cash.Attribute("foreignAmount").Value, CultureInfo.InvariantCulture) : decimal.Zero;
+            // The amount is parsed with the invariant culture to match the XML. A session with no
+            // transfer out yet, or an empty foreignAmount, gives zero.
+            CashValue = !string.IsNullOrEmpty(cash?.Attribute("foreignAmount").Value) ? Convert.ToDecimal(cash.Attribute("foreignAmount").Value, CultureInfo.InvariantCulture) : decimal.Zero;
         }
     }
 }

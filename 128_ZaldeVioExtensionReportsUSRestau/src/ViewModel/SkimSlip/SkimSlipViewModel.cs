@@ -49,9 +49,9 @@ namespace ZaldeVio.Extension.Reports.USRestaurantOpsReports.ViewModel.SkimSlip
             var transferOut = operatorSession.Elements("CashDetails").Elements("TransfersOut").Elements("Transfer").OrderByDescending(x => Convert.ToString(x.Attribute("timestamp").Value))
                                                   .FirstOrDefault();
 
-            // Missing amount text gives zero; otherwise it is parsed with the invariant culture,
-            // so "25.50" is read as 25.50 whatever the machine locale is.
-            CashValue = !string.IsNullOrEmpty(transferOut.Attribute("foreignAmount").Value) ?
+            // No transfer out yet, or missing amount text, gives zero; otherwise it is parsed with
+            // the invariant culture, so "25.50" is read as 25.50 whatever the machine locale is.
+            CashValue = !string.IsNullOrEmpty(transferOut?.Attribute("foreignAmount").Value) ?
                             Convert.ToDecimal(transferOut.Attribute("foreignAmount").Value, CultureInfo.InvariantCulture) :
                             decimal.Zero;
         }
