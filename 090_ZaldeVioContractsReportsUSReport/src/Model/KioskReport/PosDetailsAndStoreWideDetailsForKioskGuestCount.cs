@@ -155,13 +155,12 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.KioskReport
                         if (posNode.PosType == "CSO")
                         {
                             // These are the FC sales credited to this kiosk: CSO-tagged sales on
-                            // FC nodes whose first Order key contains the kiosk's PosId. This is a
-                            // substring test, so an id such as "1" also matches keys containing
-                            // "12".
+                            // FC nodes whose first Order key names the kiosk's PosId before its
+                            // colon, so kiosk "1" matches "1:5" but not "12:5".
                             IEnumerable<decimal> posNodeModelFC = posInfos.ObjModelElements
                                 .SelectMany(objEvents => objEvents.EventCsoElements, (objEvents, nodeEvnt) => new { objEvents, nodeEvnt })
                                 .SelectMany(c => c.nodeEvnt.Descendants("TRX_Sale"), (c, tranSale) => new { c, tranSale })
-                                .SelectMany(c => c.c.nodeEvnt.Descendants("Order"), (c, nodeSale) => new { c, nodeSale }).Where(c => c.c.c.objEvents.PosType == "FC" && c.c.tranSale.Descendants("Order").FirstOrDefault().Attribute("key").Value.Contains(posNode.PosId))
+                                .SelectMany(c => c.c.nodeEvnt.Descendants("Order"), (c, nodeSale) => new { c, nodeSale }).Where(c => c.c.c.objEvents.PosType == "FC" && c.c.tranSale.Descendants("Order").FirstOrDefault().Attribute("key").Value.StartsWith(posNode.PosId + ":"))
                                 .Select(c => decimal.Parse(c.nodeSale.Attribute("totalAmount")?.Value));
 
 
