@@ -73,6 +73,23 @@ namespace ZaldeVio.Plugins.Tests
         }
 
         [Fact]
+        public void A_production_request_for_an_order_SmartRouting_does_not_know_is_routed_with_a_UHC_alert_queue_set()
+        {
+            using (var kernel = Start("UhcAlertQueue", "9"))
+            {
+                // A smart-routed order whose model is gone (purged after TimeToKeepOrders) reaches a production screen.
+                var order = new Order { OrderKey = "POS0001:9", PodType = PodType.FrontCounter, TrackSaleStatus = SaleStatus.Paid, SaleStatus = SaleStatus.Paid };
+                order.Items.Add(new Item { Index = 0, Code = 600, Quantity = 1 });
+                var response = kernel.Channel<ISmartRouting>().BeforeRoute(new BeforeRouteHookRequest
+                {
+                    Originator = "1", Destination = "2", DestinationType = DestinationType.Production, BusinessDay = DateTime.Today, Order = order,
+                    Parameters = new Dictionary<string, string> { { "SR_ShouldUseSmartRouting", "true" } }
+                });
+                Assert.False(response.Abort, kernel.Log);
+            }
+        }
+
+        [Fact]
         public void SmartRouting_gets_the_products_of_a_ProductsDb_that_answers_only_after_its_first_try()
         {
             var k = new PluginKernel("SmartRouting");

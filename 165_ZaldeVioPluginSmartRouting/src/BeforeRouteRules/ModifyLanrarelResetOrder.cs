@@ -40,9 +40,8 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
 
             var lanrarelOrder = ModelRepository.GetOrder(request.Order.OrderKey);
 
-            // The order is not null-checked, so the repository must know every order that reaches
-            // this rule.
-            return lanrarelOrder.ShouldResetLanrarel;
+            // An order the repository does not know has no reset to apply.
+            return lanrarelOrder != null && lanrarelOrder.ShouldResetLanrarel;
         }
 
         public override bool Run(BeforeRouteHookRequest request, BeforeRouteHookResponse response)

@@ -131,9 +131,8 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
 
             var order = ModelRepository.GetOrder(request.Order.OrderKey);
 
-            // order is dereferenced before the null check further down, so a missing model throws
-            // on production requests.
-            if (request.IsProductionRequest() && request.Destination != Config.UhcAlertQueue.Value && order.ServedInProduction)
+            // An order without a model is left alone, as Run reads the model.
+            if (order == null || (request.IsProductionRequest() && request.Destination != Config.UhcAlertQueue.Value && order.ServedInProduction))
             {
                 return false;
             }

@@ -70,7 +70,7 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
             }
 
             var order = ModelRepository.GetOrder(request.Order.OrderKey);
-            if (!order.IsLanrarel)
+            if (order == null || !order.IsLanrarel)
             {
                 return false;
             }

@@ -8,7 +8,7 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
     using ZaldeVio.Plugin.SmartRouting.Model;
 
     /// <summary>
-    /// Tags every routed order with its grill flag for downstream screens.
+    /// Tags every routed order that has a model with its grill flag for downstream screens.
     /// </summary>
     [Export(typeof(IBeforeRouteRule))]
     public class SetIsLanrarelOrderOnResponse : BeforeRouteRuleBase
@@ -18,12 +18,12 @@ namespace ZaldeVio.Plugin.SmartRouting.BeforeRouteRules
 
         public override bool ShouldRun(BeforeRouteHookRequest request)
         {
-            return true;
+            // Run relies on this check: it reads the order model without a null test.
+            return ModelRepository.GetOrder(request.Order.OrderKey) != null;
         }
 
         public override bool Run(BeforeRouteHookRequest request, BeforeRouteHookResponse response)
         {
-            // Assumes the repository always holds the order, because ShouldRun is unconditional.
             var orderModel = ModelRepository.GetOrder(request.Order.OrderKey);
             response.Parameters.SetIsLanrarelOrder(orderModel.IsLanrarel);
 
