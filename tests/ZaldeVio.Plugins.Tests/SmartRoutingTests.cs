@@ -9,6 +9,7 @@ using ZaldeVio.Contracts.PosContracts.OrdersDb.Objects;
 using ZaldeVio.Contracts.PosContracts.ProductsDb;
 using ZaldeVio.Contracts.TalvoNo;
 using ZaldeVio.Contracts.TalvoNo.BeforeRoute;
+using ZaldeVio.Contracts.TalvoNo.Messages;
 using ZaldeVio.Contracts.TalvoNo.Notification;
 using ZaldeVio.Framework.Configuration;
 using ZaldeVio.Framework.Exceptions;
@@ -20,7 +21,7 @@ namespace ZaldeVio.Plugins.Tests
     public class SmartRoutingTests
     {
         /// <summary>Kernel with SmartRouting and ProductsDb, product 500 a LANRAREL (grill) product, 600 a regular one, 700 one without
-        /// a SmartRouting element, once SmartRouting holds the products.</summary>
+        /// a SmartRouting element, 800 a grill product of 4 s dressed for its last 2 s, once SmartRouting holds the products.</summary>
         static PluginKernel Start(params string[] settings)
         {
             var k = new PluginKernel("SmartRouting", "ProductsDb");
@@ -31,7 +32,9 @@ namespace ZaldeVio.Plugins.Tests
                 "<SmartRouting><LanrarelProduct>PRE_BUILT</LanrarelProduct><CookTime>90</CookTime></SmartRouting></Product>" +
                 "<Product productClass=\"Product\" statusCode=\"ACTIVE\" salable=\"true\"><ProductCode>600</ProductCode>" +
                 "<SmartRouting><CookTime>30</CookTime></SmartRouting></Product>" +
-                "<Product productClass=\"Product\" statusCode=\"ACTIVE\" salable=\"true\"><ProductCode>700</ProductCode></Product></ProductDb>"));
+                "<Product productClass=\"Product\" statusCode=\"ACTIVE\" salable=\"true\"><ProductCode>700</ProductCode></Product>" +
+                "<Product productClass=\"Product\" statusCode=\"ACTIVE\" salable=\"true\"><ProductCode>800</ProductCode>" +
+                "<SmartRouting><LanrarelProduct>PRE_BUILT</LanrarelProduct><CookTime>4</CookTime><DressPrepTime>2</DressPrepTime></SmartRouting></Product></ProductDb>"));
             k.Start();
             // ProductsDb's reload publishes ProductDbModifiedMessage, on which SmartRouting reloads its products.
             for (var i = 0; ; i++)
@@ -86,6 +89,31 @@ namespace ZaldeVio.Plugins.Tests
                     Parameters = new Dictionary<string, string> { { "SR_ShouldUseSmartRouting", "true" } }
                 });
                 Assert.False(response.Abort, kernel.Log);
+            }
+        }
+
+        [Fact]
+        public void The_expo_hold_refreshes_the_order_once_while_the_dress_waits_for_the_first_protein()
+        {
+            using (var kernel = Start("LanrarelDressQueue", "5", "TriggerDressMonitorRouting", "FIRST_PROTEIN_STARTED"))
+            {
+                var refreshed = new List<string>();
+                kernel.Hub.Subscribe<RefreshOrderMessage>(RefreshOrderMessage.DefaultTopic, m => { lock (refreshed) refreshed.Add(m.OrderKey); });
+                var routing = kernel.Channel<ISmartRouting>();
+                // The store request starts production and holds the order on expo until its 4 s cook time has passed.
+                Assert.False(StoreRequest(routing, "POS0001:8", SaleStatus.Paid, 800).Abort, kernel.Log);
+                // The dress monitor's release, 2 s after the first protein starts, waits: no protein has started.
+                var order = new Order { OrderKey = "POS0001:8", PodType = PodType.FrontCounter, TrackSaleStatus = SaleStatus.Paid, SaleStatus = SaleStatus.Paid };
+                order.Items.Add(new Item { Index = 0, Code = 800, Quantity = 1 });
+                Assert.True(routing.BeforeRoute(new BeforeRouteHookRequest
+                {
+                    Originator = "1", Destination = "5", DestinationType = DestinationType.Production, BusinessDay = DateTime.Today, Order = order,
+                    Parameters = new Dictionary<string, string> { { "SR_ShouldUseSmartRouting", "true" } }
+                }).Abort, kernel.Log);
+
+                for (var i = 0; i < 60 && refreshed.Count == 0; i++) Thread.Sleep(250);
+                Thread.Sleep(2000);
+                lock (refreshed) Assert.Equal(new[] { "POS0001:8" }, refreshed);
             }
         }
 

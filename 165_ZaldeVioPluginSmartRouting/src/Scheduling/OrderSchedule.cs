@@ -67,7 +67,6 @@ namespace ZaldeVio.Plugin.SmartRouting.Scheduling
         {
           if (_lastSchedule > seconds)
           {
-            _lastSchedule = seconds;
             SetTimer(seconds, trigger);
           }
         }
@@ -102,6 +101,8 @@ namespace ZaldeVio.Plugin.SmartRouting.Scheduling
       // If the chosen milestone has no time yet, no timer is armed.
       if (triggeringTime == default(DateTime))
         return;
+
+      _lastSchedule = seconds;
 
       _dumper.StartEvent(Order.OrderKey, 0, "ScheduleRefresh");
 
