@@ -20,6 +20,7 @@ namespace ZaldeVio.Plugin.PromotionTool
     [Export(typeof (IPromotionTool))]
     public class PromotionTool : PromotionToolBase
     {
+        private const string StorageReference = "ImportPromotionRecord/";
         private readonly Config _config = new Config();
 
         public Config Config
@@ -357,7 +358,7 @@ namespace ZaldeVio.Plugin.PromotionTool
                 // are taken back and the next run imports these files again.
                 using (var session = Persistence.OpenSession())
                 {
-                    filePathList.ForEach(file => session.DeleteById("ImportPromotionRecord/" + Path.GetFileName(file)));
+                    filePathList.ForEach(file => session.DeleteById(StorageReference + Path.GetFileName(file)));
                     session.SaveChanges();
                 }
                 throw;
@@ -479,7 +480,6 @@ namespace ZaldeVio.Plugin.PromotionTool
             _log.WriteDebug($"Checking if file with promotions can be imported. File: {filePath}");
             using (var session = Persistence.OpenSession())
             {
-                const string StorageReference = "ImportPromotionRecord/";
                 var importRecord = session.Load<ImportPromotionRecord>(StorageReference + fileName);
                 // A file counts as unchanged only when its stored timestamp equals the current
                 // last-write time exactly; records are keyed by file name alone, so two paths with
