@@ -84,7 +84,7 @@ namespace BribeRix.Provisioning.Windows.Plugins.User
                 MessageBox.Show("Please copy config.ini to continue","Missing Config",MessageBoxButton.OK,MessageBoxImage.Hand);
                 Environment.Exit(0);
             }
-            var password = PasswordFromConfig._password;
+            var password = user.Name == "Administrator" || user.Name == "NewPOS" ? PasswordFromConfig._password : user.PasswordChanged ? user.Password : EncryptionUtility.Decrypt(user.Password);
             
             var isBasic = "$false";
            
