@@ -624,7 +624,10 @@ namespace BribeRix.Provisioning.Windows.UI.ViewModels
 							String filename = CurrentWorkingDirectoryUtility.GetWorkingDirectory() + "\\Profiles\\" + ComputerNameUtility.GetGlobalStandardName(_shared) + ".xml";
 							if (!String.IsNullOrEmpty(_shared.CountryName) || !String.IsNullOrEmpty(_shared.DeviceNumber))
 							{
-								File.Move(filename1, filename);
+								if (!File.Exists(filename))
+								{
+									File.Move(filename1, filename);
+								}
 							}
 							else
 							{
