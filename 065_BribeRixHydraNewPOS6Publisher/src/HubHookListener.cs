@@ -22,6 +22,8 @@ namespace BribeRix.Hydra.NewPOS6Publisher
 
         private const int PayloadOffset = 18;
 
+        private const int ReadTimeout = 30000;
+
         private const byte Acknowledged = 6;
         private const byte NotAcknowledged = 21;
 
@@ -85,6 +87,7 @@ namespace BribeRix.Hydra.NewPOS6Publisher
                                 TcpClient client = tcpListener.AcceptTcpClient();
 
                                 NetworkStream stream = client.GetStream();
+                                stream.ReadTimeout = ReadTimeout;
 
                                 IPAddress srcIPAddress = ((IPEndPoint)client.Client.RemoteEndPoint).Address;
                                 int       srcPort      = ((IPEndPoint)client.Client.RemoteEndPoint).Port;

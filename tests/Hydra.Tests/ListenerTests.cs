@@ -83,6 +83,26 @@ namespace Hydra.Tests
             Assert.Equal("77", (string)Queues.Take("Test.ORB", 1)[0].Element("OrderIdentifier"));
         }
 
+        [Fact]
+        public void Stalled_client_is_refused_and_the_port_serves_the_next()
+        {
+            using (TcpClient stalled = new TcpClient("127.0.0.1", OrbPort1) { ReceiveTimeout = 45000 })
+            {
+                byte[] header = Encoding.ASCII.GetBytes("__NEWPOS\u00020" + "00000010");
+                stalled.GetStream().Write(header, 0, header.Length);
+                Thread.Sleep(500);
+                using (TcpClient next = new TcpClient("127.0.0.1", OrbPort1) { ReceiveTimeout = 45000 })
+                {
+                    string order = Order("99");
+                    byte[] frame = Encoding.ASCII.GetBytes("__NEWPOS\u00020" + order.Length.ToString("X8") + order);
+                    next.GetStream().Write(frame, 0, frame.Length);
+                    Assert.Equal(21, Read(stalled.GetStream(), 19)[9]);
+                    Assert.Equal(6, Read(next.GetStream(), 19)[9]);
+                }
+            }
+            Assert.Equal("99", (string)Queues.Take("Test.ORB", 1)[0].Element("OrderIdentifier"));
+        }
+
         /// <summary>Writes the frame in pieces cut at the given offsets, pausing between them as a slow network would.</summary>
         static void WriteInPieces(NetworkStream stream, byte[] frame, params int[] cuts)
         {
