@@ -21,6 +21,12 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Receipt
         /// </summary>
         internal readonly decimal _totalPrice;
 
+        /// <summary>
+        /// Own price as given to the constructor, before any detail is summed in; a copy starts
+        /// from it.
+        /// </summary>
+        private readonly decimal _price;
+
         public OrderItemType ItemType { get; }
         public FamilyGroupEnum FamilyGroup { get; }
         public int ProductCode { get; }
@@ -97,9 +103,9 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Receipt
         }
 
         /// <summary>
-        /// Copies an item but swaps in new details and promo flag; the copy's constructor runs
-        /// again, so root details are multiplied and summed a second time unless QuantityResolved
-        /// is set.
+        /// Copies an item but swaps in new details and promo flag; the copy starts from the item's
+        /// own price and its constructor runs again, so root details are summed into it once and
+        /// multiplied unless QuantityResolved is set.
         /// </summary>
         internal OrderItem(OrderItem orderItem, IEnumerable<OrderItem> details, int donationProductCode, bool containsExclusivePromo)
             : this(
@@ -107,7 +113,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Receipt
                 orderItem.QuantityPromo,
                 orderItem.Quantity,
                 orderItem.Name,
-                orderItem._totalPrice,
+                orderItem._price,
                 orderItem.ReferencePrice,
                 orderItem.Level,
                 orderItem.ProductAction,
@@ -165,6 +171,7 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.Receipt
             this.QuantityToShow = quantityToShow;
             this.DefaultQtd = defaultQtd;
             this.Name = name;
+            this._price = totalPrice;
             this._totalPrice = totalPrice;
             this.ReferencePrice = referencePrice;
             this.ItemType = itemType;
