@@ -65,6 +65,15 @@ namespace ZaldeVio.Plugins.Tests
         }
 
         [Fact]
+        public void Skim_slip_when_every_session_has_logged_out_prints_no_operator_and_no_cash()
+        {
+            var report = Run("ReportSkimSlip", "USRestaurantOpsReports",
+                "<Response requestDataType=\"Cash\" creationDate=\"20261213 10:30:00\"><POS id=\"POS0001\" businessDate=\"20261213\">" +
+                "<OperatorSession id=\"12\" name=\"Alice\" logout=\"20261213 10:00:00\"/></POS></Response>");
+            Assert.Contains("OperatorName: \nOperatorId: 0\nCashValue: 0\n", report.Replace("\r", ""));
+        }
+
+        [Fact]
         public void Open_orders_name_the_pod_of_a_front_counter_order()
         {
             var report = Run("ReportOpenOrders", "USRestaurantOpsReports",

@@ -35,15 +35,16 @@ namespace ZaldeVio.Contracts.Reports.USReports.Operations.Model.SkimSlip
             PrintDate = new PrintDate(cashRoot);
             DateTimeFormats = new DateTimeFormats(context.CommomConfig.DateFormat.Value, context.CommomConfig.TimeFormat.Value);
 
-            // The first session with an empty or missing logout attribute is taken as the current operator.
+            // The first session with an empty or missing logout attribute is taken as the current operator;
+            // with none, the slip has no operator name, id 0 and cash zero.
             XElement operatorSession = context.GetData(RequestDataType.CASH).Element("POS").Elements("OperatorSession").FirstOrDefault(itemPosNodes => string.IsNullOrEmpty((string)itemPosNodes.Attribute("logout")));
 
-            OperatorName = operatorSession.Attribute("name").Value;
-            OperatorId = Convert.ToInt32(operatorSession.Attribute("id").Value);
+            OperatorName = operatorSession?.Attribute("name").Value;
+            OperatorId = Convert.ToInt32(operatorSession?.Attribute("id").Value);
 
             // Transfers are ordered by their timestamp text, so the latest one is the first only
             // when the timestamps sort correctly as strings.
-            XElement cash = operatorSession.Elements("CashDetails").Elements("TransfersOut").Elements("Transfer").OrderByDescending(x => Convert.ToString(x.Attribute("timestamp").Value)).FirstOrDefault();
+            XElement cash = operatorSession?.Elements("CashDetails").Elements("TransfersOut").Elements("Transfer").OrderByDescending(x => Convert.ToString(x.Attribute("timestamp").Value)).FirstOrDefault();
 
             // The amount is parsed with the invariant culture to match the XML. A session with no
             // transfer out yet, or an empty foreignAmount, gives zero.

@@ -36,17 +36,18 @@ namespace ZaldeVio.Extension.Reports.USRestaurantOpsReports.ViewModel.SkimSlip
             PrintDate = new PrintDate(cashRoot);
             DateTimeFormats = new DateTimeFormats(context.CommomConfig.DateFormat.Value, context.CommomConfig.TimeFormat.Value);
             // Takes the first operator session whose logout attribute is empty, so only a session
-            // still logged in is reported; every session must carry a logout attribute.
+            // still logged in is reported; every session must carry a logout attribute. With none
+            // logged in, the slip has no operator name, id 0 and cash zero.
             var operatorSession = context.GetData(RequestDataType.CASH).Element("POS").Elements("OperatorSession").FirstOrDefault(itemPosNodes => string.IsNullOrEmpty(itemPosNodes.Attribute("logout").Value));
 
             // Name and id come from that open session; the id must be an integer string, for
             // example "12" gives 12.
-            OperatorName = operatorSession.Attribute("name").Value;
-            OperatorId = Convert.ToInt32(operatorSession.Attribute("id").Value);
+            OperatorName = operatorSession?.Attribute("name").Value;
+            OperatorId = Convert.ToInt32(operatorSession?.Attribute("id").Value);
 
             // Transfers are sorted by the text of their timestamp, so the latest one comes first
             // only when that text sorts in time order.
-            var transferOut = operatorSession.Elements("CashDetails").Elements("TransfersOut").Elements("Transfer").OrderByDescending(x => Convert.ToString(x.Attribute("timestamp").Value))
+            var transferOut = operatorSession?.Elements("CashDetails").Elements("TransfersOut").Elements("Transfer").OrderByDescending(x => Convert.ToString(x.Attribute("timestamp").Value))
                                                   .FirstOrDefault();
 
             // No transfer out yet, or missing amount text, gives zero; otherwise it is parsed with
