@@ -203,6 +203,16 @@ namespace ZaldeVio.Contracts.Tests
             public override string Query(StldQueryInfo info = null) { Queried = info; return "<TLD />"; }
         }
 
+        // An offers-server request that breaks its rules reaches the client as a fault with the ModelValidation code.
+        [Fact]
+        public void InvalidOffersRequestBecomesAModelValidationFault()
+        {
+            var error = Assert.Throws<OffersServer.ServiceModel.Exceptions.ModelValidationException>(
+                () => OffersServer.ServiceModel.Utils.ValidateWithFault(new OffersServer.ServiceModel.Data.RegisterUserArguments()));
+            var fault = RoundTrip((OffersServer.ServiceModel.Exceptions.ModelValidationFault)error.ToFault());
+            Assert.Equal(OffersServer.ServiceModel.Exceptions.ErrorCode.ModelValidation, fault.ErrorCode);
+        }
+
         private static T RoundTrip<T>(T value)
         {
             var serializer = new DataContractSerializer(typeof(T));

@@ -355,7 +355,7 @@ namespace OffersServer.ServiceModel.Exceptions
         /// </summary>
         public override OffersServiceFault ToFault()
         {
-            return new ModelValidationFault(Message);
+            return new ModelValidationFault(Message) { ErrorCode = this.ErrorCode };
         }
     }
 
