@@ -337,6 +337,7 @@ namespace LorbeTec
                                                     // Example: with two 10.00 discounts at rate 8, each
                                                     // adds 9.20.
                                                     CINDIRIMIKDVSIZ = CINDIRIMIKDVSIZ + (Convert.ToDecimal(Line.Substring(101, 9)) * (100 - CONCESIKDV) / 100);
+                                                    tempUrun.Add(URUNLISTESI[t].ToString());
                                                 }
                                                 else if (URUNLISTESI[t].ToString().Substring(63, 19) != Line.Substring(63, 19))
                                                 {

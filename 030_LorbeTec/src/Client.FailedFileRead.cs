@@ -281,6 +281,7 @@ namespace LorbeTec
                                                 // Each call adds the VAT-free share of this line's
                                                 // discount only.
                                                 CINDIRIMIKDVSIZ += Convert.ToDecimal(Convert.ToDecimal(Line.Substring(101, 9)) * (100 - CONCESIKDV) / 100);
+                                                URUNLISTESI1.Add(URUNLISTESI[i].ToString());
                                             }
                                             else if (URUNLISTESI[i].ToString().Substring(63, 19) != Line.Substring(63, 19))
                                             {

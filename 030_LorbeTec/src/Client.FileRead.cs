@@ -328,10 +328,11 @@ namespace LorbeTec
                                                         // matched item. It adds to the VAT-inclusive line
                                                         // discount, and the net figure adds the same
                                                         // amount with the rate taken off (100 with rate 8
-                                                        // adds 92). The matched item is not copied to the
-                                                        // new list in this case.
+                                                        // adds 92). The matched item is copied to the new
+                                                        // list unchanged.
                                                         CINDIRIMI = CINDIRIMI+Convert.ToDecimal(Line.Substring(101, 9));
                                                         CINDIRIMIKDVSIZ = CINDIRIMIKDVSIZ + Convert.ToDecimal(Convert.ToDecimal(Line.Substring(101, 9)) * (100 - CONCESIKDV) / 100);
+                                                        Temp.Add(URUNLISTESI[i].ToString());
                                                     }
                                                 }
                                                 else if (URUNLISTESI[i].ToString().Substring(63, 19) != Line.Substring(63, 19))

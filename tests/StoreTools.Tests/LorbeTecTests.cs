@@ -121,6 +121,32 @@ namespace StoreTools.Tests
         }
 
         [Fact]
+        public void AMoneyOnlyDiscountKeepsItsItemOnTheReceipt()
+        {
+            string dir = TestDir.Create("lorbetec-discount");
+            string received = Path.Combine(dir, "received.dat");
+            var server = new ReceivingServer(0, received);
+            server.Start();
+            List<string> sale = Sale(1, "20261213101500").ToList();
+            sale.Insert(2, Record("C", "001", "08", "12345", '-', amount1: 100, amount2: 100, time: "20261213101500"));
+            Append(Path.Combine(dir, @"E:\FisManTR\DATA\RALMETEC001.dat"), sale);
+
+            var service = StartService(dir, server);
+            try
+            {
+                Assert.True(TestDir.WaitFor(() => TestDir.ReadShared(received).Contains("L|"), 60000));
+                string[] header = TestDir.ReadShared(received).Split('\n').First(r => r.StartsWith("H|")).Split('|');
+                // customer code and NOF_LINES
+                Assert.Equal(new[] { "0", "1" }, new[] { header[5], header[12] });
+            }
+            finally
+            {
+                TestDir.Stop(service);
+                server.Stop();
+            }
+        }
+
+        [Fact]
         public void StartsWithATimerPeriodOfAMinute()
         {
             string dir = TestDir.Create("lorbetec-period");
