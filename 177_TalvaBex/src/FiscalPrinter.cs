@@ -3890,6 +3890,7 @@ System.Reflection.Assembly.GetExecutingAssembly();
                     if (cmdMsgOut.CmdData != null)
                     {
                         ndepartmentFlag = int.Parse(Encoding.GetEncoding(FCUConfiguration.currentEncoding).GetString(cmdMsgOut.CmdData, 0, 4));
+                        nvat = int.Parse(Encoding.GetEncoding(FCUConfiguration.currentEncoding).GetString(cmdMsgOut.CmdData, 4, 4));
                     }
                 }
                 catch (Exception e)

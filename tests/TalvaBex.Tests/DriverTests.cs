@@ -319,6 +319,7 @@ namespace TalvaBex.Tests
             Assert.Equal(0, printer.fcuSetMealVoucherDepartmentInfo(3, 80, out result));
             Assert.Equal(0, printer.fcuGetMealVoucherDepartmentInfo(out department, out vat));
             Assert.Equal(3, department);
+            Assert.Equal(80, vat);
 
             ErrorInformation error;
             printer.fcuGetErrorDetails((int)ERROR_CODE_FCU.ERR_USER_EXIST, out error);
