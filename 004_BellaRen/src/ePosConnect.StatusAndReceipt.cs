@@ -545,10 +545,8 @@ namespace BellaRen
                     w.WriteLine("<p>" + CardExpirationDate + " <span style='float:right;'> "+ CardExpirationDate +"</p>");
                     w.WriteLine("<BR>");
                     w.WriteLine("<p>PURCHASE AMOUNT <span style='float:right;'> مبلغ الشراء </span></p>");
-                    // int.Parse is not inside a try block, so an empty or non-numeric Amount
-                    // throws to the caller and leaves print.html only partly written. Parsing also
-                    // drops leading zeros, so "000150" prints as 150.
-                    w.WriteLine("<p>SAR" +int.Parse(Amount)+" <span style='float:right;'> "+ int.Parse(Amount)  +" ريال </span></p>");
+                    // Amount is printed as getData left it ("12.50"), or empty when no reply set it.
+                    w.WriteLine("<p>SAR" +Amount+" <span style='float:right;'> "+ Amount  +" ريال </span></p>");
                     w.WriteLine("<BR>");
                     if (ResponseCode == "000" || ResponseCode == "001" || ResponseCode == "002" || ResponseCode == "007"
                     || ResponseCode == "087" || ResponseCode == "089")

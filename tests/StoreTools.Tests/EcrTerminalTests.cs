@@ -35,6 +35,16 @@ namespace StoreTools.Tests
         }
 
         [Fact]
+        public void ReceiptIsPrintedWholeWhenTheAmountIsEmpty()
+        {
+            IePosConnect link = NewConnection(TestDir.Create("bellaren"));
+            // sendData clears the last result's amount; with no serial port open nothing is sent.
+            link.sendData("5.00", "8", "01");
+            link.printR();
+            Assert.EndsWith("</font>", System.IO.File.ReadAllText("print.html").TrimEnd());
+        }
+
+        [Fact]
         public void TerminalIdReplyIsDecoded()
         {
             ePosConnect epos = NewConnection(TestDir.Create("bellaren"));
