@@ -462,14 +462,21 @@ namespace ZaldeVio.Plugin.PromotionTool
             if (promotionDataUpdate.HasAttribute("status"))
             {
                 promotion.SetAttributeValue("status", promotionDataUpdate.Attribute("status").Value);
+                promotionData.Active = promotion.GetAttribute("status", "ACTIVE") == "ACTIVE";
             }
             if (promotionDataUpdate.HasAttribute("priority"))
             {
                 promotion.SetAttributeValue("priority", promotionDataUpdate.Attribute("priority").Value);
+                int priority;
+                // An empty priority is 0, as StoreInternal reads it; one that is not a whole
+                // number changes only the Promotion XML.
+                if (int.TryParse(promotionDataUpdate.Attribute("priority").Value, out priority) || promotionDataUpdate.Attribute("priority").Value == "")
+                {
+                    promotionData.Priority = priority;
+                }
             }
-            // Only the Promotion XML changes here; Active and Priority on the record keep their
-            // old values, so queries filtering on them do not see the update until the promotion
-            // is stored again.
+            // Active and Priority on the record follow the Promotion XML, so queries filtering
+            // on them see the update.
             promotionData.Promotion = promotion;
         }
 

@@ -25,5 +25,20 @@ namespace ZaldeVio.Plugins.Tests
                 Assert.Contains("Free coffee", tool.LoadPromotionById("1002"));
             }
         }
+
+        [Fact]
+        public void An_imported_update_that_sets_a_promotion_inactive_takes_it_out_of_the_active_promotions()
+        {
+            using (var kernel = PluginKernel.Start("PromotionTool"))
+            {
+                var tool = kernel.Channel<IPromotionTool>();
+                var file = Path.Combine(kernel.DataFolder, "promotion-update.xml");
+                File.WriteAllText(file, "<PromotionDb><PromotionDataUpdate id=\"1001\" status=\"INACTIVE\" /></PromotionDb>");
+
+                tool.ImportPromotionsFromFile(file);
+
+                Assert.DoesNotContain("Free coffee", tool.GetPromotionsActiveMode());
+            }
+        }
     }
 }
