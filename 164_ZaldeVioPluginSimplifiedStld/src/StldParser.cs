@@ -165,13 +165,12 @@ namespace ZaldeVio.Plugin.SimplifiedStld
                     string PromotionItemId = Itempromotion.GetAttribute("promotionId", null);
                     var promotion = new Promotions();
                     promotion.PromotionID = Convert.ToInt32(PromotionItemId);                    
-                    // The quantity starts at promotionCounter only when a top-level item
-                    // references the promotion, otherwise at 0; item parsing later adds one for
-                    // every PromotionApplied at any level, so final quantities can exceed
-                    // promotionCounter.
+                    // The quantity starts at 0 also when a top-level item references the
+                    // promotion: item parsing later adds one for every PromotionApplied at any
+                    // level, and promotionCounter names an application rather than counting them.
                     if (PromotionitemQuantity.ContainsKey(PromotionItemId))
                     {
-                        promotion.Quantity = Convert.ToInt32(Itempromotion.GetAttribute("promotionCounter", null));
+                        promotion.Quantity = 0;
                     }
                     else
                     {

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using Newtonsoft.Json.Linq;
 using Xunit;
 using ZaldeVio.Contracts.PosContracts.Stld;
 using ZaldeVio.Contracts.SimplifiedStld;
@@ -37,6 +38,24 @@ namespace ZaldeVio.Plugins.Tests
 
                 var types = Enumerable.Range(0, 4).Select(i => views.TryTake(out var view, 15000) ? view.Record.Header.ViewType : "none: " + kernel.Log);
                 Assert.Equal(new[] { "Components", "Items", "Order", "Payments" }, types.OrderBy(t => t));
+            }
+        }
+
+        [Fact]
+        public void A_promotion_applied_once_to_an_item_is_counted_once_in_the_order_view()
+        {
+            using (var kernel = PluginKernel.Start("StldDb", "ProductsDb", "SimplifiedStld"))
+            {
+                var views = new BlockingCollection<string>();
+                kernel.Hub.Subscribe<string>(SimplifiedStldMessage.DefaultTopic, views.Add);
+
+                kernel.Channel<IStldDb>().Store(Log.Replace("nonProductTax=\"0\" />", "nonProductTax=\"0\"><Item code=\"1\" qty=\"1\" qtyPromo=\"0\">"
+                    + "<PromotionApplied promotionId=\"5\" discountAmount=\"1.00\" /></Item><Promotions><Promotion promotionId=\"5\" promotionCounter=\"1\" "
+                    + "promotionName=\"Two for one\" discountAmount=\"1.00\" /></Promotions></Order>"));
+
+                var order = Enumerable.Range(0, 4).Select(i => views.TryTake(out var view, 15000) ? JObject.Parse(view) : null)
+                    .Single(view => (string)view["Record"]["Header"]["ViewType"] == "Order");
+                Assert.Equal(1, (int)order["Record"]["Data"]["Promotions"].Single()["Quantity"]);
             }
         }
 
