@@ -142,9 +142,9 @@ namespace ZaldeVio.Plugin.Np6Integrator.ServerCentricServices
                 StopServices();
             }
 
-            // Nothing was moved out of the shared pos-db files, so no generated file exists to
-            // run.
-            if (!_anyHtmlServiceRemoved)
+            // Nothing was moved out of the shared pos-db files, or Prepare stopped before it
+            // registered the generated files, so no generated file exists to run.
+            if (!_anyHtmlServiceRemoved || _serverCentricPosDbFilesPaths == null)
                 return;
 
             var np6BinPath = SystemProperties.Get(Np6IntegratorPlugin.Np6BinPathSystemProperty, "..\\bin");
