@@ -63,6 +63,9 @@ namespace ZaldeVio.Plugin.Np6Integrator.ServerCentricServices
         private string _serverCentricPosDbFileNameSufix;
         private List<string> _serverCentricPosDbFilesPaths;
         private List<NpAppProcessesGroup> _npAppProcessesGroup;
+        // Guards _npAppProcessesGroup and each group's Processes list, which the Exited handlers
+        // change on thread-pool threads.
+        private readonly object _npAppProcessesGroupLock = new object();
         
 
         [Import]
@@ -155,7 +158,8 @@ namespace ZaldeVio.Plugin.Np6Integrator.ServerCentricServices
         {
             // Null before the first RestartServices, so a Stop or Demote at that point does
             // nothing.
-            _npAppProcessesGroup?.ForEach(KillServerCentricNpAppsIfStarted);
+            lock (_npAppProcessesGroupLock)
+                _npAppProcessesGroup?.ForEach(KillServerCentricNpAppsIfStarted);
         }
 
         public void Prepare(INp6IntegratorPlugin instance)
@@ -597,12 +601,15 @@ namespace ZaldeVio.Plugin.Np6Integrator.ServerCentricServices
 
                 // The group is added even when some of its processes failed to start. Its Id lets
                 // the Exited handlers remove it later.
-                _npAppProcessesGroup.Add(new NpAppProcessesGroup()
+                lock (_npAppProcessesGroupLock)
                 {
-                    CancelationTokenSource = npAppCancellationTokenSource,
-                    Processes = npAppProcesses,
-                    Id = _lastNpAppGroupId++
-                });
+                    _npAppProcessesGroup.Add(new NpAppProcessesGroup()
+                    {
+                        CancelationTokenSource = npAppCancellationTokenSource,
+                        Processes = npAppProcesses,
+                        Id = _lastNpAppGroupId++
+                    });
+                }
             }
             else
             {
@@ -660,7 +667,8 @@ namespace ZaldeVio.Plugin.Np6Integrator.ServerCentricServices
                     // clean the cancellation token, and dispose objects to clean resources.
                     cancellationTokenSource.Dispose();
                     cancellationTokenSource = null;
-                    _npAppProcessesGroup.RemoveAll(c => c.Id == groupId);
+                    lock (_npAppProcessesGroupLock)
+                        _npAppProcessesGroup.RemoveAll(c => c.Id == groupId);
                     npAppProcess.Dispose();
                     npAppProcess = null;
                     // We could not restart NPP if the cancellation token have requested it, because we need to abort the processes in early failover procedure.
@@ -686,15 +694,23 @@ namespace ZaldeVio.Plugin.Np6Integrator.ServerCentricServices
                 }
                 catch (OperationCanceledException)
                 {
-                    _npAppProcessesGroup.RemoveAll(c => c.Id == groupId);
+                    lock (_npAppProcessesGroupLock)
+                        _npAppProcessesGroup.RemoveAll(c => c.Id == groupId);
                     return;
                 }
 
-                // The restarted process gets its own handler. The group's Processes list still
-                // holds the original process, so a later kill only walks that one.
-                npAppProcess =
-                    StartAndManageServerCentricFile(npAppPath, logFolder, serverCentricPosDbFileName,
-                        cancellationTokenSource, groupId);
+                // The restarted process gets its own handler and takes the exited one's place in
+                // the group's Processes list, so that a later kill walks it.
+                lock (_npAppProcessesGroupLock)
+                {
+                    var processes = (List<Process>)_npAppProcessesGroup.FirstOrDefault(c => c.Id == groupId)?.Processes;
+                    processes?.Remove(npAppProcess);
+                    npAppProcess =
+                        StartAndManageServerCentricFile(npAppPath, logFolder, serverCentricPosDbFileName,
+                            cancellationTokenSource, groupId);
+                    if (npAppProcess != null)
+                        processes?.Add(npAppProcess);
+                }
             };
 
             return npAppProcess;
