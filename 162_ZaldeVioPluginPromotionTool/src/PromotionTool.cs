@@ -466,11 +466,12 @@ namespace ZaldeVio.Plugin.PromotionTool
             }
             if (promotionDataUpdate.HasAttribute("priority"))
             {
-                promotion.SetAttributeValue("priority", promotionDataUpdate.Attribute("priority").Value);
+                string rawPriority = promotionDataUpdate.Attribute("priority").Value;
+                promotion.SetAttributeValue("priority", rawPriority);
                 int priority;
                 // An empty priority is 0, as StoreInternal reads it; one that is not a whole
                 // number changes only the Promotion XML.
-                if (int.TryParse(promotionDataUpdate.Attribute("priority").Value, out priority) || promotionDataUpdate.Attribute("priority").Value == "")
+                if (int.TryParse(rawPriority, out priority) || rawPriority == "")
                 {
                     promotionData.Priority = priority;
                 }

@@ -135,26 +135,7 @@ namespace ZaldeVio.Plugin.SimplifiedStld
 
 
             //Order => Promotions
-            var items = OrderNode.Elements("Item");
             order.Promotions = new List<Promotions>();            
-            var PromotionitemQuantity = new Dictionary<string, int>();
-            foreach (var item in items)
-            {
-                // Counts PromotionApplied entries per promotion id over top-level items only; the
-                // count is used just to tell whether the promotion was applied to any item.
-                foreach (var promotionsAppliedItem in item.Elements("PromotionApplied"))
-                {
-                    string PromotionItemId = promotionsAppliedItem.GetAttribute("promotionId", null);
-                    if (PromotionitemQuantity.ContainsKey(PromotionItemId))
-                    {
-                        PromotionitemQuantity[PromotionItemId] += 1;
-                    }
-                    else
-                    {
-                        PromotionitemQuantity[PromotionItemId] = 1;
-                    }
-                }
-            }
 
             XElement Itempromos = OrderNode.Elements("Promotions").FirstOrDefault();
 
@@ -165,17 +146,10 @@ namespace ZaldeVio.Plugin.SimplifiedStld
                     string PromotionItemId = Itempromotion.GetAttribute("promotionId", null);
                     var promotion = new Promotions();
                     promotion.PromotionID = Convert.ToInt32(PromotionItemId);                    
-                    // The quantity starts at 0 also when a top-level item references the
-                    // promotion: item parsing later adds one for every PromotionApplied at any
-                    // level, and promotionCounter names an application rather than counting them.
-                    if (PromotionitemQuantity.ContainsKey(PromotionItemId))
-                    {
-                        promotion.Quantity = 0;
-                    }
-                    else
-                    {
-                        promotion.Quantity = 0;
-                    }
+                    // The quantity starts at 0: item parsing later adds one for every
+                    // PromotionApplied at any level, and promotionCounter names an application
+                    // rather than counting them.
+                    promotion.Quantity = 0;
 
                     promotion.PromotionName = Itempromotion.GetAttribute("promotionName", null);
                     promotion.PromotionAmount = Convert.ToDecimal(Itempromotion.GetAttribute("discountAmount", null), CultureInfo.InvariantCulture);
