@@ -383,8 +383,9 @@ namespace ZaldeVio.Framework.Microkernel.Network.ServiceMgr
 		{
 			// Each contract method becomes a public final method that forwards to the base class's
 			// Dest (the channel for a client, the plugin for a host) and hands failures to its
-			// HandleException before rethrowing them.
-			targetClass.Members.AddRange(serviceInterface.GetMethods().Select(m =>
+			// HandleException before rethrowing them. GetInterfaces already lists every inherited
+			// interface, each once, so their members are emitted from it in the same pass.
+			targetClass.Members.AddRange(serviceInterface.GetMethods().Concat(serviceInterface.GetInterfaces().SelectMany(i => i.GetMethods())).Select(m =>
 			{
 				CodeParameterDeclarationExpressionCollection parameterList = new CodeParameterDeclarationExpressionCollection();
 				var parameters = new List<CodeExpression>();
@@ -419,10 +420,6 @@ namespace ZaldeVio.Framework.Microkernel.Network.ServiceMgr
 
 				return targetMethod;
 			}).ToArray());
-
-			// Inherited interfaces are walked recursively so their members are also emitted; a
-			// base reached by two paths would emit its methods twice.
-			serviceInterface.GetInterfaces().ToList().ForEach(baseInterface => ImplementContract(baseInterface, targetClass, isClient));
 		}
 
 		private static void CreateConstructor(Type serviceContract, CodeTypeDeclaration targetClass, bool isClient)
