@@ -356,7 +356,7 @@ namespace ZaldeVio.Framework.Microkernel.Network.ServiceMgr
 
 			CreateConstructor(serviceContract, targetClass, isClient);
 
-			ImplementContract(serviceContract, targetClass, isClient);
+			ImplementContract(serviceContract, targetClass);
 
 			return targetClass;
 		}
@@ -379,7 +379,7 @@ namespace ZaldeVio.Framework.Microkernel.Network.ServiceMgr
 			}
 		}
 
-		private static void ImplementContract(Type serviceInterface, CodeTypeDeclaration targetClass, bool isClient)
+		private static void ImplementContract(Type serviceInterface, CodeTypeDeclaration targetClass)
 		{
 			// Each contract method becomes a public final method that forwards to the base class's
 			// Dest (the channel for a client, the plugin for a host) and hands failures to its
